@@ -1,0 +1,23 @@
+namespace Fenlelio.Settings.SettingTypes
+{
+    /// <summary>
+    /// Time setting that is always hidden. Its value is shown with the default ToString of the
+    /// stored object.
+    /// </summary>
+    public class CSettingTime : CSettingBase
+    {
+        public override string SettingType => "Time";
+
+        public CSettingTime(byte[] bVal, int Offset, int Length, string sTitle, string sFlags, string sExBnf, string sTail, int NumGroups, CSettingsList SetsList) :
+            base(bVal, Offset, Length, sTitle, sFlags, sTail, NumGroups, SetsList)
+        {
+            IsHidden = true;
+        }
+
+        public override string GetValueString(int GroupNumber)
+        {
+            string sReturn = Value[GroupNumber].ToString();
+            return sReturn;
+        }
+    }
+}

@@ -1,0 +1,109 @@
+using System;
+using System.IO;
+using Fenlelio.Comms;
+using Fenlelio.MLFB;
+using Fenlelio.ExecutionQueue;
+using Fenlelio.SolmeRen.Validator;
+
+namespace Fenlelio.SolmeRen.DeviceSync
+{
+    /// <summary>
+    /// QueueTask for Comms operations for the SingleDeviceSynchroniser.
+    /// Task implementations need direct access to the CommsObject.
+    /// </summary>
+    abstract class QueueTaskComms : QueueTask
+    {
+        /// <summary>
+        /// Shared by derived tasks to issue commands over the communications link.
+        /// </summary>
+        protected Class103 m_CommsObject;
+
+        public QueueTaskComms(Class103 CommsObject, string TaskName, string TaskDescription) : base(TaskName, TaskDescription)
+        {
+            m_CommsObject = CommsObject;
+        }
+    }
+
+    /// <summary>
+    /// QueueTask for Initialising the device to receive a particular Capability.
+    /// Task fails if the index file cannot be deleted from the target device.
+    /// </summary>
+    class QueueTaskInitialiseCapabilityForSend : QueueTaskComms
+    {
+        public delegate void QueueTaskInitialiseCapabilityForSendCallback();
+
+        private string m_DeviceDirectory;
+        private SolmeRen.Templates.DeviceCapability m_Capability;
+        private string m_RestartFilename;
+        private QueueTaskInitialiseCapabilityForSendCallback m_Callback;
+
+        public QueueTaskInitialiseCapabilityForSend(
+            Class103 CommsObject, 
+            string DeviceDirectory, 
+            SolmeRen.Templates.DeviceCapability Capability, 
+            string RestartFilename, 
+            QueueTaskInitialiseCapabilityForSendCallback Callback)
+            :
+            base(CommsObject, 
+            string.Format("Initialise {0}", Capability.Name), 
+            string.Format("Prepare sending of {0}", Capability.Name))
+        {
+            m_DeviceDirectory = DeviceDirectory;
+            m_Capability = Capability;
+            m_RestartFilename = RestartFilename;
+            m_Callback = Callback;
+        }
+
+        protected override eQueueTaskSuccessState Execute()
+        {
+            eQueueTaskSuccessState result = eQueueTaskSuccessState.eSuccess;
+
+            // Create the restart file if required.
+            string DeviceIndexFilepath = string.Format(@"\USER\{0}", m_Capability.IndexFile);
+            string RestartFilePath = System.IO.Path.Combine(m_DeviceDirectory, m_RestartFilename);
+
+            try
+            {
+                if (m_Capability.RequiresRestartAfterSend)
+                {
+                    // The marker is only created when missing, so an existing restart file is left
+                    // untouched and repeated runs for several capabilities share one marker.
+                    if (!File.Exists(RestartFilePath))
+                    {
+                        // File.Create returns an open stream; closing it at once releases the
+                        // handle so the empty marker file can be read or deleted later.
+                        File.Create(RestartFilePath).Close();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                AddErrorMessage(String.Format("Error creating '{0}'", RestartFilePath));
+                Console.Error.WriteLine("Error creating '{0}' from QueueTaskInitialiseCapabilityForSend: {1}", RestartFilePath, e.Message);
+                result = eQueueTaskSuccessState.eError;
+            }
+
+            // Delete the index file on the relay to prevent a relay restart if it exists.
+            if (result == eQueueTaskSuccessState.eSuccess)
+            {
+                Class103.eCommandResult fileDeleteResult = m_CommsObject.DeleteFile(DeviceIndexFilepath);
+                // NO_SUCH_FILE counts as success, since an index that is already absent leaves the
+                // relay in the state this step wants.
+                if (fileDeleteResult != Class103.eCommandResult.SUCCESS && fileDeleteResult != Class103.eCommandResult.NO_SUCH_FILE)
+                {
+                    AddErrorMessage("Failed to delete device index.");
+                    result = eQueueTaskSuccessState.eError;
+                }
+            }
+
+            // The callback runs whether the task succeeded or failed, so it must not assume the
+            // index was deleted.
+            if (m_Callback != null)
+            {
+                m_Callback();
+            }
+
+            return result;
+        }
+    }
+}
