@@ -19,5 +19,6 @@ namespace Fenlelio.LanguageFile
         BIG_BITFIELD = 10,
         SIZED_STRING = 11,
         EQUATION_STRING = 12,
+        OPTION = 13,
     }
 }

@@ -99,18 +99,18 @@ namespace Fenlelio.ExecutionQueue.ProcessTask
         /// <returns>Result of executed task</returns>
         protected override eQueueTaskSuccessState Execute()
         {
-            // Starts as Error so that a failed Start or any exception returns Error without
+            // Starts as Failure so that a failed Start or any exception returns Failure without
             // further assignment.
-            eQueueTaskSuccessState oQeuedTaskState = eQueueTaskSuccessState.Error;
+            eQueueTaskSuccessState oQeuedTaskState = eQueueTaskSuccessState.Failure;
             try
             {
                 // Start returns false when no new process was started, for example when an
-                // existing one was reused; the task then stays Error.
+                // existing one was reused; the task then stays Failure.
                 if (_process.Start())
                 {
                     // Blocks the queue worker until the child ends; there is no timeout.
                     _process.WaitForExit();
-                    oQeuedTaskState = eQueueTaskSuccessState.Completed;
+                    oQeuedTaskState = eQueueTaskSuccessState.Success;
                     // With subscribers the exit code is not checked here; a nonzero code counts as
                     // success unless a handler calls SetError.
                     if (ValidateOnTaskCompletion != null)
@@ -123,7 +123,7 @@ namespace Fenlelio.ExecutionQueue.ProcessTask
                             handler.DynamicInvoke(this, args);
                             if (args.TaskFailure)
                             {
-                                oQeuedTaskState = eQueueTaskSuccessState.Error;
+                                oQeuedTaskState = eQueueTaskSuccessState.Failure;
                                 break;
                             }
                         }
@@ -133,7 +133,7 @@ namespace Fenlelio.ExecutionQueue.ProcessTask
                         // Appends so earlier messages on the task are kept, e.g. exit code 2 adds
                         // "Return code was 2.".
                         _errorMessage += string.Format("Return code was {0}.", _process.ExitCode);
-                        oQeuedTaskState = eQueueTaskSuccessState.Error;
+                        oQeuedTaskState = eQueueTaskSuccessState.Failure;
                     }
                 }
             }
