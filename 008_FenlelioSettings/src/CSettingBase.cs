@@ -276,7 +276,7 @@ namespace Fenlelio.Settings
         /// </summary>
         protected virtual string DisplayHighlightingRule
         {
-            get { return "" + this.Unit; }
+            get { return "\a" + this.Unit; }
         }
 
         public CSettingBase(XElement SettingNode, CSettingsList SettingList, int NumGroups)

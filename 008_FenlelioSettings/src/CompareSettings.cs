@@ -81,13 +81,13 @@ namespace Fenlelio.Settings
 			Logger.Logger log = new Logger.Logger();
 			log.EnableColouredOutput = true;
 
-			log.AddEntry(eLogSeverity.Info, "======================================================");
-			log.AddEntry(eLogSeverity.Info, "Comparing settings in File A to File B");
-			log.AddEntry(eLogSeverity.Info, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "Comparing settings in File A to File B");
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
 
 			foreach( CSettingBase sourceSetting in _fileA.SettingsList )
 			{
-				log.AddEntry(eLogSeverity.Info, "Searching for setting: {0}", sourceSetting.Name );
+				log.AddEntry(eLogSeverity.Normal, "Searching for setting: {0}", sourceSetting.Name );
 
 				CSettingBase matchingSetting = null;
 				SettingMatchType matchType = FindMatchingSetting(log, sourceSetting, _fileB.SettingsList, out matchingSetting);
@@ -100,41 +100,41 @@ namespace Fenlelio.Settings
 				}
 				else if( matchingSetting != null )
 				{
-					log.AddEntry(eLogSeverity.Info, "MATCH FOUND: {0}", sourceSetting.Name );
+					log.AddEntry(eLogSeverity.Normal, "MATCH FOUND: {0}", sourceSetting.Name );
 					// Holds partial matches as well; matchType keeps their flags.
 					_matches.Add( new SettingMatch( sourceSetting, matchingSetting, matchType));
 				}
 				else
 				{
-					log.AddEntry(eLogSeverity.Critical, "PARTIAL MATCH: {0}:", sourceSetting.Name );
+					log.AddEntry(eLogSeverity.Error, "PARTIAL MATCH: {0}:", sourceSetting.Name );
 
 					if( (matchType & SettingMatchType.Type) != 0 )
-						log.AddEntry(eLogSeverity.Info, "\tType: {0}", sourceSetting.SettingType);
+						log.AddEntry(eLogSeverity.Normal, "\tType: {0}", sourceSetting.SettingType);
 
 					if ((matchType & SettingMatchType.Name) != 0)
-						log.AddEntry(eLogSeverity.Info, "\tName: {0}", sourceSetting.Name);
+						log.AddEntry(eLogSeverity.Normal, "\tName: {0}", sourceSetting.Name);
 
 					if ((matchType & SettingMatchType.DataLength) != 0)
-						log.AddEntry(eLogSeverity.Info, "\tDataLength: {0}", sourceSetting.DataLength);
+						log.AddEntry(eLogSeverity.Normal, "\tDataLength: {0}", sourceSetting.DataLength);
 
 					if ((matchType & SettingMatchType.DisplayRule) != 0)
-						log.AddEntry(eLogSeverity.Info, "\tDisplayRule: {0}", sourceSetting.DisplayRule);
+						log.AddEntry(eLogSeverity.Normal, "\tDisplayRule: {0}", sourceSetting.DisplayRule);
 
 					if ((matchType & SettingMatchType.Title) != 0)
-						log.AddEntry(eLogSeverity.Info, "\tTitle: {0}", sourceSetting.Title);
+						log.AddEntry(eLogSeverity.Normal, "\tTitle: {0}", sourceSetting.Title);
 				}
 
-				log.AddEntry(eLogSeverity.Info, "======================================================");
+				log.AddEntry(eLogSeverity.Normal, "======================================================");
 			}
 
-			log.AddEntry(eLogSeverity.Info, "------------------------------------------------------");
-			log.AddEntry(eLogSeverity.Info, "Settings in File A but not File B: {0}", _nonMatchesFileA.Count );
-			log.AddEntry(eLogSeverity.Info, "======================================================");
-			log.AddEntry(eLogSeverity.Info, "");
+			log.AddEntry(eLogSeverity.Normal, "------------------------------------------------------");
+			log.AddEntry(eLogSeverity.Normal, "Settings in File A but not File B: {0}", _nonMatchesFileA.Count );
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "");
 
-			log.AddEntry(eLogSeverity.Info, "======================================================");
-			log.AddEntry(eLogSeverity.Info, "Comparing settings in File B to File A");
-			log.AddEntry(eLogSeverity.Info, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "Comparing settings in File B to File A");
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
 
 			foreach (CSettingBase sourceSetting in _fileB.SettingsList)
 			{
@@ -159,15 +159,15 @@ namespace Fenlelio.Settings
 				}
 			}
 
-			log.AddEntry(eLogSeverity.Info, "------------------------------------------------------");
-			log.AddEntry(eLogSeverity.Info, "Settings in File B but not File A: {0}", _nonMatchesFileB.Count);
-			log.AddEntry(eLogSeverity.Info, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "------------------------------------------------------");
+			log.AddEntry(eLogSeverity.Normal, "Settings in File B but not File A: {0}", _nonMatchesFileB.Count);
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
 
-			log.AddEntry(eLogSeverity.Info, "\r\n");
+			log.AddEntry(eLogSeverity.Normal, "\r\n");
 
-			log.AddEntry(eLogSeverity.Info, "======================================================");
-			log.AddEntry(eLogSeverity.Info, "Number of matches: {0}", _matches.Count );
-			log.AddEntry(eLogSeverity.Info, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
+			log.AddEntry(eLogSeverity.Normal, "Number of matches: {0}", _matches.Count );
+			log.AddEntry(eLogSeverity.Normal, "======================================================");
 
 			_log = log.GetLogOutput();
 			return settingsAreEquivelent;
@@ -269,7 +269,7 @@ namespace Fenlelio.Settings
 		/// <summary>
 		/// Apply a setting value to a setting only if the types match.
 		/// </summary>
-		private static bool ApplyNewSettingValue(System.Text.StringBuilder logText, int groupNum, CSettingBase setting, CSettingBase settingValueToCopy )
+		internal static bool ApplyNewSettingValue(System.Text.StringBuilder logText, int groupNum, CSettingBase setting, CSettingBase settingValueToCopy )
 		{
 			bool applyOk = true;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Xml.Linq;
 using System.Linq;
+using Comms_Editor2;
 using System.IO;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

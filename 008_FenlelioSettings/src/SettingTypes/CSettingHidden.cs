@@ -59,7 +59,7 @@ namespace Fenlelio.Settings.SettingTypes
                 }
                 else
                 {
-                    tmp = "" + this.Unit;
+                    tmp = "\a" + this.Unit;
                 }
                 return tmp;
                 
