@@ -43,7 +43,7 @@ namespace Fenlelio.Controls
 		private void listView1_TaskListCompleted(object sender, QueueTaskListCompletedEventArgs e)
 		{
 			// Hides only on Success, so a failed run leaves the window showing.
-			if (checkBoxCloseOnCompletion.Checked && e.CompletedState == eQueueTaskListCompletedState.Success)
+			if (checkBoxCloseOnCompletion.Checked && e.CompletedState == eQueueTaskListCompletedState.AllTasksCompleted)
 				Hide();
 		}
 
