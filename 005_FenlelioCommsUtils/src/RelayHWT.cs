@@ -1,4 +1,4 @@
-using Fenlelio.Comms.IEC60870_5_103;
+using Fenlelio.Comms;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -22,7 +22,7 @@ namespace Fenlelio.Comms.Utils {
     /// This runs during type initialisation. A failure in the lookup surfaces as a
     /// TypeInitializationException on first use of any RelayHWT member.
     /// </summary>
-    private static int COM_PORT_NUMBER = SerialPorts.GetPortNumberOfFenlelioUSBDevice();
+    private static int COM_PORT_NUMBER = SerialPorts.GetPortNumberForFenlelioUSBDevice();
     private const int DEFAULT_BAUD_RATE = 57600;
     private const Parity DEFAULT_PARITY = Parity.None;
 
@@ -966,9 +966,9 @@ namespace Fenlelio.Comms.Utils {
           Dictionary<string, string> sysinfo = new Dictionary<string, string>();
 
           // m_ComObj is the object fetched just above through GetOrInitialiseFenlelio103Object.
-          Class103.eCommandResult res = m_ComObj.GetSystemInfo(ref sysinfo);
+          Class103.eCommandResult res = m_ComObj.GetSystemInfo(out sysinfo);
 
-          if (res == Class103.eCommandResult.Completed) {
+          if (res == Class103.eCommandResult.Success) {
             // A missing key throws KeyNotFoundException, which is caught below and leaves the
             // result empty.
             rVal = sysinfo[cMLFB_TAG];
@@ -1004,7 +1004,7 @@ namespace Fenlelio.Comms.Utils {
         string tmpFile = Path.GetTempFileName();
         Class103.eCommandResult result = comObj.GetFile(filepath, out tmpData);
 
-        if (result == Class103.eCommandResult.Completed) {
+        if (result == Class103.eCommandResult.Success) {
 
           rVal = Encoding.ASCII.GetString(tmpData);
 
@@ -1037,9 +1037,9 @@ namespace Fenlelio.Comms.Utils {
           return rVal;
         }
         
-        Class103.eCommandResult res = m_ComObj.Command_GetSystemInfo(ref sysInfo);
+        Class103.eCommandResult res = m_ComObj.Command_GetSystemInfo(out sysInfo);
 
-        if (res == Class103.eCommandResult.Completed) {
+        if (res == Class103.eCommandResult.Success) {
           rVal = true;
         }
       } catch (Exception e) {
@@ -1085,9 +1085,9 @@ namespace Fenlelio.Comms.Utils {
           Dictionary<string, string> sysinfo = new Dictionary<string, string>();
           m_ComObj = GetFenlelioUSBComPortObject();
           
-          Class103.eCommandResult res = m_ComObj.GetSystemInfo(ref sysinfo);
+          Class103.eCommandResult res = m_ComObj.GetSystemInfo(out sysinfo);
 
-          if (res == Class103.eCommandResult.Completed) {
+          if (res == Class103.eCommandResult.Success) {
             // A missing key throws KeyNotFoundException, which is caught below and leaves the
             // serial number empty.
             SerialNumber = sysinfo["Serial Number"];
@@ -1113,11 +1113,11 @@ namespace Fenlelio.Comms.Utils {
       Dictionary<string, string> sysInfo = new Dictionary<string, string>();
 
       // The reset result is only logged; system information is requested either way.
-      if (comObj.OpenConnectionAndReset(true) == Class103.eCommandResult.Completed) {
+      if (comObj.OpenConnectionAndReset(true) == Class103.eCommandResult.Success) {
         Console.WriteLine("GetSerialNumberFromSystemInformationCommand()- OpenConnectionAndReset() worked...");
       }
 
-      if (comObj.Command_GetSystemInfo(ref sysInfo) == Class103.eCommandResult.Completed) {
+      if (comObj.Command_GetSystemInfo(out sysInfo) == Class103.eCommandResult.Success) {
 
         // An absent key yields an empty string rather than an exception.
         if (sysInfo.ContainsKey("Serial Number")) {
@@ -1500,9 +1500,9 @@ namespace Fenlelio.Comms.Utils {
               count = 0;
             } else {
               //Get system info, from system info determine mode
-              Class103.eCommandResult comResult = comObj.GetSystemInfo(ref sysInfo);
+              Class103.eCommandResult comResult = comObj.GetSystemInfo(out sysInfo);
 
-              if (Class103.eCommandResult.Completed == comResult) {
+              if (Class103.eCommandResult.Success == comResult) {
                   runMode = eRelayOperatingMode.eApplicationSoftwareMode;
                   count = 0;
                 } else {
@@ -1520,7 +1520,7 @@ namespace Fenlelio.Comms.Utils {
         Dictionary<string, string> sysInfo = new Dictionary<string, string>();
 
         try {
-          if (comObj.GetSystemInfo(ref sysInfo) == Class103.eCommandResult.Completed) {
+          if (comObj.GetSystemInfo(out sysInfo) == Class103.eCommandResult.Success) {
             runMode = eRelayOperatingMode.eApplicationSoftwareMode;
           } else {
             if (PollHWT(GetPortNumberFromPortName(port)) == true) {
@@ -1580,7 +1580,7 @@ namespace Fenlelio.Comms.Utils {
 
         // Stops at the first Fenlelio device and returns the shared port.
         if (SerialPorts.IsFenlelioDevice(dev)) {
-          string portname = string.Format("COM{0}", SerialPorts.GetPortNumberOfFenlelioUSBDevice());
+          string portname = string.Format("COM{0}", SerialPorts.GetPortNumberForFenlelioUSBDevice());
 
           rVal = GetOrInitialiseSerialPort();
           break;

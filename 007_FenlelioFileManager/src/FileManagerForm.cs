@@ -240,7 +240,7 @@ namespace Fenlelio.FileManager
 
             if (File.Exists(m_CommsSettingsFile))
             {
-                m_CommsSettings = RelayCommsSettings.LoadRelayCommsSettingsFromFile(m_CommsSettingsFile);
+                m_CommsSettings = RelayCommsSettings.LoadSerialSettingsXmlOrNull(m_CommsSettingsFile);
             }
 
             // Shown when no settings file exists or loading gave no settings. The dialog then
@@ -259,7 +259,7 @@ namespace Fenlelio.FileManager
         /// <summary>
         /// Serial links use the port name "COM" plus the number, so CommPort 3 gives "COM3", along
         /// with the stored baud rate and parity. Only serial links get the station address. UDP
-        /// links use the IP address alone. Both get the progress handler. Null settings give null.
+        /// links use the IP address alone. Both get the password and the progress handler. Null settings give null.
         /// </summary>
         private Class103 GetCommsObjectFromCommsSettings(RelayCommsSettings commsSettings)
         {
@@ -276,9 +276,10 @@ namespace Fenlelio.FileManager
                 }
                 else
                 {
-                    comms = new Class103UDP(new Class103UDPSettings(commsSettings.DeviceIPAddress));
+                    comms = new Class103UDP(new Class103UDPSettings(commsSettings.UdpSettings.DeviceIPAddress));
                 }
 
+                comms.Password = commsSettings.RelayPassword;
                 comms.ProgressUpdateEvent += new Class103.ProgressUpdateEventHandle(m_Comms_ProgressUpdateEvent);
             }
 
@@ -343,7 +344,7 @@ namespace Fenlelio.FileManager
                                 if (m.WParam.ToInt32() == USB_INSERT)
                                 {
                                     // get the port number associated with our relay specific device
-                                    int commPortNumber = SerialPorts.GetPortNumberOfFenlelioUSBDevice();
+                                    int commPortNumber = SerialPorts.GetPortNumberForFenlelioUSBDevice();
 
                                     // create a communication device to use to use going forward, and replace the exising comms device
                                     m_Comms = new Class103Serial(new System.IO.Ports.SerialPort(string.Format("COM{0}", commPortNumber), 57600, Parity.None, 8));
@@ -470,16 +471,16 @@ namespace Fenlelio.FileManager
 
                 switch (result)
                 {
-                    case Class103.eCommandResult.CRFailedToSend:
+                    case Class103.eCommandResult.CommandFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                         break;
-                    case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                    case Class103.eCommandResult.NoLoginFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                         break;
-                    case Class103.eCommandResult.CRInvalidCommand:
+                    case Class103.eCommandResult.ParameterFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                         break;
-                    case Class103.eCommandResult.CRSuccess:
+                    case Class103.eCommandResult.Success:
                         using (BinaryWriter binWriter = new BinaryWriter(File.Create(DestinationFileName)))
                         {
                             binWriter.Write(fileBuffer);
@@ -500,8 +501,8 @@ namespace Fenlelio.FileManager
                         toolStripStatusLabel1.Text = "Status: Downloaded file " + System.IO.Path.GetFileName(DestinationFileName);
                         MessageBox.Show(Path.GetFileName(SourceFileName) + " saved to " + DestinationFileName, "File Downloaded", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         break;
-                    case Class103.eCommandResult.CRFailedToConnect:
-                    case Class103.eCommandResult.CRFailedToDecode:
+                    case Class103.eCommandResult.ConnectionFailure:
+                    case Class103.eCommandResult.DecodingFailure:
                     default:
                         toolStripStatusLabel1.Text = "Status: ERROR - Unknown Error";
                         break;
@@ -544,7 +545,7 @@ namespace Fenlelio.FileManager
 
                 Class103.eCommandResult result = m_Comms.DeleteFile(absoluteSourceFileName);
 
-                if (result == Class103.eCommandResult.CRSuccess)
+                if (result == Class103.eCommandResult.Success)
                 {
                     // delete the INF file associated with the file, if it exists.
                     if (DirEntry.InfFileName != string.Empty)
@@ -572,15 +573,15 @@ namespace Fenlelio.FileManager
                 else
                 {
                     // Something went horribly wrong.
-                    if (result == Class103.eCommandResult.CRFailedToSend)
+                    if (result == Class103.eCommandResult.CommandFailure)
                     {
                         toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                     }
-                    else if (result == Class103.eCommandResult.CRInvalidCommand)
+                    else if (result == Class103.eCommandResult.ParameterFailure)
                     {
                         toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                     }
-                    else if (result == Class103.eCommandResult.CRFailedToBeLoggedIn)
+                    else if (result == Class103.eCommandResult.NoLoginFailure)
                     {
                         toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                     }
@@ -743,21 +744,21 @@ namespace Fenlelio.FileManager
                 Class103.eCommandResult result = m_Comms.Dir(FolderName, out Entries);
                 switch (result)
                 {
-                    case Class103.eCommandResult.CRSuccess:
+                    case Class103.eCommandResult.Success:
                         retValue = true;
                         DirList = PopulateDirEntryListBox(Entries);
                         break;
-                    case Class103.eCommandResult.CRFailedToSend:
+                    case Class103.eCommandResult.CommandFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                         break;
-                    case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                    case Class103.eCommandResult.NoLoginFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                         break;
-                    case Class103.eCommandResult.CRInvalidCommand:
+                    case Class103.eCommandResult.ParameterFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                         break;
-                    case Class103.eCommandResult.CRFailedToConnect:
-                    case Class103.eCommandResult.CRFailedToDecode:
+                    case Class103.eCommandResult.ConnectionFailure:
+                    case Class103.eCommandResult.DecodingFailure:
                     default:
                         toolStripStatusLabel1.Text = "Status: ERROR - Check settings and check port is not in use.";
                         break;
@@ -942,7 +943,7 @@ namespace Fenlelio.FileManager
 
             Class103.eCommandResult result = m_Comms.GetFile(absoluteSourceFileName, out inbuf);
 
-            if (result == Class103.eCommandResult.CRSuccess)
+            if (result == Class103.eCommandResult.Success)
             {
                 fileInformation = Encoding.UTF8.GetString(inbuf);
                 fileInformation = fileInformation.Trim();
@@ -1088,19 +1089,19 @@ namespace Fenlelio.FileManager
                 Class103.eCommandResult result = m_Comms.Restart();
                 switch (result)
                 {
-                    case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                    case Class103.eCommandResult.NoLoginFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                         break;
-                    case Class103.eCommandResult.CRInvalidCommand:
+                    case Class103.eCommandResult.ParameterFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                         break;
-                    case Class103.eCommandResult.CRSuccess:
+                    case Class103.eCommandResult.Success:
                         retValue = true;
                         toolStripStatusLabel1.Text = "Status: Restart command sent. Please wait until relay has finished restarting.";
                         break;
-                    case Class103.eCommandResult.CRFailedToSend:
-                    case Class103.eCommandResult.CRFailedToConnect:
-                    case Class103.eCommandResult.CRFailedToDecode:
+                    case Class103.eCommandResult.CommandFailure:
+                    case Class103.eCommandResult.ConnectionFailure:
+                    case Class103.eCommandResult.DecodingFailure:
                     default:
                         toolStripStatusLabel1.Text = "Status: ERROR - Check settings and check port is not in use.";
                         break;
@@ -1130,22 +1131,22 @@ namespace Fenlelio.FileManager
                     result = m_Comms.Login(m_Comms.Password);
                     switch (result)
                     {
-                        case Class103.eCommandResult.CRFailedToSend:
+                        case Class103.eCommandResult.CommandFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                             break;
-                        case Class103.eCommandResult.CRFailedToConnect:
+                        case Class103.eCommandResult.ConnectionFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Connection failure.";
                             break;
-                        case Class103.eCommandResult.CRFailedToDecode:
+                        case Class103.eCommandResult.DecodingFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Decoding failure.";
                             break;
-                        case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                        case Class103.eCommandResult.NoLoginFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                             break;
-                        case Class103.eCommandResult.CRInvalidCommand:
+                        case Class103.eCommandResult.ParameterFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                             break;
-                        case Class103.eCommandResult.CRSuccess:
+                        case Class103.eCommandResult.Success:
                             retValue = true;
                             break;
                         default:
@@ -1318,16 +1319,16 @@ namespace Fenlelio.FileManager
                 Class103.eCommandResult result = m_Comms.LoadFile(Source, Destination);
                 switch (result)
                 {
-                    case Class103.eCommandResult.CRFailedToSend:
+                    case Class103.eCommandResult.CommandFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                         break;
-                    case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                    case Class103.eCommandResult.NoLoginFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                         break;
-                    case Class103.eCommandResult.CRInvalidCommand:
+                    case Class103.eCommandResult.ParameterFailure:
                         toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                         break;
-                    case Class103.eCommandResult.CRSuccess:
+                    case Class103.eCommandResult.Success:
                         if (addInfEntry)
                         {
                             toolStripStatusLabel1.Text = "Status: File sent. Storing file information";
@@ -1339,8 +1340,8 @@ namespace Fenlelio.FileManager
                         retValue = true;
                         this.Refresh();
                         break;
-                    case Class103.eCommandResult.CRFailedToConnect:
-                    case Class103.eCommandResult.CRFailedToDecode:
+                    case Class103.eCommandResult.ConnectionFailure:
+                    case Class103.eCommandResult.DecodingFailure:
                     default:
                         toolStripStatusLabel1.Text = "Status: ERROR - Check settings and check port is not in use.";
                         break;
@@ -1404,20 +1405,20 @@ namespace Fenlelio.FileManager
                     Class103.eCommandResult result = m_Comms.LoadFile(localFile, infDestination);
                     switch (result)
                     {
-                        case Class103.eCommandResult.CRFailedToSend:
+                        case Class103.eCommandResult.CommandFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Failed to send command to relay";
                             break;
-                        case Class103.eCommandResult.CRFailedToBeLoggedIn:
+                        case Class103.eCommandResult.NoLoginFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Must be logged in to relay.";
                             break;
-                        case Class103.eCommandResult.CRInvalidCommand:
+                        case Class103.eCommandResult.ParameterFailure:
                             toolStripStatusLabel1.Text = "Status: ERROR - Invalid command parameter. Incorrect password?";
                             break;
-                        case Class103.eCommandResult.CRSuccess:
+                        case Class103.eCommandResult.Success:
                             retValue = true;
                             break;
-                        case Class103.eCommandResult.CRFailedToConnect:
-                        case Class103.eCommandResult.CRFailedToDecode:
+                        case Class103.eCommandResult.ConnectionFailure:
+                        case Class103.eCommandResult.DecodingFailure:
                         default:
                             toolStripStatusLabel1.Text = "Status: ERROR - Unknown Error";
                             break;

@@ -127,6 +127,11 @@ namespace Fenlelio.Comms
                 ProgressUpdateEvent(this, EventArgs);
         }
 
+        /// <summary>Delegate used to pass a spontaneous event, as Items/EventA XML</summary>
+        public delegate void EventReceivedUpdateEventHandle(object Sender, string Event);
+        /// <summary>Event used to pass spontaneous events</summary>
+        public event EventReceivedUpdateEventHandle EventReceivedUpdateEvent;
+
         /// <summary>Delegate used to pass receive data progress updates</summary>
         public delegate void ReceiveDataProgressUpdateEventHandle(object Sender,
             CommsProgressEventArgs EventArgs);
@@ -1481,7 +1486,7 @@ namespace Fenlelio.Comms
                 CSettingBase Setting;
                 if (settingFile.SettingsList.GetSetting( MenuName , SettingName , out Setting ))
                 {
-                    retval = Command_ChangeSetting(GroupNumber, Setting, SettingValue);
+                    retval = Setting.SetValue(SettingValue, GroupNumber - 1) ? Command_ChangeSetting(GroupNumber, Setting) : eCommandResult.ParameterFailure;
                 }
                 Console.WriteLine(Setting);
                 Console.WriteLine(settingFile);
@@ -1521,7 +1526,7 @@ namespace Fenlelio.Comms
             iLength += FormatSettingCommand.Length;
 
             // Write the setting value to the byte array.
-            Setting.WriteValue(new BinaryWriter(SettingStream),GroupNumber);
+            Setting.WriteValue(new BinaryWriter(SettingStream),GroupNumber - 1);
 
             // copy the setting value into the command.
             SettingStream.Seek(0, SeekOrigin.Begin);
@@ -3281,7 +3286,7 @@ namespace Fenlelio.Comms
             return ES;
         }
 
-        private string GetStateAsText(byte State)
+        internal string GetStateAsText(byte State)
         {
             string Text = "Unknown";
             switch (State)

@@ -67,7 +67,7 @@ namespace Fenlelio.Comms {
             }
 
             Time = EventItem.Element("TME").Value;
-            StateChangeString = m_Object103.GetDpi(byte.Parse(EventItem.Element("DPI").Value));
+            StateChangeString = m_Object103.GetStateAsText(byte.Parse(EventItem.Element("DPI").Value));
             m_EventList.Add(new ExtendedEventData(COT, FunctionType, Information, Value, StateChangeString, Time));
         }
     }
