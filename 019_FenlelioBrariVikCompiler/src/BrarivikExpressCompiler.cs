@@ -404,7 +404,7 @@ namespace Fenlelio.BrariVik.Compiler
 
                         // Only external signals must exist in the template. Internal ones get
                         // generated names instead.
-                        if (InputOutput.InputOutputClass == eInputOutputClass.External)
+                        if (InputOutput.InputOutputClass == eInputOutputClass.device)
                         {
                             // With no template every external signal fails, but only
                             // CheckForActiveTemplate reports it, so the same problem is not
@@ -420,11 +420,11 @@ namespace Fenlelio.BrariVik.Compiler
 
                             // Figure out what template IO list needs to be checked and check it
 
-                            Task = (CurrentObject is ProjectFileLogicInput) ? eIOTemplateIOType.Input : eIOTemplateIOType.Output;
+                            Task = (CurrentObject is ProjectFileLogicInput) ? eIOTemplateIOType.Source : eIOTemplateIOType.Sink;
                             // Outputs are looked up among the template's sinks and inputs among
                             // its sources. A name that exists only on the other side is still
                             // reported as missing.
-                            IOTable = (Task == eIOTemplateIOType.Output) ? Template.TemplateIOSinks : Template.TemplateIOSources;
+                            IOTable = (Task == eIOTemplateIOType.Sink) ? Template.TemplateIOSinks : Template.TemplateIOSources;
                             if (NameExistsInTemplate(InputOutput.UserName, IOTable) == false)
                             {
                                 Retvalue = false;
@@ -550,7 +550,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 foreach (ProjectFileLogicBase ThisObject in Diagram.Objects)
                 {
-                    if ((ThisObject is ProjectFileLogicInputOutput) && (((ProjectFileLogicInputOutput)ThisObject).InputOutputClass == eInputOutputClass.Internal))
+                    if ((ThisObject is ProjectFileLogicInputOutput) && (((ProjectFileLogicInputOutput)ThisObject).InputOutputClass == eInputOutputClass.user))
                     {
                         // If the same internal user name appears more than once, the later object
                         // replaces the earlier one here. A clash is then reported once, at the
@@ -678,7 +678,7 @@ namespace Fenlelio.BrariVik.Compiler
 
                 // Only internal inputs and outputs use up PLD points.
                 foreach (ProjectFileLogicInputOutput Out in InternalInputsAndOutputs)
-                    CurrentInternals += (Out.InputOutputClass == eInputOutputClass.Internal) ? 1 : 0;
+                    CurrentInternals += (Out.InputOutputClass == eInputOutputClass.user) ? 1 : 0;
             }
 
             // The limit is inclusive: a total equal to MaxInternals passes.
@@ -783,12 +783,12 @@ namespace Fenlelio.BrariVik.Compiler
                 // The limit is inclusive. Timer and counter totals are summed across all diagrams.
                 if (ActualTimers > TimersLimit)
                 {
-                    m_CompilerMessages.Add(new ExpressCompilerMessage_MaxOfObjectType(eBrariVikObjectType.TIMER, TimersLimit, ActualTimers));
+                    m_CompilerMessages.Add(new ExpressCompilerMessage_MaxOfObjectType(eBrariVikObjectType.PDTimer, TimersLimit, ActualTimers));
                     Retvalue = false;
                 }
                 if (ActualCounters > CountersLimit)
                 {
-                    m_CompilerMessages.Add(new ExpressCompilerMessage_MaxOfObjectType(eBrariVikObjectType.COUNTER, CountersLimit, ActualCounters));
+                    m_CompilerMessages.Add(new ExpressCompilerMessage_MaxOfObjectType(eBrariVikObjectType.Counter, CountersLimit, ActualCounters));
                     Retvalue = false;
                 }
             }
@@ -865,7 +865,7 @@ namespace Fenlelio.BrariVik.Compiler
 
             // External names are looked up as outputs or inputs according to the object type, in
             // the same way as CheckSystemIOInTemplate.
-            RetValue = LogicTemplate.GetSystemNameFromTemplate(Template, UserName, (IOType == eBrariVikObjectType.OUTPUT) ? eIOTemplateIOType.Output : eIOTemplateIOType.Input);
+            RetValue = LogicTemplate.GetSystemNameFromTemplate(Template, UserName, (IOType == eBrariVikObjectType.Output) ? eIOTemplateIOType.Sink : eIOTemplateIOType.Source);
 
             // An empty result means the name is not in the template. This is an ordinary
             // exception, not a StopCompilerException, so the Compile wrappers do not catch it.
@@ -900,7 +900,7 @@ namespace Fenlelio.BrariVik.Compiler
             if (CurrentObject is ProjectFileLogicInputOutput)
             {
                 ProjectFileLogicInputOutput CompoundObject = (ProjectFileLogicInputOutput)CurrentObject;
-                eBrariVikObjectType IOType = (CurrentObject is ProjectFileLogicInput) ? eBrariVikObjectType.INPUT : eBrariVikObjectType.OUTPUT;
+                eBrariVikObjectType IOType = (CurrentObject is ProjectFileLogicInput) ? eBrariVikObjectType.Input : eBrariVikObjectType.Output;
                 
                 NewPrinoroRLogicObject = new RldObject((int)CompoundObject.ID, IOType, 0, (int)CompoundObject.X, (int)CompoundObject.Y);
                 // CreateSetting is what decides whether the RLD object is marked External. The
@@ -908,7 +908,7 @@ namespace Fenlelio.BrariVik.Compiler
                 NewPrinoroRLogicObject.External = CompoundObject.CreateSetting;
                 NewPrinoroRLogicObject.SettingName = CompoundObject.SettingName;
 
-                if (CompoundObject.InputOutputClass == eInputOutputClass.Internal)
+                if (CompoundObject.InputOutputClass == eInputOutputClass.user)
                     BrariVikName = ObjectPrefix + GetNewOrAddNameLinkedSignals(LinkedSignals, CompoundObject.UserName);
                 else
                     BrariVikName = GetNameFromTemplate(CompoundObject.UserName, IOType);
@@ -922,7 +922,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicAnd Gate = (ProjectFileLogicAnd)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.AND, 0, (int)Gate.X, (int)Gate.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.And, 0, (int)Gate.X, (int)Gate.Y);
                 NewPrinoroRLogicObject.NumberOfInputs = (int)Gate.Inputs;
 
                 BrariVikName = ObjectPrefix + "And" + NumThisObject;
@@ -935,7 +935,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicOr Gate = (ProjectFileLogicOr)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.OR, 0, (int)Gate.X, (int)Gate.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.Or, 0, (int)Gate.X, (int)Gate.Y);
                 NewPrinoroRLogicObject.NumberOfInputs = (int)Gate.Inputs;
 
                 BrariVikName = ObjectPrefix + "Or" + NumThisObject;
@@ -946,7 +946,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicXOr Gate = (ProjectFileLogicXOr)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.XOR, 0, (int)Gate.X, (int)Gate.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Gate.ID, eBrariVikObjectType.Xor, 0, (int)Gate.X, (int)Gate.Y);
                 NewPrinoroRLogicObject.NumberOfInputs = (int)Gate.Inputs;
 
                 BrariVikName = ObjectPrefix + "XOr" + NumThisObject;
@@ -955,7 +955,7 @@ namespace Fenlelio.BrariVik.Compiler
             
             else if (CurrentObject is ProjectFileLogicNotGate)
             {
-                NewPrinoroRLogicObject = new RldObject((int)CurrentObject.ID, eBrariVikObjectType.NOT, 0, (int)CurrentObject.X, (int)CurrentObject.Y);
+                NewPrinoroRLogicObject = new RldObject((int)CurrentObject.ID, eBrariVikObjectType.Not, 0, (int)CurrentObject.X, (int)CurrentObject.Y);
 
                 BrariVikName = ObjectPrefix + "Not" + NumThisObject;
                 CompiledNameToUserName[BrariVikName] = "Not Gate";
@@ -965,7 +965,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicCounter Counter = (ProjectFileLogicCounter)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Counter.ID, eBrariVikObjectType.COUNTER, 0, (int)Counter.X, (int)Counter.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Counter.ID, eBrariVikObjectType.Counter, 0, (int)Counter.X, (int)Counter.Y);
                 NewPrinoroRLogicObject.CounterPersistent = Counter.Persistent;
                 NewPrinoroRLogicObject.CounterThreshold = (int)Counter.Threshold;
                 NewPrinoroRLogicObject.CounterSettingVisible = false;
@@ -983,7 +983,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicLabel Label = (ProjectFileLogicLabel)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Label.ID, eBrariVikObjectType.LABEL, 0, (int)Label.X, (int)Label.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Label.ID, eBrariVikObjectType.Label, 0, (int)Label.X, (int)Label.Y);
                 NewPrinoroRLogicObject.LabelText = Label.Text;
                 NewPrinoroRLogicObject.LabelWidth = 0;
                 NewPrinoroRLogicObject.LabelHeight = 0;
@@ -996,7 +996,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicLatch Latch = (ProjectFileLogicLatch)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Latch.ID, eBrariVikObjectType.LATCH, 0, (int)Latch.X, (int)Latch.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Latch.ID, eBrariVikObjectType.Latch, 0, (int)Latch.X, (int)Latch.Y);
                 NewPrinoroRLogicObject.LatchPersistent = Latch.Persistent;
 
                 BrariVikName = ObjectPrefix + "Latch" + NumThisObject;
@@ -1007,7 +1007,7 @@ namespace Fenlelio.BrariVik.Compiler
             {
                 ProjectFileLogicTimer Timer = (ProjectFileLogicTimer)CurrentObject;
 
-                NewPrinoroRLogicObject = new RldObject((int)Timer.ID, eBrariVikObjectType.TIMER, 0, (int)Timer.X, (int)Timer.Y);
+                NewPrinoroRLogicObject = new RldObject((int)Timer.ID, eBrariVikObjectType.PDTimer, 0, (int)Timer.X, (int)Timer.Y);
                 // The times used here were already rounded in place during validation.
                 NewPrinoroRLogicObject.TimerPickupTime = (int)Timer.PickupTime;
                 NewPrinoroRLogicObject.TimerPickupSettingVisible = true;

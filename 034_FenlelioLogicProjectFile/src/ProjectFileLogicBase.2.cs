@@ -258,13 +258,4 @@ namespace Fenlelio.LogicProjectFile
         #endregion //From XML
     }
 
-    /// <summary>
-    /// Class of an object as read from its class attribute; user is the default on load.
-    /// </summary>
-    public enum eInputOutputClass
-    {
-        device,
-        user
-    }
-
 }

@@ -58,16 +58,16 @@ namespace ValidateBrarivikExpress
                 NotificationManager.GlobalNotificationManagerAddNotificationFilter(typeof(NotificationLogicTemplateRequest), true, ServiceTemplateRequest);
 
                 GetEnvironmentVariables();
-                SetLogicTemplate();
-                // A missing device directory gives a blank project file here, and the current
-                // directory becomes the device directory, so later relative paths resolve against
-                // it.
-                SetProjectFile();
 
-                // All three setup steps run before this check, so every missing-directory message
-                // is collected first. Environment.Exit ends the process here, so the compile below
-                // never runs with bad parameters.
+                // Every missing-directory message is collected first. Environment.Exit ends the
+                // process here, so nothing below runs with bad parameters.
                 if (s_SystemErrors.Count > 0) WriteMessagesAndExit(eReturnCodes.ParameterFailure);
+
+                SetLogicTemplate();
+                // A device directory without a project gives a blank project file here, and the
+                // current directory becomes the device directory, so later relative paths resolve
+                // against it.
+                SetProjectFile();
 
 
                 BrarivikExpressCompiler c = new BrarivikExpressCompiler();
@@ -76,11 +76,11 @@ namespace ValidateBrarivikExpress
                 // Only error and warning types are collected; any other message type is dropped.
                 foreach (CompilerMessage message in c.CompilerMessages)
                 {
-                    if (message.MessageType == Fenlelio.BrariVik.Compiler.eCompilerMessageType.cmErrorType)
+                    if (message.MessageType == Fenlelio.BrariVik.Compiler.eCompilerMessageType.Error)
                     {
                         s_Errors.Add(message.Message);
                     }
-                    else if (message.MessageType == Fenlelio.BrariVik.Compiler.eCompilerMessageType.cmWarningType)
+                    else if (message.MessageType == Fenlelio.BrariVik.Compiler.eCompilerMessageType.Warning)
                     {
                         s_Warnings.Add(message.Message);
                     }
