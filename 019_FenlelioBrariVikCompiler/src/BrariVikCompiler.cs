@@ -321,7 +321,7 @@ namespace Fenlelio.BrariVik.Compiler
                 }
             }
 
-            System.Diagnostics.ProcessStartInfo PStart = new System.Diagnostics.ProcessStartInfo("PrinoroComp.exe");
+            System.Diagnostics.ProcessStartInfo PStart = new System.Diagnostics.ProcessStartInfo(File.Exists(Path.Combine(m_AdditionalPath, "PrinoroComp.exe")) ? Path.Combine(m_AdditionalPath, "PrinoroComp.exe") : "PrinoroComp.exe");
             System.Diagnostics.Process P = new System.Diagnostics.Process();
 
             // Required for the process to use the changed EnvironmentVariables; also keeps it from
