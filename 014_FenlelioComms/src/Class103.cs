@@ -1488,6 +1488,10 @@ namespace Fenlelio.Comms
                 {
                     retval = Setting.SetValue(SettingValue, GroupNumber - 1) ? Command_ChangeSetting(GroupNumber, Setting) : eCommandResult.ParameterFailure;
                 }
+                else
+                {
+                    retval = eCommandResult.ParameterFailure;
+                }
                 Console.WriteLine(Setting);
                 Console.WriteLine(settingFile);
             }
@@ -1518,11 +1522,11 @@ namespace Fenlelio.Comms
             // Build command 'US' + Group Number + Setting Address index.
             string FormatSettingCommand = String.Format("US{0}{1}{2}", 
                 GroupNumber, 
-                (Char)Setting.Index,
+                (Char)(Setting.Index & 0xFF),
                 (Char)(Setting.Index >> 8));
 
             // Copy the US command and address.
-            Encoding.ASCII.GetBytes(FormatSettingCommand).CopyTo(Command,0);
+            Encoding.GetEncoding(28591).GetBytes(FormatSettingCommand).CopyTo(Command,0);
             iLength += FormatSettingCommand.Length;
 
             // Write the setting value to the byte array.

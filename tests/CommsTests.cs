@@ -1,0 +1,159 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Fenlelio.Comms;
+using Fenlelio.Comms.Utils;
+using Fenlelio.RelayStandIn;
+using Fenlelio.Settings;
+using Xunit;
+
+namespace Fenlelio.Tests
+{
+    /// <summary>A relay stand-in on UDP loopback, port 50000, over a temp folder with system info and settings.</summary>
+    public class RelayFixture : IDisposable
+    {
+        public readonly string Folder = SettingsTests.NewFolder();
+        public readonly string User;
+        private readonly Relay m_Relay;
+
+        public RelayFixture()
+        {
+            File.WriteAllText(Path.Combine(Folder, "SystemInfo.txt"), "7SR45 2.1 1.0 8W 4I 2O 2G Bay 1\nMLFB:7SR4503-1GA20-1CA0\n");
+            User = Directory.CreateDirectory(Path.Combine(Folder, "USER")).FullName;
+            // Settings past index 127 as well, whose index bytes do not fit in ASCII.
+            string extra = string.Concat(Enumerable.Range(5, 200).Select(i => string.Format("<Setting type='simple' isHidden='0' unit='' isCommon='0' isReadOnly='0' isLocked='0' index='{0}'>" +
+                "<Id>X{0}</Id><Name>Extra {0}</Name><DisplayRule>[[0{{\"Off\"}}1{{\"On\"}}]][][]</DisplayRule><DependencyRule></DependencyRule><Values><Value group='0'>0</Value><Value group='1'>0</Value></Values></Setting>", i)));
+            string template = SettingsTests.Template.Replace("</SettingsTemplate>", extra + "</SettingsTemplate>");
+            new CSettingsFile(SettingsTests.WriteTemplate(SettingsTests.NewFolder(), template), User).SaveFiles();
+            m_Relay = new Relay(Folder, "AB12", new IPEndPoint(IPAddress.Loopback, 50000));
+            new Thread(m_Relay.Run) { IsBackground = true }.Start();
+        }
+
+        public void Dispose()
+        {
+            m_Relay.Dispose();
+        }
+    }
+
+    public class CommsTests : IClassFixture<RelayFixture>
+    {
+        private readonly RelayFixture m_Relay;
+
+        public CommsTests(RelayFixture Relay)
+        {
+            m_Relay = Relay;
+        }
+
+        private static Class103UDP Comms(string Password = "AB12")
+        {
+            return new Class103UDP(new Class103UDPSettings(IPAddress.Loopback)) { Password = Password };
+        }
+
+        private string Write(string Name, string Text)
+        {
+            string file = Path.Combine(m_Relay.User, Name);
+            File.WriteAllText(file, Text);
+            return file;
+        }
+
+        [Fact]
+        public void LoginTakesThePasswordAndProtectedCommandsNeedIt()
+        {
+            Class103UDP comms = Comms();
+            Assert.Equal(Class103.eCommandResult.Success, comms.Login());
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, comms.Login("WRONG"));
+
+            Assert.Equal(Class103.eCommandResult.Success, comms.OpenConnectionAndReset());
+            Assert.Equal(Class103.eCommandResult.NoLoginFailure, comms.Command_DEL(@"\USER\Groups.rsf3"));
+            comms.CloseConnection();
+            Assert.True(File.Exists(Path.Combine(m_Relay.User, "Groups.rsf3")));
+        }
+
+        [Fact]
+        public void DirListsTheFilesOfARelayFolder()
+        {
+            Write("listed.txt", "12345");
+
+            Assert.Equal(Class103.eCommandResult.Success, Comms().Dir(@"\USER", out List<DirFileEntry> entries));
+            DirFileEntry entry = entries.Single(e => e.Filename == "listed.txt");
+            Assert.Equal(5u, entry.Size);
+            Assert.Equal(@"\USER", entry.Filesystem);
+            Assert.Contains(entries, e => e.Filename == "Groups.rsf3");
+        }
+
+        [Fact]
+        public void GetFileReturnsTheWholeFileOrFailsForAMissingOne()
+        {
+            string text = string.Concat(Enumerable.Range(0, 100).Select(i => "line " + i + "\r\n"));
+            Write("got.txt", text);
+
+            Assert.Equal(Class103.eCommandResult.Success, Comms().GetFile(@"\user\GOT.TXT", out byte[] contents));
+            Assert.Equal(text, System.Text.Encoding.ASCII.GetString(contents));
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms().GetFile(@"\USER\missing.txt", out contents));
+        }
+
+        [Fact]
+        public void LoadFileWritesTheFileOnTheRelay()
+        {
+            byte[] data = Enumerable.Range(0, 300).Select(i => (byte)i).ToArray();
+            string source = Path.Combine(SettingsTests.NewFolder(), "sent.bin");
+            File.WriteAllBytes(source, data);
+
+            Assert.Equal(Class103.eCommandResult.Success, Comms().LoadFile(source, @"\USER\sent.bin"));
+            Assert.Equal(data, File.ReadAllBytes(Path.Combine(m_Relay.User, "sent.bin")));
+        }
+
+        [Fact]
+        public void DeleteFileRemovesTheFileOnce()
+        {
+            string file = Write("gone.txt", "x");
+
+            Assert.Equal(Class103.eCommandResult.Success, Comms().DeleteFile(@"\USER\gone.txt"));
+            Assert.False(File.Exists(file));
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms().DeleteFile(@"\USER\gone.txt"));
+        }
+
+        [Fact]
+        public void RestartNeedsTheLogin()
+        {
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms("WRONG").Restart(Class103.eRestartType.Warmstart));
+            // A restart waits 1 ms for answers, so late ones go to a local port of its own.
+            Class103UDP comms = new Class103UDP(new Class103UDPSettings(IPAddress.Loopback) { PCPort = 61001 }) { Password = "AB12" };
+            Assert.Equal(Class103.eCommandResult.Success, comms.Restart());
+        }
+
+        [Fact]
+        public void SystemInfoIsSplitIntoItsFields()
+        {
+            Assert.Equal(Class103.eCommandResult.Success, Comms().GetSystemInfo(out Dictionary<string, string> info));
+
+            Assert.Equal("7SR45", info[Class103.DeviceInfoField_RelayType]);
+            Assert.Equal("8W-4I-2O-2G", info[Class103.DeviceInfoField_Configuration]);
+            Assert.Equal("Bay 1", info[Class103.DeviceInfoField_UserInformation]);
+            Assert.Equal("7SR4503-1GA20-1CA0", info[Class103.DeviceInfoField_MLFB]);
+            Assert.Equal(CSettingsFile.GetSettingsCRC(Path.Combine(m_Relay.User, "Groups.rsf3")), Class103.GetDeviceCRC(info[Class103.DeviceInfoField_SoftwareRevision]));
+        }
+
+        [Fact]
+        public void SettingIsChangedInOneGroupAndReadBack()
+        {
+            Class103UDP comms = Comms();
+            Assert.Equal(Class103.eCommandResult.Success, comms.ChangeSetting("SYSTEM CONFIG", "Pickup", "1.5", 2));
+            Assert.Equal(Class103.eCommandResult.Success, comms.ChangeSetting("SYSTEM CONFIG", "Extra 200", "On", 1));
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, comms.ChangeSetting("SYSTEM CONFIG", "Pickup", "9.9", 2));
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, comms.ChangeSetting("SYSTEM CONFIG", "No Such Setting", "1.5", 2));
+
+            string file = Path.Combine(SettingsTests.NewFolder(), "read.rsf3");
+            Assert.Equal(Class103.eCommandResult.Success, comms.GetRSF3File(file));
+            CSettingsFile read = new CSettingsFile(file, Path.GetDirectoryName(file));
+            CSettingBase pickup = read.SettingsList.GetSetting("SYSTEM CONFIG", "Pickup");
+            Assert.Equal(new[] { "0.5", "1.5" }, new[] { 0, 1 }.Select(g => pickup.GetSettingDisplayValue(g)));
+            Assert.Equal("FEEDER 1    ", read.SettingsList.GetSetting("SYSTEM CONFIG", "Relay Name").GetValueString(1));
+            Assert.Equal(new[] { "On", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 200").GetSettingDisplayValue(g)));
+            Assert.Equal(new[] { "Off", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 63").GetSettingDisplayValue(g)));
+        }
+    }
+}
