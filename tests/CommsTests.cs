@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Windows.Forms;
+using Fenlelio.FileManager;
 using Fenlelio.Comms;
 using Fenlelio.Comms.Utils;
 using Fenlelio.RelayStandIn;
@@ -23,6 +25,8 @@ namespace Fenlelio.Tests
         {
             File.WriteAllText(Path.Combine(Folder, "SystemInfo.txt"), "7SR45 2.1 1.0 8W 4I 2O 2G Bay 1\nMLFB:7SR4503-1GA20-1CA0\n");
             User = Directory.CreateDirectory(Path.Combine(Folder, "USER")).FullName;
+            Directory.CreateDirectory(Path.Combine(Folder, "FILES"));
+            Directory.CreateDirectory(Path.Combine(Folder, "SYSTEM"));
             // Settings past index 127 as well, whose index bytes do not fit in ASCII.
             string extra = string.Concat(Enumerable.Range(5, 200).Select(i => string.Format("<Setting type='simple' isHidden='0' unit='' isCommon='0' isReadOnly='0' isLocked='0' index='{0}'>" +
                 "<Id>X{0}</Id><Name>Extra {0}</Name><DisplayRule>[[0{{\"Off\"}}1{{\"On\"}}]][][]</DisplayRule><DependencyRule></DependencyRule><Values><Value group='0'>0</Value><Value group='1'>0</Value></Values></Setting>", i)));
@@ -154,6 +158,100 @@ namespace Fenlelio.Tests
             Assert.Equal("FEEDER 1    ", read.SettingsList.GetSetting("SYSTEM CONFIG", "Relay Name").GetValueString(1));
             Assert.Equal(new[] { "On", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 200").GetSettingDisplayValue(g)));
             Assert.Equal(new[] { "Off", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 63").GetSettingDisplayValue(g)));
+        }
+            /// <summary>
+        /// Runs Action on the message loop and pumps until Done, answering every message box that
+        /// opens with Yes (a timer, so that it also fires inside a message box's own loop).
+        /// </summary>
+        internal static void RunAnsweringYes(Control Owner, Action Action, Func<bool> Done)
+        {
+            using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                answer.Tick += (s, e) =>
+                {
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        open.DialogResult = DialogResult.Yes;
+                    }
+                };
+                answer.Start();
+                if (Owner.Handle != IntPtr.Zero)
+                {
+                    Owner.BeginInvoke(Action);
+                }
+                DateTime until = DateTime.Now.AddSeconds(30);
+                while (!Done() && DateTime.Now < until)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+            }
+        }
+
+        [Fact]
+        public void FileManagerFormListsSendsGetsAndDeletesRelayFiles()
+        {
+            RelayCommsSettings settings = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12" };
+            settings.UdpSettings.DeviceIPAddress = IPAddress.Loopback;
+            Assert.True(RelayCommsSettings.SaveSerialSettingsXml(settings, Path.Combine(Application.LocalUserAppDataPath, "CommsSettings")));
+            Write("listed.cfg", "on the relay");
+            string local = Path.Combine(SettingsTests.NewFolder(), "sent.cfg");
+            File.WriteAllText(local, "from the PC");
+
+            using (FileManagerForm form = new FileManagerForm(new[] { new FileManagerForm.FileTypeInfo(".cfg", "Config", 10) }))
+            {
+                ListView list = (ListView)form.Controls.Find("listView1", true)[0];
+                Func<string[]> names = () => list.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+                RunAnsweringYes(form, form.Show, () => names().Contains("listed.cfg"));
+                Assert.Contains("listed.cfg", names());
+
+                form.FileName = local;
+                RunAnsweringYes(form, ((Button)form.Controls.Find("sendFileButton", true)[0]).PerformClick, () => names().Contains("sent.cfg"));
+                Assert.Equal("from the PC", File.ReadAllText(Path.Combine(m_Relay.User, "sent.cfg")));
+
+                string got = Path.Combine(SettingsTests.NewFolder(), "got.cfg");
+                System.Reflection.MethodInfo getFile = typeof(FileManagerForm).GetMethod("DoGetFileFromRelay", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                bool gotOk = false;
+                RunAnsweringYes(form, () => gotOk = (bool)getFile.Invoke(form, new object[] { @"\USER\listed.cfg", got, DateTime.MinValue }), () => gotOk);
+                Assert.Equal("on the relay", File.ReadAllText(got));
+
+                list.Items.Cast<ListViewItem>().First(i => i.Text == "listed.cfg").Selected = true;
+                RunAnsweringYes(form, ((Button)form.Controls.Find("deleteFileButton", true)[0]).PerformClick, () => !names().Contains("listed.cfg"));
+                Assert.DoesNotContain("listed.cfg", names());
+                Assert.False(File.Exists(Path.Combine(m_Relay.User, "listed.cfg")));
+            }
+        }
+    }
+
+    public class CommsSettingsFormTests
+    {
+        [Fact]
+        public void DialogEditsSerialAndUdpSettingsThatAreSavedAndLoadedBack()
+        {
+            string file = Path.Combine(SettingsTests.NewFolder(), "CommsSettings");
+            RelayCommsSettings edited = null;
+            using (FormCommsSettings form = new FormCommsSettings(new RelayCommsSettings(), new CommsFormOptions { AllowSetPassword = false }))
+            {
+                form.Shown += (s, e) =>
+                {
+                    Control.ControlCollection controls = form.Controls;
+                    Assert.False(controls.OfType<TextBox>().Single(t => t.UseSystemPasswordChar).Enabled);
+                    controls.OfType<RadioButton>().Single(r => r.Text == "Ethernet").Checked = true;
+                    controls.OfType<Fenlelio.Controls.IPAddressControl>().Single().Text = "127.0.0.1";
+                    controls.OfType<NumericUpDown>().First().Value = 4;
+                    controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDownList).SelectedItem = System.IO.Ports.Parity.Even;
+                    controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+                };
+                Assert.Equal(DialogResult.OK, form.ShowDialog());
+                edited = form.CommsSettings;
+            }
+            Assert.True(RelayCommsSettings.SaveSerialSettingsXml(edited, file));
+
+            RelayCommsSettings loaded = RelayCommsSettings.LoadSerialSettingsXmlOrNull(file);
+            Assert.Equal(RelayCommsSettings.eActiveCommsMode.UDP, loaded.ActiveCommsMode);
+            Assert.Equal(IPAddress.Loopback, loaded.UdpSettings.DeviceIPAddress);
+            Assert.Equal(4u, loaded.SerialSettings.CommPort);
+            Assert.Equal(System.IO.Ports.Parity.Even, loaded.SerialSettings.CommParity);
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Fenlelio.Tests
 {
     public class LogicTests
     {
-        static readonly string BinDir = AppDomain.CurrentDomain.BaseDirectory;
+        static readonly string BinDir = Path.GetDirectoryName(typeof(LogicTests).Assembly.Location);
 
         static string NewDir()
         {
