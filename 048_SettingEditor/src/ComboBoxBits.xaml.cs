@@ -27,10 +27,14 @@ namespace SettingEditor
 
         private static void ItemSourceProperty_Changed(DependencyObject source, DependencyPropertyChangedEventArgs e)
         {
+            // the bits checked, e.g. "IN1,IN3"
+            ((ComboBoxBits)source).Text = Convert.ToString(e.NewValue);
         }
 
         private void BitListCheckBox_Click(object sender, RoutedEventArgs e)
         {
+            // the check box has set its bit (IsChecked binding), show the new list
+            Text = Convert.ToString(ItemsSource);
         }
 
         void HandleIsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e)

@@ -28,6 +28,7 @@ namespace SettingEditor
 
                 DataContext = this;
                 sf = new CSettingsFile((string)Application.Current.Properties["SetFileName"], (string)Application.Current.Properties["WorkingFolder"]);
+                sf.SettingsList.UseDependencies(UseDependencies.IsChecked);
 
                 // add window title
                 string version = (string)Application.Current.Properties["Title"];

@@ -77,6 +77,14 @@ namespace Fenlelio.Settings.SettingTypes
             OriginalValueMinor = new CValue(NumGroups);
             IsLocked = base.IsLocked;
             ProcessDisplayRule(SettingNode.Descendants("DisplayRule").First().Value, BnfRepo);
+            // each value as GetValueString writes it: "major : minor", the indexes into the lists
+            foreach (XElement val in SettingNode.Descendants("Values").First().Descendants("Value"))
+            {
+                string[] parts = val.Value.Split(':');
+                int group = int.Parse(val.Attribute("group").Value);
+                Value[group] = int.Parse(parts[0]);
+                ValueMinor[group] = int.Parse(parts[1]);
+            }
         }
 
         public CSettingRatio(Byte[] bVal, int Offset, int Length,
