@@ -351,7 +351,7 @@ namespace Comms_Editor2
 												if (s == "Deadband")
 												{
 													ui = new System.Windows.Controls.TextBlock();
-													((System.Windows.Controls.TextBlock)ui).Text = Deadband.ToString();
+													((System.Windows.Controls.TextBlock)ui).Text = (eType == EntryType.ET_COUNTR ? CounterDeadband : Deadband).ToString();
 													((System.Windows.Controls.TextBlock)ui).FontSize = FontSize;
 													((System.Windows.Controls.TextBlock)ui).HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
 													((System.Windows.Controls.TextBlock)ui).VerticalAlignment = System.Windows.VerticalAlignment.Center;

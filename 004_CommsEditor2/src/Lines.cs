@@ -320,6 +320,7 @@ namespace Comms_Editor2
         private bool _HasChanged;
         private int _Padding;
         private bool _Enabled = true;
+        private string _Suffix = string.Empty;
         /// <summary>
         /// -1 means no IEC 103 key has been set.
         /// </summary>
@@ -423,6 +424,23 @@ namespace Comms_Editor2
         {
             get { return _Name; }
             set { _Name = value; }
+        }
+
+        public string Suffix
+        {
+            get { return _Suffix; }
+        }
+
+        /// <summary>
+        /// Keeps every field from Index on, each after ", ", so fields not parsed are written back
+        /// as read.
+        /// </summary>
+        public void MakeSuffix(string[] Fields, int Index)
+        {
+            for (; Index < Fields.Length; Index++)
+            {
+                _Suffix = _Suffix + ", " + Fields[Index];
+            }
         }
 
         /// <summary>

@@ -338,7 +338,7 @@ namespace Comms_Editor2
                         {
                             // values there may be floats, so check for conversion
                             float floatA;
-                            float floatB;
+                            float floatB = 0;
                             bool conversionSuccessA = float.TryParse(lineAvalues[i], System.Globalization.NumberStyles.Any, UsefulGlobals.GB_Culture, out floatA);
                             bool conversionSuccessB = conversionSuccessA && float.TryParse(lineBvalues[i], System.Globalization.NumberStyles.Any, UsefulGlobals.GB_Culture, out floatB);
 

@@ -2572,7 +2572,7 @@ namespace Comms_Editor2
             AboutWindow dlg = new AboutWindow( AssemblyTitle,
                 String.Format( "Version {0}", Version ),
                 String.Format( "{0}", copyright ), lw, ltop, 
-                "pack://application:,,,/Resources/About.png", "pack://application:,,,/Resources/ComEdit.ico" );
+                "pack://application:,,,/Resources/ComEdit.ico", "pack://application:,,,/Resources/About.png" );
             dlg.Owner = this;
             dlg.ShowDialog();
         }

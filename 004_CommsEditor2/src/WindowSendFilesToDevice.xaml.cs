@@ -50,7 +50,7 @@ namespace Comms_Editor2
                 // Setup the Comma class to send the progress updates to this window
                 Relay.ProgressUpdateEvent += new Class103.ProgressUpdateEventHandle(ReceivedProgressUpdateEvent);
                 Relay.Password = _Password;
-                if (Relay.LoadFile(SourceName, TargetName) == Class103.eCommandResult.Ok)
+                if (Relay.LoadFile(SourceName, TargetName) == Class103.eCommandResult.Success)
                 {
                     Results = true;
                 }
@@ -77,11 +77,11 @@ namespace Comms_Editor2
             if (FirstTime == true)
             {
                 // Get the current status
-                Class103Serial Relay = new Class103Serial(myPort);
+                Class103Serial Relay = new Class103Serial(myPort) { Password = _Password };
                 Dictionary<string, string> SystemInfo;
-                if (Relay.GetSystemInfo(out SystemInfo) == Class103.eCommandResult.Ok)
+                if (Relay.GetSystemInfo(out SystemInfo) == Class103.eCommandResult.Success)
                 {
-                    Relay.Restart(Class103.eRestartType.SystemWarmReset);
+                    Relay.Restart(Class103.eRestartType.Warmstart);
                 }
 
                 // on an unsuccesssul Get System Info we can assume one of the following
@@ -148,6 +148,7 @@ namespace Comms_Editor2
                 Loader = new FileLoader(myPort);
                 Loader.OpenPortBeforeLoad = true;
                 Loader.ClosePortAfterLoad = true;
+                Loader.Password = _Password;
                 Loader.ProgressUpdate += new EventHandler<FileLoader.ProgressUpdateEventArgs>(Loader_ProgressUpdate);
             }
             else

@@ -44,7 +44,7 @@ namespace Comms_Editor2
 					{
                         bool bHide;
                         // A value that is not "true" or "false" leaves HideCytenoText as it was.
-                        if (Boolean.TryParse(an.Substring(17).Trim(new char[] { '"' }), out bHide))
+                        if (Boolean.TryParse(an.Substring(16).Trim(new char[] { '"' }), out bHide))
                         {
 						    Properties["HideCytenoText"] = bHide;
                         }

@@ -25,7 +25,7 @@ namespace Fenlelio.Comms
 		}
 
 		/// <summary>
-		/// There is no setter, so every connection targets relay port 50000.
+		/// The relay's port, 50000 unless set.
 		/// </summary>
 		private int m_RelayPort = 50000;
 		public int RelayPort
@@ -33,6 +33,10 @@ namespace Fenlelio.Comms
 			get
 			{
 				return m_RelayPort;
+			}
+			set
+			{
+				m_RelayPort = value;
 			}
 		}
 

@@ -214,7 +214,7 @@ namespace Fenlelio.RelayStandIn
                     case "SI":
                         return SystemInfo(settings);
                     case "DIR":
-                        return Latin1.GetBytes(string.Concat(new DirectoryInfo(Map(arg)).GetFiles().Select(e => string.Format("D T {0} {1}\r\n", e.Length, e.Name))) + "\r\n");
+                        return Latin1.GetBytes(string.Concat(new DirectoryInfo(Map(arg)).GetFiles().Select(e => string.Format("D\tT\t{0}\t{1}\r\n", e.Length, e.Name))) + "\r\n");
                     case "TYPE":
                         return File.ReadAllBytes(Map(arg));
                     case "DEL":

@@ -76,12 +76,11 @@ namespace CE
                 );
         }
         /// <summary>
-        /// UDP_Port is not passed to the settings, so only the address affects the connection.
         /// IPAddress.Parse throws FormatException on a malformed address.
         /// </summary>
         private static Class103UDP CreateUdpConnection(string UDP, ushort UDP_Port)
         {
-            Class103UDPSettings commSettings = new Class103UDPSettings(System.Net.IPAddress.Parse(UDP));
+            Class103UDPSettings commSettings = new Class103UDPSettings(System.Net.IPAddress.Parse(UDP)) { RelayPort = UDP_Port };
 
             return new Class103UDP(commSettings);
         }
@@ -105,7 +104,7 @@ namespace CE
             // Get the list of files
             string ss;
             Class103.eCommandResult cmdResult = m_103.Dir(Folder, out ss);
-            if (cmdResult == Class103.eCommandResult.Ok)
+            if (cmdResult == Class103.eCommandResult.Success)
             {
                 // Now we want to separate each entry from the string of files and store these in the list.
                 string[] vals = Regex.Split(ss, "\r\n");
@@ -166,8 +165,7 @@ namespace CE
                 int i = 0;
                 while (i < USER.Count)
                 {
-                    // Matching is case-insensitive on the name, but cfgFileDnp3 and cfgFileI101
-                    // are compared as given, so they must be lower case to match.
+                    // Matching ignores case, for the advanced settings files too.
                     if (USER[i].Name.ToLower().EndsWith(".2.evt"))
                     {
                         i++;
@@ -192,11 +190,11 @@ namespace CE
                     {
                         i++;
                     }
-                    else if (USER[i].Name.ToLower().EndsWith(cfgFileDnp3)) //.2.cfg <--Dnp3
+                    else if (USER[i].Name.ToLower().EndsWith(cfgFileDnp3.ToLower())) //.2.cfg <--Dnp3
                     {
                         i++;
                     }
-                    else if (USER[i].Name.ToLower().EndsWith(cfgFileI101)) //.2.cfg <--101
+                    else if (USER[i].Name.ToLower().EndsWith(cfgFileI101.ToLower())) //.2.cfg <--101
                     {
                         i++;
                     }
@@ -223,7 +221,7 @@ namespace CE
             {
                 // The connection is closed whether or not the reset succeeded.
                 cmdResult = m_103.OpenConnectionAndReset(true);
-                if (cmdResult == Class103.eCommandResult.Ok)
+                if (cmdResult == Class103.eCommandResult.Success)
                 {
                     rtn = true;
                 }
@@ -240,7 +238,7 @@ namespace CE
             if ((m_103 = CreateConnection(udpUse, udpAddress, udpPort)) != null)
             {
                 // The connection is closed straight after login.
-                rtn = (Class103.eCommandResult.Ok == m_103.Login(Password));
+                rtn = (Class103.eCommandResult.Success == m_103.Login(Password));
                 m_103.CloseConnection();
             }
             return rtn;
@@ -253,7 +251,7 @@ namespace CE
             Class103 m_103;
             if ((m_103 = CreateConnection(udpUse, udpAddress, udpPort)) != null)
             {
-                rtn = (Class103.eCommandResult.Ok == m_103.Logout());
+                rtn = (Class103.eCommandResult.Success == m_103.Logout());
                 m_103.CloseConnection();
             }
             return rtn;
@@ -268,7 +266,7 @@ namespace CE
                 m_103.Password = Password;
                 // The restart result is not checked, so the caller cannot tell whether the relay
                 // accepted it.
-                m_103.Restart(Class103.eRestartType.Warm);
+                m_103.Restart(Class103.eRestartType.Warmstart);
                 m_103.CloseConnection();
             }
         }
@@ -280,7 +278,7 @@ namespace CE
             Dictionary<string, string> xDict = new Dictionary<string, string>();
             if ((m_103 = CreateConnection(udpUse, udpAddress, udpPort)) != null)
             {
-                if (m_103.GetSystemInfo(out xDict) == Class103.eCommandResult.Ok)
+                if (m_103.GetSystemInfo(out xDict) == Class103.eCommandResult.Success)
                 {
                     String destFile = DestFolder + "\\SysInfo.ini";
                     // WriteAllText overwrites any existing SysInfo.ini so stale keys do not

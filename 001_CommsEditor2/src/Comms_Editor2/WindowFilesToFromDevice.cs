@@ -13,6 +13,7 @@ using System.Windows.Controls;
 
 namespace Comms_Editor2
 {
+#if !COMMS_EDITOR2 // Comms_Editor2 builds 004's FilesToFromDevice and SendFilesToDevice, and this GetFilesFromDevice
     /// <summary>
     /// Interaction logic for WindowFilesToFromDevice.xaml
     /// </summary>
@@ -251,6 +252,7 @@ namespace Comms_Editor2
 
         }
     }
+#endif
     public class GetFilesFromDevice : FilesToFromDevice
     {
         private bool m_GetDefaultFiles;
@@ -289,9 +291,9 @@ namespace Comms_Editor2
             {
                 comms.ReceiveDataProgressUpdateEvent += ReceivedProgressUpdateEvent;
 
-                if (comms.GetFile(SourceName, out Buffer) == Class103.eCommandResult.None)
+                if (comms.GetFile(SourceName, out Buffer) == Class103.eCommandResult.Success)
                 {
-                    // Writing happens only on a command result of None; any other result leaves
+                    // Writing happens only on a command result of Success; any other result leaves
                     // the target file untouched.
                     File.WriteAllBytes(TargetName, Buffer);
                     bReturnValue = true;
@@ -370,6 +372,7 @@ namespace Comms_Editor2
             e.Result = FilesSuccess;
         }
     }
+#if !COMMS_EDITOR2
     public class SendFilesToDevice : FilesToFromDevice
     {
         string _Password;
@@ -504,4 +507,5 @@ namespace Comms_Editor2
             }
         }
     }
+#endif
 }
