@@ -22,7 +22,7 @@ namespace SolmeRen
         {
             // Load the node type configuration file.
 
-            string path = Path.GetDirectoryName(Application.ExecutablePath);
+            string path = SolmeRenPaths.ApplicationDirectory;
             string configFile = Path.Combine(path, Properties.Resources.ConfigFileName);
             XmlDocument configFileContents = new XmlDocument();
             // If the file is missing or cannot be parsed, registeredNodeTypes stays null. After

@@ -18,11 +18,12 @@ namespace SolmeRen
 
         /// <summary>
         /// The application, template and capabilities folders are resolved once per process,
-        /// relative to the executable's folder.
+        /// relative to the executable's folder (SolmeRen.exe's, also when another process hosts
+        /// it).
         /// </summary>
         static SolmeRenPaths()
         {
-            appDir = System.IO.Path.GetDirectoryName(Application.ExecutablePath);
+            appDir = System.IO.Path.GetDirectoryName(typeof(SolmeRenPaths).Assembly.Location);
             templateDir = System.IO.Path.Combine(appDir, Properties.Resources.TemplateFolder);
             capabilitiesDir = System.IO.Path.Combine(appDir, Properties.Resources.CapabilitiesFolder);
         }

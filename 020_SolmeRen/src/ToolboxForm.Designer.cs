@@ -543,5 +543,6 @@ namespace SolmeRen
 
         private string[] CommandLineArguments;
         private string _helpFilePath;
+        private bool _activatingMdiChild;
     }
 }

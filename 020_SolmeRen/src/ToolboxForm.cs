@@ -288,10 +288,14 @@ namespace SolmeRen
 
         private void ToolboxForm_MdiChildActivate(object sender, EventArgs e)
         {
-            if (ActiveMdiChild != null)
+            // Mono raises MdiChildActivate again from Activate, even for the active child, so the
+            // handler does not re-enter itself.
+            if (ActiveMdiChild != null && !_activatingMdiChild)
             {
+                _activatingMdiChild = true;
                 Form activeForm = ActiveMdiChild;
                 activeForm.Activate();
+                _activatingMdiChild = false;
             }
         }
 

@@ -9,18 +9,13 @@ using System.Drawing;
 
 using SolmeRen.SolmeRenTasks;
 using SolmeRen.Station;
-using SolmeRen.Settings;
-using SolmeRen.Station.Cid;
 using SolmeRen.Compile;
 using Fenlelio.Settings;
-using Fenlelio.Settings.Comparison;
-using Fenlelio.MelreVo;
-using Fenlelio.CalmeNix;
+using Fenlelio;
 using Fenlelio.SolmeRen.Templates;
-using Fenlelio.SolmeRen.DeviceSync;
 using Fenlelio.Comms.Utils;
 using Fenlelio.SolmeRen.DeviceIndex;
-using Fenlelio.ImportScl;
+using Fenlelio.ImportScd;
 
 #endregion
 
@@ -64,7 +59,7 @@ namespace SolmeRen
 				base.Text = value;
 				// Renaming writes straight back to the XML "name" attribute, so the project
 				// document stays in step with the label.
-				_solmeRenNode.XmlNode.SetXmlAttribute("name", value);
+				CalmeNix.SetXmlAttribute(_solmeRenNode.XmlNode, "name", value);
 			}
 		}
 
@@ -107,7 +102,7 @@ namespace SolmeRen
 		  ImageKey = _solmeRenNode.NodeType.ImageKey;
 		  // Assigning Text goes through the setter above and writes the same name back to the
 		  // node.
-		  Text = _solmeRenNode.XmlNode.GetXmlAttribute("name");
+		  Text = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "name");
 		  
 		  PopulateListViewSubItemsFromXmlNode(SolmeRenNode.XmlNode, SolmeRenNode.NodeType);
 		}
@@ -127,10 +122,10 @@ namespace SolmeRen
 				switch (subItem.Name)
 				{
 					case "author":
-						subItem.Text = this.XmlNode.GetXmlAttribute("author");
+						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "author");
 						break;
 					case "comment":
-						subItem.Text = this.XmlNode.GetXmlAttribute("comment");
+						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "comment");
 						break;
 					case "lastModified":
 						subItem.Text = GetLastModifiedTimeStamp();
@@ -139,10 +134,10 @@ namespace SolmeRen
 						subItem.Text = GetItemStatus();
 						break;
 					case "iedName":
-						subItem.Text = this.XmlNode.GetXmlAttribute("iedName");
+						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "iedName");
 						break;
           case "mlfb":
-            string templateName = this.XmlNode.GetXmlAttribute("templateName");
+            string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
             int slashPos = templateName.LastIndexOf('\\');
             // LastIndexOf returns -1 when there is no backslash, so Substring(0) keeps the whole
             // name; the test itself always holds, because an index is never past Length.
@@ -238,7 +233,7 @@ namespace SolmeRen
       string pathToScdFile = ProjectFileUtilities.GetFullPathToAssociatedScdFile(_solmeRenPaths.ProjectDirectory, XmlNode);
       if ((string.IsNullOrEmpty(pathToScdFile) == false) && (File.Exists(pathToScdFile) == true))
       {
-        string iedName = XmlNode.GetXmlAttribute("iedName");
+        string iedName = CalmeNix.GetXmlAttribute(XmlNode, "iedName");
         string subnet;
         string subnetType;
         if (SclFileUtilities.GetIpAddressConfigurationFromSclFile(pathToScdFile, iedName, out ipAddress, out subnet, out subnetType) == false)
@@ -293,7 +288,7 @@ namespace SolmeRen
 
 			}
 
-			string templateName = this.XmlNode.GetXmlAttribute("templateName");
+			string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
 			// The full template name, including its folder, is added after the columns, while the
 			// MLFB column holds only the part after the last backslash.
 			if (templateName != string.Empty)
@@ -310,11 +305,11 @@ namespace SolmeRen
 		{
 			// The stored attribute is the baseline; a newer file inside the device folder
 			// overrides it, so edits made outside the tool still show.
-			DateTime lastModifiedTimeStamp = this.XmlNode.GetXmlAttribute("lastModified").ConvertDateTimeFromAttributeFormat();
+			DateTime lastModifiedTimeStamp = CalmeNix.ConvertDateTimeFromAttributeFormat(CalmeNix.GetXmlAttribute(this.XmlNode, "lastModified"));
 			string timeStamp = lastModifiedTimeStamp.ToString();
 
 			// Only nodes with a folder attribute have files on disk to check.
-			if (this.XmlNode.GetXmlAttribute("folder") != string.Empty)
+			if (CalmeNix.GetXmlAttribute(this.XmlNode, "folder") != string.Empty)
 			{
 				string pathToDeviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, this.XmlNode);
 				DateTime fileTime =
@@ -337,7 +332,7 @@ namespace SolmeRen
 			// GetToolTipText then leaves out.
 			if (Name == "FenlelioDevice")
 			{
-				string templateName = this.XmlNode.GetXmlAttribute("templateName");
+				string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
 
 				string pathToDeviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, this.XmlNode);
 				string pathToTemplateFolder = Path.Combine(SolmeRenPaths.TemplateDirectory, templateName);
@@ -395,8 +390,8 @@ namespace SolmeRen
 			bool differs = false;
 			status = string.Empty;
 
-			string templateVersion = _solmeRenNode.XmlNode.GetXmlAttribute("templateVersion");
-			string templateRevision = _solmeRenNode.XmlNode.GetXmlAttribute("templateRevision");
+			string templateVersion = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "templateVersion");
+			string templateRevision = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "templateRevision");
 
 			int xmlTemplateVersionNumber;
 			// A missing or unparsable version parses to 0, so a device without the attribute

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+
+namespace SolmeRen.SolmeRenTasks.InternalTasks
+{
+    /// <summary>
+    /// The internal tasks the program offers, found by the internalName that the config's
+    /// InternalTask elements give.
+    /// </summary>
+    internal class InternalTaskMethods
+    {
+        private List<InternalTaskMethod> _methods = new List<InternalTaskMethod>();
+
+        /// <summary>
+        /// Returns the task registered under the name (case-sensitive), or null when there is none.
+        /// </summary>
+        public InternalTaskMethod FindTask(string internalName)
+        {
+            return _methods.Find(method => method.MethodName == internalName);
+        }
+    }
+}
