@@ -58,7 +58,7 @@ namespace Fenlelio.SolmeRen.Templates
                     String newString = Regex.Replace(ThePath, String.Format("^{0}", Regex.Escape(m_TemplateDirectory)), "");
 
                     // CLEAN UP
-                    String SimplifiedDirectory = newString.Trim('\\');
+                    String SimplifiedDirectory = newString.Trim('\\', Path.DirectorySeparatorChar);
 
                     // create new mapping
                     m_TemplateList.Add(new DeviceTemplateMapping(m_TemplateDirectory, SimplifiedDirectory, CapabilityFilesLocation));
