@@ -16,7 +16,7 @@ namespace Fenlelio.Tests
     {
         static readonly string BinDir = Path.GetDirectoryName(typeof(LogicTests).Assembly.Location);
 
-        static string NewDir()
+        internal static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
@@ -24,7 +24,7 @@ namespace Fenlelio.Tests
         }
 
         // Start and Block come into the logic from the device, Trip goes out to it.
-        static string WriteTemplate(string dir)
+        internal static string WriteTemplate(string dir)
         {
             string path = Path.Combine(dir, "LogicTemplate.rlet");
             File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><device>" +
@@ -37,7 +37,7 @@ namespace Fenlelio.Tests
 
         // Trip = latch(set: timer(Start AND NOT Block), reset: Block); a counter of trips drives an
         // internal signal. The faulty one leaves the AND gate's second input open.
-        static ProjectFile Project(bool faulty)
+        internal static ProjectFile Project(bool faulty)
         {
             ProjectFileDiagram d = new ProjectFileDiagram("Main logic", "Main");
             d.Objects.Add(new ProjectFileLogicOutput(8, 400, 10, "", "Trip", eInputOutputClass.device, "Trip", true));

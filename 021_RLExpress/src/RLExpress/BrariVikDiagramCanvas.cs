@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using Fenlelio.Controls;
 using Fenlelio.RLD;
 using Fenlelio.LogicProjectFile;
-using Fenlelio.Global.BrariVikResources;
-using Fenlelio.MideFen;
+using Fenlelio.BrariVik.Global;
+using Fenlelio;
 
 namespace RLExpress
 {
@@ -244,11 +244,11 @@ namespace RLExpress
 				{
 					ProjectFileLogicInputOutput LOInputOutput = (ProjectFileLogicInputOutput)Roblet.LogicObject;
 					oTitle = string.Format("Signal: {0}", ((ProjectFileLogicUserBase)LOInputOutput).UserName);
-					if (LOInputOutput.InputOutputClass == eInputOutputClass.Signal)
+					if (LOInputOutput.InputOutputClass == eInputOutputClass.device)
 					{
 						oMessage = "Device signal.";
 					}
-					else if (LOInputOutput.InputOutputClass == eInputOutputClass.InternalSignal)
+					else if (LOInputOutput.InputOutputClass == eInputOutputClass.user)
 					{
 						oMessage = "This signal is internal to the logic scheme.";
 					}

@@ -46,8 +46,18 @@ namespace RLExpress {
             // The grid label is "Name", but the value is read from and written to UserName on the
             // wrapped signal.
             get { return m_InternalSignal.UserName; }
-            set { m_InternalSignal.UserName = value; }
+            set { m_OldName = m_InternalSignal.UserName; m_InternalSignal.UserName = value; }
         }
+
+        /// <summary>
+        /// The name before the last change through Name. Mono's property grid passes the new value
+        /// as the change event's OldValue, so the rename handler reads the old name here.
+        /// </summary>
+        [Browsable(false)]
+        public string OldName {
+            get { return m_OldName; }
+        }
+        private string m_OldName;
 
         public BrariVikInternalSignalProperties(ProjectFileLogicInputOutput LogicObject) : base(LogicObject) { }
     }

@@ -4,7 +4,6 @@ using System.Drawing;
 
 using Fenlelio.LogicProjectFile;
 using Fenlelio.Controls;
-using LogicCompilerEngine;
 
 namespace RLExpress
 {

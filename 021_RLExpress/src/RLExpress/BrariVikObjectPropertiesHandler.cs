@@ -22,9 +22,9 @@ namespace RLExpress {
                 ProjectFileLogicInputOutput objIO = (ProjectFileLogicInputOutput)LogicBase;
                 // Both signal kinds share one object type, so InputOutputClass decides which grid
                 // is built.
-                if (objIO.InputOutputClass == eInputOutputClass.External) {
+                if (objIO.InputOutputClass == eInputOutputClass.device) {
                     LogicObject = new BrariVikExternalSignalProperties(objIO);
-                } else if (objIO.InputOutputClass == eInputOutputClass.Internal) {
+                } else if (objIO.InputOutputClass == eInputOutputClass.user) {
                     LogicObject = new BrariVikInternalSignalProperties(objIO);
                 }
             } else if (LogicBase is ProjectFileLogicTimer) {

@@ -1,6 +1,5 @@
 using System;
-using Fenlelio.BrariVik.Compiler.Settings;
-using Fenlelio.MideFen;
+using Fenlelio;
 using Fenlelio.LogicTemplateFile;
 using Fenlelio.SolmeRen.Templates;
 using System.IO;
@@ -35,6 +34,8 @@ namespace RLExpress
         } 
 
         public static string Title { get { return m_Options.Title; } }
+
+        public static string TemplatesDirectory { get { return m_Options.TemplatesDirectory; } }
 
         public static string DeviceFullname 
         { 
@@ -95,7 +96,9 @@ namespace RLExpress
         public static void SetStartupOptions(BrarivikExpressStartOptions StartOptions)
         {
             m_Options = new BrarivikExpressOptions(StartOptions);
-            Filename = StartOptions.Filename;
+            // With no scheme file given, the form's Load picks its default.
+            if (StartOptions.Filename != String.Empty)
+                Filename = StartOptions.Filename;
         }
 
         private static string m_DeviceTemplateCachePath;

@@ -104,11 +104,11 @@ namespace RLExpress
 
             // Internal inputs and outputs share one geometry; only external ones differ by
             // direction.
-            if (ObjectToDraw.InputOutputClass == eInputOutputClass.INTERNAL)
+            if (ObjectToDraw.InputOutputClass == eInputOutputClass.user)
             {
                 objGeometry = new BrariVikInternalSignalGeometry(ObjectToDraw, GraphicsContext, FullObject);
             }
-            else if (ObjectToDraw.InputOutputClass == eInputOutputClass.EXTERNAL)
+            else if (ObjectToDraw.InputOutputClass == eInputOutputClass.device)
             {
                 objGeometry = new BrariVikExternalInputGeometry(ObjectToDraw, GraphicsContext, FullObject);
             }
@@ -120,11 +120,11 @@ namespace RLExpress
         {
             BrariVikGeometry objGeometry = null;
 
-            if (ObjectToDraw.InputOutputClass == eInputOutputClass.INTERNAL)
+            if (ObjectToDraw.InputOutputClass == eInputOutputClass.user)
             {
                 objGeometry = new BrariVikInternalSignalGeometry(ObjectToDraw, GraphicsContext, FullObject);
             }
-            else if (ObjectToDraw.InputOutputClass == eInputOutputClass.EXTERNAL)
+            else if (ObjectToDraw.InputOutputClass == eInputOutputClass.device)
             {
                 objGeometry = new BrariVikExternalOutputGeometry(ObjectToDraw, GraphicsContext, FullObject);
             }

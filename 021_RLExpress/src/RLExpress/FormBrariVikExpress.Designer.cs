@@ -1,7 +1,6 @@
  using System;
  using System.Drawing;
  using System.Windows.Forms;
- using Fenlelio.Controls.DrawingCanvas;
  using Fenlelio.LogicProjectFile;
 
 namespace RLExpress
@@ -58,7 +57,7 @@ namespace RLExpress
 			this.vDiagramScroll = new System.Windows.Forms.VScrollBar();
 			this.hDiagramScroll = new System.Windows.Forms.HScrollBar();
 			this.ContentPanel = new System.Windows.Forms.Panel();
-			this.m_DiagramEditor = new Fenlelio.Controls.DrawingCanvas.BrariVikDiagramCanvas();
+			this.m_DiagramEditor = new RLExpress.BrariVikDiagramCanvas();
 			this.ToolStripMain.SuspendLayout();
 			this.ContentPanel.SuspendLayout();
 			this.SuspendLayout();

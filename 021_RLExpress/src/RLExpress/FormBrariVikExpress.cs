@@ -6,7 +6,6 @@ using Fenlelio;
 using Fenlelio.Controls;
 using Fenlelio.Notification;
 using Fenlelio.BrariVik.Global;
-using Fenlelio.Controls.DrawingCanvas;
 using Fenlelio.RLD;
 using Fenlelio.LogicTemplateFile;
 using Fenlelio.LogicProjectFile;
@@ -376,7 +375,7 @@ namespace RLExpress
 				// A 1x1 bitmap supplies a Graphics object so the geometry can be measured without
 				// drawing on screen.
 				g = Graphics.FromImage(new Bitmap(1, 1));
-                Fenlelio.BrariVik.Drawing.DiagramDrawing.GetBrariVikGeometry(g, newObject);
+                DiagramDrawing.GetBrariVikGeometry(g, newObject);
 				ObjectList.Add(newObject);
 			}
 		}

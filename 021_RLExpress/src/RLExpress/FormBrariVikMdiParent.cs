@@ -319,7 +319,7 @@ namespace RLExpress
                 {
                     // The rename and merge prompts run before the user signal list is rebuilt, so
                     // the tree shows the names as they stand after the user's answers.
-                    HandleUserNameChangeOfBinaryInputOutput(SelectedSignal.InternalSignal, (string) e.OldValue);
+                    HandleUserNameChangeOfBinaryInputOutput(SelectedSignal.InternalSignal, SelectedSignal.OldName);
                     BrariVikRequests.UpdateUserSignalsRequest(this);
                 }
             }
@@ -394,7 +394,7 @@ namespace RLExpress
         private void HandleUserNameChangeOfBinaryInputOutput(ProjectFileLogicInputOutput InputOutput, string OldName)
         {
             // The property grid has already written the new name into the object, so the old name
-            // comes only from the change event.
+            // comes only from the caller.
             string NewName = InputOutput.UserName;
 
             List<ProjectFileLogicInputOutput> MatchingIOs = new List<ProjectFileLogicInputOutput>();
@@ -407,7 +407,7 @@ namespace RLExpress
                 {
                     ProjectFileLogicInputOutput IO = (ProjectFileLogicInputOutput)Obj.LogicObject;
 
-                    if (IO.InputOutputClass != eInputOutputClass.Analog)
+                    if (IO.InputOutputClass != eInputOutputClass.device)
                     {
                         if (IO.UserName == OldName)
                         {
@@ -429,7 +429,7 @@ namespace RLExpress
 
 
             //Check for Analogs
-            if (InputOutput.InputOutputClass == eInputOutputClass.Analog) return;
+            if (InputOutput.InputOutputClass == eInputOutputClass.device) return;
 
 
             //Confirm the rename all
@@ -675,9 +675,11 @@ namespace RLExpress
         /// </summary>
         private void ToolButtonSelectDevice_Click(object sender, EventArgs e)
         {
-            // The same fixed directory is set as the project tree's TemplateDirectory in the
-            // designer.
-            string templateDirectory = "C:\\Program Files\\Fenlelio Protection\\Cyteno Manager\\Templates";
+            // The templates folder given with -I, the one LogicTemplate reads the chosen device
+            // from; without -I, the same fixed directory the designer sets as the project tree's
+            // TemplateDirectory.
+            string templateDirectory = BrarivikExpressState.TemplatesDirectory != string.Empty ? BrarivikExpressState.TemplatesDirectory :
+                "C:\\Program Files\\Fenlelio Protection\\Cyteno Manager\\Templates";
 
             // Only templates matching "BrariVik Express" are offered.
             FormDeviceTemplateSelect deviceTemplateSelect = new FormDeviceTemplateSelect(templateDirectory, new string[] { "BrariVik Express" }, BrarivikExpressState.CapabilitiesLocation);

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Reflection;
 using Fenlelio.BrariVik.Compiler;
-using Fenlelio.BrariVik.Compiler.Settings;
 using Fenlelio.RLD;
 using Fenlelio.LogicProjectFile;
 using Fenlelio.Notification;

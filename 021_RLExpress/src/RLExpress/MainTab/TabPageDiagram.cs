@@ -5,8 +5,8 @@ using RLExpress.ProjectTree;
 using Fenlelio.Controls;
 using Fenlelio.RLD;
 using Fenlelio.LogicProjectFile;
-using Fenlelio.Global.BrariVikResources;
-using Fenlelio.MideFen;
+using Fenlelio.BrariVik.Global;
+using Fenlelio;
 using Fenlelio.LogicTemplateFile;
 
 namespace RLExpress.MainTab

@@ -220,7 +220,7 @@ namespace RLExpress.ProjectTree
             TreeNodeSystemIO newNode;
 
             //Add outputs first.
-            foreach (Fenlelio.LogicTemplateFile.SchemeIOTemplateIO signal in Fenlelio.LogicTemplateFile.LogicTemplate.GetIOListOrEmpty(DeviceTemplate, Fenlelio.LogicTemplateFile.eIOTemplateIOType.Outputs))
+            foreach (Fenlelio.LogicTemplateFile.SchemeIOTemplateIO signal in Fenlelio.LogicTemplateFile.LogicTemplate.GetIOListOrEmpty(DeviceTemplate, Fenlelio.LogicTemplateFile.eIOTemplateIOType.Sink))
             {
                 groups = new List<string>();
                 groups.AddRange(signal.Groups);
@@ -232,7 +232,7 @@ namespace RLExpress.ProjectTree
             }
 
             //Do the same with the Scheme inputs
-            foreach (Fenlelio.LogicTemplateFile.SchemeIOTemplateIO signal in Fenlelio.LogicTemplateFile.LogicTemplate.GetIOListOrEmpty(DeviceTemplate, Fenlelio.LogicTemplateFile.eIOTemplateIOType.Inputs))
+            foreach (Fenlelio.LogicTemplateFile.SchemeIOTemplateIO signal in Fenlelio.LogicTemplateFile.LogicTemplate.GetIOListOrEmpty(DeviceTemplate, Fenlelio.LogicTemplateFile.eIOTemplateIOType.Source))
             {
                 groups = new List<string>();
                 groups.AddRange(signal.Groups);
@@ -630,7 +630,7 @@ namespace RLExpress.ProjectTree
         private ProjectFileLogicBase CreateTypeFromUserSignalNode(TreeNodeUserLinkableOutput SignalNode)
         {
             ProjectFileLogicBase newFile = new ProjectFileLogicInput(0, 0, 0, "", SignalNode.UserFriendlyName,
-                eInputOutputClass.User, "", false);
+                eInputOutputClass.user, "", false);
 
             return newFile;
         }
@@ -647,12 +647,12 @@ namespace RLExpress.ProjectTree
             {
                 case TreeNodeSystemIO.eSystemType.input:
                     returnVal = new ProjectFileLogicInput(0, 0, 0, "", SystemIONode.FriendlyName,
-                        eInputOutputClass.Device, "", false);
+                        eInputOutputClass.device, "", false);
                     break;
 
                 case TreeNodeSystemIO.eSystemType.output:
                     returnVal = new ProjectFileLogicOutput(0, 0, 0, "", SystemIONode.FriendlyName,
-                        eInputOutputClass.Device, "", false);
+                        eInputOutputClass.device, "", false);
                     break;
 
                 default:
@@ -683,7 +683,7 @@ namespace RLExpress.ProjectTree
                     break;
                 case "Input":
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Input");
-                    returnVal = new ProjectFileLogicInput(0, 0, 0, "", uniqueName, eInputOutputClass.User, "", false);
+                    returnVal = new ProjectFileLogicInput(0, 0, 0, "", uniqueName, eInputOutputClass.user, "", false);
                     break;
                 case "Label":
                     returnVal = new ProjectFileLogicLabel(0, 0, 0, "", "New Label");
@@ -700,7 +700,7 @@ namespace RLExpress.ProjectTree
                     break;
                 case "Output":
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Output");
-                    returnVal = new ProjectFileLogicOutput(0, 0, 0, "", uniqueName, eInputOutputClass.User, "", false);
+                    returnVal = new ProjectFileLogicOutput(0, 0, 0, "", uniqueName, eInputOutputClass.user, "", false);
                     break;
                 case "Pickup/Dropoff Timer":
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Timer");
@@ -839,14 +839,9 @@ namespace RLExpress.ProjectTree
 
         private void BrariVikProjectTree_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
-            // Renaming is cancelled by default and allowed only for diagram nodes, so the fixed
-            // root and item nodes keep their captions.
-            e.CancelEdit = true;
-
-            if (e.Node.GetType() == typeof(TreeNodeLogicDiagram))
-            {
-                e.CancelEdit = false;
-            }
+            // Renaming is allowed only for diagram nodes, so the fixed root and item nodes keep
+            // their captions. Set once: under Mono, setting CancelEdit to true ends the edit at once.
+            e.CancelEdit = e.Node.GetType() != typeof(TreeNodeLogicDiagram);
         }
         private void BrariVikProjectTree_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
@@ -948,7 +943,7 @@ namespace RLExpress.ProjectTree
 
                         // Only user-class outputs become scheme signals. Device signals and user
                         // inputs are left out.
-                        if (ionode.InputOutputClass == eInputOutputClass.User)
+                        if (ionode.InputOutputClass == eInputOutputClass.user)
                         {
                             if (ionode is ProjectFileLogicOutput)
                             {

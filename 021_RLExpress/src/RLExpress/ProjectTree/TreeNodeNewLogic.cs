@@ -5,15 +5,11 @@ using Fenlelio.LogicProjectFile;
 using Fenlelio.RLD;
 
 using Fenlelio.LogicTemplateFile;
-using CommandLine;
 using Fenlelio.Controls.TabControlSplit;
-using LogicCompilerEngine;
-using Fenlelio.MideFen.Structures;
-using Fenlelio.MideFen;
+using Fenlelio;
 using Fenlelio.SolmeRen.Templates;
 using Fenlelio.Notification;
-using Fenlelio.Notification.Callbacks;
-using Fenlelio.BrariVik.Global.BrariVikResources;
+using Fenlelio.BrariVik.Global;
 
 namespace RLExpress.ProjectTree
 {
@@ -50,32 +46,32 @@ namespace RLExpress.ProjectTree
                     break;
                 case "And Gate":
                     {
-                        m_ObjectType = eBrariVikObjectType.AndGate;
+                        m_ObjectType = eBrariVikObjectType.And;
                     }
                     break;
                 case "Or Gate":
                     {
-                        m_ObjectType = eBrariVikObjectType.OrGate;
+                        m_ObjectType = eBrariVikObjectType.Or;
                     }
                     break;
                 case "XOr Gate":
                     {
-                        m_ObjectType = eBrariVikObjectType.XOrGate;
+                        m_ObjectType = eBrariVikObjectType.Xor;
                     }
                     break;
                 case "Not Gate":
                     {
-                        m_ObjectType = eBrariVikObjectType.NotGate;
+                        m_ObjectType = eBrariVikObjectType.Not;
                     }
                     break;
                 case "Pickup/Dropoff Timer":
                     {
-                        m_ObjectType = eBrariVikObjectType.PickupDropoffTimer;
+                        m_ObjectType = eBrariVikObjectType.PDTimer;
                     }
                     break;
                 case "Set/Reset Latch":
                     {
-                        m_ObjectType = eBrariVikObjectType.SetResetLatch;
+                        m_ObjectType = eBrariVikObjectType.Latch;
                     }
                     break;
                 case "Counter":

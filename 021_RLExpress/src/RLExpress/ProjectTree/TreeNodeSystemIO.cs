@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 
 using Fenlelio.LogicProjectFile;
-using Fenlelio.Global.BrariVikResources;
+using Fenlelio.BrariVik.Global;
 
 namespace RLExpress.ProjectTree
 {
