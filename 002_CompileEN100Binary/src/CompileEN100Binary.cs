@@ -16,7 +16,7 @@ namespace CompileEN100Binary
         public const int    COMPILE_EN100_ERROR                    =-1;
         public const int    COMPILE_FAILED_TO_FIND_CREATE_MAP_FUNCTION = -3;
         public const int    COMPILE_LOADING_CHR_FILE_FAILED        = -4;
-        public const int    COMPILE_UNLOADING_CHR_FILE_FAILED      = 5;
+        public const int    COMPILE_UNLOADING_CHR_FILE_FAILED      =-5;
         public const int    COMPILE_CHR_FILE_NOT_FOUND             = -6;
    
         public const int    IXD_FILE_NOT_SPECIFIED                = -10;
