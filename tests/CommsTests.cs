@@ -161,9 +161,10 @@ namespace Fenlelio.Tests
         }
             /// <summary>
         /// Runs Action on the message loop and pumps until Done, answering every message box that
-        /// opens with Yes (a timer, so that it also fires inside a message box's own loop).
+        /// opens with Yes (a timer, so that it also fires inside a message box's own loop). Tick,
+        /// when given, runs on each timer tick too (to drive other dialogs).
         /// </summary>
-        internal static void RunAnsweringYes(Control Owner, Action Action, Func<bool> Done)
+        internal static void RunAnsweringYes(Control Owner, Action Action, Func<bool> Done, Action Tick = null)
         {
             using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 })
             {
@@ -173,6 +174,7 @@ namespace Fenlelio.Tests
                     {
                         open.DialogResult = DialogResult.Yes;
                     }
+                    Tick?.Invoke();
                 };
                 answer.Start();
                 if (Owner.Handle != IntPtr.Zero)

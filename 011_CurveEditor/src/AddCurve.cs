@@ -456,8 +456,8 @@ namespace CurveEditor
             this.Graph.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 
             this.Graph.AxisTitleFont = new Font("Arial", 14);
-            this.Graph.XAxisType = GraphControl.GraphControl.AxisType.Double;
-            this.Graph.YAxisType = GraphControl.GraphControl.AxisType.Double;
+            this.Graph.XAxisType = GraphControl.GraphControl.AxisType.Log;
+            this.Graph.YAxisType = GraphControl.GraphControl.AxisType.Log;
             this.Graph.XAxisTitle = "x Multiple of Setting";
             this.Graph.YAxisTitle = "Time (s)";
             // These axis limits apply before the first AutoSizeChartToFitData call. With zoom and

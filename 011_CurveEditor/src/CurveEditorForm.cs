@@ -451,7 +451,7 @@ namespace CurveEditor
                     PointList CurveToDraw;
                     ClipPointsOutsideOperateTimeRange(rPtsWithSettings, false, out CurveToDraw);
                     LineItem ln = new LineItem(RESET_CURVE_NAME, Color.Red, CurveToDraw);
-                    ln.PointMarkerType = LineItem.PointMarker.XCross;
+                    ln.PointMarkerType = LineItem.PointMarker.Cross;
                     ln.ShowPointMarkers = DisplayPlottedCurvePointsMenuItem.Checked;
                     Graph.Lines.Add(ln);
                 }
@@ -472,7 +472,7 @@ namespace CurveEditor
                     ClipPointsOutsideOperateTimeRange(CurveToDraw, true, out CurveToDraw);
 
                     LineItem ln = new LineItem(OPERATE_CURVE_NAME, Color.Red, CurveToDraw);
-                    ln.PointMarkerType = LineItem.PointMarker.XCross;
+                    ln.PointMarkerType = LineItem.PointMarker.Cross;
                     ln.ShowPointMarkers = DisplayPlottedCurvePointsMenuItem.Checked;
                     Graph.Lines.Add(ln);
                 }
@@ -1485,7 +1485,9 @@ namespace CurveEditor
             {
                 return;
             }
-            UpdateCurveFromDataTables();
+            // Run after the grid has finished committing its cell: accepting the changes while the
+            // grid still moves its current cell makes Mono's DataGridView fail.
+            BeginInvoke(new MethodInvoker(UpdateCurveFromDataTables));
 
         }
         private void opreateCurveDataGridView_KeyDown(object sender, KeyEventArgs e)

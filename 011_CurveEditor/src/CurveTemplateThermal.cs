@@ -41,7 +41,7 @@ namespace CurveEditor
         /// <summary>
         /// Get the template curve points for this curve template.
         /// </summary>
-        public GraphControl.PointList GetTemplateCurvePoints()
+        public PointList GetTemplateCurvePoints()
         {
             // Generate standard thermal curve.
             return m_Curve.GetCurvePoints(m_Start, m_End, m_Step);
@@ -50,7 +50,7 @@ namespace CurveEditor
         /// <summary>
         /// Get the reset template curve points for this curve template.
         /// </summary>
-        public GraphControl.PointList GetTemplateCurveResetPoints()
+        public PointList GetTemplateCurveResetPoints()
         {
             // This template has no reset curve, so callers must handle a null result.
             return null;

@@ -3,16 +3,6 @@ using GraphControl;
 
 namespace CurveEditor
 {
-    public interface ICurvePointsGenerator
-    {
-        PointList GetCurvePoints(double Start, double End, double Step);
-        PointList GetCurveResetPoints(double Start, double End, double Step);
-    }
-
-    public interface ICurveTemplateProvider
-    {
-        List<ICurveTemplate> CurveTemplates { get; }
-    }
     public interface ICurveTemplate
     {
         /// <summary>

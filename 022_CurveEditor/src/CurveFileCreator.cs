@@ -15,19 +15,16 @@ namespace CurveEditor
         private const double ONE_MILLISECOND = 0.001000;
         private CultureInfo GB_Culture = new CultureInfo("en-GB");
 
-        public bool GenerateCurveFile(GraphPoint[] OperateCurvePoints, double InstOpTime, double MaxOperateLevel, double StepSize, double MaxMultiplier, FilePropertiesClass FileProperties, string Filename)
+        public bool GenerateCurveFile(GraphPoint[] OperateCurvePoints, double InstOpTime, double MaxOperateLevel, double StepSize, double MaxMultiplier, FilePropertiesClass FileProperties, StreamWriter sw, string Filename)
         {
             bool blRetVal = false;
             uint Target;
             string TxtCurve = this.CreateCurveFileStrings(OperateCurvePoints, InstOpTime, MaxOperateLevel, StepSize, MaxMultiplier, out Target);
             if (TxtCurve != "")
             {
-                using (StreamWriter sw = new StreamWriter(Filename))
                 {
                     try
                     {
-                        // This timestamp goes into the header and is also set on the file below,
-                        // so the header and the file system agree.
                         FileProperties.FileModifiedDate = DateTime.Now;
 
                         sw.WriteLine(";-----------------------------------------------------");
@@ -54,17 +51,8 @@ namespace CurveEditor
                     }
                     finally
                     {
-                        sw.Close();
-                        sw.Dispose();
-
-                        // Runs after the stream is closed, so the writer's own later updates
-                        // cannot overwrite the times set here.
-                        if (FileProperties.FileModifiedDate != DateTime.MinValue)
-                        {
-                            Directory.SetCreationTime(Filename, FileProperties.FileModifiedDate);
-                            Directory.SetLastAccessTime(Filename, FileProperties.FileModifiedDate);
-                            Directory.SetLastWriteTime(Filename, FileProperties.FileModifiedDate);
-                        }
+                        // The caller owns the writer (a file or a memory stream) and closes it.
+                        sw.Flush();
                     }
                 }
             }
@@ -87,7 +75,7 @@ namespace CurveEditor
 
         /*---------------------------------------------------------------------*/
         public bool GenerateCurveFile(GraphPoint[] OperateCurvePoints, double InstOpTime, double MaxOperateLevel,
-                double StepSize, double MaxMultiplier, FilePropertiesClass FileProperties, string Filename,
+                double StepSize, double MaxMultiplier, FilePropertiesClass FileProperties, StreamWriter sw, string Filename,
                                         GraphPoint[] ResetCurvePoints)
         {
             bool blRetVal = false;
@@ -103,7 +91,6 @@ namespace CurveEditor
             // their section headers.
             if (TxtCurve != "" && TxtRstCurve != "")
             {
-                using (StreamWriter sw = new StreamWriter(Filename))
                 {
                     try
                     {
@@ -137,15 +124,8 @@ namespace CurveEditor
                     }
                     finally
                     {
-                        sw.Close();
-                        sw.Dispose();
-
-                        if (FileProperties.FileModifiedDate != DateTime.MinValue)
-                        {
-                            Directory.SetCreationTime(Filename, FileProperties.FileModifiedDate);
-                            Directory.SetLastAccessTime(Filename, FileProperties.FileModifiedDate);
-                            Directory.SetLastWriteTime(Filename, FileProperties.FileModifiedDate);
-                        }
+                        // The caller owns the writer (a file or a memory stream) and closes it.
+                        sw.Flush();
                     }
                 }
             }

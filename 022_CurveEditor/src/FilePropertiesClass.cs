@@ -58,5 +58,15 @@ namespace CurveEditor
             ProjectFile = string.Empty;
             FileModifiedDate = DateTime.MinValue;
         }
+
+        public void CopyFrom(FilePropertiesClass Source) {
+            Company = Source.Company;
+            Author = Source.Author;
+            Version = Source.Version;
+
+            ProjectModifiedDate = Source.ProjectModifiedDate;
+            ProjectFile = Source.ProjectFile;
+            FileModifiedDate = Source.FileModifiedDate;
+        }
     }
 }
