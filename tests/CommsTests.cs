@@ -159,20 +159,25 @@ namespace Fenlelio.Tests
             Assert.Equal(new[] { "On", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 200").GetSettingDisplayValue(g)));
             Assert.Equal(new[] { "Off", "Off" }, new[] { 0, 1 }.Select(g => read.SettingsList.GetSetting("SYSTEM CONFIG", "Extra 63").GetSettingDisplayValue(g)));
         }
-            /// <summary>
+
+        /// <summary>
         /// Runs Action on the message loop and pumps until Done, answering every message box that
         /// opens with Yes (a timer, so that it also fires inside a message box's own loop). Tick,
-        /// when given, runs on each timer tick too (to drive other dialogs).
+        /// when given, runs on each timer tick too (to drive other dialogs); Answer, when given,
+        /// sees every other open form first and returns true for those it answered.
         /// </summary>
-        internal static void RunAnsweringYes(Control Owner, Action Action, Func<bool> Done, Action Tick = null)
+        internal static void RunAnsweringYes(Control Owner, Action Action, Func<bool> Done, Action Tick = null, Func<Form, bool> Answer = null)
         {
             using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 answer.Tick += (s, e) =>
                 {
-                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f != Owner).ToList())
                     {
-                        open.DialogResult = DialogResult.Yes;
+                        if ((Answer == null || !Answer(open)) && open.GetType().Name == "MessageBoxForm")
+                        {
+                            open.DialogResult = DialogResult.Yes;
+                        }
                     }
                     Tick?.Invoke();
                 };

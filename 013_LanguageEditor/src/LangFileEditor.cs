@@ -13,7 +13,7 @@ using System.Windows.Forms;
 
 using Fenlelio.LanguageFile;
 using Fenlelio.FileManager;
-using Fenlelio.Controls;
+using Fenlelio.Settings;
 using LanguageEditor.Properties;
 
 namespace LanguageEditor
@@ -157,6 +157,41 @@ namespace LanguageEditor
         private const int TVM_GETEDITCONTROL = (TV_FIRST + 15);
         private const int EM_LIMITTEXT = 197;
 
+        /// <summary>
+        /// The character mappings ship in this folder beside the program. A project that names no
+        /// mapping of its own uses the default one.
+        /// </summary>
+        private const string MAPPING_FOLDER = "Mapping";
+        private const string DEFAULT_MAPPING_FILE = "Default.xml";
+
+        /// <summary>
+        /// Opens a project file. A template opens as a new project of the same name in the current
+        /// folder, so that saving never overwrites the template.
+        /// </summary>
+        public LangFileEditor(string filename, bool isTemplate)
+            : this(new StandaloneLanguageMode(Path.GetFullPath(filename), Path.Combine(Path.GetDirectoryName(typeof(LangFileEditor).Assembly.Location), MAPPING_FOLDER), DEFAULT_MAPPING_FILE))
+        {
+            if (isTemplate)
+            {
+                m_LanguageMode.Filename = Path.Combine(Directory.GetCurrentDirectory(), Path.GetFileName(filename));
+                m_LanguageMode.RelayLanguageFileFolder = Directory.GetCurrentDirectory();
+            }
+        }
+
+        /// <summary>
+        /// A blank project is a new project "Untitled" from an empty template.
+        /// </summary>
+        public LangFileEditor()
+            : this(CreateBlankTemplate(), true)
+        {
+        }
+
+        private static string CreateBlankTemplate()
+        {
+            string filename = Path.Combine(Path.GetTempPath(), "Untitled.rlp");
+            new RlpFile(filename, string.Empty, DateTime.MinValue, new Dictionary<string, string>(), new string[0], new string[0], null).Save();
+            return filename;
+        }
 
         public LangFileEditor(ILanguageMode languageMode)
         {
@@ -435,12 +470,14 @@ namespace LanguageEditor
             saveFileDialog1.InitialDirectory = Path.GetDirectoryName(m_LanguageMode.Filename);
             saveFileDialog1.FileName = Path.GetFileName(m_LanguageMode.Filename);
 
-            // The language name is taken from the chosen file name without its extension. The
-            // project is then saved under the new path, and the title follows the new file.
+            // The language name is taken from the chosen file name without its extension, and the
+            // language file goes beside the new project. The project is then saved under the new
+            // path, and the title follows the new file.
             if (saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 m_LanguageMode.Filename = saveFileDialog1.FileName;
                 m_LanguageMode.LanguageName = Path.GetFileNameWithoutExtension(saveFileDialog1.FileName);
+                m_LanguageMode.RelayLanguageFileFolder = Path.GetDirectoryName(saveFileDialog1.FileName);
                 SaveLanguageFile(true);
                 SetApplicationTitle(m_LanguageMode.Filename);
             }
@@ -754,6 +791,8 @@ namespace LanguageEditor
         private void GridViewEditingControlShowing(object sender, DataGridViewEditingControlShowingEventArgs e)
         {
             e.CellStyle.BackColor = SystemColors.GradientInactiveCaption;
+            // Mono's grid does not hand the column's MaxInputLength on to its edit box.
+            ((TextBox)e.Control).MaxLength = ((DataGridViewTextBoxColumn)((DataGridView)sender).CurrentCell.OwningColumn).MaxInputLength;
 
             // DataGridView reuses its editing control from cell to cell. The handler is removed
             // before it is added so that it stays attached only once.
@@ -813,11 +852,11 @@ namespace LanguageEditor
             // otherwise nothing is shown.
             if (File.Exists(m_LanguageMode.FullPathRelayLanguageFile))
             {
-                var fileManagerForm = new FileManagerForm(
+                var fileManagerForm = new FileManagerForm(new FileManagerForm.FileTypeInfo[] {
                     new FileManagerForm.FileTypeInfo(
                         ".lng",
                         "language",
-                        FileManagerForm.FileIcon.Language))
+                        -1) })
                 {
                     Title = "Language Files",
                     OpenDialogFilterText = "Fenlelio Language File (*.lng)|*.lng",
@@ -1096,6 +1135,33 @@ namespace LanguageEditor
                             ParentMenu.Remove();
                     }
                     RecursivelyMoveSettingsIntoEmptyMenus(ParentMenu);
+                }
+            }
+        }
+
+        private void MoveSettingItemsIntoEmptyMenus()
+        {
+            foreach (TreeNode RootMenu in englishSettingsTreeView.Nodes)
+            {
+                RecursivelyMoveSettingsIntoEmptyMenus(RootMenu);
+            }
+        }
+
+        /// <summary>
+        /// Hidden settings and menus are removed from the tree together with everything beneath
+        /// them.
+        /// </summary>
+        private void RemoveHiddenSettingsAndMenus(TreeNodeCollection Nodes)
+        {
+            for (int i = Nodes.Count - 1; i >= 0; i--)
+            {
+                if (((SettingList.Setting)Nodes[i].Tag).SettingIsHidden)
+                {
+                    Nodes[i].Remove();
+                }
+                else
+                {
+                    RemoveHiddenSettingsAndMenus(Nodes[i].Nodes);
                 }
             }
         }
@@ -1401,6 +1467,13 @@ namespace LanguageEditor
                 // restrict leading whitespace
 
                 displayString = displayString.TrimStart();
+
+                // An edit box that took no EM_LIMITTEXT (Mono's tree has no native one) lets a
+                // longer text through, so a restricted text is cut here as well.
+                if (m_OptionsForm.RestricInputToMaxCharacters && displayString.Length > m_OptionsForm.MaxNumCharacters)
+                {
+                    displayString = displayString.Substring(0, m_OptionsForm.MaxNumCharacters);
+                }
 
                 // A label that is empty after validation and trimming is refused, and the node
                 // keeps its previous text.
@@ -1755,6 +1828,11 @@ namespace LanguageEditor
 
                 // restrict leading whitespace
                 displayString = displayString.TrimStart();
+
+                if (m_OptionsForm.RestricInputToMaxCharacters && displayString.Length > m_OptionsForm.MaxNumCharacters)
+                {
+                    displayString = displayString.Substring(0, m_OptionsForm.MaxNumCharacters);
+                }
 
                 if (string.IsNullOrEmpty(displayString))
                 {
@@ -2864,10 +2942,10 @@ namespace LanguageEditor
             this.metersTabPage = new System.Windows.Forms.TabPage();
             this.labelMeterLegend = new System.Windows.Forms.Label();
             this.splitContainerMeters = new System.Windows.Forms.SplitContainer();
-            this.englishMetersTreeView = new Fenlelio.Controls.SynchronizedTreeView();
+            this.englishMetersTreeView = new Fenlelio.Settings.SynchronizedTreeView();
             this.label2 = new System.Windows.Forms.Label();
             this.foreignMetersTextLabel = new System.Windows.Forms.Label();
-            this.foreignMetersTreeView = new Fenlelio.Controls.SynchronizedTreeView();
+            this.foreignMetersTreeView = new Fenlelio.Settings.SynchronizedTreeView();
             this.label6 = new System.Windows.Forms.Label();
             this.label5 = new System.Windows.Forms.Label();
             this.collapseMetersTreeViewButton = new System.Windows.Forms.Button();
@@ -2884,10 +2962,10 @@ namespace LanguageEditor
             this.foreignStringDataGridViewTextBoxColumn1 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.settingTypeLabel = new System.Windows.Forms.Label();
             this.settingValueTextLabel = new System.Windows.Forms.Label();
-            this.englishSettingsTreeView = new Fenlelio.Controls.SynchronizedTreeView();
+            this.englishSettingsTreeView = new Fenlelio.Settings.SynchronizedTreeView();
             this.collapseAllSettingsButton = new System.Windows.Forms.Button();
             this.expandAllSettingsButton = new System.Windows.Forms.Button();
-            this.foreignSettingsTreeView = new Fenlelio.Controls.SynchronizedTreeView();
+            this.foreignSettingsTreeView = new Fenlelio.Settings.SynchronizedTreeView();
             this.toolStrip1 = new System.Windows.Forms.ToolStrip();
             this.toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
             this.toolStripLabel1 = new System.Windows.Forms.ToolStripLabel();

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using FileManager;
+using Fenlelio.FileManager;
 
 namespace LanguageEditor {
     static class Program {
@@ -37,7 +37,7 @@ namespace LanguageEditor {
                         case SplashScreen.SplashChoices.SendFile:
                         {
                             using (var sendFile = new FileManagerForm(new FileManagerForm.FileTypeInfo[1] {
-                                new FileManagerForm.FileTypeInfo(".lng", "language", FileManagerForm.FileCategories.CommonFile)
+                                new FileManagerForm.FileTypeInfo(".lng", "language", -1)
                             })) {
                                 sendFile.Title = "Language Files";
                                 sendFile.OpenDialogFilterText = "Fenlelio Language File (*.lng)|*.lng";
@@ -52,7 +52,7 @@ namespace LanguageEditor {
                         }
                         case SplashScreen.SplashChoices.ViewGetFiles:
                         using (var viewGet = new FileManagerForm(new FileManagerForm.FileTypeInfo[1] {
-                            new FileManagerForm.FileTypeInfo(".lng", "language", FileManagerForm.FileCategories.CommonFile)
+                            new FileManagerForm.FileTypeInfo(".lng", "language", -1)
                         })) {
                             viewGet.Title = "Language Files";
                             viewGet.OpenDialogFilterText = "Fenlelio Language File (*.lng)|*.lng";

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
 namespace Fenlelio.Settings {
-    internal class SynchronizedTreeView : TreeView {
+    public class SynchronizedTreeView : TreeView {
 
         #region API 
         private const int WM_HSCROLL = 0x0114;
