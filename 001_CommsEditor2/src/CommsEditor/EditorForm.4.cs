@@ -493,7 +493,7 @@ namespace CommsEditor
 
             // Any other editor mode falls through both branches. FilesRetrieved stays true and the
             // grids are cleared.
-            if (EditorType.EditorMode == EditorType.EditorCompatibility.Compatible)
+            if (EditorType.EditorMode == EditorType.EditorCompatibility.CommsEditor)
             {
                 //Compatible with DNP3, EVT and Modbus
                 if (ClearAllGrids())
@@ -567,13 +567,13 @@ namespace CommsEditor
             bool Success = false;
             FoundFile = false;
             RelayCommunications.FileExtension = Extension;
+            ShowSplashForm = new SplashForm();
             System.Windows.Forms.MethodInvoker MakeComsCall = new System.Windows.Forms.MethodInvoker(NewThreadGetData);
             MakeComsCall.BeginInvoke(null, null);
             StatusLabel.Text = "Getting " + Extension + " Data from Relay (Getting file " + FileNum + "/" + TotalFiles + ")";
             StatusLabel.Image = CommsEditor.Properties.Resources.Backup;
             StatusStrip.Refresh();
             this.Cursor = Cursors.WaitCursor;
-            ShowSplashForm = new SplashForm();
             ShowSplashForm.ShowDialog();
             this.Cursor = Cursors.Default;
             if (!FoundFile)

@@ -34,6 +34,7 @@ namespace CommsEditor
             CommFile.RelayFileName = Path.GetFileName(FileLocation);
             StreamReader FileReader = new StreamReader(FileLocation);
             CommFile.FileBuffer = FileReader.ReadToEnd();
+            FileReader.Close();
             m_AllCommandFiles.Add(CommFile);
         }
 
@@ -72,7 +73,7 @@ namespace CommsEditor
                 if ((Path.GetExtension(CommFile.RelayFileName).ToLower() == CommandFile.CMD_EXT.ToLower())
                     || (Path.GetExtension(CommFile.RelayFileName).ToLower() == CommandFile.IDR_EXT.ToLower()))
                 {
-                    SendFileName = RelayCommunications.TempFolder + "\\" + Path.GetFileName(CommFile.RelayFileName);
+                    SendFileName = Path.Combine(RelayCommunications.TempFolder, Path.GetFileName(CommFile.RelayFileName));
                     // &= keeps sending the remaining files after a failure, while the overall
                     // result stays false.
                     Send &= RelayCommunications.SendCmdFileToRelay(ProgressBarHandle, Path.GetFileName(CommFile.RelayFileName), SendFileName);
@@ -92,7 +93,7 @@ namespace CommsEditor
             string FileLocation = "";
             foreach (CommandFile CommFile in m_AllCommandFiles)
             {
-                FileLocation = FolderLocation + "\\" + Path.GetFileName(CommFile.RelayFileName);
+                FileLocation = Path.Combine(FolderLocation, Path.GetFileName(CommFile.RelayFileName));
                 CommFile.SaveCommandFile(FileLocation);
             }
         }
@@ -129,7 +130,7 @@ namespace CommsEditor
             {
                 if (Path.GetExtension(CommFile.RelayFileName).ToLower() == (Extension.ToLower()))
                 {
-                    FileInfo ComNetFileInfo = new FileInfo(RelayCommunications.TempFolder + "\\" + CommFile.RelayFileName);
+                    FileInfo ComNetFileInfo = new FileInfo(Path.Combine(RelayCommunications.TempFolder, CommFile.RelayFileName));
                     FileSize += ComNetFileInfo.Length;
                 }
             }

@@ -164,7 +164,7 @@ namespace CommsEditor
         /// <summary>
         /// Temporary folder that stores given file
         /// </summary>
-        public static string TempFolder = System.IO.Path.GetTempPath() + "Fenlelio Comms Editor\\";
+        public static string TempFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "Fenlelio Comms Editor") + System.IO.Path.DirectorySeparatorChar;
         /// <summary>
         /// Temporary file name
         /// </summary>
@@ -255,7 +255,7 @@ namespace CommsEditor
                 {
                     foreach (string StrFileName in FileNames)
                     {
-                        string localFile = TempFolder + "\\" + StrFileName;
+                        string localFile = TempFolder + StrFileName;
                         scGetFileToFile("\\USER\\" + StrFileName, localFile);
                         ListCommandFiles.AddCommandFile(localFile);
                         // Success means at least one name was listed; it does not depend on the
@@ -272,7 +272,7 @@ namespace CommsEditor
                         FileNames = GetFileNameFromFolder("\\SYSTEM", Extension);
                         foreach (string StrFileName in FileNames)
                         {
-                            string localFile = TempFolder + "\\" + StrFileName;
+                            string localFile = TempFolder + StrFileName;
                             scGetFileToFile("\\SYSTEM\\" + StrFileName, localFile);
                             ListCommandFiles.AddCommandFile(localFile);
                             bSuccess = true;
