@@ -15,7 +15,7 @@ namespace Fenlelio.Tests
 {
     public class SolmeRenTests : IDisposable
     {
-        private static ApplicationSettingsBase Settings
+        internal static ApplicationSettingsBase Settings
         {
             get { return (ApplicationSettingsBase)typeof(ToolboxForm).Assembly.GetType("SolmeRen.Properties.Settings").GetProperty("Default").GetValue(null); }
         }
@@ -42,12 +42,12 @@ namespace Fenlelio.Tests
             return form;
         }
 
-        private static ProjectManager[] Projects(ToolboxForm form)
+        internal static ProjectManager[] Projects(ToolboxForm form)
         {
             return form.MdiChildren.OfType<ProjectManager>().ToArray();
         }
 
-        private static ToolStripMenuItem Menu(ToolboxForm form, params string[] path)
+        internal static ToolStripMenuItem Menu(ToolboxForm form, params string[] path)
         {
             ToolStripItemCollection items = form.MainMenuStrip.Items;
             ToolStripMenuItem item = null;
@@ -59,23 +59,23 @@ namespace Fenlelio.Tests
             return item;
         }
 
-        private static IEnumerable<Control> All(Control control)
+        internal static IEnumerable<Control> All(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(child => new[] { child }.Concat(All(child)));
         }
 
-        private static void Press(Form dialog, string button)
+        internal static void Press(Form dialog, string button)
         {
             All(dialog).OfType<Button>().First(b => b.Text.Replace("&", "") == button).PerformClick();
         }
 
-        private static void AnswerFileDialog(Form dialog, string fileName)
+        internal static void AnswerFileDialog(Form dialog, string fileName)
         {
             All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
             Press(dialog, "Open");
         }
 
-        private static string MessageText(Form dialog)
+        internal static string MessageText(Form dialog)
         {
             return (string)dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog);
         }
@@ -84,7 +84,7 @@ namespace Fenlelio.Tests
         /// Runs the action in the form's message loop; each dialog that opens meanwhile is given
         /// once to answer (the program's own windows are not), until done.
         /// </summary>
-        private static void Run(ToolboxForm form, Action action, Action<Form> answer, Func<bool> done)
+        internal static void Run(ToolboxForm form, Action action, Action<Form> answer, Func<bool> done)
         {
             HashSet<Form> answered = new HashSet<Form>();
             using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 })
@@ -107,7 +107,7 @@ namespace Fenlelio.Tests
             }
         }
 
-        private static void Click(ToolboxForm form, ToolStripItem item, Action<Form> answer, Func<bool> done)
+        internal static void Click(ToolboxForm form, ToolStripItem item, Action<Form> answer, Func<bool> done)
         {
             Run(form, item.PerformClick, answer, done);
         }

@@ -51,6 +51,23 @@ namespace SolmeRen
             smallIconsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             listToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             detailsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            importItemToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            exportItemToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            exportProjectToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            editToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            renameToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            deleteToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            propertiesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            migrateDeviceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            importCidScdToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            insertToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            deviceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            thirdPartyDeviceToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            stationToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            folderToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            editSeparator1 = new System.Windows.Forms.ToolStripSeparator();
+            editSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             treeViewListViewSplitContainer.Panel1.SuspendLayout();
             treeViewListViewSplitContainer.Panel2.SuspendLayout();
             treeViewListViewSplitContainer.SuspendLayout();
@@ -76,10 +93,13 @@ namespace SolmeRen
             projectTreeView.ContextMenuStrip = taskContextMenuStrip;
             projectTreeView.Dock = System.Windows.Forms.DockStyle.Fill;
             projectTreeView.HideSelection = false;
+            projectTreeView.LabelEdit = true;
+            projectTreeView.LabelEditOnF2 = true;
             projectTreeView.Name = "projectTreeView";
             projectTreeView.TabIndex = 0;
             projectTreeView.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(projectTreeView_AfterSelect);
             projectTreeView.Enter += new System.EventHandler(projectTreeView_Enter);
+            projectTreeView.AfterLabelEdit += new System.Windows.Forms.NodeLabelEditEventHandler(projectTreeView_AfterLabelEdit);
             // 
             // taskPaneSplitContainer
             // 
@@ -98,6 +118,7 @@ namespace SolmeRen
             itemListView.Dock = System.Windows.Forms.DockStyle.Fill;
             itemListView.FullRowSelect = true;
             itemListView.HideSelection = false;
+            itemListView.LabelEdit = true;
             itemListView.MultiSelect = false;
             itemListView.Name = "itemListView";
             itemListView.ShowItemToolTips = true;
@@ -105,6 +126,7 @@ namespace SolmeRen
             itemListView.ItemActivate += new System.EventHandler(itemListView_ItemActivate);
             itemListView.SelectedIndexChanged += new System.EventHandler(itemListView_SelectedIndexChanged);
             itemListView.Enter += new System.EventHandler(itemListView_Enter);
+            itemListView.AfterLabelEdit += new System.Windows.Forms.LabelEditEventHandler(itemListView_AfterLabelEdit);
             // 
             // nameColumnHeader
             // 
@@ -167,10 +189,110 @@ namespace SolmeRen
             // 
             // projectMenuStrip
             // 
-            projectMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { viewToolStripMenuItem });
+            projectMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { fileToolStripMenuItem, editToolStripMenuItem, viewToolStripMenuItem, insertToolStripMenuItem });
             projectMenuStrip.Name = "projectMenuStrip";
             projectMenuStrip.Text = "Project Menu";
             projectMenuStrip.Visible = false;
+            // 
+            // fileToolStripMenuItem
+            // 
+            fileToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.MatchOnly;
+            fileToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { importItemToolStripMenuItem, exportItemToolStripMenuItem, exportProjectToolStripMenuItem });
+            fileToolStripMenuItem.Name = "fileToolStripMenuItem";
+            fileToolStripMenuItem.Text = "&File";
+            // 
+            // importItemToolStripMenuItem
+            // 
+            importItemToolStripMenuItem.Name = "importItemToolStripMenuItem";
+            importItemToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            importItemToolStripMenuItem.MergeIndex = 7;
+            importItemToolStripMenuItem.Click += new System.EventHandler(importItemToolStripMenuItem_Click);
+            importItemToolStripMenuItem.Text = "Import Item...";
+            // 
+            // exportItemToolStripMenuItem
+            // 
+            exportItemToolStripMenuItem.Name = "exportItemToolStripMenuItem";
+            exportItemToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            exportItemToolStripMenuItem.MergeIndex = 8;
+            exportItemToolStripMenuItem.Click += new System.EventHandler(exportItemToolStripMenuItem_Click);
+            exportItemToolStripMenuItem.Text = "Export Item...";
+            // 
+            // exportProjectToolStripMenuItem
+            // 
+            exportProjectToolStripMenuItem.Name = "exportProjectToolStripMenuItem";
+            exportProjectToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.Insert;
+            exportProjectToolStripMenuItem.MergeIndex = 9;
+            exportProjectToolStripMenuItem.Click += new System.EventHandler(exportProjectToolStripMenuItem_Click);
+            exportProjectToolStripMenuItem.Text = "Export Project...";
+            // 
+            // editToolStripMenuItem
+            // 
+            editToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.MatchOnly;
+            editToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { renameToolStripMenuItem, deleteToolStripMenuItem, editSeparator1, migrateDeviceToolStripMenuItem, importCidScdToolStripMenuItem, editSeparator2, propertiesToolStripMenuItem });
+            editToolStripMenuItem.Name = "editToolStripMenuItem";
+            editToolStripMenuItem.Text = "&Edit";
+            // 
+            // renameToolStripMenuItem
+            // 
+            renameToolStripMenuItem.Name = "renameToolStripMenuItem";
+            renameToolStripMenuItem.ShortcutKeyDisplayString = "F2";
+            renameToolStripMenuItem.Click += new System.EventHandler(renameToolStripMenuItem_Click);
+            renameToolStripMenuItem.Text = "Rename";
+            // 
+            // deleteToolStripMenuItem
+            // 
+            deleteToolStripMenuItem.Name = "deleteToolStripMenuItem";
+            deleteToolStripMenuItem.Click += new System.EventHandler(deleteToolStripMenuItem_Click);
+            deleteToolStripMenuItem.Text = "Delete";
+            // 
+            // migrateDeviceToolStripMenuItem
+            // 
+            migrateDeviceToolStripMenuItem.Name = "migrateDeviceToolStripMenuItem";
+            migrateDeviceToolStripMenuItem.Click += new System.EventHandler(migrateDeviceToolStripMenuItem_Click);
+            migrateDeviceToolStripMenuItem.Text = "Migrate Device...";
+            // 
+            // importCidScdToolStripMenuItem
+            // 
+            importCidScdToolStripMenuItem.Name = "importCidScdToolStripMenuItem";
+            importCidScdToolStripMenuItem.Click += new System.EventHandler(importCidScdToolStripMenuItem_Click);
+            importCidScdToolStripMenuItem.Text = "Import CID/SCD...";
+            // 
+            // propertiesToolStripMenuItem
+            // 
+            propertiesToolStripMenuItem.Name = "propertiesToolStripMenuItem";
+            propertiesToolStripMenuItem.Click += new System.EventHandler(propertiesToolStripMenuItem_Click);
+            propertiesToolStripMenuItem.Text = "Properties";
+            // 
+            // insertToolStripMenuItem
+            // 
+            insertToolStripMenuItem.MergeAction = System.Windows.Forms.MergeAction.MatchOnly;
+            insertToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { deviceToolStripMenuItem, thirdPartyDeviceToolStripMenuItem, stationToolStripMenuItem, folderToolStripMenuItem });
+            insertToolStripMenuItem.Name = "insertToolStripMenuItem";
+            insertToolStripMenuItem.Text = "&Insert";
+            // 
+            // deviceToolStripMenuItem
+            // 
+            deviceToolStripMenuItem.Name = "deviceToolStripMenuItem";
+            deviceToolStripMenuItem.Click += new System.EventHandler(deviceToolStripMenuItem_Click);
+            deviceToolStripMenuItem.Text = "Device...";
+            // 
+            // thirdPartyDeviceToolStripMenuItem
+            // 
+            thirdPartyDeviceToolStripMenuItem.Name = "thirdPartyDeviceToolStripMenuItem";
+            thirdPartyDeviceToolStripMenuItem.Click += new System.EventHandler(thirdPartyDeviceToolStripMenuItem_Click);
+            thirdPartyDeviceToolStripMenuItem.Text = "Third Party Device...";
+            // 
+            // stationToolStripMenuItem
+            // 
+            stationToolStripMenuItem.Name = "stationToolStripMenuItem";
+            stationToolStripMenuItem.Click += new System.EventHandler(stationToolStripMenuItem_Click);
+            stationToolStripMenuItem.Text = "Station";
+            // 
+            // folderToolStripMenuItem
+            // 
+            folderToolStripMenuItem.Name = "folderToolStripMenuItem";
+            folderToolStripMenuItem.Click += new System.EventHandler(folderToolStripMenuItem_Click);
+            folderToolStripMenuItem.Text = "Folder";
             // 
             // viewToolStripMenuItem
             // 
@@ -256,5 +378,22 @@ namespace SolmeRen
         private System.Windows.Forms.ToolStripMenuItem smallIconsToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem listToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem detailsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem fileToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem importItemToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportItemToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem exportProjectToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem editToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem renameToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deleteToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem propertiesToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem migrateDeviceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem importCidScdToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem insertToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem deviceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem thirdPartyDeviceToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem stationToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem folderToolStripMenuItem;
+        private System.Windows.Forms.ToolStripSeparator editSeparator1;
+        private System.Windows.Forms.ToolStripSeparator editSeparator2;
     }
 }

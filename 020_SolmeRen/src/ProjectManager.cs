@@ -5,6 +5,10 @@ using System.Windows.Forms;
 using System.Xml;
 using Fenlelio;
 using Fenlelio.Controls;
+using Fenlelio.SolmeRen.Templates;
+using SolmeRen.ImportExport;
+using SolmeRen.ItemPropertiesForm;
+using SolmeRen.Station;
 using SolmeRen.SolmeRenTasks;
 using SolmeRen.SolmeRenTasks.ExternalTasks;
 using SolmeRen.SolmeRenTasks.InternalTasks;
@@ -200,6 +204,21 @@ namespace SolmeRen
                 taskPaneListView.Items.AddRange(node.TaskPaneListViewItems);
             }
             taskPaneListView.EndUpdate();
+            UpdateItemMenuItems(node);
+        }
+
+        /// <summary>
+        /// The menu items that act on the selected item are offered where they apply to it.
+        /// </summary>
+        private void UpdateItemMenuItems(SolmeRenNode node)
+        {
+            bool isDevice = node != null && node.XmlNode.Name == "FenlelioDevice";
+            deleteToolStripMenuItem.Enabled = node != null && node.CanBeDeleted;
+            renameToolStripMenuItem.Enabled = node != null && node.CanBeRenamed;
+            propertiesToolStripMenuItem.Enabled = node != null && PropertiesForm.HasProperties(node.XmlNode);
+            exportItemToolStripMenuItem.Enabled = node != null && CalmeNix.GetXmlAttribute(node.XmlNode, "folder") != string.Empty;
+            migrateDeviceToolStripMenuItem.Enabled = isDevice;
+            importCidScdToolStripMenuItem.Enabled = isDevice && ProjectFileUtilities.DeviceSupports61850(node.XmlNode);
         }
 
         private SolmeRenNode SelectedNode
@@ -301,6 +320,15 @@ namespace SolmeRen
             {
                 taskContextMenuStrip.Items.AddRange(node.TaskItems);
                 taskContextMenuStrip.Tag = node.XmlNode;
+                // The item's own commands follow its tasks.
+                if (taskContextMenuStrip.Items.Count > 0)
+                {
+                    taskContextMenuStrip.Items.Add(new ToolStripSeparator());
+                }
+                foreach (ToolStripMenuItem item in new[] { renameToolStripMenuItem, deleteToolStripMenuItem, propertiesToolStripMenuItem })
+                {
+                    taskContextMenuStrip.Items.Add(new ToolStripMenuItem(item.Text, null, delegate { item.PerformClick(); }) { Enabled = item.Enabled });
+                }
             }
             e.Cancel = taskContextMenuStrip.Items.Count == 0;
         }
@@ -312,6 +340,307 @@ namespace SolmeRen
                 _taskManager.RunTask(((TaskToolStripMenuItem)e.ClickedItem).TaskPaneItem, (XmlNode)taskContextMenuStrip.Tag);
             }
         }
+
+        #region Project items
+
+        private void SaveProject()
+        {
+            CalmeNix.WriteXmlFile(_projectDocument, _projectFileName);
+        }
+
+        /// <summary>
+        /// Shows the selected tree node's items again, after they were added, removed or changed.
+        /// </summary>
+        private void RefreshSelectedTreeNode()
+        {
+            XmlTreeNode selected = (XmlTreeNode)projectTreeView.SelectedNode;
+            selected.Nodes.Clear();
+            AddChildTreeNodes(selected);
+            selected.Expand();
+            FillItemList(selected);
+            FillTaskPane();
+        }
+
+        /// <summary>
+        /// Adds the item that create makes under the selected tree node, and saves the project.
+        /// </summary>
+        private void InsertItem(Func<XmlNode, XmlNode> create)
+        {
+            try
+            {
+                if (create(((XmlTreeNode)projectTreeView.SelectedNode).XmlNode) != null)
+                {
+                    SaveProject();
+                    RefreshSelectedTreeNode();
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error Inserting Item", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+        }
+
+        private static string UniqueName(XmlNode parent, string name)
+        {
+            return ProjectFileUtilities.GetNextUniqueNodeName(parent, name);
+        }
+
+        private FormDeviceTemplateSelect CreateTemplateSelect()
+        {
+            FormDeviceTemplateSelect templateSelect = new FormDeviceTemplateSelect(SolmeRenPaths.TemplateDirectory, NodeTypes.GetNodeTypeConfiguration("FenlelioDevice").Features, SolmeRenPaths.CapabilitiesDirectory);
+            templateSelect.StartPosition = FormStartPosition.CenterParent;
+            return templateSelect;
+        }
+
+        /// <summary>
+        /// A device made from a template takes the IED name its template's ICD gives.
+        /// </summary>
+        private void deviceToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (FormDeviceTemplateSelect templateSelect = CreateTemplateSelect())
+            {
+                if (templateSelect.ShowDialog() == DialogResult.OK)
+                {
+                    DeviceTemplateMapping template = templateSelect.SelectedDevice;
+                    string icdFile = Path.Combine(template.DevicePath, "device.icd");
+                    string iedName = File.Exists(icdFile) ? SclFileUtilities.GetFirstIedNameFromSclFile(icdFile) : string.Empty;
+                    InsertItem(parent => CreateProjectItem.CreateFenlelioDevice(_solmeRenPaths.ProjectDirectory, template, UniqueName(parent, "New Device"), iedName, parent));
+                }
+            }
+        }
+
+        private void thirdPartyDeviceToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog fileDialog = new OpenFileDialog())
+            {
+                fileDialog.Title = "Select the Device's ICD File";
+                fileDialog.InitialDirectory = Properties.Settings.Default.DefaultProjectPath;
+                fileDialog.Filter = "IEC 61850 Device Files (*.icd;*.cid)|*.icd;*.cid";
+                fileDialog.RestoreDirectory = true;
+                if (fileDialog.ShowDialog() == DialogResult.OK)
+                {
+                    string icdFile = fileDialog.FileName;
+                    InsertItem(parent => CreateProjectItem.CreateThirdPartyDevice(_solmeRenPaths.ProjectDirectory, UniqueName(parent, Path.GetFileNameWithoutExtension(icdFile)),
+                        SclFileUtilities.GetFirstIedNameFromSclFile(icdFile), icdFile, parent));
+                }
+            }
+        }
+
+        private void stationToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            InsertItem(parent => CreateProjectItem.CreateStation(_solmeRenPaths.ProjectDirectory, UniqueName(parent, "New Station"), parent));
+        }
+
+        private void folderToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            InsertItem(parent => CreateProjectItem.CreateFolder(UniqueName(parent, "New Folder"), parent));
+        }
+
+        private void importItemToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            InsertItem(parent => new ImportItemFromZip(_solmeRenPaths, parent).ImportItem() ? parent.LastChild : null);
+        }
+
+        private void exportItemToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new ExportNodeToZip(_solmeRenPaths, SelectedNode.XmlNode).Export();
+        }
+
+        private void exportProjectToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            new ExportProject(_solmeRenPaths.ProjectDirectory).ExportToZipFile();
+        }
+
+        private void renameToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            if (itemListView.SelectedItems.Count == 1)
+            {
+                itemListView.SelectedItems[0].BeginEdit();
+            }
+            else if (projectTreeView.SelectedNode != null)
+            {
+                projectTreeView.SelectedNode.BeginEdit();
+            }
+        }
+
+        private void projectTreeView_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            e.CancelEdit = !RenameItem(((XmlTreeNode)e.Node).XmlNode, e.Label);
+        }
+
+        /// <summary>
+        /// An item that holds others is renamed in the tree too.
+        /// </summary>
+        private void itemListView_AfterLabelEdit(object sender, LabelEditEventArgs e)
+        {
+            XmlNode node = ((XmlListViewItem)itemListView.Items[e.Item]).XmlNode;
+            e.CancelEdit = !RenameItem(node, e.Label);
+            foreach (XmlTreeNode child in projectTreeView.SelectedNode.Nodes)
+            {
+                if (!e.CancelEdit && child.XmlNode == node)
+                {
+                    child.Text = e.Label;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Renames an item, keeping the name of a station or of a device in its station's file in
+        /// step. A name that is empty or that another item beside it has is refused.
+        /// </summary>
+        private bool RenameItem(XmlNode node, string newName)
+        {
+            bool renamed = false;
+            string oldName = CalmeNix.GetXmlAttribute(node, "name");
+            string projectDirectory = _solmeRenPaths.ProjectDirectory;
+
+            if (newName == null || newName == oldName)
+            {
+                // A cancelled edit or an unchanged name changes nothing.
+            }
+            else if (newName.Trim() == string.Empty)
+            {
+                MessageBox.Show("An item's name cannot be empty.", "Rename Item", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (string.Compare(newName, oldName, true) != 0 && node.ParentNode is XmlElement && ProjectFileUtilities.DoesNodeNameAlreadyExist(newName, node.ParentNode))
+            {
+                MessageBox.Show(string.Format("An item named \"{0}\" already exists here.", newName), "Rename Item", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            else if (node.Name == "Station"
+                ? RenameDeviceOrStationInKpf.RenameStationInKpfIfRequired(node, oldName, newName, projectDirectory)
+                : RenameDeviceOrStationInKpf.RenameDeviceInKpfIfRequired(node, oldName, newName, ProjectFileUtilities.GetFullFilePath(projectDirectory, node), projectDirectory))
+            {
+                CalmeNix.SetXmlAttribute(node, "name", newName);
+                CalmeNix.SetLastModifiedAttribute(node, DateTime.Now);
+                SaveProject();
+                renamed = true;
+            }
+
+            return renamed;
+        }
+
+        /// <summary>
+        /// An item is not deleted while a task runs for it or for an item inside it. Its folders go
+        /// with it: a device leaves its station's file, a station's devices are left with no
+        /// station.
+        /// </summary>
+        private void deleteToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            XmlNode node = SelectedNode.XmlNode;
+            string name = CalmeNix.GetXmlAttribute(node, "name");
+
+            if (_taskManager.IsAnyTaskActiveForNodeOrChildNodes(node) || SingleInstanceBackgroundTaskForm.IsTaskQueuedOrRunningForNodeOrChildren(node))
+            {
+                MessageBox.Show(string.Format("\"{0}\" cannot be deleted while a task runs for it or for an item inside it.", name), "Delete Item", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+            }
+            else if (MessageBox.Show(string.Format("Delete \"{0}\" and everything in it?", name), "Delete Item", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            {
+                try
+                {
+                    DeleteItemFiles(node);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Error Deleting Item", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                }
+                node.ParentNode.RemoveChild(node);
+                SaveProject();
+                if (((XmlTreeNode)projectTreeView.SelectedNode).XmlNode == node)
+                {
+                    projectTreeView.SelectedNode = projectTreeView.SelectedNode.Parent;
+                }
+                RefreshSelectedTreeNode();
+            }
+        }
+
+        private void DeleteItemFiles(XmlNode node)
+        {
+            foreach (XmlNode child in node.ChildNodes)
+            {
+                DeleteItemFiles(child);
+            }
+
+            string projectDirectory = _solmeRenPaths.ProjectDirectory;
+            string kpfFile = ProjectFileUtilities.GetFullPathToAssociatedKpfFile(projectDirectory, node);
+            if (node.Name == "Station")
+            {
+                foreach (XmlNode device in ProjectFileUtilities.GetDevicesAssociatedWithStation(node))
+                {
+                    CalmeNix.RemoveNamedAttribute(device, "station");
+                }
+            }
+            else if (kpfFile != string.Empty && File.Exists(kpfFile))
+            {
+                ClassKpf.RemoveDeviceFromStation(kpfFile, CalmeNix.GetXmlAttribute(node, "iedName"));
+            }
+
+            string folder = ProjectFileUtilities.GetFullDirectoryPath(projectDirectory, node);
+            if (CalmeNix.GetXmlAttribute(node, "folder") != string.Empty && Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            XmlNode node = SelectedNode.XmlNode;
+            using (PropertiesForm propertiesForm = new PropertiesForm(node, _solmeRenPaths, _taskManager.IsSystemConfiguratorOpenForItem(node)))
+            {
+                propertiesForm.ShowDialog();
+            }
+            // A local station may be removed even when other changes were refused.
+            SaveProject();
+            RefreshSelectedTreeNode();
+        }
+
+        /// <summary>
+        /// Imports a CID or SCD file as the device's own (local) station.
+        /// </summary>
+        private void importCidScdToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            using (OpenFileDialog fileDialog = new OpenFileDialog())
+            {
+                fileDialog.Title = "Import CID/SCD File";
+                fileDialog.InitialDirectory = Properties.Settings.Default.DefaultProjectPath;
+                fileDialog.Filter = "IEC 61850 Station Files (*.cid;*.scd)|*.cid;*.scd";
+                fileDialog.RestoreDirectory = true;
+                string kpfFile, stationFile;
+                if (fileDialog.ShowDialog() == DialogResult.OK &&
+                    LocalStation.ImportCidOrScdFileForDevice(SelectedNode.XmlNode, _solmeRenPaths, fileDialog.FileName, out kpfFile, out stationFile))
+                {
+                    SaveProject();
+                    RefreshSelectedTreeNode();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves the device onto the chosen template, its settings carried over in the settings
+        /// comparison; a migrated device records its new template.
+        /// </summary>
+        private void migrateDeviceToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            XmlNode node = SelectedNode.XmlNode;
+            using (FormDeviceTemplateSelect templateSelect = CreateTemplateSelect())
+            {
+                if (templateSelect.ShowDialog() == DialogResult.OK)
+                {
+                    DeviceTemplateMapping template = templateSelect.SelectedDevice;
+                    string deviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, node);
+                    if (DeviceMigration.MigrateDevice(deviceFolder, node, template, _solmeRenPaths.ProjectDirectory))
+                    {
+                        CalmeNix.SetXmlAttribute(node, "templateName", template.TemplateName.FullName);
+                        CalmeNix.SetXmlAttribute(node, "templateRevision", template.TemplateRevision);
+                        CalmeNix.SetXmlAttribute(node, "templateVersion", template.TemplateVersion);
+                        CalmeNix.SetLastModifiedAttribute(node, DateTime.Now);
+                    }
+                    SaveProject();
+                    RefreshSelectedTreeNode();
+                }
+            }
+        }
+
+        #endregion
 
         private void projectTreeView_Enter(object sender, EventArgs e)
         {
