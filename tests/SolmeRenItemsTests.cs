@@ -53,7 +53,7 @@ namespace Fenlelio.Tests
         /// A project P holding a station North and a device Relay whose folder holds the files of
         /// the first shipped variant; when asked, the device is assigned to the station.
         /// </summary>
-        private static string WriteProject(bool assigned)
+        internal static string WriteProject(bool assigned)
         {
             string folder = SettingsTests.NewFolder();
             string device = Directory.CreateDirectory(Path.Combine(folder, "Device1")).FullName;
@@ -68,7 +68,7 @@ namespace Fenlelio.Tests
                 "<Station name=\"North\" folder=\"Station1\" filePath=\"Station.kpf\" /></Project>");
             Directory.CreateDirectory(Path.Combine(folder, "Station1"));
             File.WriteAllText(Path.Combine(folder, "Station1", "Station.kpf"), "<SyskonProject xmlns=\"Siemens.Digsi.Syskon\"><IEC61850Station>" +
-                "<Name>North</Name><HierName>P / North</HierName><ObjectName>North</ObjectName><Path>Station.scd</Path></IEC61850Station>" +
+                "<Name>North</Name><HierName>P / North</HierName><ObjectName>North</ObjectName><Path>" + Path.Combine(folder, "Station1", "Station.scd") + "</Path></IEC61850Station>" +
                 "<GracefullyShutdown>false</GracefullyShutdown>" + (assigned ? "<IED><Name>TEMPLATE</Name><ObjectName>Relay</ObjectName>" +
                 "<HierName>P / Relay</HierName><Path>" + Path.Combine(device, "device.icd") + "</Path><NeedUpdate>true</NeedUpdate><NeedReimport>true</NeedReimport>" +
                 "<IPInfo><IPAddress>10.0.0.5</IPAddress><SubnetMask>255.0.0.0</SubnetMask><StandardGateway>10.0.0.1</StandardGateway></IPInfo></IED>" : "") +
@@ -81,12 +81,12 @@ namespace Fenlelio.Tests
             return Projects(form).Single();
         }
 
-        private static ListView ItemList(ToolboxForm form)
+        internal static ListView ItemList(ToolboxForm form)
         {
             return (ListView)Window(form).Controls.Find("itemListView", true)[0];
         }
 
-        private static ListViewItem Select(ToolboxForm form, string name)
+        internal static ListViewItem Select(ToolboxForm form, string name)
         {
             ListViewItem item = ItemList(form).Items.Cast<ListViewItem>().First(i => i.Text == name);
             item.Selected = true;

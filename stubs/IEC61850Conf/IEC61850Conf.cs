@@ -2,7 +2,8 @@
 // station file (the real program cannot be had). Written from its callers in 020 (ClassKpf,
 // the "System Configurator" application of SolmeRenConfig.xml):
 //   IEC61850Conf.exe "<station.kpf>" [B] [/L:culture] [/AutoUpdate]
-// builds the station's SCD (the kpf's IEC61850Station/Path) from the IEDs the kpf lists: each
+// builds the station's SCD (the kpf's IEC61850Station/Path; its Header closed by </Header>, which
+// SolmeRen's station checksum starts from) from the IEDs the kpf lists: each
 // IED of its ICD (Path) under the kpf's IED name, with a connected access point holding the
 // kpf's IP addresses; then marks the IEDs updated and reimported and the session shut down
 // gracefully. Exit code 0 on success, 1 when the station cannot be read or written.
@@ -23,7 +24,7 @@ static class IEC61850Conf
             string kpfFile = args[0];
             XDocument kpf = XDocument.Load(kpfFile);
             XElement subNetwork = new XElement(Scl + "SubNetwork", new XAttribute("name", "Subnet1"), new XAttribute("type", "8-MMS"));
-            XElement scl = new XElement(Scl + "SCL", new XElement(Scl + "Header", new XAttribute("id", "Station")), new XElement(Scl + "Communication", subNetwork));
+            XElement scl = new XElement(Scl + "SCL", new XElement(Scl + "Header", new XAttribute("id", "Station"), new XElement(Scl + "History")), new XElement(Scl + "Communication", subNetwork));
             foreach (XElement ied in kpf.Root.Elements(Kpf + "IED"))
             {
                 string name = (string)ied.Element(Kpf + "Name");

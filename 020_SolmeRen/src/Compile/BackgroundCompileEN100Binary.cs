@@ -242,10 +242,14 @@ namespace SolmeRen.Compile
             if ((e.Task != null) && _checksums.ContainsKey(e.Task))
             {
                 CompileDevice compileDevice = _checksums[e.Task];
-                
-                CalmeNix.SetXmlAttribute(compileDevice.Node, "ixdChecksum", compileDevice.IxdMD5);
-                CalmeNix.SetXmlAttribute(compileDevice.Node, "scdChecksum", compileDevice.ScdMD5);
-                CalmeNix.SetXmlAttribute(compileDevice.Node, "kpfChecksum", compileDevice.KpfMD5);
+
+                // Only a successful compile records its checksums, so a failed one is tried again.
+                if (e.SuccessState == eQueueTaskSuccessState.Success)
+                {
+                    CalmeNix.SetXmlAttribute(compileDevice.Node, "ixdChecksum", compileDevice.IxdMD5);
+                    CalmeNix.SetXmlAttribute(compileDevice.Node, "scdChecksum", compileDevice.ScdMD5);
+                    CalmeNix.SetXmlAttribute(compileDevice.Node, "kpfChecksum", compileDevice.KpfMD5);
+                }
 
                 // The entry is removed before TaskExit is forwarded, so a handler that starts a
                 // new compile sees an up-to-date dictionary.
