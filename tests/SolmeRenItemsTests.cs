@@ -76,7 +76,7 @@ namespace Fenlelio.Tests
             return project;
         }
 
-        private static ProjectManager Window(ToolboxForm form)
+        internal static ProjectManager Window(ToolboxForm form)
         {
             return Projects(form).Single();
         }
@@ -93,7 +93,7 @@ namespace Fenlelio.Tests
             return item;
         }
 
-        private static bool IsMessage(Form dialog)
+        internal static bool IsMessage(Form dialog)
         {
             return dialog.GetType().Name == "MessageBoxForm";
         }

@@ -236,7 +236,7 @@ namespace Fenlelio.Tests
             Assert.Equal(new[] { "Relay", "Sub" }, texts(items));
             Assert.Equal("Device Template Missing", items.Items.Cast<ListViewItem>().First(i => i.Text == "Relay").SubItems["status"].Text);
             items.Items.Cast<ListViewItem>().First(i => i.Text == "Relay").Selected = true;
-            Assert.Equal(new[] { "Comms Settings", "Export as Single File" }, texts(tasks));
+            Assert.Equal(new[] { "Comms Settings", "Export as Single File", "Synchronize" }, texts(tasks));
             Assert.Equal(new[] { "Device", "Export" }, tasks.Groups.Cast<ListViewGroup>().Select(g => g.Header));
 
             items.Items.Cast<ListViewItem>().First(i => i.Text == "Sub").Selected = true;

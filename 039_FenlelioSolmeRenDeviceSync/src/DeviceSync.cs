@@ -44,11 +44,11 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // A failed query and a missing or empty "Software Revision" entry are handled the same
             // way.
-            if (!(GetSys == Class103.eCommandResult.SUCCESS && DeviceVersion != string.Empty))
+            if (!(GetSys == Class103.eCommandResult.Success && DeviceVersion != string.Empty))
             {
                 Info = "Could not determine device version.";
                 AddErrorMessage(Info);
-                Success2 = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                Success2 = ExecutionQueue.eQueueTaskSuccessState.Failure;
                 Success = false;
             }
 
@@ -74,14 +74,14 @@ namespace Fenlelio.SolmeRen.DeviceSync
                         // Not success
                         Info = $"Device version ({DeviceVersion}) was not compatible with project device version ({m_VersionString}).";
                         AddErrorMessage(Info);
-                        Success2 = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                        Success2 = ExecutionQueue.eQueueTaskSuccessState.Failure;
                     }
                 }
             }
             // Passive checks never return Failed; a failure becomes a warning.
             if (m_Passive)
             {
-                Success2 = Success2 == ExecutionQueue.eQueueTaskSuccessState.Failed ? ExecutionQueue.eQueueTaskSuccessState.Warning : Success2;
+                Success2 = Success2 == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Failure : Success2;
             }
 
             // The callback is optional and receives the final state, after any downgrade.
@@ -123,7 +123,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             ExecutionQueue.eQueueTaskSuccessState Success = ExecutionQueue.eQueueTaskSuccessState.Success;
             
             var GetSys = m_CommsObject.GetSystemInfo(out Dictionary<string, string> Information);
-            if (GetSys == Class103.eCommandResult.SUCCESS)
+            if (GetSys == Class103.eCommandResult.Success)
             {
                 // Both default to the no-prompt outcome: if nothing is written it counts as
                 // written, and a question that was never asked counts as Yes.
@@ -156,7 +156,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                     if (!Written || ReadError)
                     {
                         Info = "Failed to access serial number file.";
-                        Success = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                        Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
                         AddErrorMessage(Info);
                     }
                     else
@@ -166,7 +166,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                         if (SerialNumberChanged && (m_Passive || Response == DialogResult.No))
                         {
                             Info = $"Serial number has changed. Currently '{DeviceSerialNumber}', previously '{ProjectSerialNumber}'.";
-                            Success = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                            Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
                             AddErrorMessage(Info);
                         }
                     }
@@ -174,20 +174,20 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 else
                 {
                     Info = "Device has no serial number set.";
-                    Success = ExecutionQueue.eQueueTaskSuccessState.Warning;
+                    Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
                     AddErrorMessage(Info);
                 }
             }
             else
             {
                 Info = "Failed to fetch serial number from device.";
-                Success = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
                 AddErrorMessage(Info);
             }
 
             if (m_Passive)
             {
-                Success = Success == ExecutionQueue.eQueueTaskSuccessState.Failed ? ExecutionQueue.eQueueTaskSuccessState.Warning : Success;
+                Success = Success == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Failure : Success;
             }
 
             if (m_ReportMethod != null)
@@ -262,14 +262,14 @@ namespace Fenlelio.SolmeRen.DeviceSync
             File.WriteAllText(TemporaryFile, m_DeviceIndex.IndexString);
 
             var Success2 = m_CommsObject.LoadFile(TemporaryFile, $"\\USER\\{LocalFileName}");
-            if (Success2 != Class103.eCommandResult.SUCCESS)
+            if (Success2 != Class103.eCommandResult.Success)
             {
                 AddErrorMessage("Failed to send index file to device.");
-                Success = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
             }
 
             // The local copy is written only after the device has accepted the file.
-            if (Success2 == Class103.eCommandResult.SUCCESS && m_WriteLocal)
+            if (Success2 == Class103.eCommandResult.Success && m_WriteLocal)
             {
                 try
                 {
@@ -285,7 +285,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 catch
                 {
                     AddErrorMessage("Failed to write device index to disk. Check project permissions.");
-                    Success = ExecutionQueue.eQueueTaskSuccessState.Failed;
+                    Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
                 }
             }
             return Success;
@@ -322,7 +322,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             catch
             {
                 AddErrorMessage("Error removing local device index.");
-                return ExecutionQueue.eQueueTaskSuccessState.Failed;
+                return ExecutionQueue.eQueueTaskSuccessState.Failure;
             }
             return ExecutionQueue.eQueueTaskSuccessState.Success;
         }

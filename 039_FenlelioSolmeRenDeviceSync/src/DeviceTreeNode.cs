@@ -48,12 +48,12 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 Text = m_DeviceData.DeviceName;
                 ToolTipText = "No communication settings defined.";
             }
-            else if( m_DeviceSyncPanel.CommsSettings.ActiveCommsMode == Comms.Utils.RelayCommsSettings.eActiveCommsMode.SERIAL )
+            else if( m_DeviceSyncPanel.CommsSettings.ActiveCommsMode == Comms.Utils.RelayCommsSettings.eActiveCommsMode.Serial )
             {
                 Text = string.Format("{0} (COM{1})", m_DeviceData.DeviceName, m_DeviceSyncPanel.CommsSettings.SerialSettings.CommPort);
                 ToolTipText = m_DeviceSyncPanel.CommsSettings.ToString();
             }
-            else if( m_DeviceSyncPanel.CommsSettings.ActiveCommsMode == Comms.Utils.RelayCommsSettings.eActiveCommsMode.LAN )
+            else if( m_DeviceSyncPanel.CommsSettings.ActiveCommsMode == Comms.Utils.RelayCommsSettings.eActiveCommsMode.UDP )
             {
                 Text = string.Format("{0} ({1})", m_DeviceData.DeviceName, m_DeviceSyncPanel.CommsSettings.UdpSettings.DeviceIPAddress);
                 ToolTipText = m_DeviceSyncPanel.CommsSettings.ToString();

@@ -47,7 +47,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // Any outcome other than a match or a successful override gives WARNING when passive
             // and FAIL otherwise.
-            eQueueTaskSuccessState FailOrAlwaysOverride = m_Passive ? eQueueTaskSuccessState.WARNING : eQueueTaskSuccessState.FAIL;
+            eQueueTaskSuccessState FailOrAlwaysOverride = m_Passive ? eQueueTaskSuccessState.Failure : eQueueTaskSuccessState.Failure;
             eQueueTaskSuccessState SuccessState = FailOrAlwaysOverride;
 
             const string GuidFilename = ProjectGuidFilename;
@@ -55,11 +55,11 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             Class103.eCommandResult Result = m_CommsObject.GetFile(UserFilename, out ProjectGuidForDevice);
 
-            if( Result == Class103.eCommandResult.NOT_FOUND )
+            if( Result == Class103.eCommandResult.ParameterFailure )
             {
                 ProjectGuidForDevice = new byte[] { };
             }
-            else if( Result != Class103.eCommandResult.SUCCESS )
+            else if( Result != Class103.eCommandResult.Success )
             {
                 Report = "Failed to fetch project association from device.";
                 ReportState(SuccessState, Report);
@@ -79,10 +79,10 @@ namespace Fenlelio.SolmeRen.DeviceSync
                     case ePromptOverrideResult.Override:
                         Result = DoProjectOverride(UserFilename);
 
-                        if( Result == Class103.eCommandResult.SUCCESS )
+                        if( Result == Class103.eCommandResult.Success )
                         {
                             Report = "Device is now associated with this project.";
-                            SuccessState = eQueueTaskSuccessState.SUCCESS;
+                            SuccessState = eQueueTaskSuccessState.Success;
                         }
                         else
                         {
@@ -115,7 +115,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             else
             {
                 Report = "Device is associated with this project.";
-                SuccessState = eQueueTaskSuccessState.SUCCESS;
+                SuccessState = eQueueTaskSuccessState.Success;
             }
 
             ReportState(SuccessState, Report);
@@ -126,7 +126,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
         private void ReportState(eQueueTaskSuccessState State, string Report)
         {
-            if( State != eQueueTaskSuccessState.SUCCESS )
+            if( State != eQueueTaskSuccessState.Success )
             {
                 AddErrorMessage(Report);
             }
@@ -182,7 +182,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
         {
             Class103.eCommandResult Result = DeleteAllFilesInUserDirectory();
 
-            if( Result == Class103.eCommandResult.SUCCESS )
+            if( Result == Class103.eCommandResult.Success )
             {
                 Result = WriteNewGuidFile(m_ProjectGuid, Filename);
             }

@@ -48,7 +48,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
         protected override eQueueTaskSuccessState Execute()
         {
-            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.SUCCESS;
+            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.Success;
 
             try
             {
@@ -65,7 +65,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             }
             catch
             {
-                eRet = eQueueTaskSuccessState.FAIL;
+                eRet = eQueueTaskSuccessState.Failure;
             }
 
             return eRet;

@@ -38,7 +38,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
         protected override eQueueTaskSuccessState Execute()
         {
             bool ShouldRestart = true;
-            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.SUCCESS;
+            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.Success;
 
             try
             {
@@ -70,7 +70,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             }
             catch
             {
-                eRet = eQueueTaskSuccessState.FAIL;
+                eRet = eQueueTaskSuccessState.Failure;
             }
 
             return eRet;

@@ -18,14 +18,14 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
         private string m_DeviceDirectory = string.Empty;
         private string m_TemplateDirectory = string.Empty;
-        private ProgressUpdateInvoke m_ProgressUpdate;
+        private Class103.ProgressUpdateEventHandle m_ProgressUpdate;
         private string m_DeviceProjectName = string.Empty;
         private bool m_Passive = false;
 
         private SyncStatusPanel.ReportTaskStatusDelegate m_ReportMethod;
 
         public QueueTaskSettingsCRC(Comms.Class103 CommsObject,
-                                    ProgressUpdateInvoke ProgressUpdate,
+                                    Class103.ProgressUpdateEventHandle ProgressUpdate,
                                     string DeviceDirectory,
                                     string TemplateDirectory,
                                     string DeviceProjectName,
@@ -48,10 +48,10 @@ namespace Fenlelio.SolmeRen.DeviceSync
             string Report = string.Empty;
 
             // Passive runs downgrade a mismatch to a warning and never show a dialog.
-            eQueueTaskSuccessState ErrorAction = m_Passive ? eQueueTaskSuccessState.WARNING : eQueueTaskSuccessState.FAIL;
-            eQueueTaskSuccessState ReportState = eQueueTaskSuccessState.SUCCESS;
+            eQueueTaskSuccessState ErrorAction = m_Passive ? eQueueTaskSuccessState.Failure : eQueueTaskSuccessState.Failure;
+            eQueueTaskSuccessState ReportState = eQueueTaskSuccessState.Success;
 
-            Class103.eCommandResult Result = Class103.eCommandResult.ERROR;
+            Class103.eCommandResult Result = Class103.eCommandResult.UnknownFailure;
 
             UpdateTaskProgress(1, 4);
 
@@ -64,11 +64,11 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             UpdateTaskProgress(2, 4);
 
-            if( Result != Class103.eCommandResult.SUCCESS || DeviceCRC == string.Empty )
+            if( Result != Class103.eCommandResult.Success || DeviceCRC == string.Empty )
             {
                 AddErrorMessage("Could not fetch system info from the device.");
                 // An unreadable device always gives a warning, even when not passive.
-                return eQueueTaskSuccessState.WARNING;
+                return eQueueTaskSuccessState.Failure;
             }
 
             string ExpectedCRC = Class103.GetDeviceCRC(DeviceCRC);
@@ -161,7 +161,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
         /// </summary>
         private eQueueTaskSuccessState UpgradeToRelaySettings()
         {
-            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.FAIL;
+            eQueueTaskSuccessState eRet = eQueueTaskSuccessState.Failure;
 
             const string GroupsFilename = "Groups.rsf3";
             string TempDir = Path.Combine(m_DeviceDirectory, "TempUpdateSettings");
@@ -175,7 +175,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             UpdateTaskProgress(1, 5);
 
-            if( m_CommsObject.GetRSF3File(TempGroups) == Class103.eCommandResult.SUCCESS )
+            if( m_CommsObject.GetRSF3File(TempGroups) == Class103.eCommandResult.Success )
             {
                 UpdateTaskProgress(2, 5);
 
@@ -190,7 +190,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                         if( MoveNewSettingFiles(TempDir, m_DeviceDirectory) )
                         {
                             UpdateTaskProgress(5, 5);
-                            eRet = eQueueTaskSuccessState.SUCCESS;
+                            eRet = eQueueTaskSuccessState.Success;
                         }
                         else
                         {

@@ -56,7 +56,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
         protected override eQueueTaskSuccessState Execute()
         {
-            eQueueTaskSuccessState result = eQueueTaskSuccessState.eSuccess;
+            eQueueTaskSuccessState result = eQueueTaskSuccessState.Success;
 
             // Create the restart file if required.
             string DeviceIndexFilepath = string.Format(@"\USER\{0}", m_Capability.IndexFile);
@@ -80,19 +80,19 @@ namespace Fenlelio.SolmeRen.DeviceSync
             {
                 AddErrorMessage(String.Format("Error creating '{0}'", RestartFilePath));
                 Console.Error.WriteLine("Error creating '{0}' from QueueTaskInitialiseCapabilityForSend: {1}", RestartFilePath, e.Message);
-                result = eQueueTaskSuccessState.eError;
+                result = eQueueTaskSuccessState.Failure;
             }
 
             // Delete the index file on the relay to prevent a relay restart if it exists.
-            if (result == eQueueTaskSuccessState.eSuccess)
+            if (result == eQueueTaskSuccessState.Success)
             {
                 Class103.eCommandResult fileDeleteResult = m_CommsObject.DeleteFile(DeviceIndexFilepath);
                 // NO_SUCH_FILE counts as success, since an index that is already absent leaves the
                 // relay in the state this step wants.
-                if (fileDeleteResult != Class103.eCommandResult.SUCCESS && fileDeleteResult != Class103.eCommandResult.NO_SUCH_FILE)
+                if (fileDeleteResult != Class103.eCommandResult.Success && fileDeleteResult != Class103.eCommandResult.ParameterFailure)
                 {
                     AddErrorMessage("Failed to delete device index.");
-                    result = eQueueTaskSuccessState.eError;
+                    result = eQueueTaskSuccessState.Failure;
                 }
             }
 

@@ -7,7 +7,7 @@ using System.Net;
 using System.Windows.Forms;
 
 using Fenlelio.Comms.Utils;
-using Fenlelio.SolmeRen.DeviceSync.Properties;
+using Fenlelio.SolmeRen.Templates.Properties;
 
 namespace Fenlelio.SolmeRen.DeviceSync
 {
@@ -423,7 +423,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
         /// </summary>
         private bool CommsSettingsAlreadySeen(RelayCommsSettings CommsSettings, List<IPAddress> SeenIP, List<uint> SeenComm)
         {
-            if (CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.Ethernet)
+            if (CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.UDP)
             {
                 // List.Contains compares with IPAddress.Equals, which compares the address values.
                 // Two separately built IPAddress objects for the same address therefore count as a
@@ -488,7 +488,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                         // same active mode, and either an equal IP in Ethernet mode or an equal
                         // COM port in Serial mode.
                         DevicesConflict = CurrentDeviceTreeNode.DeviceSyncPanel.CommsSettings.ActiveCommsMode == DeviceToSync.DeviceSyncPanel.CommsSettings.ActiveCommsMode &&
-                                            CurrentDeviceTreeNode.DeviceSyncPanel.CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.Ethernet &&
+                                            CurrentDeviceTreeNode.DeviceSyncPanel.CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.UDP &&
                                             object.Equals(CurrentDeviceTreeNode.DeviceSyncPanel.CommsSettings.UdpSettings.DeviceIPAddress, DeviceToSync.DeviceSyncPanel.CommsSettings.UdpSettings.DeviceIPAddress) &&
                                             CurrentDeviceTreeNode.DeviceSyncPanel.DeviceBusy;
                         DevicesConflict |= CurrentDeviceTreeNode.DeviceSyncPanel.CommsSettings.ActiveCommsMode == DeviceToSync.DeviceSyncPanel.CommsSettings.ActiveCommsMode &&

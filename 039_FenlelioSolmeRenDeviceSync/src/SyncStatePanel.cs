@@ -63,6 +63,8 @@ namespace Fenlelio.SolmeRen.DeviceSync
         }
     }
 
+    public delegate void SyncStateChangedEventHandler(object sender, SyncStateChangedEventArgs e);
+
     public class SyncStateChangedEventArgs : EventArgs
     {
         private SyncStateHolder m_State = new SyncStateHolder(SyncStateHolder.eStartEndStates.None, SyncStateHolder.eStopStates.None);

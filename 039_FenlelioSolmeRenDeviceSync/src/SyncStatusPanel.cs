@@ -7,7 +7,7 @@ using Fenlelio.Comms;
 using Fenlelio.Comms.Utils;
 using Fenlelio.ExecutionQueue;
 using Fenlelio.SolmeRen.Templates;
-using Fenlelio.SolmeRen.DeviceSync.Properties;
+using Fenlelio.SolmeRen.Templates.Properties;
 using Fenlelio.SolmeRen.DeviceIndex;
 using Fenlelio.SolmeRen.Validator;
 using Fenlelio.MLFB;
@@ -138,7 +138,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 			{
 				// Progress events can arrive on a comms thread, so the update is marshalled to the
 				// control's thread before Value is set.
-				StatusStripProgress.ProgressBar.Invoke(new ProgressUpdateInvoke(m_103Object_ProgressUpdateEvent), Sender, EventArgs);               
+				StatusStripProgress.ProgressBar.Invoke(new Class103.ProgressUpdateEventHandle(m_103Object_ProgressUpdateEvent), Sender, EventArgs);               
 			}
 			else
 			{
@@ -362,17 +362,17 @@ namespace Fenlelio.SolmeRen.DeviceSync
 			if(m_CommsSettings != null)
 			{
 				//check if we are in serial or udp mode
-				if(m_CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.SerialTCD)
+				if(m_CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.Serial)
 				{
 					//serial
 					m_103Object = new Class103Serial(new System.IO.Ports.SerialPort(string.Format("COM{0}", m_CommsSettings.SerialSettings.CommPort),
 																					(int)m_CommsSettings.SerialSettings.CommBaudRate,
 																					m_CommsSettings.SerialSettings.CommParity));
 				}
-				else if(m_CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.UdpAuxiliaryInterface)
+				else if(m_CommsSettings.ActiveCommsMode == RelayCommsSettings.eActiveCommsMode.UDP)
 				{
 					//udp
-					m_103Object = new Class103UDP(new Class103UDPSettings(m_CommsSettings.UdpSettings.DeviceIPAddress));			
+					m_103Object = new Class103UDP(new Class103UDPSettings(m_CommsSettings.UdpSettings.DeviceIPAddress) { RelayPort = m_CommsSettings.IpPort });			
 				}
 
 				//attempt to set comms object with settings
@@ -544,7 +544,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 			ListViewCurrentTasks.AddTask(new QueueTaskCheckProjectGuid(m_103Object, m_ProjectGuid, m_DeviceProjectName, Passive, new ReportTaskStatusDelegate(ReportTaskStatus)));
 
             //check settings CRC matches
-            ListViewCurrentTasks.AddTask(new QueueTaskSettingsCRC(m_103Object, new ProgressUpdateInvoke(m_103Object_ProgressUpdateEvent), m_DeviceDirectory, m_TemplateMapping.DevicePath, m_DeviceProjectName, Passive, new ReportTaskStatusDelegate(ReportTaskStatus)));
+            ListViewCurrentTasks.AddTask(new QueueTaskSettingsCRC(m_103Object, new Class103.ProgressUpdateEventHandle(m_103Object_ProgressUpdateEvent), m_DeviceDirectory, m_TemplateMapping.DevicePath, m_DeviceProjectName, Passive, new ReportTaskStatusDelegate(ReportTaskStatus)));
 		}
 
 		/// <summary>
@@ -717,11 +717,11 @@ namespace Fenlelio.SolmeRen.DeviceSync
 			// Any completed state other than Success or Cancelled is reported as Fail.
 			SyncStateHolder.eStopStates Fail = SyncStateHolder.eStopStates.Fail;
 
-			if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.Success)
+			if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.AllTasksCompleted)
 			{
 				Fail = SyncStateHolder.eStopStates.Success;
 			}
-			else if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.Cancelled)
+			else if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.UserStopped)
 			{
 				Fail = SyncStateHolder.eStopStates.Cancel;
 			}

@@ -110,6 +110,16 @@ namespace Fenlelio.SolmeRen.Templates.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap Folder_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("Folder_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap GetFromDevice_16x16 {
             get {
                 object obj = ResourceManager.GetObject("GetFromDevice_16x16", resourceCulture);
@@ -220,6 +230,26 @@ namespace Fenlelio.SolmeRen.Templates.Properties {
         /// <summary>
         ///   Looks up a localized resource of type System.Drawing.Bitmap.
         /// </summary>
+        internal static System.Drawing.Bitmap StatusFail_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("StatusFail_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap StatusSync_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("StatusSync_16x16", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
         internal static System.Drawing.Bitmap SendToDevice_16x16 {
             get {
                 object obj = ResourceManager.GetObject("SendToDevice_16x16", resourceCulture);
@@ -233,6 +263,16 @@ namespace Fenlelio.SolmeRen.Templates.Properties {
         internal static System.Drawing.Bitmap SendToDevice_24x24 {
             get {
                 object obj = ResourceManager.GetObject("SendToDevice_24x24", resourceCulture);
+                return ((System.Drawing.Bitmap)(obj));
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized resource of type System.Drawing.Bitmap.
+        /// </summary>
+        internal static System.Drawing.Bitmap SyncForbidden_16x16 {
+            get {
+                object obj = ResourceManager.GetObject("SyncForbidden_16x16", resourceCulture);
                 return ((System.Drawing.Bitmap)(obj));
             }
         }

@@ -8,7 +8,10 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
     /// </summary>
     internal class InternalTaskMethods
     {
-        private List<InternalTaskMethod> _methods = new List<InternalTaskMethod>();
+        private List<InternalTaskMethod> _methods = new List<InternalTaskMethod>
+        {
+            new InternalTaskMethod(TaskDeviceSync.SyncDevices, "SyncDevices"),
+        };
 
         /// <summary>
         /// Returns the task registered under the name (case-sensitive), or null when there is none.
