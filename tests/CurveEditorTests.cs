@@ -132,7 +132,7 @@ namespace Fenlelio.Tests
         }
 
         /// <summary>Waits for a window of the program by its title (xdotool); empty if none shows.</summary>
-        private static string FindWindow(string Title)
+        internal static string FindWindow(string Title)
         {
             Process search = Process.Start(new ProcessStartInfo("timeout", "30 xdotool search --sync --name \"" + Title.Replace("(", "\\(").Replace(")", "\\)") + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
             string id = search.StandardOutput.ReadToEnd().Split('\n')[0].Trim();

@@ -205,12 +205,12 @@ namespace Fenlelio.Tests
             // The relay holds the project's settings under their index, its values changed but
             // not its definitions (so the same settings CRC): they are not sent again.
             string groups = SameSettings(device, user);
-            File.WriteAllText(Path.Combine(user, "Settings.index"), new DeviceCapability(Path.Combine(BinDir, "Capabilities", "Settings.cd")).CreateIndexForDevice(device).IndexString);
+            File.WriteAllText(Path.Combine(user, "Settings.index"), new DeviceCapability(Path.Combine(BinDir, "Device Capabilities", "Settings.cd")).CreateIndexForDevice(device).IndexString);
             Form window = Synchronize(project);
 
             Assert.True(Do(window, null, "Send Changes").Succes);
             Assert.Equal(new DateTime(2000, 1, 1), File.GetLastWriteTime(groups));
-            Assert.Equal("logic", File.ReadAllText(Path.Combine(user, "UserLogic.rls")));
+            Assert.Equal(File.ReadAllText(Path.Combine(device, "UserLogic.rls")), File.ReadAllText(Path.Combine(user, "UserLogic.rls")));
             Assert.Contains("UserLogic.rls", File.ReadAllText(Path.Combine(user, "Logic.index")));
             Assert.Equal(File.ReadAllText(Path.Combine(user, "Logic.index")), File.ReadAllText(Path.Combine(device, "Logic.index")));
             Assert.Contains("MinorRevision = \"1\"", File.ReadAllText(Path.Combine(user, "MinorRevision.inf")));
@@ -226,14 +226,14 @@ namespace Fenlelio.Tests
             string groups = SameSettings(device, user);
             foreach (string capability in new[] { "Settings", "Logic" })
             {
-                File.WriteAllText(Path.Combine(user, capability + ".index"), new DeviceCapability(Path.Combine(BinDir, "Capabilities", capability + ".cd")).CreateIndexForDevice(device).IndexString);
+                File.WriteAllText(Path.Combine(user, capability + ".index"), new DeviceCapability(Path.Combine(BinDir, "Device Capabilities", capability + ".cd")).CreateIndexForDevice(device).IndexString);
             }
             Form window = Synchronize(project);
 
             Assert.True(Do(window, null, "Send Entire Project").Succes);
             Assert.NotEqual(new DateTime(2000, 1, 1), File.GetLastWriteTime(groups));
             Assert.Equal(File.ReadAllBytes(Path.Combine(device, "Groups.rsf3")), File.ReadAllBytes(groups));
-            Assert.Equal("logic", File.ReadAllText(Path.Combine(user, "UserLogic.rls")));
+            Assert.Equal(File.ReadAllText(Path.Combine(device, "UserLogic.rls")), File.ReadAllText(Path.Combine(user, "UserLogic.rls")));
         }
 
         [Fact]

@@ -22,8 +22,8 @@ namespace Fenlelio.Tests
     /// </summary>
     public class SolmeRenItemsTests : IDisposable
     {
-        private static readonly string BinDir = Path.GetDirectoryName(typeof(ToolboxForm).Assembly.Location);
-        private const string Variant1 = @"7SR45\2.1\7SR4503-1GA20";
+        internal static readonly string BinDir = Path.GetDirectoryName(typeof(ToolboxForm).Assembly.Location);
+        internal const string Variant1 = @"7SR45\2.1\7SR4503-1GA20";
         private const string Variant2 = @"7SR45\2.1\7SR4505-1GA20";
         private const string Scl = "http://www.iec.ch/61850/2003/SCL";
 
@@ -98,7 +98,7 @@ namespace Fenlelio.Tests
             return dialog.GetType().Name == "MessageBoxForm";
         }
 
-        private static string Node(string file, string xpath)
+        internal static string Node(string file, string xpath)
         {
             XmlDocument document = new XmlDocument();
             document.Load(file);
@@ -116,7 +116,7 @@ namespace Fenlelio.Tests
             Press(dialog, "OK");
         }
 
-        private static void SaveAs(Form dialog, string fileName)
+        internal static void SaveAs(Form dialog, string fileName)
         {
             All(dialog).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
             Press(dialog, "Save");

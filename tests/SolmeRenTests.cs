@@ -230,14 +230,16 @@ namespace Fenlelio.Tests
             Assert.Equal(new[] { "Bay" }, root.Nodes.Cast<TreeNode>().Select(n => n.Text));
             Assert.Equal(new[] { "Bay", "North" }, texts(items));
             items.Items.Cast<ListViewItem>().First(i => i.Text == "North").Selected = true;
-            Assert.Equal(new[] { "Export as Single File" }, texts(tasks));
+            Assert.Equal(new[] { "Export as Single File", "Export SCD" }.OrderBy(t => t), texts(tasks));
 
             tree.SelectedNode = root.Nodes[0];
             Assert.Equal(new[] { "Relay", "Sub" }, texts(items));
             Assert.Equal("Device Template Missing", items.Items.Cast<ListViewItem>().First(i => i.Text == "Relay").SubItems["status"].Text);
             items.Items.Cast<ListViewItem>().First(i => i.Text == "Relay").Selected = true;
-            Assert.Equal(new[] { "Comms Settings", "Export as Single File", "Synchronize" }, texts(tasks));
-            Assert.Equal(new[] { "Device", "Export" }, tasks.Groups.Cast<ListViewGroup>().Select(g => g.Header));
+            // Without its template the device has no features: no logic editor, no IEC 61850 tasks.
+            Assert.Equal(new[] { "Comms Editor", "Comms Settings", "Current Curves", "Export as Single File", "Language Editor", "Synchronize",
+                "Thermal Curves", "Update Relay Firmware", "Voltage Curves" }.OrderBy(t => t), texts(tasks));
+            Assert.Equal(new[] { "Curves", "Device", "Export" }, tasks.Groups.Cast<ListViewGroup>().Select(g => g.Header));
 
             items.Items.Cast<ListViewItem>().First(i => i.Text == "Sub").Selected = true;
             typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items, new object[] { EventArgs.Empty });

@@ -112,13 +112,11 @@ namespace SolmeRen
             }
 
             // Replacement is plain text in this order, so a value inserted earlier that itself
-            // contains a later placeholder is expanded again. "%ItemDir%" is replaced before
-            // "%ItemDirHierarchy%", which would turn "%ItemDirHierarchy%" into the folder path
-            // followed by "Hierarchy%".
+            // contains a later placeholder is expanded again.
             retVal = retVal.Replace("%ProjectDir%", ProjectDirectory);
             retVal = retVal.Replace("%ItemName%", itemName);
-            retVal = retVal.Replace("%ItemDir%", fileDir);
             retVal = retVal.Replace("%ItemDirHierarchy%", itemHierarchy);
+            retVal = retVal.Replace("%ItemDir%", fileDir);
             retVal = retVal.Replace("%IedName%", iedName);
             retVal = retVal.Replace("%File%", filePath);
             retVal = retVal.Replace("%AppDir%", ApplicationDirectory);

@@ -1,6 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.Windows.Forms;
+using System.Xml;
 using Fenlelio.ExecutionQueue;
+using SolmeRen.SolmeRenTasks;
+using SolmeRen.SolmeRenTasks.InternalTasks;
 
 namespace SolmeRen
 {
@@ -24,6 +28,33 @@ namespace SolmeRen
             // never be reported as ended.
             _process.EnableRaisingEvents = true;
             _process.Exited += new EventHandler(TaskUpdateRelayFirmware_ProcessExited);
+        }
+
+        /// <summary>
+        /// The internal task: runs the firmware update executable the user picks. A cancelled
+        /// choice or a failed start ends the task at once.
+        /// </summary>
+        public static void UpdateRelayFirmware(ISolmeRenTask task, XmlNode node)
+        {
+            RunInternalTask internalTask = (RunInternalTask)task;
+            try
+            {
+                using (OpenFileDialog openFileDialog = new OpenFileDialog())
+                {
+                    openFileDialog.Filter = "Firmware Update (*.exe)|*.exe";
+                    openFileDialog.Title = "Update Relay Firmware";
+                    if (openFileDialog.ShowDialog() == DialogResult.OK)
+                    {
+                        new TaskUpdateRelayFirmware(openFileDialog.FileName, internalTask).RunFirmwareExecutable();
+                        return;
+                    }
+                }
+            }
+            catch (Exception exception)
+            {
+                MessageBox.Show(exception.Message);
+            }
+            internalTask.NotifyTaskExit();
         }
 
         public void RunFirmwareExecutable()

@@ -61,8 +61,10 @@ namespace Fenlelio.SolmeRen.Validator {
                 lTask.WaitForExit();
                 
                 // The exit code is cast without checking, so an undefined code such as 5 becomes
-                // an unnamed eReturnCode value.
-                lResult = new ValidatorOutput((eReturnCode)lTask.ExitCode, lOutput);
+                // an unnamed eReturnCode value. A Unix process's exit code is its low byte (-2
+                // comes back as 254), so there it is read as a signed byte.
+                int lExitCode = System.Environment.OSVersion.Platform == PlatformID.Unix ? (sbyte)lTask.ExitCode : lTask.ExitCode;
+                lResult = new ValidatorOutput((eReturnCode)lExitCode, lOutput);
             }
             catch (Exception ex) {
                 Console.Error.WriteLine("Error calling validation tool ({1}): {0}", ex.Message, Validator);

@@ -125,7 +125,8 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
         }
 
         /// <summary>
-        /// Any exception while probing the path counts as not found, and so does an empty path.
+        /// The path's basic variables (%AppDir%, ...) are expanded first. Any exception while
+        /// probing the path counts as not found, and so does an empty path.
         /// </summary>
         public bool TaskFound
         {
@@ -135,7 +136,7 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
 
                 try
                 {
-                    found = System.IO.File.Exists(_applicationPath);
+                    found = System.IO.File.Exists(SolmeRenPaths.ReplaceBasicPathVariables(_applicationPath));
                 }
                 catch
                 {
