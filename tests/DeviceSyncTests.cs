@@ -24,7 +24,7 @@ namespace Fenlelio.Tests
     /// The device sync jobs, from SolmeRen's start: the Synchronize task of the device Relay opens
     /// the sync panel, whose device's comms settings point at a relay stand-in on UDP loopback.
     /// </summary>
-    public class DeviceSyncTests : IDisposable
+    public class DeviceSyncTests : SolmeRenStart
     {
         private static readonly string BinDir = Path.GetDirectoryName(typeof(ToolboxForm).Assembly.Location);
         private const string Mlfb = "7SR4503-1GA20-1CA0";
@@ -32,16 +32,11 @@ namespace Fenlelio.Tests
         private readonly List<IDisposable> _owned = new List<IDisposable>();
         private ToolboxForm _form;
 
-        public DeviceSyncTests()
-        {
-            SolmeRenTests.Settings["OpenProjects"] = null;
-            SolmeRenTests.Settings["MruList"] = null;
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             Application.OpenForms.Cast<Form>().Where(f => All(f).OfType<SyncMultiDevicePanel>().Any()).ToList().ForEach(f => f.Dispose());
             _owned.ForEach(o => o.Dispose());
+            base.Dispose();
         }
 
         private static int FreePort()
@@ -96,15 +91,10 @@ namespace Fenlelio.Tests
         /// <summary>Starts SolmeRen on the project and runs the device's Synchronize task from the task pane.</summary>
         private Form Synchronize(string project, Action<Form> answer = null)
         {
-            _form = new ToolboxForm(new[] { project });
-            _owned.Add(_form);
-            _form.Show();
-            Select(_form, "Relay");
-            ListView tasks = (ListView)Window(_form).Controls.Find("taskPaneListView", true)[0];
-            tasks.Items.Cast<ListViewItem>().First(i => i.Text == "Synchronize").Selected = true;
+            _form = Start(project);
             Form window = null;
-            Run(_form, () => typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tasks, new object[] { EventArgs.Empty }),
-                answer ?? Unexpected, () => (window = Application.OpenForms.Cast<Form>().FirstOrDefault(f => All(f).OfType<SyncMultiDevicePanel>().Any())) != null);
+            SolmeRenTasksTests.RunTask(_form, "Relay", "Synchronize", answer ?? Unexpected,
+                () => (window = Application.OpenForms.Cast<Form>().FirstOrDefault(f => All(f).OfType<SyncMultiDevicePanel>().Any())) != null);
             return window;
         }
 

@@ -19,26 +19,23 @@ namespace Fenlelio.Tests
     /// SolmeRen's EN100 binary compile (CompileEN100Binary.exe beside the program) on a project
     /// opened from its start, as its device sync list runs it.
     /// </summary>
-    public class SolmeRenCompileTests : IDisposable
+    public class SolmeRenCompileTests : SolmeRenStart
     {
         private static readonly string BinDir = Path.GetDirectoryName(typeof(ToolboxForm).Assembly.Location);
 
-        private readonly List<Form> _started = new List<Form>();
         private readonly RegistryKey _configurator = Registry.CurrentUser.CreateSubKey(@"Software\Fenlelio\IEC61850 System Configurator");
         private string _project;
         private ToolboxForm _form;
 
         public SolmeRenCompileTests()
         {
-            SolmeRenTests.Settings["OpenProjects"] = null;
-            SolmeRenTests.Settings["MruList"] = null;
             // The station configurator is the stand-in beside the tests.
             _configurator.SetValue("InstallPath", BinDir);
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
-            _started.ForEach(form => form.Dispose());
+            base.Dispose();
             _configurator.DeleteValue("InstallPath");
         }
 
@@ -54,9 +51,7 @@ namespace Fenlelio.Tests
         private XmlNode Start(bool assigned)
         {
             _project = WriteProject(assigned);
-            _form = new ToolboxForm(new[] { _project });
-            _started.Add(_form);
-            _form.Show();
+            _form = Start(_project);
             return ((XmlListViewItem)Select(_form, "Relay")).XmlNode;
         }
 

@@ -20,33 +20,16 @@ namespace Fenlelio.Tests
     /// The project items jobs of SolmeRen's project window, run from its start on the device
     /// templates shipped beside SolmeRen.exe.
     /// </summary>
-    public class SolmeRenItemsTests : IDisposable
+    public class SolmeRenItemsTests : SolmeRenStart
     {
         internal static readonly string BinDir = Path.GetDirectoryName(typeof(ToolboxForm).Assembly.Location);
         internal const string Variant1 = @"7SR45\2.1\7SR4503-1GA20";
         private const string Variant2 = @"7SR45\2.1\7SR4505-1GA20";
         private const string Scl = "http://www.iec.ch/61850/2003/SCL";
 
-        private readonly List<Form> _started = new List<Form>();
-
         public SolmeRenItemsTests()
         {
-            SolmeRenTests.Settings["OpenProjects"] = null;
-            SolmeRenTests.Settings["MruList"] = null;
             SolmeRenTests.Settings["DefaultProjectPath"] = SettingsTests.NewFolder();
-        }
-
-        public void Dispose()
-        {
-            _started.ForEach(form => form.Dispose());
-        }
-
-        private ToolboxForm Start(string project)
-        {
-            ToolboxForm form = new ToolboxForm(new[] { project });
-            _started.Add(form);
-            form.Show();
-            return form;
         }
 
         /// <summary>

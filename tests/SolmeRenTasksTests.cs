@@ -21,30 +21,9 @@ namespace Fenlelio.Tests
     /// A device's tasks in SolmeRen's project window, as SolmeRenConfig.xml beside SolmeRen.exe
     /// gives them, run from its start on a device made from the shipped templates.
     /// </summary>
-    public class SolmeRenTasksTests : IDisposable
+    public class SolmeRenTasksTests : SolmeRenStart
     {
         private const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance;
-        private readonly List<Form> _started = new List<Form>();
-
-        public SolmeRenTasksTests()
-        {
-            SolmeRenTests.Settings["OpenProjects"] = null;
-            SolmeRenTests.Settings["MruList"] = null;
-        }
-
-        public void Dispose()
-        {
-            _started.ForEach(form => form.Dispose());
-        }
-
-        private ToolboxForm Start(string project)
-        {
-            ToolboxForm form = new ToolboxForm(new[] { project });
-            _started.Add(form);
-            form.Show();
-            return form;
-        }
-
         private static ListView TaskPane(ToolboxForm form)
         {
             return (ListView)Window(form).Controls.Find("taskPaneListView", true)[0];
@@ -57,7 +36,7 @@ namespace Fenlelio.Tests
         }
 
         /// <summary>Runs the item's task from the task pane, as activating it there does.</summary>
-        private static void RunTask(ToolboxForm form, string item, string task, Action<Form> answer, Func<bool> done)
+        internal static void RunTask(ToolboxForm form, string item, string task, Action<Form> answer, Func<bool> done)
         {
             Select(form, item);
             ListView pane = TaskPane(form);

@@ -13,33 +13,44 @@ using Xunit;
 
 namespace Fenlelio.Tests
 {
-    public class SolmeRenTests : IDisposable
+    /// <summary>
+    /// Starts SolmeRen's main window as Main does, with no projects open from before, and
+    /// disposes what it started after each test.
+    /// </summary>
+    public abstract class SolmeRenStart : IDisposable
+    {
+        private readonly List<Form> _started = new List<Form>();
+
+        protected SolmeRenStart()
+        {
+            SolmeRenTests.Settings["OpenProjects"] = null;
+            SolmeRenTests.Settings["MruList"] = null;
+        }
+
+        public virtual void Dispose()
+        {
+            _started.ForEach(form => form.Dispose());
+        }
+
+        protected ToolboxForm Start(params string[] args)
+        {
+            ToolboxForm form = new ToolboxForm(args);
+            _started.Add(form);
+            form.Show();
+            return form;
+        }
+    }
+
+    public class SolmeRenTests : SolmeRenStart
     {
         internal static ApplicationSettingsBase Settings
         {
             get { return (ApplicationSettingsBase)typeof(ToolboxForm).Assembly.GetType("SolmeRen.Properties.Settings").GetProperty("Default").GetValue(null); }
         }
 
-        private readonly List<Form> _started = new List<Form>();
-
         public SolmeRenTests()
         {
-            Settings["OpenProjects"] = null;
-            Settings["MruList"] = null;
             Settings["StoreWindowPositions"] = true;
-        }
-
-        public void Dispose()
-        {
-            _started.ForEach(form => form.Dispose());
-        }
-
-        private ToolboxForm Start(params string[] args)
-        {
-            ToolboxForm form = new ToolboxForm(args);
-            _started.Add(form);
-            form.Show();
-            return form;
         }
 
         internal static ProjectManager[] Projects(ToolboxForm form)
