@@ -7,6 +7,9 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
+using Fenlelio.Comms;
+using Fenlelio.ExecutionQueue;
 using Fenlelio.Comms.Utils;
 using Fenlelio.RelayStandIn;
 using Fenlelio.Settings;
@@ -48,13 +51,13 @@ namespace Fenlelio.Tests
         }
 
         /// <summary>A relay stand-in on a free loopback port, reporting the MLFB; user is its \USER folder.</summary>
-        private int Relay(out string user, string mlfb = Mlfb)
+        private int Relay(out string user, string mlfb = Mlfb, string address = "127.0.0.1")
         {
             string folder = SettingsTests.NewFolder();
             File.WriteAllText(Path.Combine(folder, "SystemInfo.txt"), "7SR45 2.1 1.0 8W 4I 2O 2G Bay 1\nMLFB:" + mlfb + "\n");
             user = Directory.CreateDirectory(Path.Combine(folder, "USER")).FullName;
             int port = FreePort();
-            Relay relay = new Relay(folder, "NONE", new IPEndPoint(IPAddress.Loopback, port));
+            Relay relay = new Relay(folder, "NONE", new IPEndPoint(IPAddress.Parse(address), port));
             _owned.Add(relay);
             new Thread(relay.Run) { IsBackground = true }.Start();
             return port;
@@ -205,7 +208,71 @@ namespace Fenlelio.Tests
             Assert.Equal(File.ReadAllText(Path.Combine(user, "Logic.index")), File.ReadAllText(Path.Combine(device, "Logic.index")));
             Assert.Contains("MinorRevision = \"1\"", File.ReadAllText(Path.Combine(user, "MinorRevision.inf")));
             Assert.False(File.Exists(Path.Combine(device, SyncStatusPanel.RequiresRestartFlagFile)));
-            Assert.Equal("Device Up to Date", Row(window, "Sync State: Logic"));
+            Assert.Equal("Device Up to Date", Row(window, "Sync State: BrariVik Express"));
+        }
+
+        /// <summary>
+        /// Two devices of station North (the second a copy of the first, IED TEMPLATE2 at
+        /// 127.0.0.2), whose relays hold settings of the other variant: the project is synchronized.
+        /// </summary>
+        [Fact]
+        public void SendChangesToTwoDevicesAsksEachSettingsQuestionInTurnAndSendsBoth()
+        {
+            string user1, user2;
+            string project = Project(Relay(out user1), out string device1);
+            int port2 = Relay(out user2, address: "127.0.0.2");
+            string folder = Path.GetDirectoryName(project), device2 = Directory.CreateDirectory(Path.Combine(folder, "Device2")).FullName;
+            Array.ForEach(Directory.GetFiles(device1), f => File.Copy(f, Path.Combine(device2, Path.GetFileName(f))));
+            RelayCommsSettings comms = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, IpPort = port2 };
+            RelayCommsSettings.SaveSerialSettingsXml(comms, Path.Combine(device2, "CommsSettings.xml"));
+            string scd = Path.Combine(folder, "Station1", "Station.scd"), checksum = ProjectFileUtilities.GetStationFileMD5Checksum(scd);
+            File.WriteAllText(scd, File.ReadAllText(scd).Replace("</SubNetwork>",
+                "<ConnectedAP iedName=\"TEMPLATE2\" apName=\"S1\"><Address><P type=\"IP\">127.0.0.2</P></Address></ConnectedAP></SubNetwork>"));
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(File.ReadAllText(project).Replace(checksum, ProjectFileUtilities.GetStationFileMD5Checksum(scd)));
+            XmlElement second = (XmlElement)document.DocumentElement.AppendChild(document.SelectSingleNode("//FenlelioDevice").Clone());
+            second.SetAttribute("name", "Relay2");
+            second.SetAttribute("folder", "Device2");
+            second.SetAttribute("iedName", "TEMPLATE2");
+            document.Save(project);
+            string other = SettingsTests.NewFolder();
+            new CSettingsFile(Path.Combine(BinDir, "Templates", "7SR45", "2.1", "7SR4505-1GA20", "Device.SettingsTemplate"), other).SaveFiles();
+            File.Copy(Path.Combine(other, "Groups.rsf3"), Path.Combine(user1, "Groups.rsf3"));
+            File.Copy(Path.Combine(other, "Groups.rsf3"), Path.Combine(user2, "Groups.rsf3"));
+
+            _form = Start(project);
+            Form window = null;
+            SolmeRenTasksTests.RunTask(_form, null, "Synchronize", Unexpected,
+                () => (window = Application.OpenForms.Cast<Form>().FirstOrDefault(f => All(f).OfType<SyncMultiDevicePanel>().Any())) != null);
+            SyncStatusPanel[] panels = All(window).OfType<SyncStatusPanel>().Where(p => p.CommsSettings != null).ToArray();
+            int ended = 0;
+            Array.ForEach(panels, panel => panel.SyncStateChangedEvent += (s, e) => ended += (e.State.StartEndState == SyncStateHolder.eStartEndStates.SyncEnded) ? 1 : 0);
+            List<string> questions = new List<string>();
+            All(window).OfType<TreeView>().Single().Nodes[0].Checked = true;
+            Run(_form, Item(window, "Send Changes").PerformClick, dialog =>
+            {
+                questions.Add(dialog.Text + (Application.OpenForms.Cast<Form>().Count(IsMessage) > 1 ? " (with another)" : ""));
+                Press(dialog, "Yes");
+            }, () => ended == 2);
+
+            Assert.Equal(new[] { "P/Relay", "P/Relay2" }, questions.OrderBy(q => q));
+            Assert.True(File.Exists(Path.Combine(user1, "UserLogic.rls")));
+            Assert.True(File.Exists(Path.Combine(user2, "UserLogic.rls")));
+        }
+
+        /// <summary>A passive check (Check Status) reports what an active one fails as a warning.</summary>
+        [Fact]
+        public void APassiveCheckReportsAFailureAsAWarning()
+        {
+            string user;
+            int port = Relay(out user);
+            Class103 relay = new Class103UDP(new Class103UDPSettings(IPAddress.Loopback) { RelayPort = port });
+            Type check = typeof(SyncStatusPanel).Assembly.GetType("Fenlelio.SolmeRen.DeviceSync.QueueTaskCheckProjectGuid");
+            Func<bool, object> run = passive => check.GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(Activator.CreateInstance(check, relay, "1", "P / Relay", passive, null), null);
+
+            Assert.Equal(eQueueTaskSuccessState.Warning, run(true));
+            Assert.Equal(eQueueTaskSuccessState.Failure, run(false));
         }
 
         [Fact]

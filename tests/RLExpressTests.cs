@@ -210,6 +210,31 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void TheShippedTemplatesAreOfferedWithTheirDeviceSignals()
+        {
+            string file = Scheme(false);
+            string[] offered = null, signals = null;
+            Run(new[] { "-I", Path.Combine(BinDir, "Templates"), file }, main =>
+            {
+                WhenShown("FormDeviceTemplateSelect", dialog =>
+                {
+                    TreeView templates = dialog.Controls.OfType<TreeView>().Single();
+                    TreeNode version = templates.Nodes["7SR45"].Nodes["2.1"];
+                    offered = version.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(t => t).ToArray();
+                    templates.SelectedNode = version.Nodes.Cast<TreeNode>().Single(n => n.Text == "7SR4505-1GA20");
+                    Press(dialog, "OK");
+                });
+                Click(main, "MenuItemFileSelectDevice");
+                Click(main, "MenuItemFileSave");
+                signals = Find<BrariVikProjectTree>(main, "TreeViewProjectExplorer").Nodes["Device Signals"].Nodes.Cast<TreeNode>()
+                    .SelectMany(group => group.Nodes.Cast<TreeNode>()).Select(n => n.Text).OrderBy(n => n).ToArray();
+            });
+            Assert.Equal(new[] { "7SR4503-1GA20", "7SR4505-1GA20" }, offered);
+            Assert.Equal(@"7SR45\2.1\7SR4505-1GA20", new ProjectFile(file).TemplateName);
+            Assert.Equal(new[] { "Block", "Start", "Trip" }, signals);
+        }
+
+        [Fact]
         public void DiagramsAreAddedRenamedReorderedAndDeleted()
         {
             string file = Scheme(false);

@@ -96,6 +96,22 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void ACommonSettingOfTheShippedTemplatesIsSavedWithTheValueGivenInAnyGroup()
+        {
+            string folder = NewFolder();
+            string template = Path.Combine(folder, "Device.SettingsTemplate");
+            File.Copy(Path.Combine(SolmeRenItemsTests.BinDir, "Templates", "7SR45", "2.1", "7SR4503-1GA20", "Device.SettingsTemplate"), template);
+            CSettingsFile file = new CSettingsFile(template, folder);
+
+            Assert.True(file.SettingsList.GetSetting("PRETRIG").SetValue("50", 1));
+            file.SaveFiles();
+
+            CSettingsFile reread = new CSettingsFile(Path.Combine(folder, "Groups.rsf3"), folder);
+            CSettingBase preTrigger = reread.SettingsList.GetSetting("WAVEFORM STORAGE", "Pre-trigger Storage");
+            Assert.Equal(new[] { "50", "50" }, new[] { 0, 1 }.Select(g => preTrigger.GetSettingDisplayValue(g)));
+        }
+
+        [Fact]
         public void SettingsFilesAreToldFromOtherFiles()
         {
             string folder = NewFolder();

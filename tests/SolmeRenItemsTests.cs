@@ -130,6 +130,7 @@ namespace Fenlelio.Tests
             Assert.Equal("TEMPLATE", Node(project, "//FenlelioDevice[@name='New Device']/@iedName"));
             Assert.Equal(Variant2, Node(Path.Combine(folder, "Device2", "device.icd"), "//s:IED/s:Private[@type='FenlelioTemplateInformation']"));
             Assert.Equal("OTHER1", Node(project, "//ThirdPartyDevice[@name='Other' and @folder='Device3']/@iedName"));
+            Assert.True(File.Exists(Path.Combine(folder, "Device2", "Comms.RPDC")));
             Assert.True(File.Exists(Path.Combine(folder, "Device3", "Other.icd")));
             Assert.Equal("New Station", Node(Path.Combine(folder, "Station2", "Station.kpf"), "//k:IEC61850Station/k:Name"));
             Assert.NotNull(Node(project, "/Project/Folder[@name='New Folder']/@name"));
@@ -256,6 +257,48 @@ namespace Fenlelio.Tests
                 }
             }, () => Node(project, "//FenlelioDevice/@station") == null);
             Assert.False(Directory.Exists(localStation));
+        }
+
+        [Fact]
+        public void ACidWithAnotherIedNameRenamesTheDeviceInItsStation()
+        {
+            string project = WriteProject(true);
+            string cid = Path.Combine(SettingsTests.NewFolder(), "Feeder.cid");
+            File.WriteAllText(cid, "<SCL xmlns=\"" + Scl + "\"><IED name=\"FEEDER9\"><Private type=\"FenlelioTemplateInformation\">" + Variant1 + "</Private></IED></SCL>");
+            ToolboxForm form = Start(project);
+            List<string> messages = new List<string>();
+
+            Select(form, "Relay");
+            Click(form, Menu(form, "Edit", "Import CID/SCD..."), dialog =>
+            {
+                if (IsMessage(dialog))
+                {
+                    messages.Add(MessageText(dialog));
+                    Press(dialog, "OK");
+                }
+                else
+                    AnswerFileDialog(dialog, cid);
+            }, () => Node(project, "//FenlelioDevice/@station") == "Device1/LocalStation/LocalStation.kpf");
+
+            Assert.Empty(messages);
+            Assert.Equal("FEEDER9", Node(project, "//FenlelioDevice/@iedName"));
+            Assert.Equal("FEEDER9", Node(Path.Combine(Path.GetDirectoryName(project), "Station1", "Station.kpf"), "//k:IED/k:Name"));
+        }
+
+        [Fact]
+        public void AProjectOpenedAwayFromWhereItWasMadePointsItsStationsAtItsOwnFiles()
+        {
+            string project = WriteProject(true);
+            string folder = Path.GetDirectoryName(project);
+            string kpf = Path.Combine(folder, "Station1", "Station.kpf");
+            File.WriteAllText(project, File.ReadAllText(project).Replace("guid=\"1\"", "guid=\"1\" projectPath=\"/elsewhere/P.rpf\""));
+            File.WriteAllText(kpf, File.ReadAllText(kpf).Replace(folder, "/elsewhere"));
+
+            Start(project);
+
+            Assert.Equal(project, Node(project, "/Project/@projectPath"));
+            Assert.Equal(Path.Combine(folder, "Station1", "Station.scd"), Node(kpf, "//k:IEC61850Station/k:Path"));
+            Assert.Equal(Path.Combine(folder, "Device1", "device.icd"), Node(kpf, "//k:IED/k:Path"));
         }
 
         [Fact]

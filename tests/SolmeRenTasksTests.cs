@@ -35,10 +35,11 @@ namespace Fenlelio.Tests
             return TaskPane(form).Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(t => t).ToArray();
         }
 
-        /// <summary>Runs the item's task from the task pane, as activating it there does.</summary>
+        /// <summary>Runs the item's task (with no item, the project's) from the task pane, as activating it there does.</summary>
         internal static void RunTask(ToolboxForm form, string item, string task, Action<Form> answer, Func<bool> done)
         {
-            Select(form, item);
+            if (item != null)
+                Select(form, item);
             ListView pane = TaskPane(form);
             pane.Items.Cast<ListViewItem>().First(i => i.Text == task).Selected = true;
             bool ran = false;
@@ -86,6 +87,10 @@ namespace Fenlelio.Tests
             menu.Close();
             Assert.Equal(tasks, entries.Where(i => i.GetType().Name == "TaskToolStripMenuItem").Select(i => i.Text).OrderBy(t => t));
             Assert.Equal(new[] { "Rename", "Delete", "Properties" }, entries.Skip(entries.Length - 3).Select(i => i.Text.Replace("&", "").TrimEnd('.')));
+
+            // A double click on an empty part of the pane (Mono activates with nothing selected).
+            typeof(ListView).GetMethod("OnItemActivate", Hidden).Invoke(TaskPane(form), new object[] { EventArgs.Empty });
+            Assert.Empty(ActiveTasks(form));
         }
 
         [Fact]
@@ -248,7 +253,7 @@ namespace Fenlelio.Tests
                 return Validator.Call(Path.Combine(SolmeRenPaths.ApplicationDirectory, logic.Validator), environment).ReturnCode;
             };
 
-            Assert.Equal("Logic", logic.Name);
+            Assert.Equal("BrariVik Express", logic.Name);
             Assert.Equal(eReturnCode.Success, validate(false));
             Assert.Equal(eReturnCode.Invalid, validate(true));
         }

@@ -219,8 +219,11 @@ namespace SolmeRen
                 string projectStationKpfFile = ProjectFileUtilities.GetFullPathToDefaultStation(projectDirectory, deviceNode);
 
                 // Rename the IED in the KPF.
-                RenameDeviceOrStationInKpf.RenameDeviceInKpfIfRequired(deviceNode, nodeIedName, cidIedName, scdFilename, projectDirectory);
-                        
+                string kpfFilename = ProjectFileUtilities.GetFullPathToAssociatedKpfFile(projectDirectory, deviceNode);
+                if (kpfFilename != string.Empty && System.IO.File.Exists(kpfFilename))
+                {
+                    ClassKpf.UpdateKpfDeviceIedName(kpfFilename, cidIedName, nodeIedName);
+                }
 
                 // Rename the IED in the SCD
                 SclFileUtilities.RenameIedInFile(scdFilename, nodeIedName, cidIedName);

@@ -59,6 +59,7 @@ namespace SolmeRen
                 }
 
                 _solmeRenPaths = new SolmeRenPaths(Path.GetDirectoryName(Path.GetFullPath(rpfPath)));
+                MoveStationPathsToProjectPath();
                 _taskManager = new TaskPaneTaskManager(_solmeRenPaths);
                 _availableTasks = ReadAvailableTasks();
                 Text = CalmeNix.GetXmlAttribute(_projectDocument.DocumentElement, "name");
@@ -296,6 +297,11 @@ namespace SolmeRen
 
         private void taskPaneListView_ItemActivate(object sender, EventArgs e)
         {
+            // Mono activates on a double click in an empty part of the list, with nothing selected.
+            if (taskPaneListView.SelectedItems.Count == 0)
+            {
+                return;
+            }
             TaskPaneListViewItem task = (TaskPaneListViewItem)taskPaneListView.SelectedItems[0];
             _taskManager.RunTask(task.TaskPaneItem, SelectedNode.XmlNode);
         }
@@ -346,6 +352,25 @@ namespace SolmeRen
         private void SaveProject()
         {
             CalmeNix.WriteXmlFile(_projectDocument, _projectFileName);
+        }
+
+        /// <summary>
+        /// A project opened away from the path it was made at (moved, or imported into another
+        /// folder) points its station files at the files where it now stands.
+        /// </summary>
+        private void MoveStationPathsToProjectPath()
+        {
+            string savedPath = CalmeNix.GetXmlAttribute(_projectDocument.DocumentElement, "projectPath");
+            string projectPath = Path.GetFullPath(_projectFileName);
+            if (savedPath != string.Empty && savedPath != projectPath)
+            {
+                foreach (string kpfFile in Directory.GetFiles(_solmeRenPaths.ProjectDirectory, "*.kpf", SearchOption.AllDirectories))
+                {
+                    ClassKpf.ReplaceAbsoluteFileReferences(kpfFile, Path.GetDirectoryName(savedPath), _solmeRenPaths.ProjectDirectory);
+                }
+                CalmeNix.SetXmlAttribute(_projectDocument.DocumentElement, "projectPath", projectPath);
+                SaveProject();
+            }
         }
 
         /// <summary>

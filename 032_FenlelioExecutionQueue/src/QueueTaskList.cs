@@ -531,13 +531,14 @@ namespace Fenlelio.ExecutionQueue
     /// <summary>
     /// Enum for the TaskSucess declarations.  Since most all applications for queued tasks
     /// may want to know if a task was successful or not, the success state of a task
-    /// with this known flag indicating completion.  The success flag has three states:
+    /// with this known flag indicating completion.  The success flag has four states:
     /// 1) Success = This is a successful task.
     /// 2) Failure = The task failed due to an error internal to the task.
     /// 3) Fatal = The task failed or had an insoluble error due to either an exception or
     /// the way the task was executed.
+    /// 4) Warning = The task found a fault that it only reports (a passive check).
     /// </summary>
-    public enum eQueueTaskSuccessState { Success, Failure, FatalFailure };
+    public enum eQueueTaskSuccessState { Success, Failure, FatalFailure, Warning };
     /// <summary>
     /// Enum for the TaskListCompleted event argument when the task list is stopped.  This enum
     /// is used to describe the reason why the queued task list exited.  Increasingly, if you

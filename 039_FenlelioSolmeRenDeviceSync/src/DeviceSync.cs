@@ -81,7 +81,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             // Passive checks never return Failed; a failure becomes a warning.
             if (m_Passive)
             {
-                Success2 = Success2 == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Failure : Success2;
+                Success2 = Success2 == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Warning : Success2;
             }
 
             // The callback is optional and receives the final state, after any downgrade.
@@ -174,7 +174,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 else
                 {
                     Info = "Device has no serial number set.";
-                    Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
+                    Success = ExecutionQueue.eQueueTaskSuccessState.Warning;
                     AddErrorMessage(Info);
                 }
             }
@@ -187,7 +187,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             if (m_Passive)
             {
-                Success = Success == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Failure : Success;
+                Success = Success == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Warning : Success;
             }
 
             if (m_ReportMethod != null)

@@ -47,7 +47,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // Any outcome other than a match or a successful override gives WARNING when passive
             // and FAIL otherwise.
-            eQueueTaskSuccessState FailOrAlwaysOverride = m_Passive ? eQueueTaskSuccessState.Failure : eQueueTaskSuccessState.Failure;
+            eQueueTaskSuccessState FailOrAlwaysOverride = m_Passive ? eQueueTaskSuccessState.Warning : eQueueTaskSuccessState.Failure;
             eQueueTaskSuccessState SuccessState = FailOrAlwaysOverride;
 
             const string GuidFilename = ProjectGuidFilename;

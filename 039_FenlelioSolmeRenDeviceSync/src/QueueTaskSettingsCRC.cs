@@ -5,6 +5,7 @@ using Fenlelio.ExecutionQueue;
 using Fenlelio.Settings;
 using System.Windows.Forms;
 using System.IO;
+using System.Threading;
 
 namespace Fenlelio.SolmeRen.DeviceSync
 {
@@ -23,6 +24,10 @@ namespace Fenlelio.SolmeRen.DeviceSync
         private bool m_Passive = false;
 
         private SyncStatusPanel.ReportTaskStatusDelegate m_ReportMethod;
+
+        // The question runs on the UI thread that made the task, one device at a time.
+        private static readonly object QuestionLock = new object();
+        private SynchronizationContext m_UiContext = SynchronizationContext.Current;
 
         public QueueTaskSettingsCRC(Comms.Class103 CommsObject,
                                     Class103.ProgressUpdateEventHandle ProgressUpdate,
@@ -48,7 +53,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             string Report = string.Empty;
 
             // Passive runs downgrade a mismatch to a warning and never show a dialog.
-            eQueueTaskSuccessState ErrorAction = m_Passive ? eQueueTaskSuccessState.Failure : eQueueTaskSuccessState.Failure;
+            eQueueTaskSuccessState ErrorAction = m_Passive ? eQueueTaskSuccessState.Warning : eQueueTaskSuccessState.Failure;
             eQueueTaskSuccessState ReportState = eQueueTaskSuccessState.Success;
 
             Class103.eCommandResult Result = Class103.eCommandResult.UnknownFailure;
@@ -68,7 +73,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             {
                 AddErrorMessage("Could not fetch system info from the device.");
                 // An unreadable device always gives a warning, even when not passive.
-                return eQueueTaskSuccessState.Failure;
+                return eQueueTaskSuccessState.Warning;
             }
 
             string ExpectedCRC = Class103.GetDeviceCRC(DeviceCRC);
@@ -91,7 +96,12 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 else
                 {
                     string Message = "The settings on the PC do not match the device settings.\r\nIt will not be possible to synchronize settings until this is fixed.\r\nUpdate the PC settings to match the device settings now?";
-                    if( MessageBox.Show(Message, m_DeviceProjectName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes )
+                    DialogResult Answer = DialogResult.None;
+                    lock( QuestionLock )
+                    {
+                        m_UiContext.Send(delegate { Answer = MessageBox.Show(Message, m_DeviceProjectName, MessageBoxButtons.YesNo, MessageBoxIcon.Question); }, null);
+                    }
+                    if( Answer == DialogResult.Yes )
                     {
                         // On Yes the task result depends only on the migration result, and the
                         // mismatch report is not logged as an error.
