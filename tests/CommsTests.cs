@@ -14,9 +14,10 @@ using Xunit;
 
 namespace Fenlelio.Tests
 {
-    /// <summary>A relay stand-in on UDP loopback, port 50000, over a temp folder with system info and settings.</summary>
+    /// <summary>A relay stand-in on UDP loopback, on a port other than the default 50000, over a temp folder with system info and settings.</summary>
     public class RelayFixture : IDisposable
     {
+        public const int Port = 50010;
         public readonly string Folder = SettingsTests.NewFolder();
         public readonly string User;
         private readonly Relay m_Relay;
@@ -32,7 +33,7 @@ namespace Fenlelio.Tests
                 "<Id>X{0}</Id><Name>Extra {0}</Name><DisplayRule>[[0{{\"Off\"}}1{{\"On\"}}]][][]</DisplayRule><DependencyRule></DependencyRule><Values><Value group='0'>0</Value><Value group='1'>0</Value></Values></Setting>", i)));
             string template = SettingsTests.Template.Replace("</SettingsTemplate>", extra + "</SettingsTemplate>");
             new CSettingsFile(SettingsTests.WriteTemplate(SettingsTests.NewFolder(), template), User).SaveFiles();
-            m_Relay = new Relay(Folder, "AB12", new IPEndPoint(IPAddress.Loopback, 50000));
+            m_Relay = new Relay(Folder, "AB12", new IPEndPoint(IPAddress.Loopback, Port));
             new Thread(m_Relay.Run) { IsBackground = true }.Start();
         }
 
@@ -53,7 +54,7 @@ namespace Fenlelio.Tests
 
         private static Class103UDP Comms(string Password = "AB12")
         {
-            return new Class103UDP(new Class103UDPSettings(IPAddress.Loopback)) { Password = Password };
+            return new Class103UDP(new Class103UDPSettings(IPAddress.Loopback) { RelayPort = RelayFixture.Port }) { Password = Password };
         }
 
         private string Write(string Name, string Text)
@@ -125,7 +126,7 @@ namespace Fenlelio.Tests
         {
             Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms("WRONG").Restart(Class103.eRestartType.Warmstart));
             // A restart waits 1 ms for answers, so late ones go to a local port of its own.
-            Class103UDP comms = new Class103UDP(new Class103UDPSettings(IPAddress.Loopback) { PCPort = 61001 }) { Password = "AB12" };
+            Class103UDP comms = new Class103UDP(new Class103UDPSettings(IPAddress.Loopback) { PCPort = 61001, RelayPort = RelayFixture.Port }) { Password = "AB12" };
             Assert.Equal(Class103.eCommandResult.Success, comms.Restart());
         }
 
@@ -198,7 +199,7 @@ namespace Fenlelio.Tests
         [Fact]
         public void FileManagerFormListsSendsGetsAndDeletesRelayFiles()
         {
-            RelayCommsSettings settings = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12" };
+            RelayCommsSettings settings = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12", IpPort = RelayFixture.Port };
             settings.UdpSettings.DeviceIPAddress = IPAddress.Loopback;
             Assert.True(RelayCommsSettings.SaveSerialSettingsXml(settings, Path.Combine(Application.LocalUserAppDataPath, "CommsSettings")));
             Write("listed.cfg", "on the relay");

@@ -359,6 +359,27 @@ namespace Fenlelio.Tests
             Assert.DoesNotContain(made[2].OperateCurvePoints, p => double.IsInfinity(p.Y) || double.IsNaN(p.Y));
         }
 
+        /// <summary>A curve whose reset curve starts at x = 0 (as the equation makes it) is in view when opened.</summary>
+        [Fact]
+        public void ACurveWhoseResetCurveStartsAtZeroIsShownWhenOpened()
+        {
+            Curve curve = new Curve();
+            curve.ResetCurvePoints.Add(0, 4.85);
+            curve.ResetCurvePoints.Add(0.5, 6.47);
+            curve.OperateCurvePoints.Add(2, 10);
+            curve.OperateCurvePoints.Add(20, 1);
+            double first = double.NaN, last = double.NaN;
+            InEditor(new CurveEditorModeCurrent(), curve, editor =>
+            {
+                GraphControl.GraphControl graph = Get<GraphControl.GraphControl>(editor, "Graph");
+                graph.Refresh();
+                first = Get<double>(graph, "FirstVisibleXValue");
+                last = Get<double>(graph, "LastVisibleXValue");
+            });
+            Assert.Equal(0.01, first, 6);
+            Assert.Equal(1000, last, 3);
+        }
+
         [Fact]
         public void PointsAreAddedEditedDeletedCutCopiedAndPasted()
         {
@@ -653,7 +674,7 @@ namespace Fenlelio.Tests
         [Fact]
         public void CurveIsSavedAndSentToTheRelayThroughTheFileManager()
         {
-            Fenlelio.Comms.Utils.RelayCommsSettings settings = new Fenlelio.Comms.Utils.RelayCommsSettings { ActiveCommsMode = Fenlelio.Comms.Utils.RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12" };
+            Fenlelio.Comms.Utils.RelayCommsSettings settings = new Fenlelio.Comms.Utils.RelayCommsSettings { ActiveCommsMode = Fenlelio.Comms.Utils.RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12", IpPort = RelayFixture.Port };
             settings.UdpSettings.DeviceIPAddress = System.Net.IPAddress.Loopback;
             Assert.True(Fenlelio.Comms.Utils.RelayCommsSettings.SaveSerialSettingsXml(settings, Path.Combine(Application.LocalUserAppDataPath, "CommsSettings")));
             string sent = Path.Combine(m_Relay.User, "relayed.I_CRV");

@@ -162,7 +162,9 @@ namespace Fenlelio.Tests
         [Fact]
         public void ProjectFromATemplateIsSavedInTheWorkingFolderAndTheTemplateStays()
         {
-            string template = NewProject(SettingsTests.NewFolder()), work = SettingsTests.NewFolder(), before = File.ReadAllText(template);
+            // The template shipped beside the program.
+            string template = Path.Combine(Path.GetDirectoryName(typeof(LangFileEditor).Assembly.Location), "Templates", "7SR45.rlp");
+            string work = SettingsTests.NewFolder(), before = File.ReadAllText(template);
             string cwd = Directory.GetCurrentDirectory();
             Directory.SetCurrentDirectory(work);
             try
@@ -174,10 +176,11 @@ namespace Fenlelio.Tests
                     Assert.Equal(SplashScreen.SplashChoices.OpenFromTemplate, splash.Choice);
                     using (LangFileEditor editor = Show(new LangFileEditor(splash.Filename, true)))
                     {
-                        Run(editor, Menu(editor, "saveToolStripMenuItem").PerformClick, () => File.Exists(Path.Combine(work, "French.lng")));
+                        Assert.Equal(new[] { "SYSTEM CONFIG", "WAVEFORM STORAGE" }, Texts(Find<TreeView>(editor, "englishSettingsTreeView").Nodes));
+                        Run(editor, Menu(editor, "saveToolStripMenuItem").PerformClick, () => File.Exists(Path.Combine(work, "7SR45.lng")));
                     }
                 }
-                Assert.Contains("\"Close\"=\"Fermer\"", File.ReadAllText(Path.Combine(work, "French.rlp")));
+                Assert.Contains("Pre-trigger Storage", File.ReadAllText(Path.Combine(work, "7SR45.rlp")));
                 Assert.Equal(before, File.ReadAllText(template));
             }
             finally { Directory.SetCurrentDirectory(cwd); }
@@ -362,7 +365,13 @@ namespace Fenlelio.Tests
             {
                 DataGridView all = Find<DataGridView>(editor, "allStringsGridView");
                 all.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells[0].Value == "Open").Cells[1].Value = "Ouvrir";
+                TreeView settings = Find<TreeView>(editor, "foreignSettingsTreeView");
+                EditLabel(settings, settings.Nodes[0].Nodes[0], "Seuil");
                 Run(editor, Menu(editor, "saveToolStripMenuItem").PerformClick, () => File.Exists(Path.ChangeExtension(rlp, ".log")));
+            }
+            using (LangFileEditor reopened = Show(new LangFileEditor(rlp, false)))
+            {
+                Assert.Equal("Seuil", Translation(reopened, "Pickup Level"));
             }
             Assert.Contains("\"Open\"=\"Ouvrir\"", File.ReadAllText(rlp));
             Assert.Contains("\"Open\"=\"Ouvrir\"", File.ReadAllText(Path.ChangeExtension(rlp, ".lng")));
@@ -422,7 +431,7 @@ namespace Fenlelio.Tests
         [Fact]
         public void SendSavesTheLanguageFileAndTheFileManagerSendsAndGetsIt()
         {
-            RelayCommsSettings settings = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12" };
+            RelayCommsSettings settings = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, RelayPassword = "AB12", IpPort = RelayFixture.Port };
             settings.UdpSettings.DeviceIPAddress = IPAddress.Loopback;
             Assert.True(RelayCommsSettings.SaveSerialSettingsXml(settings, Path.Combine(Application.LocalUserAppDataPath, "CommsSettings")));
             string rlp = NewProject(SettingsTests.NewFolder()), got = Path.Combine(SettingsTests.NewFolder(), "got.lng");

@@ -376,6 +376,12 @@ namespace Fenlelio.Tests
 
                 Click(main, "MenuItemViewZoomIn");
                 Assert.True(canvas.ZoomLevel > 1);
+                // An object is drawn where the zoomed canvas places it (the left edge of the output at 400, 80).
+                canvas.Refresh();
+                Bitmap drawn = (Bitmap)typeof(DrawingCanvas).GetField("m_DoubleBuffer", Hidden).GetValue(canvas);
+                Rectangle box = canvas.BrariVikObjects.GetObject(9).BoundingBox;
+                Point from = canvas.DiagramToClient(box.Location), to = canvas.DiagramToClient(new Point(box.Right, box.Bottom));
+                Assert.Contains(Enumerable.Range(from.X - 1, 3), x => Enumerable.Range(from.Y, to.Y - from.Y).Count(y => drawn.GetPixel(x, y).GetBrightness() < 0.5) >= 15);
                 Click(main, "MenuItemViewZoomReset");
                 Assert.Equal(1.0, canvas.ZoomLevel);
                 Click(main, "MenuItemViewZoomOut");

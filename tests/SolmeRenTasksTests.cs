@@ -234,7 +234,7 @@ namespace Fenlelio.Tests
         }
 
         /// <summary>
-        /// The device's Logic capability names its validator, run from beside SolmeRen.exe on the
+        /// The device's logic capability names its validator, run from beside SolmeRen.exe on the
         /// device's folder and its template's folder.
         /// </summary>
         [Fact]
@@ -247,15 +247,17 @@ namespace Fenlelio.Tests
             {
                 { "reyval_devicedirectory", device }, { "reyval_devicetemplatedirectory", template.DevicePath }
             };
-            Func<bool, eReturnCode> validate = faulty =>
+            Func<bool, ValidatorOutput> validate = faulty =>
             {
                 LogicTests.Project(faulty).XmlDoc.Save(Path.Combine(device, "UserLogic.rlep"));
-                return Validator.Call(Path.Combine(SolmeRenPaths.ApplicationDirectory, logic.Validator), environment).ReturnCode;
+                return Validator.Call(Path.Combine(SolmeRenPaths.ApplicationDirectory, logic.Validator), environment);
             };
 
             Assert.Equal("BrariVik Express", logic.Name);
-            Assert.Equal(eReturnCode.Success, validate(false));
-            Assert.Equal(eReturnCode.Invalid, validate(true));
+            Assert.Equal(eReturnCode.Success, validate(false).ReturnCode);
+            ValidatorOutput invalid = validate(true);
+            Assert.Equal(eReturnCode.Invalid, invalid.ReturnCode);
+            Assert.Contains("input 2 is not connected", invalid.OutputString);
         }
 
         /// <summary>

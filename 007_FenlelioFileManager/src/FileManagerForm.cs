@@ -276,7 +276,7 @@ namespace Fenlelio.FileManager
                 }
                 else
                 {
-                    comms = new Class103UDP(new Class103UDPSettings(commsSettings.UdpSettings.DeviceIPAddress));
+                    comms = new Class103UDP(new Class103UDPSettings(commsSettings.UdpSettings.DeviceIPAddress) { RelayPort = commsSettings.IpPort });
                 }
 
                 comms.Password = commsSettings.RelayPassword;

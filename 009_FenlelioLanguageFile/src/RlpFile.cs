@@ -233,8 +233,8 @@ namespace Fenlelio.LanguageFile
 			sw.WriteLine();
 
 			// Every loaded key is written, with an empty value where there is no translation, so
-			// untranslated strings survive a save. Translations whose keys were never loaded are
-			// not written.
+			// untranslated strings survive a save. Translations whose keys were never loaded
+			// (setting and meter texts, imported ones) follow.
 			foreach (KeyValuePair<string, string> loadedString in m_LoadedStringTranslations)
 			{
 				// Loaded keys hold tabs as the text \t, but the translations are keyed by the real
@@ -247,6 +247,14 @@ namespace Fenlelio.LanguageFile
 				}
 				string line = string.Format(@"""{0}""=""{1}""", replaceString, translatedString);
 				sw.WriteLine(line);
+			}
+
+			foreach (KeyValuePair<string, string> translation in translatedStrings)
+			{
+				if (!m_LoadedStringTranslations.ContainsKey(ReplaceTabCharactersWithBackslashT(translation.Key)))
+				{
+					sw.WriteLine(string.Format(@"""{0}""=""{1}""", translation.Key, translation.Value));
+				}
 			}
 
 			sw.WriteLine();

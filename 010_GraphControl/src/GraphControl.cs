@@ -3253,8 +3253,8 @@ namespace GraphControl
 
 						PossibleXZoom = (float)((Math.Log10(xRangeEnd) - Math.Log10(xRangeStart)) / (Math.Log10(Max_X) - Math.Log10(Min_X)));
 						// Fall back to 1× when the data spans no whole decade or the result is not
-						// usable.
-						if (PossibleXZoom <= 0 || float.IsInfinity(PossibleXZoom))
+						// usable (NaN, as when a zero minimum meets a range not yet laid out).
+						if (PossibleXZoom <= 0 || float.IsInfinity(PossibleXZoom) || float.IsNaN(PossibleXZoom))
 						{
 
 							PossibleXZoom = 1;
@@ -3282,7 +3282,7 @@ namespace GraphControl
 						Max_Y = Math.Pow(10, Math.Ceiling(Math.Log10(Max_Y)));
 
 						PossibleYZoom = (float)((Math.Log10(yRangeEnd) - Math.Log10(yRangeStart)) / (Math.Log10(Max_Y) - Math.Log10(Min_Y)));
-						if (PossibleYZoom <= 0 || float.IsInfinity(PossibleYZoom))
+						if (PossibleYZoom <= 0 || float.IsInfinity(PossibleYZoom) || float.IsNaN(PossibleYZoom))
 						{
 							PossibleYZoom = 1;
 						}

@@ -316,7 +316,7 @@ namespace Fenlelio.Controls
             // Clear canvas
             GraphicsContext.Clear(Color.FromKnownColor(KnownColor.Control));
 
-            // The clip is set before PageScale and TranslateTransform, so it is read in pixels,
+            // The clip is set before ScaleTransform and TranslateTransform, so it is read in pixels,
             // and it is converted from diagram units here. Outside it the canvas keeps the Control
             // color from the first Clear; inside it gets BackColor from the second.
             if (!m_ClipRegion.IsEmpty)
@@ -339,8 +339,9 @@ namespace Fenlelio.Controls
             GraphicsContext.PageUnit = GraphicsUnit.Pixel;
             // Together with the translate below, this maps diagram point d to pixel (d + Pan) *
             // ZoomLevel. That is the same formula as CalculateClientPositionFromDiagramPosition,
-            // so DrawEvent subscribers draw in diagram units.
-            GraphicsContext.PageScale = (float)ZoomLevel;
+            // so DrawEvent subscribers draw in diagram units. The zoom is a world scale: Mono
+            // draws onto a bitmap without its page scale.
+            GraphicsContext.ScaleTransform((float)ZoomLevel, (float)ZoomLevel);
 
             // Translate to Pan position (Pan Position handled in Pixels. Zoom Position handled whatver the PageUnit is, which is Pixels)
             GraphicsContext.TranslateTransform((float)PanX, (float)PanY);

@@ -107,8 +107,15 @@ namespace ValidateBrarivikExpress
                 ReturnCode = eReturnCodes.SuccessWithWarnings;
 
             // Exit codes: -3 parameter failure, -2 invalid logic, -1 unexpected exception, 0
-            // success, 1 success with warnings. The collected messages are not written anywhere;
-            // only the code reaches the calling tool.
+            // success, 1 success with warnings. The collected messages, a line each, go to the
+            // standard output, which the calling tool reads as its report.
+            foreach (List<string> messages in new List<string>[] { s_SystemErrors, s_Errors, s_Warnings })
+            {
+                foreach (string message in messages)
+                {
+                    Console.WriteLine(message);
+                }
+            }
             Environment.Exit((int)ReturnCode);
         }
 

@@ -1362,7 +1362,7 @@ namespace CommsEditor
 			// 
 			// EVT_FUN
 			// 
-			this.EVT_FUN.HeaderText = "INF";
+			this.EVT_FUN.HeaderText = "FUN";
 			this.EVT_FUN.Name = "EVT_FUN";
 			// 
 			// VET_IECREY
@@ -1376,7 +1376,7 @@ namespace CommsEditor
 			// 
 			// EVT_INF
 			// 
-			this.EVT_INF.HeaderText = "FUN";
+			this.EVT_INF.HeaderText = "INF";
 			this.EVT_INF.Name = "EVT_INF";
 			// 
 			// EVT_COT
