@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Diagnostics;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using Fenlelio.Comms.Utils;
 using Fenlelio.FileManager;
@@ -425,6 +427,57 @@ namespace Fenlelio.Tests
                     return true;
                 });
                 Assert.Equal("Fenlelio Language Editor\r\nVersion " + typeof(LangFileEditor).Assembly.GetName().Version, about);
+            }
+        }
+
+        /// <summary>
+        /// Options > Create Template over a pseudo-terminal (socat) to the relay console stand-in,
+        /// then with the stand-in stopped; the port takes the modem-line stand-in (LD_PRELOAD).
+        /// </summary>
+        [Fact]
+        public void CreateTemplateDownloadsTheRelayConsoleIntoAProjectAndReportsASilentRelay()
+        {
+            string relay = SettingsTests.NewFolder(), console = Path.Combine(relay, "console"), port = "/dev/ttyUSB" + new Random().Next(40, 99);
+            string rlp = Path.Combine(SettingsTests.NewFolder(), "Relay.rlp"), texts = Directory.CreateDirectory(Path.Combine(relay, "CONSOLE")).FullName;
+            File.WriteAllLines(Path.Combine(texts, "INFO.txt"), new[] { "Product Art No : 7SR4503-1GA20-1CA0", "Product Name : 7SR45", "Release Date : 01/02/26", "Release Time : 10:00:00", "Build : 42" });
+            File.WriteAllLines(Path.Combine(texts, "CONST_STRINGS.txt"), new[] { "\"Trip\"=\"\"", "\"Block\"=\"\"" });
+            // The relay numbers its settings, and each has a rule, since the form trims each line.
+            File.WriteAllLines(Path.Combine(texts, "IS.txt"), new[] { "# settings", "==========", "0001" + Setting("<none>", "SYSCFG", 5, "SYSTEM CONFIG", "-").Substring(4),
+                "0002" + Setting("SYSCFG", "PICKUP", 13, "Pickup Level", "{\"Low\"},{\"High\"}").Substring(4) });
+            File.WriteAllLines(Path.Combine(texts, "DM.txt"), new[] { "\"M\",\"\",\"CURRENT METERS\",\"Current Meters\",\"\",\"\",\"\"" });
+            Process socat = Process.Start("socat", string.Format("PTY,link={0},raw,echo=0 PTY,link={1},raw,echo=0", port, console));
+            Process standIn = null;
+            try
+            {
+                while (!File.Exists(port) || !File.Exists(console)) Thread.Sleep(50);
+                standIn = Process.Start("mono", string.Format("\"{0}\" --console \"{1}\" \"{2}\"", typeof(Fenlelio.RelayStandIn.RelayConsole).Assembly.Location, relay, console));
+                Thread.Sleep(1000);
+                using (DownloadTemplateForm form = new DownloadTemplateForm())
+                {
+                    form.Show();
+                    Find<ComboBox>(form, "comPortComboBox").SelectedItem = port;
+                    Action start = () => { bool ran = false; Run(form, () => { Find<Button>(form, "startButton").PerformClick(); ran = true; }, () => ran); };
+                    start();
+                    Assert.Equal("Status: Finished downloading template successfully.", Find<Label>(form, "statusLabel").Text);
+                    Run(form, Find<Button>(form, "saveButton").PerformClick, () => File.Exists(rlp), f => FileDialog(f, rlp));
+
+                    standIn.Kill();
+                    standIn.WaitForExit();
+                    start();
+                    Assert.Contains("ERROR: Failed to get relay information", Find<ListBox>(form, "outputListBox").Items.Cast<string>());
+                }
+            }
+            finally
+            {
+                if (standIn != null && !standIn.HasExited) standIn.Kill();
+                socat.Kill();
+            }
+            using (LangFileEditor editor = Show(new LangFileEditor(rlp, false)))
+            {
+                Assert.Equal(new[] { "SYSTEM CONFIG" }, Texts(Find<TreeView>(editor, "englishSettingsTreeView").Nodes));
+                string[] originals = Find<DataGridView>(editor, "allStringsGridView").Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray();
+                Assert.Contains("Trip", originals);
+                Assert.Contains("Current Meters", originals);
             }
         }
 

@@ -6,6 +6,7 @@
 // SystemInfo.txt in it holds the SI reply (first line the seven words and user text, then one
 // key:value per line), USER/Groups.rsf3 the settings.
 // Usage: RelayStandIn.exe <folder> [password=NONE] [address=127.0.0.1] [port=50000]
+// (RelayStandIn.exe --console <folder> <device>: the relay's serial console, see RelayConsole.cs)
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +50,11 @@ namespace Fenlelio.RelayStandIn
 
         public static void Main(string[] args)
         {
+            if (args[0] == "--console")
+            {
+                new RelayConsole(args[1], args[2]).Run();
+                return;
+            }
             using (Relay relay = new Relay(args[0], args.Length > 1 ? args[1] : "NONE",
                 new IPEndPoint(IPAddress.Parse(args.Length > 2 ? args[2] : "127.0.0.1"), args.Length > 3 ? int.Parse(args[3]) : 50000)))
             {
