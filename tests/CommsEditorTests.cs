@@ -339,7 +339,13 @@ namespace Fenlelio.Tests
             string file = Path.Combine(m_Folder, "Saved.RPDC");
 
             Edit(points, 0, 0, "5");
+            // The template's Trip event is enabled; unticked, it is shown and saved disabled.
+            DataGridView events = Grid("EVTDataGridView");
+            Assert.Equal(true, events["EVT_Enabled", 0].Value);
+            Edit(events, events.Columns["EVT_Enabled"].Index, 0, false);
+            Assert.Equal(Setting<Color>("DisabledCellBGround"), events["EVT_FUN", 0].Style.BackColor);
             Click("saveAsToolStripMenuItem", open => Choose(open, file));
+            Assert.Matches("0, +0, +\"Trip\"", File.ReadAllText(file));
             Assert.Equal(file, m_Form.Text);
             Assert.Contains("BINOUT, 5, 1, 1, 1, 160, 16, 0, 1, 3;Trip", File.ReadAllText(file));
 

@@ -213,14 +213,17 @@ namespace Fenlelio.Tests
 
         /// <summary>
         /// Two devices of station North (the second a copy of the first, IED TEMPLATE2 at
-        /// 127.0.0.2), whose relays hold settings of the other variant: the project is synchronized.
+        /// 127.0.0.2), whose relays hold settings of the other variant and another serial number:
+        /// the project is synchronized.
         /// </summary>
         [Fact]
-        public void SendChangesToTwoDevicesAsksEachSettingsQuestionInTurnAndSendsBoth()
+        public void SendChangesToTwoDevicesAsksEachQuestionInTurnAndSendsBoth()
         {
             string user1, user2;
             string project = Project(Relay(out user1), out string device1);
             int port2 = Relay(out user2, address: "127.0.0.2");
+            File.WriteAllText(Path.Combine(device1, "DeviceSerialNumber.txt"), "OLD");
+            Array.ForEach(new[] { user1, user2 }, u => File.AppendAllText(Path.Combine(u, "..", "SystemInfo.txt"), "Serial Number:" + u.GetHashCode() + "\n"));
             string folder = Path.GetDirectoryName(project), device2 = Directory.CreateDirectory(Path.Combine(folder, "Device2")).FullName;
             Array.ForEach(Directory.GetFiles(device1), f => File.Copy(f, Path.Combine(device2, Path.GetFileName(f))));
             RelayCommsSettings comms = new RelayCommsSettings { ActiveCommsMode = RelayCommsSettings.eActiveCommsMode.UDP, IpPort = port2 };
@@ -255,9 +258,10 @@ namespace Fenlelio.Tests
                 Press(dialog, "Yes");
             }, () => ended == 2);
 
-            Assert.Equal(new[] { "P/Relay", "P/Relay2" }, questions.OrderBy(q => q));
+            Assert.Equal(new[] { "P/Relay", "P/Relay", "P/Relay2", "P/Relay2" }, questions.OrderBy(q => q));
             Assert.True(File.Exists(Path.Combine(user1, "UserLogic.rls")));
             Assert.True(File.Exists(Path.Combine(user2, "UserLogic.rls")));
+            Assert.Equal(user2.GetHashCode().ToString(), File.ReadAllText(Path.Combine(device2, "DeviceSerialNumber.txt")));
         }
 
         /// <summary>A passive check (Check Status) reports what an active one fails as a warning.</summary>

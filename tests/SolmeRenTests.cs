@@ -252,6 +252,9 @@ namespace Fenlelio.Tests
                 "Thermal Curves", "Update Relay Firmware", "Voltage Curves" }.OrderBy(t => t), texts(tasks));
             Assert.Equal(new[] { "Curves", "Device", "Export" }, tasks.Groups.Cast<ListViewGroup>().Select(g => g.Header));
 
+            // A double click on an empty part of the list (Mono activates with nothing selected).
+            items.SelectedItems.Clear();
+            typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items, new object[] { EventArgs.Empty });
             items.Items.Cast<ListViewItem>().First(i => i.Text == "Sub").Selected = true;
             typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(items, new object[] { EventArgs.Empty });
             Assert.Equal(@"P\Bay\Sub", window.TreeViewState.SelectedNode);

@@ -270,6 +270,11 @@ namespace SolmeRen
         /// </summary>
         private void itemListView_ItemActivate(object sender, EventArgs e)
         {
+            // Mono activates on a double click in an empty part of a list, with nothing selected.
+            if (itemListView.SelectedItems.Count == 0)
+            {
+                return;
+            }
             XmlListViewItem item = (XmlListViewItem)itemListView.SelectedItems[0];
             if (item.SolmeRenNode.NodeType.SupportsChildren)
             {
@@ -297,7 +302,6 @@ namespace SolmeRen
 
         private void taskPaneListView_ItemActivate(object sender, EventArgs e)
         {
-            // Mono activates on a double click in an empty part of the list, with nothing selected.
             if (taskPaneListView.SelectedItems.Count == 0)
             {
                 return;

@@ -141,7 +141,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                     if (!m_Passive && FileExists && SerialNumberChanged)
                     {
                         // Query whether to continue with the changed serial number
-                        Response = MessageBox.Show("Serial number of device has changed, continue?", m_DeviceProjectPathName, MessageBoxButtons.YesNo, MessageBoxIcon.Warning);
+                        Response = AskYesNo("Serial number of device has changed, continue?", m_DeviceProjectPathName, MessageBoxIcon.Warning);
                     }
 
                     // A missing file is created without asking. An existing file is overwritten

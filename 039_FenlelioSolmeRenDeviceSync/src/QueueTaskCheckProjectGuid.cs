@@ -158,7 +158,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 }
                 else
                 {
-                    DialogResult eOverride = MessageBox.Show("Device is associated with a different project, associate device with this project?", m_DeviceProjectPathName, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+                    DialogResult eOverride = AskYesNo("Device is associated with a different project, associate device with this project?", m_DeviceProjectPathName, MessageBoxIcon.Question);
 
                     if( eOverride == DialogResult.Yes )
                     {

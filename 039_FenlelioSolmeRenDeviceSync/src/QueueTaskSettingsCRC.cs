@@ -5,7 +5,6 @@ using Fenlelio.ExecutionQueue;
 using Fenlelio.Settings;
 using System.Windows.Forms;
 using System.IO;
-using System.Threading;
 
 namespace Fenlelio.SolmeRen.DeviceSync
 {
@@ -24,10 +23,6 @@ namespace Fenlelio.SolmeRen.DeviceSync
         private bool m_Passive = false;
 
         private SyncStatusPanel.ReportTaskStatusDelegate m_ReportMethod;
-
-        // The question runs on the UI thread that made the task, one device at a time.
-        private static readonly object QuestionLock = new object();
-        private SynchronizationContext m_UiContext = SynchronizationContext.Current;
 
         public QueueTaskSettingsCRC(Comms.Class103 CommsObject,
                                     Class103.ProgressUpdateEventHandle ProgressUpdate,
@@ -96,12 +91,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 else
                 {
                     string Message = "The settings on the PC do not match the device settings.\r\nIt will not be possible to synchronize settings until this is fixed.\r\nUpdate the PC settings to match the device settings now?";
-                    DialogResult Answer = DialogResult.None;
-                    lock( QuestionLock )
-                    {
-                        m_UiContext.Send(delegate { Answer = MessageBox.Show(Message, m_DeviceProjectName, MessageBoxButtons.YesNo, MessageBoxIcon.Question); }, null);
-                    }
-                    if( Answer == DialogResult.Yes )
+                    if( AskYesNo(Message, m_DeviceProjectName, MessageBoxIcon.Question) == DialogResult.Yes )
                     {
                         // On Yes the task result depends only on the migration result, and the
                         // mismatch report is not logged as an error.

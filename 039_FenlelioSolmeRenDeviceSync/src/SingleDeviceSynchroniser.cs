@@ -4,6 +4,8 @@ using Fenlelio.Comms;
 using Fenlelio.MLFB;
 using Fenlelio.ExecutionQueue;
 using Fenlelio.SolmeRen.Validator;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace Fenlelio.SolmeRen.DeviceSync
 {
@@ -21,6 +23,20 @@ namespace Fenlelio.SolmeRen.DeviceSync
         public QueueTaskComms(Class103 CommsObject, string TaskName, string TaskDescription) : base(TaskName, TaskDescription)
         {
             m_CommsObject = CommsObject;
+        }
+
+        // Questions run on the UI thread that made the task, one device at a time.
+        private static readonly object QuestionLock = new object();
+        private SynchronizationContext m_UiContext = SynchronizationContext.Current;
+
+        protected DialogResult AskYesNo(string Message, string Caption, MessageBoxIcon Icon)
+        {
+            DialogResult Answer = DialogResult.None;
+            lock( QuestionLock )
+            {
+                m_UiContext.Send(delegate { Answer = MessageBox.Show(Message, Caption, MessageBoxButtons.YesNo, Icon); }, null);
+            }
+            return Answer;
         }
     }
 

@@ -689,7 +689,7 @@ namespace CommsEditor
                 else
                     if (i == EVT_Enabled.Index)
                     {
-                        EVTDataGridView.Rows[Row].Cells[i].Value = Convert.ToInt32(value);
+                        EVTDataGridView.Rows[Row].Cells[i].Value = Convert.ToBoolean(Convert.ToInt32(value));
                     }
                     else
                         if (i == EVT_DisplayText.Index)
