@@ -140,6 +140,7 @@ namespace CE
                     USER = GetDir("\\USER", m_103);                   // Fill list with USER folder.
                 }
                 SYSTEM = GetDir("\\SYSTEM", m_103);                   // Fill list with SYSTEM folder.
+                m_103.CloseConnection();
 
 
                 // Remove Duplicated...
