@@ -137,7 +137,7 @@ namespace CommsEditor
 			if (!CheckLowValue(ref Value, Min)) {
 				IncorrectAddressValue(Min, Max);
 				Undo();
-				Good = false;
+				return false;
 			} else
 				DGV[ColumnIndex, RowIndex].Value = Value.ToString().PadLeft(5, '0');
 			
