@@ -529,6 +529,8 @@ namespace CommsEditor
             try
             {
                 string NewValue = EVTDataGridView[ColumnIndex, RowIndex].Value.ToString();
+                int ParsedValue;
+                int.TryParse(NewValue, NumberStyles.Number, CultureInfo.CreateSpecificCulture("en-GB"), out ParsedValue);
                 if (!CheckIntParse(NewValue))
                 {
                     EVTDataGridView[EVT_FUN.Index, RowIndex].Value = PreEditFUN;
@@ -540,7 +542,7 @@ namespace CommsEditor
                     OK = false;
                 }
                 else
-                    if (Convert.ToInt32(NewValue) > 255 || Convert.ToInt32(NewValue) < 0)
+                    if (ParsedValue > 255 || ParsedValue < 0)
                     {
                         MessageBox.Show("The value of this cell must be in the range 0-255. The value " + NewValue + " does not fulfill this range", "Out of range value.", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         Undo();
@@ -548,6 +550,7 @@ namespace CommsEditor
                     }
                     else
                     {
+                        EVTDataGridView[ColumnIndex, RowIndex].Value = ParsedValue;
                         PostEditFUN = Convert.ToInt32(EVTDataGridView.Rows[RowIndex].Cells[EVT_FUN.Index].Value);
                         PostEditINF = Convert.ToInt32(EVTDataGridView.Rows[RowIndex].Cells[EVT_INF.Index].Value);
                         if (CheckIECExists(RowIndex))
@@ -695,6 +698,7 @@ namespace CommsEditor
                         if (i == EVT_DisplayText.Index)
                         {
                             EVTDataGridView.Rows[Row].Cells[i].Value = GetDisplayTextWithoutQuotes(GridValueSplit, i);
+                            break;
                         }
                         else
                         {
