@@ -349,13 +349,13 @@ namespace CommsEditor
 					// A coil or input takes one address, so only Value + 1 is checked against the
 					// grid's maximum. Example: a coil at 10000 gives 10001, which is over 10000
 					// and is rejected.
-					if (Value + 1 > MaxRange)
+					if (!Undo && Value + 1 > MaxRange)
 					{
 						Undo = true;
 						this.Undo();
 						MessageBox.Show("Registers required exceed the maximum allowed for this grid.", "Maximum Address value allowed is " + MaxRange);
 					}
-					else
+					else if (!Undo)
 					{
 						// The address is read back after CheckValueInRangeAndSet, which may have
 						// rewritten the cell.
@@ -449,13 +449,13 @@ namespace CommsEditor
 					// A multi-register value must fit entirely in the grid. Example: a holding
 					// register at 49999 with 2 registers needs 50001, which is over 50000 and is
 					// rejected.
-					if (Value + NumReg > MaxRange)
+					if (!Undo && Value + NumReg > MaxRange)
 					{
 						Undo = true;
 						this.Undo();
 						MessageBox.Show("Registers required exceed the maximum allowed for this grid.", "Maximum Address value allowed is " + MaxRange);
 					}
-					else
+					else if (!Undo)
 					{
 						// Both values are read again because the range check may have changed the
 						// address cell.
@@ -753,12 +753,20 @@ namespace CommsEditor
 					}
 				}
 			}
+			// Comments whose line numbers lie beyond the rows left are written at the end.
+			while (CommentCount < this.ModbusCommentsList.Count)
+			{
+				WriteFile.WriteLine(this.ModbusCommentsList[CommentCount].Comment);
+				CommentCount++;
+			}
 			XMLFileStream.ModbusBuffer = StrBuilder.ToString();
 			WriteFile.Close();
 		}
 
 		private void MBSaveLine(ref StringWriter WriteFile, ref DataGridView DataGrid, int Count)
 		{
+			// Commas of empty fields, held back until a later field is written.
+			string EmptyFields = "";
 			foreach (DataGridViewCell cell in DataGrid.Rows[Count].Cells)
 			{
 				// This compares column indexes, not columns. Any grid's first column is written
@@ -785,18 +793,25 @@ namespace CommsEditor
 				}
 				else if ((cell.OwningColumn == this.MB_IR_InstName) || (cell.OwningColumn == this.MB_H_InstName))
 				{
-					WriteFile.Write(",");
+					WriteFile.Write(EmptyFields + ",");
+					EmptyFields = "";
 					if (cell.Value != null)
 						WriteFile.Write(cell.Value.ToString());
 				}
 				else
 				{
-					// Empty cells are skipped entirely, commas included, so an empty middle field
-					// moves the later fields one position left when the file is read back.
+					// An empty field's comma is written before the next field that is written, so
+					// an empty middle field keeps its position when the file is read back, and
+					// empty last fields add nothing to the line.
 					if (cell.Value != null)
 					{
-						WriteFile.Write(",  ");
+						WriteFile.Write(EmptyFields + ",  ");
 						WriteFile.Write(cell.Value);
+						EmptyFields = "";
+					}
+					else
+					{
+						EmptyFields += ",  ";
 					}
 				}
 			}
