@@ -32,9 +32,10 @@ namespace CommsEditor
         {
             CommandFile CommFile = new CommandFile();
             CommFile.RelayFileName = Path.GetFileName(FileLocation);
-            StreamReader FileReader = new StreamReader(FileLocation);
-            CommFile.FileBuffer = FileReader.ReadToEnd();
-            FileReader.Close();
+            using (StreamReader FileReader = new StreamReader(FileLocation))
+            {
+                CommFile.FileBuffer = FileReader.ReadToEnd();
+            }
             m_AllCommandFiles.Add(CommFile);
         }
 
@@ -140,7 +141,7 @@ namespace CommsEditor
         /// <summary>
         /// Puts TimeStamp followed by the current time as ddMMyyyy HH:mm:ss on the first line of
         /// each file. The first line is replaced if it already starts with TimeStamp, otherwise the
-        /// stamp is inserted above it. An empty buffer makes ReadLine return null and throws here.
+        /// stamp is inserted above it. An empty buffer just receives the stamp.
         /// </summary>
         public static void WriteTimeStamp(string TimeStamp)
         {
@@ -151,14 +152,15 @@ namespace CommsEditor
                 StringWriter sw = new StringWriter(sb);
                 //read the first line to see if there is already a timestamp
                 string line = sr.ReadLine();
-                if (line.StartsWith(TimeStamp))
+                if (line != null && line.StartsWith(TimeStamp))
                 {//there is already a timestamp so change the old timestamp
                     sw.WriteLine(TimeStamp + System.DateTime.Now.ToString("ddMMyyyy HH:mm:ss"));
                 }
                 else
                 {//there is no timestamp, add a new one
                     sw.WriteLine(TimeStamp + System.DateTime.Now.ToString("ddMMyyyy HH:mm:ss"));
-                    sw.WriteLine(line);
+                    if (line != null)
+                        sw.WriteLine(line);
                 }
                 // Copies the remainder verbatim. Only the first line is rewritten.
                 sw.Write(sr.ReadToEnd());
