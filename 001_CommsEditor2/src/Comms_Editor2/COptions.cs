@@ -125,12 +125,14 @@ namespace Comms_Editor2
                 serializer.UnknownNode += new XmlNodeEventHandler(serializer_UnknownNode);
                 serializer.UnknownAttribute += new XmlAttributeEventHandler(serializer_UnknownAttribute);
 
-                var fs = new FileStream(FileName, FileMode.Open);
-                // If deserialising fails the defaults stay in use, but the stream is then left
-                // open because the catch does not close it.
-                opts = (AppOptions)serializer.Deserialize(fs);
+                using (var fs = new FileStream(FileName, FileMode.Open))
+                {
+                    // If deserialising fails the defaults stay in use, and the stream is still
+                    // closed when the using block is left.
+                    opts = (AppOptions)serializer.Deserialize(fs);
 
-                fs.Close();
+                    fs.Close();
+                }
             }
             catch (Exception)
             {
