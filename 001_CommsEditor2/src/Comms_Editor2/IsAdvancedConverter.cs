@@ -19,15 +19,15 @@ namespace Comms_Editor2
             if (values.Length > 1)
             {
                 result = values[0] != null;
-                // This assumes values[1] is a TabItem with a header; any other object makes the
-                // next line throw.
+                // values[1] is expected to be a TabItem with a header; any other object gives
+                // false.
                 TabItem tbmain = values[1] as TabItem;
 
-                if (tbmain.Header.ToString().Contains("DNP3"))
+                if (tbmain != null && tbmain.Header != null && tbmain.Header.ToString().Contains("DNP3"))
                 {
                     dnpOrIec = true;
                 }
-                else if (tbmain.Header.ToString().Contains("60870-5-101"))
+                else if (tbmain != null && tbmain.Header != null && tbmain.Header.ToString().Contains("60870-5-101"))
                 {
                     dnpOrIec = true;
                 }
