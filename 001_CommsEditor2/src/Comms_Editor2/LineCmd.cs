@@ -27,7 +27,7 @@ namespace Comms_Editor2
 
             // Unlike LineDnp, a line with no comment or extra semicolons is still read; only text
             // before the first ";" is parsed.
-            string[] parts = l.Split(new char[] { ';' });
+            string[] parts = l.Split(new char[] { ';' }, 2);
 
             if (parts.Length == 2)
             {
