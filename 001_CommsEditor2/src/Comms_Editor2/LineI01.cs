@@ -302,8 +302,8 @@ namespace Comms_Editor2
                 ccc.CiChanged += new CCheckedItem.CheckedItemChangedEventHandler(OnBitwiseChanged); 
             }
             this.Indexed = 0 != byte.Parse(p[7]);
-            this.Multiplier = double.Parse(p[8]);
-            this.Deadband = double.Parse(p[9]);
+            this.Multiplier = double.Parse(p[8], CultureInfo.InvariantCulture);
+            this.Deadband = double.Parse(p[9], CultureInfo.InvariantCulture);
             this.IsPercent = 0 != byte.Parse(p[10]);
             this.MeasurandMask = p[11];
             this.CommandMask = p[12];
@@ -352,8 +352,9 @@ namespace Comms_Editor2
             }
             catch (Exception e)
             {
-                // A bad Fun shows the error and the line is still returned without that field.
+                // A bad Fun shows the error and the line is still returned with that field as stored.
                 MessageBox.Show(e.ToString(), "i101");
+                res += this.Fun + "," + this.Inf.ToString().PadLeft(3);
             }
 
             res += ",";
