@@ -157,7 +157,7 @@ namespace Comms_Editor2
                 else if (title == "Format")
                 {
                     el = new TextBlock();
-                    ((TextBlock)el).Text = this.Options[InstIndex];
+                    ((TextBlock)el).Text = InstIndex >= 0 ? this.Options[InstIndex] : Fields[3].Trim();
                     ((TextBlock)el).FontSize = dPoint;
                     ((TextBlock)el).HorizontalAlignment = HorizontalAlignment.Left;
                     ((TextBlock)el).VerticalAlignment = VerticalAlignment.Center;
@@ -286,7 +286,7 @@ namespace Comms_Editor2
                 // Coils and inputs write FUN back, and INF as well unless FUN starts with '$'. For
                 // registers the format is replaced only when it differs after trimming, so an
                 // unchanged format keeps its spacing. A format not in the list leaves InstIndex at
-                // -1, and the resulting exception is shown in a message box.
+                // -1, and the format is then kept as read.
                 if ((EntryType.ET_INPUT == eType) || (EntryType.ET_COIL == eType))
                 {
                     if (Fun.Trim().StartsWith("$"))
@@ -299,7 +299,7 @@ namespace Comms_Editor2
                         Fields[2] = Inf.ToString().PadLeft(Fields[2].Length);
                     }
                 }
-                else if (Fields[3].Trim() != Options[InstIndex].Trim())
+                else if (InstIndex >= 0 && Fields[3].Trim() != Options[InstIndex].Trim())
                 {
                     // The new format is written without padding.
                     Fields[3] = this.Options[InstIndex];

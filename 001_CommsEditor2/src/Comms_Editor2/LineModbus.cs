@@ -15,6 +15,7 @@ namespace Comms_Editor2
         private string Offset;
         private byte Inf;
         private ObservableCollection<string> m_Options;
+        private string FormatName = "";
 
         public override void UpdateFunInf(int iKey, byte FunNew, byte InfNew)
         {
@@ -77,6 +78,11 @@ namespace Comms_Editor2
             }
         }
 
+        private string FormatText()
+        {
+            return InstIndex >= 0 ? Options[InstIndex] : FormatName;
+        }
+
         public override void DoPrint(System.Collections.Generic.List<string> Titles, Grid grd)
         {
             RowDefinition rdn = new RowDefinition();
@@ -104,7 +110,7 @@ namespace Comms_Editor2
                 }
                 else if (s == "Format")
                 {
-                    el = new TextBlock() { Text = Options[InstIndex], FontSize = FontSize, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Margin = margin };
+                    el = new TextBlock() { Text = FormatText(), FontSize = FontSize, HorizontalAlignment = HorizontalAlignment.Left, VerticalAlignment = VerticalAlignment.Center, Margin = margin };
                 }
                 else
                 {
@@ -120,7 +126,7 @@ namespace Comms_Editor2
         {
             string InstNameFound = "";
             this.IsEnabled = IsEnabled;
-            string[] Component = l.Split(';');
+            string[] Component = l.Split(new char[] { ';' }, 2);
             if (Component.Length == 2)
             {                
                 Comment = Component[1].Trim();
@@ -147,6 +153,7 @@ namespace Comms_Editor2
                 Offset = Params[1];
                 InstName = Params[2];
                 InstNameFound = Params[3];
+                FormatName = InstNameFound.Trim();
             }
             else
             {
@@ -170,8 +177,8 @@ namespace Comms_Editor2
 
                 eType = EntryType.ET_HOLDING_REG;
                 m_Options = UsefulGlobals.MODBUS_IR_FORMATS;
-                // A format name not found in the list gives -1, and Options[-1] then throws in
-                // DoPrint and Get.
+                // A format name not found in the list gives -1; DoPrint and Get then use the
+                // name as read.
                 InstIndex = Options.IndexOf(InstNameFound.Trim());
             }
             else if (Address > 30000)
@@ -207,15 +214,14 @@ namespace Comms_Editor2
             {
                 if (EntryType.ET_INPUT == eType || EntryType.ET_COIL == eType)
                 {
-                    // Only a "$" reference is written as is; an "&" value reaches byte.Parse and
-                    // is reported through the message box.
+                    // A "$" reference is written as is, and an "&" reference as is followed by INF.
                     if (this.Fun.Trim().StartsWith("$"))
                     {
                         ToPrint += Fun;
                     }
                     else
                     {
-                        ToPrint += (byte.Parse(Fun)).ToString().PadLeft(4) + ", "
+                        ToPrint += (this.Fun.Trim().StartsWith("&") ? Fun : (byte.Parse(Fun)).ToString().PadLeft(4)) + ", "
                                  + Inf.ToString().PadLeft(3);
                     }
                 }
@@ -223,7 +229,7 @@ namespace Comms_Editor2
                 {
                     ToPrint += Offset.ToString() + ","
                             + InstName + ","
-                            + Options[InstIndex];
+                            + FormatText();
                 }
             }
             catch (Exception e)
