@@ -556,8 +556,8 @@ namespace Comms_Editor2
                     {
                         if (ptsMODBUS[j].IsEnabled)
                         {
-                            // Check startAddress against range
-                            if ((ptsMODBUS[i].Address <= ptsMODBUS[j].Address) &&
+                            // Check the two address ranges for overlap
+                            if ((ptsMODBUS[i].Address <= ptsMODBUS[j].Address + (IsSizeValid ? UsefulGlobals.MODBUS_IR_SIZES[ptsMODBUS[j].InstIndex] - 1 : 0)) &&
                                 (ptsMODBUS[j].Address <= EndAddress))
                             {
                                 MessageBox.Show("MODBUS Address Numbers Cannot Be Equal or overlap\r\n\r\n" +
