@@ -10,6 +10,7 @@ using CE;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Controls;
+using System.Globalization;
 
 namespace Comms_Editor2
 {
@@ -26,7 +27,7 @@ namespace Comms_Editor2
         protected BackgroundWorker _CommsWorker;
         /// <summary>
         /// Stays false unless every listed file was processed; the completed handler shows a
-        /// warning when false and always uses it as the DialogResult.
+        /// warning when false and uses it as the DialogResult, unless Cancel already set one.
         /// </summary>
         protected bool FilesSuccess;
         /// <summary>
@@ -75,7 +76,12 @@ namespace Comms_Editor2
         private void _CommsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Runs on the UI thread, so it can show the warning and close the window; the dialog's
-            // result is the overall success flag.
+            // result is the overall success flag. After a confirmed Cancel the window is already
+            // closed with a result, and setting DialogResult again would throw.
+            if (this.DialogResult != null)
+            {
+                return;
+            }
             if(false == FilesSuccess)
             {
                 MessageBox.Show("Not all files were processed", "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
@@ -198,10 +204,10 @@ namespace Comms_Editor2
                 double x = cX + (Radius * Math.Cos(dAngle));
                 double y = cY + (Radius * Math.Sin(dAngle));
 
-                // ToString uses the current culture; the path parser needs '.' as the decimal
-                // point.
-                string sPathString = "M "+cX.ToString()+","+cY.ToString();
-                sPathString += " L " + x.ToString() + "," + y.ToString();
+                // ToString uses the invariant culture, since the path parser needs '.' as the
+                // decimal point.
+                string sPathString = "M "+cX.ToString(CultureInfo.InvariantCulture)+","+cY.ToString(CultureInfo.InvariantCulture);
+                sPathString += " L " + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture);
 
                 dAngle = (Math.PI * 90) / 180.0;
 
@@ -210,7 +216,7 @@ namespace Comms_Editor2
 
                 // Arc flags 1,1 are large-arc and clockwise, ending back at the bottom start
                 // point.
-                sPathString += " A " + Radius.ToString() + "," + Radius.ToString() + "," + (360 - Angle).ToString() + ",1,1," + x.ToString() + "," + y.ToString();
+                sPathString += " A " + Radius.ToString(CultureInfo.InvariantCulture) + "," + Radius.ToString(CultureInfo.InvariantCulture) + "," + (360 - Angle).ToString(CultureInfo.InvariantCulture) + ",1,1," + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture);
 
                 sPathString += " Z";
 
@@ -351,18 +357,18 @@ namespace Comms_Editor2
                         foreach (RelayFileInfo Info in lstFiles)
                         {
                             Status.FileName = Info.Name;
-                            Status.FileNumber++;
                             m_ThisFileSize = Info.Size;
-                            // The first rejected name or failed copy stops the loop, so later
-                            // files are not fetched.
-                            if (false == IsPlainFileName(Info.Name) || false == GetFileFromDevice(Info.SourceDir + "\\" + Info.Name, SessionFolder + "\\" + Info.Name))
+                            // A cancel request, the first rejected name or failed copy stops the
+                            // loop, so later files are not fetched.
+                            if (_CommsWorker.CancellationPending || false == IsPlainFileName(Info.Name) || false == GetFileFromDevice(Info.SourceDir + "\\" + Info.Name, SessionFolder + "\\" + Info.Name))
                             {
                                 break;
                             }
+                            Status.FileNumber++;
                             Status.FileData += Info.Size;
                             _CommsWorker.ReportProgress(((Status.FileData * 100) / m_MaxData), Status);
                         }
-                        // FileNumber counts the file that failed too, so this is only true when
+                        // FileNumber counts only files that were copied, so this is only true when
                         // the loop ran to the end.
                         FilesSuccess = Status.FileNumber == lstFiles.Count;
                     }
@@ -482,7 +488,6 @@ namespace Comms_Editor2
                         foreach (string sfilename in files)
                         {
                             Status.FileName = sfilename;
-                            Status.FileNumber++;
                             FileInfo Info = new FileInfo(sfilename);
                             m_ThisFileSize = Info.Length;
                             // Every file is sent into the relay's \USER\ folder under its own name
@@ -491,6 +496,7 @@ namespace Comms_Editor2
                             {
                                 break;
                             }
+                            Status.FileNumber++;
                             Status.FileData += (int)Info.Length;
                             _CommsWorker.ReportProgress(((Status.FileData * 100) / m_MaxData), Status);
                         }
