@@ -48,8 +48,8 @@ namespace Comms_Editor2
                 items.Add(new NewProjectItem(f, sFile, sFileName, sDescName));
             }
             listboxProjectFiles.ItemsSource = items;
-            // Selects the first template; with no templates nothing is selected and DoOK's cast
-            // would fail on null.
+            // Selects the first template; with no templates nothing is selected and DoOK
+            // does nothing.
             listboxProjectFiles.SelectedIndex = 0;
         }
 
@@ -81,7 +81,12 @@ namespace Comms_Editor2
 
         private void DoOK()
         {
-            FileName = ((NewProjectItem)listboxProjectFiles.SelectedItem).FileName;
+            NewProjectItem item = listboxProjectFiles.SelectedItem as NewProjectItem;
+            if (item == null)
+            {
+                return;
+            }
+            FileName = item.FileName;
             this.DialogResult = true;
             this.Close();
         }
