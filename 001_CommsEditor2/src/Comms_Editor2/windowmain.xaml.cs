@@ -30,6 +30,7 @@ namespace Comms_Editor2
         private string  _ExeFolder;
         private string  _SessionFolder;
         private string  _Password = "NONE";
+        private bool    _LastSaveSucceeded = false;
         private COptions Options = new COptions();
         private CStatus _Status = new CStatus();
 
@@ -379,8 +380,9 @@ namespace Comms_Editor2
         }
 
         /// <summary>
-        /// Returns true only when the user chooses Cancel. "Yes" saves first; "No" drops the
-        /// changes. Without a changed, non-empty file set the user is not asked.
+        /// Returns true when the user chooses Cancel, or chooses "Yes" and the save does not
+        /// complete. "No" drops the changes. Without a changed, non-empty file set the user is not
+        /// asked.
         /// </summary>
         private bool SaveCurrentProjectCancelled()
         {
@@ -391,9 +393,11 @@ namespace Comms_Editor2
                 MessageBoxResult result = MessageBox.Show ("Save Current Project", "Save ?", MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
                 if ( result == MessageBoxResult.Yes )
                 {
-                    // If the save fails, or the Save As dialog is dismissed, this still returns
-                    // false and the caller goes on, so the changes are discarded.
+                    // If the save fails, or the Save As dialog is dismissed, this returns true
+                    // and the caller stops, so the changes are kept.
+                    _LastSaveSucceeded = false;
                     HandleSave();
+                    cancelled = !_LastSaveSucceeded;
                 }
                 else if (result== MessageBoxResult.Cancel)
                 {
@@ -602,8 +606,10 @@ namespace Comms_Editor2
         ///
         private void OpenProjectFile(string FileName)
         {
-            if (MakeSessionFolder() && ProjectFile.OpenProjectToSession(SessionFolder, FileName))
+            string NewSessionFolder;
+            if (CreateSessionFolder(out NewSessionFolder) && ProjectFile.OpenProjectToSession(NewSessionFolder, FileName))
             {
+                _SessionFolder = NewSessionFolder;
                 // Opening a project clears the name here, and the File Open handler sets it again
                 // afterwards. A project built from a template is therefore left "Untitled", so the
                 // first Save goes to Save As and cannot overwrite the template.
@@ -643,8 +649,12 @@ namespace Comms_Editor2
 
             if ((dlgOpen.ShowDialog() == true) && !SaveCurrentProjectCancelled())
             {
+                string PreviousSessionFolder = SessionFolder;
                 OpenProjectFile(dlgOpen.FileName);
-                ProjectFileName = dlgOpen.FileName;
+                if (SessionFolder != PreviousSessionFolder)
+                {
+                    ProjectFileName = dlgOpen.FileName;
+                }
             }
         }
 
@@ -689,11 +699,13 @@ namespace Comms_Editor2
             // folder, with no project file produced.
             if ((FileName == null) || (FileName.Length == 0))
             {
+                _LastSaveSucceeded = true;
                 return;
             }
             if (ProjectFile.SaveSessionToProject(SessionFolder, FileName))
             {
                 ProjectFileName = FileName;
+                _LastSaveSucceeded = true;
             }
         }
 
