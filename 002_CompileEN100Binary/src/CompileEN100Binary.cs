@@ -79,6 +79,7 @@ namespace CompileEN100Binary
                 catch (Exception ex)
                 {
                     Console.WriteLine(ex.Message);
+                    retVal = COMPILE_EN100_ERROR;
                 }
             }
                         
