@@ -20,7 +20,7 @@ namespace Comms_Editor2
         {
             string s;
             // OriginalValue must parse under the current culture, or this throws.
-            double needsStored = Math.Abs(Math.Abs(d) - Math.Abs(double.Parse(OriginalValue.Trim())));
+            double needsStored = Math.Abs(d - double.Parse(OriginalValue.Trim()));
             // Differences up to 1e-15 count as unchanged, so text read from the file is written
             // back exactly as it was, spacing included.
             if (needsStored > 0.000000000000001) // Required to overcome the fact that the same figure read from a csv file and using double.Parse ends up a different value, maybe to the 15th DP!
