@@ -186,16 +186,21 @@ namespace Comms_Editor2
 						if (Fields[0].StartsWith("BDBINP"))
 						{
 							// Double-bit inputs are always treated as version 2. The class 0 flag
-							// sits at field 8, and field 7 is not read here.
+							// follows the invert flag, at field 8, or at field 7 for a "$" function.
 							eType = EntryType.ET_BDBINP;
 							m_Version = 2;
 							m_DefVarOption = UsefulGlobals.DNP3_VAR_1_2;
 							m_EventDefVarOption = UsefulGlobals.DNP3_VAR_1_2_3;
 							DefVar = DefVarOption.IndexOf(DefVar.ToString()); //convert from ascii to index
 							EventDefVar = EventDefVarOption.IndexOf(EventDefVar.ToString()); //convert from ascii to index
+							v = 6;
+							if (!Fields[5].Trim().StartsWith("$"))
+							{
+								IecInf = byte.Parse(Fields[v++]);
+							}
 							IecFun = Fields[5].Trim();
-							IecInf = byte.Parse(Fields[6]);
-							IsClass0 = 0 != byte.Parse(Fields[8]);
+							IsInvert = 0 != byte.Parse(Fields[v++]);
+							IsClass0 = 0 != byte.Parse(Fields[v]);
 						}
 						else
 							if (Fields[0].StartsWith("COUNTR"))
