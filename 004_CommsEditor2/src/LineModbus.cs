@@ -193,7 +193,7 @@ namespace Comms_Editor2
             string _Format = "";
 
             this.IsEnabled = IsEnabled;
-            string[] splitComment = l.Split(new char[] { ';' });
+            string[] splitComment = l.Split(new char[] { ';' }, 2);
             if (splitComment.Length == 2)
             {
                 Comment = splitComment[1];
@@ -296,7 +296,8 @@ namespace Comms_Editor2
                     else
                     {
                         Fields[1] = Fun.ToString().PadLeft(Fields[1].Length);
-                        Fields[2] = Inf.ToString().PadLeft(Fields[2].Length);
+                        if (Fields.Length > 2)
+                            Fields[2] = Inf.ToString().PadLeft(Fields[2].Length);
                     }
                 }
                 else if (InstIndex >= 0 && Fields[3].Trim() != Options[InstIndex].Trim())
