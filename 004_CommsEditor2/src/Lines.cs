@@ -275,11 +275,15 @@ namespace Comms_Editor2
         public override int GetHashCode()
         {
             char[] c = m_DefaultText.ToCharArray();
-            return (c[0]);
+            return (c.Length > 0) ? c[0] : 0;
         }
 
         public static bool operator ==(CBitwise r1, CBitwise r2)
         {
+            if (ReferenceEquals(r1, null))
+            {
+                return ReferenceEquals(r2, null);
+            }
             return r1.Equals(r2);
         }
         public static bool operator !=(CBitwise r1, CBitwise r2)
@@ -468,6 +472,7 @@ namespace Comms_Editor2
     public class LineStored : LineBlankComment
     {
         public LineStored(string l)
+            : base(l)
         {
         }
     }
