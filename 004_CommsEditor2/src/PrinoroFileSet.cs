@@ -354,7 +354,7 @@ namespace Comms_Editor2
                     {
                         // checks to see whether the two addresses over lay with one another.
                         if (ptsMODBUS[m].IsEnabled &&
-                            ptsMODBUS[n].Address <= ptsMODBUS[m].Address &&
+                            ptsMODBUS[n].Address <= (IsSizeValid ? ptsMODBUS[m].Address + UsefulGlobals.MODBUS_IR_SIZES[ptsMODBUS[m].InstIndex] - 1 : ptsMODBUS[m].Address) &&
                             ptsMODBUS[m].Address <= maxAdd)
                         {
                             System.Windows.MessageBox.Show("MODBUS Address Numbers Cannot Be Equal or overlap\r\n\r\n" + ptsMODBUS[n].Name + "==" + ptsMODBUS[m].Name,
@@ -398,6 +398,10 @@ namespace Comms_Editor2
             if (CheckForDuplicatesDNP3(dnp3BinInp))
                 return true;
             if (CheckForDuplicatesDNP3(dnp3AnaInp))
+                return true;
+            if (CheckForDuplicatesDNP3(dnp3DblInp))
+                return true;
+            if (CheckForDuplicatesDNP3(dnp3Countr))
                 return true;
             if (CheckForDuplicatesMODBUS(modbusCoils, false))
                 return true;
