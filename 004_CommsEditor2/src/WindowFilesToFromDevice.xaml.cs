@@ -8,6 +8,7 @@ using Fenlelio.Comms.Loader;
 using Fenlelio.Comms;
 using System.Windows.Interop;
 using System.Runtime.InteropServices;
+using System.Globalization;
 
 namespace Comms_Editor2
 {
@@ -51,6 +52,10 @@ namespace Comms_Editor2
 
         void _CommsWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (DialogResult != null)
+            {
+                return;
+            }
             if (FilesSuccess == false)
             {
                 System.Windows.MessageBox.Show("Not all files were processed", "Error", MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -146,12 +151,12 @@ namespace Comms_Editor2
                 theta1 = System.Math.PI * (Angle + 90) / 180;         //  Convert From degrees to radians
                 x1 = centerX + (radius * System.Math.Cos(theta1));
                 y1 = centerY + (radius * System.Math.Sin(theta1));
-                PathData = "M " + centerX.ToString() + "," + centerY.ToString();
-                PathData += " L " + x1.ToString() + "," + y1.ToString();
+                PathData = "M " + centerX.ToString(CultureInfo.InvariantCulture) + "," + centerY.ToString(CultureInfo.InvariantCulture);
+                PathData += " L " + x1.ToString(CultureInfo.InvariantCulture) + "," + y1.ToString(CultureInfo.InvariantCulture);
                 theta1 = System.Math.PI / 2.0;
                 x1 = centerX + (radius * System.Math.Cos(theta1));
                 y1 = centerY + (radius * System.Math.Sin(theta1));
-                PathData += " A " + radius.ToString() + "," + radius.ToString() + "," + (360 - Angle).ToString() + ",1,1," + x1.ToString() + "," + y1.ToString();
+                PathData += " A " + radius.ToString(CultureInfo.InvariantCulture) + "," + radius.ToString(CultureInfo.InvariantCulture) + "," + (360 - Angle).ToString(CultureInfo.InvariantCulture) + ",1,1," + x1.ToString(CultureInfo.InvariantCulture) + "," + y1.ToString(CultureInfo.InvariantCulture);
                 PathData += " Z";
                 fillPath.Data = System.Windows.Media.Geometry.Parse(PathData);
                
