@@ -66,20 +66,22 @@ namespace Comms_Editor2
 
                     CommsStatus cs = new CommsStatus(RelayFiles.Count, m_MaxData);
                     _CommsWorker.ReportProgress(0, cs);
+                    bool AllFilesOk = true;
                     foreach (RelayFileInfo RelayFile in RelayFiles)
                     {
                         // Get the Source Name and type here and then call the command to get it
                         cs.FileName = (string)RelayFile.Name;
                         cs.FileNumber++;
                         m_ThisFileSize = RelayFile.Size;
-                         if (GetFileFromDevice(RelayFile.SourceDir + "\\" + RelayFile.Name, FolderName + "\\" + RelayFile.Name) == false)
+                         if (_CommsWorker.CancellationPending || GetFileFromDevice(RelayFile.SourceDir + "\\" + RelayFile.Name, FolderName + "\\" + RelayFile.Name) == false)
                         {
+                            AllFilesOk = false;
                             break;
                         }
                         cs.FileData += RelayFile.Size;
                         _CommsWorker.ReportProgress((cs.FileData * 100) / m_MaxData, cs);
                     }
-                    FilesSuccess = cs.FileNumber == RelayFiles.Count;
+                    FilesSuccess = AllFilesOk;
                 }
             }
             e.Result = FilesSuccess;
