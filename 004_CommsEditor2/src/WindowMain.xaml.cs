@@ -1129,9 +1129,12 @@ namespace Comms_Editor2
                 // Give the user a chance to save the current session, set to cancel on failure
                 if ( false == SaveCurrentProjectCancelled() )
                 {
+                    string OldSession = SessionFolder;
                     OpenProjectFile( Dlg.FileName );
-                    // This must follow OpenProjectFile, which clears the name.
-                    ProjectFileName = Dlg.FileName;
+                    // This must follow OpenProjectFile, which clears the name. The name is taken
+                    // only when a new session was loaded.
+                    if ( SessionFolder != OldSession )
+                        ProjectFileName = Dlg.FileName;
                 }
             }
         }
@@ -1494,6 +1497,7 @@ namespace Comms_Editor2
         private Boolean SaveCurrentProjectCancelled()
         {
             Boolean IsCancelled = false;
+            _SaveDone = false;
             // No sense saving if empty is we opened it assuming we created it
             if ( ( null != FileSet ) && ( 0 != FileSet.Count ) && FileSet.HasChanged() )
             {
@@ -1502,9 +1506,10 @@ namespace Comms_Editor2
                 MessageBoxResult result = MessageBox.Show( "Save changes?", "Save Changes?", MessageBoxButton.YesNoCancel, MessageBoxImage.Question );
                 if ( MessageBoxResult.Yes == result )
                 {
-                    // Only the Cancel button makes this method return true. After Yes, the caller
-                    // continues once HandleSave returns.
+                    // After Yes, the caller continues only if HandleSave completed the save;
+                    // otherwise this counts as a cancel.
                     HandleSave();
+                    IsCancelled = !_SaveDone;
                 }
                 else
                 if ( MessageBoxResult.Cancel == result )
@@ -1514,6 +1519,11 @@ namespace Comms_Editor2
             }
             return IsCancelled;
         }
+
+        /// <summary>
+        /// Set by DoSave when the last save completed
+        /// </summary>
+        private Boolean _SaveDone = false;
 
         /// <summary>
         /// Disable all protocol UI
@@ -1536,6 +1546,7 @@ namespace Comms_Editor2
             // Always write the files to disk
             if ( FileSet.WriteFileSet( ManagerMode ) )
             {
+                _SaveDone = string.IsNullOrEmpty( FileName );
                 // Avoid null reference warning
                 if ( FileName == null )
                     return;
@@ -1550,6 +1561,7 @@ namespace Comms_Editor2
                 {
                     // The name changes only after the project file has been written.
                     ProjectFileName = FileName;
+                    _SaveDone = true;
                 }
             }
         }
