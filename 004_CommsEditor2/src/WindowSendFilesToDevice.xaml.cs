@@ -171,6 +171,7 @@ namespace Comms_Editor2
                     CommsStatus cs = new CommsStatus(files.Count, m_MaxData);
                     _CommsWorker.ReportProgress(0, cs);
                     bool FirstTime = true;
+                    bool AllSent = true;
                     foreach (string filename in files)
                     {
                         cs.FileName = (string)filename;
@@ -179,13 +180,14 @@ namespace Comms_Editor2
                         m_ThisFileSize = finfo.Length;
                         if (CurrentMethod(Loader, myPort, filename, "\\USER\\" + Path.GetFileName(filename), FirstTime) == false)
                         {
+                            AllSent = false;
                             break;
                         }
                         FirstTime = false;
                         cs.FileData += (int)finfo.Length;
                         _CommsWorker.ReportProgress((cs.FileData * 100) / m_MaxData, cs);
                     }
-                    FilesSuccess = cs.FileNumber == files.Count;
+                    FilesSuccess = AllSent && (cs.FileNumber == files.Count);
                     e.Result = FilesSuccess;
                     return;
                 }
