@@ -134,9 +134,9 @@ namespace Fenlelio.Comms.Utils
                 IPAddress.InnerXml = CommSettings.UdpSettings.DeviceIPAddress.ToString();
                 IpPort.InnerXml = CommSettings.IpPort.ToString();
                 ActiveMode.InnerXml = CommSettings.ActiveCommsMode.ToString();
-                // The password is assigned as inner XML, not as text, so it is not escaped on the
+                // The password is assigned as text, so it is escaped on the
                 // way out.
-                Password.InnerXml = CommSettings.RelayPassword;
+                Password.InnerText = CommSettings.RelayPassword;
 
                 SaveFile.Save(XmlPath);
             }
@@ -235,7 +235,7 @@ namespace Fenlelio.Comms.Utils
                 }
                 if (Password != null)
                 {
-                    settings.RelayPassword = Password.InnerXml;
+                    settings.RelayPassword = Password.InnerText;
                 }
             }
             catch
