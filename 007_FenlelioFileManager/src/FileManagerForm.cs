@@ -348,6 +348,9 @@ namespace Fenlelio.FileManager
 
                                     // create a communication device to use to use going forward, and replace the exising comms device
                                     m_Comms = new Class103Serial(new System.IO.Ports.SerialPort(string.Format("COM{0}", commPortNumber), 57600, Parity.None, 8));
+                                    m_Comms.StationAddress = m_CommsSettings.RelayAddress;
+                                    m_Comms.Password = m_CommsSettings.RelayPassword;
+                                    m_Comms.ProgressUpdateEvent += new Class103.ProgressUpdateEventHandle(m_Comms_ProgressUpdateEvent);
 
                                     // update comms settings and save
                                     m_CommsSettings.SerialSettings.CommBaudRate = 57600;
