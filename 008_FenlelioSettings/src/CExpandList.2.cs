@@ -33,6 +33,7 @@ namespace Fenlelio.Settings
             // index 4, "?*10+5" gives 45.
             string FirstVal = "";
             string SecondVal = "";
+            char Op = ' ';
             int i = 0;
             if ('?' == Expression[0])
             {
@@ -59,7 +60,7 @@ namespace Fenlelio.Settings
                 {
                     SecondVal += Expression[i];
                 }
-                else if ('}' == Expression[i])
+                else if (('}' == Expression[i]) && ("" == SecondVal))
                 {
                     break;
                 }
@@ -71,13 +72,13 @@ namespace Fenlelio.Settings
                 {
                     //OK it's a space
                 }
-                else if (('+' == Expression[i]) || ('-' == Expression[i]) || ('*' == Expression[i]) || ('/' == Expression[i]))
+                else if (('+' == Expression[i]) || ('-' == Expression[i]) || ('*' == Expression[i]) || ('/' == Expression[i]) || ('}' == Expression[i]))
                 {
-                    // Each operator applies the value collected so far to the digits read since
-                    // the previous operator.
+                    // Each operator, and the closing brace, applies the previous operator to the
+                    // value collected so far and the digits read since that operator.
                     double FirstValNum = Convert.ToDouble(FirstVal);
-                    double SecondValNum = Convert.ToDouble(SecondVal);
-                    switch (Expression[i])
+                    double SecondValNum = ("" == SecondVal) ? 0 : Convert.ToDouble(SecondVal);
+                    switch (Op)
                     {
                         case '+':
                             FirstValNum = FirstValNum + SecondValNum;
@@ -95,6 +96,7 @@ namespace Fenlelio.Settings
                             break;
                     }
                     FirstVal = FirstValNum.ToString();
+                    Op = Expression[i];
                     SecondVal = "";
                 }
                 else
