@@ -31,6 +31,7 @@ namespace Fenlelio.Settings
         {
             string Left     = "";
             string Right    = "";
+            char   Op       = '\0';
             int    X        = 0;
             //      Expression is first digit or ? until '}'
             //      and maybe calculation following ? e.g. 8{?-2}
@@ -80,16 +81,11 @@ namespace Fenlelio.Settings
                         || '*' == Expression[X]
                         || '/' == Expression[X])
                     {
-                        double calc = Convert.ToDouble(Left);
-                        double arg = Convert.ToDouble(Right);
-                        switch( Expression[X])
+                        if ('\0' != Op)
                         {
-                            case '+': calc = calc + arg; break;
-                            case '-': calc = calc - arg; break;
-                            case '*': calc = calc * arg; break;
-                            case '/': calc = calc / arg; break;
+                            Left = ApplyOperator(Left, Op, Right);
                         }
-                        Left = calc.ToString();
+                        Op = Expression[X];
                         Right = "";
                     }
                     else
@@ -100,8 +96,26 @@ namespace Fenlelio.Settings
                 //      Increment and continue loop
                 X++;
             }
+            if ('\0' != Op)
+            {
+                Left = ApplyOperator(Left, Op, Right);
+            }
             // The value goes through double, so leading zeros drop: "07" becomes "7".
             return ( Convert.ToDouble(Left).ToString() ); 
+        }
+
+        private static string ApplyOperator(string Left, char Op, string Right)
+        {
+            double calc = Convert.ToDouble(Left);
+            double arg = Convert.ToDouble(Right);
+            switch( Op)
+            {
+                case '+': calc = calc + arg; break;
+                case '-': calc = calc - arg; break;
+                case '*': calc = calc * arg; break;
+                case '/': calc = calc / arg; break;
+            }
+            return calc.ToString();
         }
     
         private static void Eval(List<string> options, string item )
