@@ -117,7 +117,7 @@ namespace Fenlelio.Settings
             //
             // Check for a depenedancey
             //
-            Regex       r1   = new Regex(@"^.*\[(.[0-9,S,V,=,|,!,&,\x20]+)\].*");
+            Regex       r1   = new Regex(@"^.*\[(.[0-9,S,V,=,|,!,&,<,>,\x20]+)\].*");
             // The bracketed text after the title is taken as the dependency expression, and that
             // text is then removed from the display rule.
             Match       m1   = r1.Match(sTail);
@@ -364,11 +364,11 @@ namespace Fenlelio.Settings
                         }
                         else if (dep.StartsWith("&&") == true)
                         {
-                            Push((Pop() != 0) && (0 != Pop()));
+                            int ArgTwo = Pop(); int ArgOne = Pop(); Push((ArgTwo != 0) && (0 != ArgOne));
                         }
                         else if (dep.StartsWith("||") == true)
                         {
-                            Push((Pop() != 0) || (0 != Pop()));
+                            int ArgTwo = Pop(); int ArgOne = Pop(); Push((ArgTwo != 0) || (0 != ArgOne));
                         }
                         else if (dep.StartsWith("&") == true)
                         {
