@@ -157,6 +157,22 @@ namespace Fenlelio.Settings
                     }
                 }
             }
+
+            // A setting in B with no counterpart in A is tolerated only if it is a language setting.
+            if (matched && ignoreLanguageSetting)
+            {
+                settingsMenuName = string.Empty;
+                foreach (CSettingBase settingB in this.m_FileB.SettingsList)
+                {
+                    CSettingBase settingA = null;
+                    if (settingB is CSettingMenu) { settingsMenuName = settingB.Name; }
+                    if (!m_FileA.SettingsList.GetSetting(settingsMenuName, settingB.Name, out settingA) && !IsLanguageSetting(settingB))
+                    {
+                        matched = false;
+                        break;
+                    }
+                }
+            }
             return matched;
         }
 
