@@ -91,7 +91,7 @@ namespace Fenlelio.Settings.SettingTypes
 
                     if (mask > 0x0F)
                     {
-                        hv = Convert.ToInt16(Bits.Substring(sp, 1), 16);
+                        hv = (sp >= 0) ? Convert.ToInt16(Bits.Substring(sp, 1), 16) : (short)0;
                         sp--;
                         mask = 0x01;
                     }
@@ -155,6 +155,8 @@ namespace Fenlelio.Settings.SettingTypes
                 byte xx = BySrc[Offset + 1];
             }
 
+            OriginalBits[Index].Clear();
+
             // Bits are packed lowest bit first, eight items per byte. When the byte mask shifts to
             // 0, reading moves to the next byte.
             foreach (CCheckedItem cki in Options[Index])
@@ -167,7 +169,7 @@ namespace Fenlelio.Settings.SettingTypes
 
                 cki.IsChecked = (mask & BySrc[Offset]) == 0 ? false : true;
 
-                // Original bits are appended, so each load adds entries to this group's list.
+                // Original bits are recorded afresh on each load of this group.
                 OriginalBits[Index].Add(cki.IsChecked);
 
                 mask <<= 1;
