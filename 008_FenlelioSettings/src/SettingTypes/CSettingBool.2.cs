@@ -59,9 +59,8 @@ namespace Fenlelio.Settings.SettingTypes
 
             if ((groupNumber >= 0) && (groupNumber < Value.Length) && TrySetValue(value))
             {
-                // TrySetValue ignores case, but only "Enabled" spelt exactly sets true. "enabled"
-                // therefore stores false.
-                if (value == "Enabled")
+                // TrySetValue ignores case, and so does the check for "Enabled" here.
+                if (String.Compare(value, "Enabled", true) == 0)
                 {
                     val = true;
                 }
