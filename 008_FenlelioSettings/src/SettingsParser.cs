@@ -461,7 +461,7 @@ namespace Fenlelio.Settings
                         rtnString += "S" + dependency.GetDependantSetting().Index.ToString();
                     }
                     else if ((dependency = token as Rsf4Dependency) != null) {
-                        rtnString += "S" + dependency.GetDependantSetting().Index.ToString();
+                        rtnString += dependency.GetDependantSetting().Identifier;
                     }
                     else if ((atDependency = token as DependencyAt) != null) {
                         rtnString += "@,";
