@@ -106,7 +106,7 @@ namespace Fenlelio.LanguageFile
 
             string directory = Path.GetDirectoryName(m_ConfigurationFile);
 
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
