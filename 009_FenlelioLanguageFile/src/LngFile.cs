@@ -39,7 +39,7 @@ namespace Fenlelio.LanguageFile
             // back leaves the value at MinValue, which ReadLanguageFile treats as invalid.
             if (dateTimeToConvert != DateTime.MinValue)
             {
-                timeAsString = dateTimeToConvert.ToString("dd-MM-yy HH:mm:ss");
+                timeAsString = dateTimeToConvert.ToString("dd-MM-yy HH:mm:ss", CultureInfo.InvariantCulture);
             }
 
             return timeAsString;
