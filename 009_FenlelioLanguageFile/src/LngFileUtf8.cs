@@ -51,7 +51,7 @@ namespace Fenlelio.LanguageFile
 
             string directory = Path.GetDirectoryName(fileName);
 
-            if (!Directory.Exists(directory))
+            if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
             {
                 Directory.CreateDirectory(directory);
             }
