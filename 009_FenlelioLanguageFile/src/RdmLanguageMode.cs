@@ -98,7 +98,7 @@ namespace Fenlelio.LanguageFile
                 // No language file yet: its folder is created and the file is rebuilt, so it
                 // exists once construction finishes.
                 string folder = Path.GetDirectoryName(m_LanguageFileName);
-                if (!Directory.Exists(folder))
+                if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
                     Directory.CreateDirectory(folder);
 
                 SuggestedLanguageName = RecreateLanguageFileFromDeviceFolder(launchProperties);
@@ -210,7 +210,7 @@ namespace Fenlelio.LanguageFile
                 mapping = new LanguageMapping(mappingFile);
 
             if (mapping == null)
-                mapping = m_MapPool.LoadMappingFile(mappingFile);
+                mapping = m_MapPool.LoadMappingFile(Path.GetFileName(mappingFile));
 
             if (mapping == null)
                 mapping = m_MapPool.LoadMappingFile(m_DefaultMappingFile);
