@@ -176,7 +176,7 @@ namespace Fenlelio.LanguageFile
 		{
             bool result = false;
 			string directory = Path.GetDirectoryName(Properties.ProjectFileName);
-			if (!Directory.Exists(directory))
+			if (!string.IsNullOrEmpty(directory) && !Directory.Exists(directory))
 				Directory.CreateDirectory(directory);
 
 			using (StreamWriter sw = new StreamWriter(Properties.ProjectFileName))
@@ -329,7 +329,7 @@ namespace Fenlelio.LanguageFile
 			// so it comes back as MinValue.
 			if (dateTimeToConvert != DateTime.MinValue)
 			{
-				timeStamp = dateTimeToConvert.ToString("dd-MM-yy HH:mm:ss");
+				timeStamp = dateTimeToConvert.ToString("dd-MM-yy HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 			return timeStamp;
 		}
