@@ -149,12 +149,12 @@ namespace GraphControl
         {
             try
             {
-                // Writes by column position: x to the first column and y to the second, regardless
-                // of XDataColumn and YDataColumn. Any failure, including a row that is not a
+                // Writes x to XDataColumn and y to YDataColumn; when a name is empty, the first or
+                // second column is used instead. Any failure, including a row that is not a
                 // DataRowView, is shown in a message box and not passed to the caller.
                 object newRow = _bindingSource.AddNew();
-                (newRow as DataRowView)[0] = x;
-                (newRow as DataRowView)[1] = y;
+                if (string.IsNullOrEmpty(_xData)) (newRow as DataRowView)[0] = x; else (newRow as DataRowView)[_xData] = x;
+                if (string.IsNullOrEmpty(_yData)) (newRow as DataRowView)[1] = y; else (newRow as DataRowView)[_yData] = y;
                 
             }
             catch(Exception ex)
