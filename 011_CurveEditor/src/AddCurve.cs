@@ -88,8 +88,8 @@ namespace CurveEditor
             }
             else
             {
-                // Any other curve type, including CurveFromFile, matches neither branch, so the
-                // designer's default of the points-file button with an empty filename remains.
+                // Any other curve type matches no branch, so the designer's default of the
+                // points-file button with an empty filename remains.
                 if (Curve is CurveFromStandardEquation)
                 {
                     CurveFromStandardEquation Equation = Curve as CurveFromStandardEquation;
@@ -99,6 +99,10 @@ namespace CurveEditor
                 {
                     CurveFromTemplate Template = Curve as CurveFromTemplate;
                     LoadTemplateCurve(Template);
+                }
+                else if (Curve is CurveFromFile)
+                {
+                    LoadCurveFromFile(Curve as CurveFromFile);
                 }
             }
         }
