@@ -176,6 +176,7 @@ namespace CurveEditor
         private void UnitIncrements_ValueChanged(object sender, EventArgs e)
         {
             WarnIfNumberOfPointsIncorrect();
+            this.CurvePointsRequireUpdateEventFire();
         }
 
         private void MaxOperateLevel_ValueChanged(object sender, EventArgs e)
