@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
+using System.Globalization;
 using GraphControl;
 
 namespace CurveEditor
@@ -41,7 +42,7 @@ namespace CurveEditor
             sw.WriteLine("    REM  I/Ip, t");
             foreach (GraphPoint evalPoint in OperatePoints)
             {
-                sw.WriteLine("      {0:F6}, {1:F6}", evalPoint.X, evalPoint.Y);
+                sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "      {0:F6}, {1:F6}", evalPoint.X, evalPoint.Y));
             }
             sw.WriteLine("  END TABLE");
             sw.WriteLine("END CURR-DEVICE");
