@@ -21,6 +21,7 @@ namespace CurveEditor
         /// </summary>
         public SplashScreen() 
         {
+            m_KnownModes = new List<ICurveEditorMode>();
             InitialiseSplashScreen();
         }
 
