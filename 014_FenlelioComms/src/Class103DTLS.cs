@@ -227,6 +227,7 @@ namespace Fenlelio.Comms
                     catch (System.Exception e)
                     {
                         string msg = e.ToString();
+                        status = false;
                     }
                     finally
                     {
