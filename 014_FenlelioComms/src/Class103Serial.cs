@@ -29,9 +29,11 @@ namespace Fenlelio.Comms
                 CloseConnection();
 
                 // Open the com port
-                m_ComPort.Handshake = Handshake.RequestToSend;
+                // Setting RtsEnable under RTS handshaking throws, so the handshake is set last.
+                m_ComPort.Handshake = Handshake.None;
                 m_ComPort.DtrEnable = true;
                 m_ComPort.RtsEnable = true;
+                m_ComPort.Handshake = Handshake.RequestToSend;
                 
                 m_ComPort.Open();
             }
@@ -91,12 +93,11 @@ namespace Fenlelio.Comms
 
                 if (m_ComPort.BytesToRead > 0)
                 {
-                    while (m_ComPort.BytesToRead > 0)
+                    while ((m_ComPort.BytesToRead > 0) && (iNumResponseBytes < iMaxResponse))
                     {                        
-                        // Read is given BytesToRead bytes from offset iNumResponseBytes;
-                        // iMaxResponse is never checked here, so the Response array must be big
-                        // enough for the whole reply.
-                        iNumResponseBytes += m_ComPort.Read(Response, iNumResponseBytes, m_ComPort.BytesToRead);
+                        // Read is given BytesToRead bytes from offset iNumResponseBytes,
+                        // capped so that no more than iMaxResponse bytes are stored in Response.
+                        iNumResponseBytes += m_ComPort.Read(Response, iNumResponseBytes, Math.Min(m_ComPort.BytesToRead, iMaxResponse - iNumResponseBytes));
 
                         // The 50 ms pause lets the rest of the frame arrive; the reply is treated
                         // as complete once a pause passes with no new bytes.
