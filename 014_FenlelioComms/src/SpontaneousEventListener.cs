@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -63,7 +64,7 @@ namespace Fenlelio.Comms {
             Information = int.Parse(EventItem.Element("INF").Value);
 
             if (EventItem.Element("SCL") != null) {
-                Value = float.Parse(EventItem.Element("SCL").Value);
+                Value = float.Parse(EventItem.Element("SCL").Value, CultureInfo.InvariantCulture);
             }
 
             Time = EventItem.Element("TME").Value;
