@@ -501,7 +501,7 @@ namespace FileManager
         private bool DoGetFileFromRelay(string SourceFileName, string DestinationFileName, DateTime FileModifiedTime)
         {
             bool success = false;
-            if (this.SetupComms())
+            if (this.SetupComms() && this.DoRelayLogin())
             {
                 this.toolStripStatusLabel1.Text = "Status: Downloading file...";
                 this.Refresh();
@@ -541,6 +541,7 @@ namespace FileManager
                 }
 
                 this.Refresh();
+                scLogout();
             }
             return success;
         }
