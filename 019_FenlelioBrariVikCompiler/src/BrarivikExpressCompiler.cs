@@ -180,7 +180,7 @@ namespace Fenlelio.BrariVik.Compiler
                 // exception.
                 ProjectFile ThisFile = ProjectFile.CreateProjectFile(SchemeFilename, false);
 
-                CompileScheme(ThisFile.Diagrams, null, out CompiledNameToUserName);
+                CompileScheme(ThisFile.Diagrams, Options, out CompiledNameToUserName);
             }
             catch (ProjectFileException PFEx)
             {
