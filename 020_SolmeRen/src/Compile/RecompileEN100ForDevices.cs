@@ -168,6 +168,12 @@ namespace SolmeRen.Compile
         private void InitialiseRecompileForm(BackgroundCompileEN100Binary backgroundCompiler, String projectDirectory)
         {
             _backgroundCompiler = backgroundCompiler;
+            // The window handle is created here, on the UI thread, before any compile is queued,
+            // so that TaskExit from the worker thread is always marshalled to the UI thread.
+            if (!this.IsHandleCreated)
+            {
+                this.CreateHandle();
+            }
             // This subscription must be undone in Dispose; otherwise the compiler keeps the form
             // alive and calls into it after it has closed.
             _backgroundCompiler.TaskExit += new QueueTask.QueueTaskExitEventHandler(Task_TaskExit);
