@@ -14,6 +14,8 @@ namespace SolmeRen
         {
             smallImageList = new ImageList();
             largeImageList = new ImageList();
+            // The large images added are 32x32 (ExtractLargeIconAsBitmap).
+            largeImageList.ImageSize = new Size(32, 32);
             
             // 32-bit depth keeps the alpha channel of the icons.
             smallImageList.ColorDepth = ColorDepth.Depth32Bit;
