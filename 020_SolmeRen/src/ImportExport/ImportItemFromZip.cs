@@ -80,7 +80,7 @@ namespace SolmeRen.ImportExport
 						CalmeNix.SetXmlAttribute(ImportNode, "folder", NewFolderName);
 
 						// Add the node to the parent's node list.
-						parentNode.AppendChild(parentNode.OwnerDocument.ImportNode(ImportNode, false));
+						parentNode.AppendChild(parentNode.OwnerDocument.ImportNode(ImportNode, true));
 
 						BeganImport = true;
 					}
