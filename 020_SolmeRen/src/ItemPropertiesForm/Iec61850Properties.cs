@@ -24,6 +24,10 @@ namespace SolmeRen.ItemPropertiesForm
         /// cancelling the dialog leaves the project untouched.
         /// </summary>
         private bool _removeLocalStation;
+        /// <summary>
+        /// Enabled state of the IED name box before it was locked for a local station.
+        /// </summary>
+        private bool _iedNameEnabledBeforeLocalStation;
 
         private IContainer components;
         private GroupBox groupBox4;
@@ -165,9 +169,9 @@ namespace SolmeRen.ItemPropertiesForm
                 }
             }
 
-            // Runs even when the rename above failed, so a confirmed station removal is applied
-            // while false is still returned.
-            if (_removeLocalStation)
+            // Runs only when the rename above succeeded or was not needed, so a confirmed station
+            // removal is never applied while false is returned.
+            if (okAction && _removeLocalStation)
             {
                 if (!LocalStation.RemoveLocalStationFromDevice(ProjectDirectory, Node))
                 {
@@ -286,6 +290,7 @@ namespace SolmeRen.ItemPropertiesForm
                 }
                 else if (stationNode == null)
                 {
+                    _iedNameEnabledBeforeLocalStation = textBoxIedName.Enabled;
                     textBoxIedName.Enabled = false;
                     buttonRemoveLocalStation.Visible = true;
                     labelStation.Text = "Assigned to a local station";
@@ -341,8 +346,8 @@ namespace SolmeRen.ItemPropertiesForm
                 }
 
                 buttonRemoveLocalStation.Visible = false;
-                // Unlocks the name box that was locked for a local station.
-                textBoxIedName.Enabled = true;
+                // Restores the name box to its state before it was locked for a local station.
+                textBoxIedName.Enabled = _iedNameEnabledBeforeLocalStation;
             }
         }
 
