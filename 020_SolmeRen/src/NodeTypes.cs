@@ -25,8 +25,8 @@ namespace SolmeRen
             string path = SolmeRenPaths.ApplicationDirectory;
             string configFile = Path.Combine(path, Properties.Resources.ConfigFileName);
             XmlDocument configFileContents = new XmlDocument();
-            // If the file is missing or cannot be parsed, registeredNodeTypes stays null. After
-            // the message box, GetNodeTypeConfiguration will throw a NullReferenceException.
+            // If the file is missing or cannot be parsed, registeredNodeTypes is left empty. After
+            // the message box, GetNodeTypeConfiguration returns null for every name.
             try
             {
                 if (!File.Exists(configFile))
@@ -51,6 +51,7 @@ namespace SolmeRen
             catch (Exception x)
             {
                 MessageBox.Show(x.Message, "Error Reading Configuration File", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                registeredNodeTypes = new List<NodeType>();
             }
         }
 
