@@ -124,10 +124,8 @@ namespace SolmeRen
 					{
 						string StationFolder = Path.GetDirectoryName(StationPath);
 						string StationFileName = Path.GetFileName(StationPath);
-						// The station lookup needs both the file and folder parts to match. The
-						// path text is placed inside single quotes in the XPath, so a value
-						// containing a quote makes the expression fail.
-						FoundStationNode = node.OwnerDocument.SelectSingleNode("//Station[@filePath='" + StationFileName + "' and @folder='" + StationFolder + "']");
+						// The station lookup needs both the file and folder parts to match.
+						FoundStationNode = node.OwnerDocument.SelectSingleNode("//Station[@filePath=" + ToXPathLiteral(StationFileName) + " and @folder=" + ToXPathLiteral(StationFolder) + "]");
 					}
 				}
 			}
@@ -282,8 +280,21 @@ namespace SolmeRen
 
 
 			// Search the document for all nodes with "station" attribute that matches this one
-			DeviceListAssociatedWithStation = stationNode.OwnerDocument.SelectNodes("//*[@station='" + StationPath + "']");
+			DeviceListAssociatedWithStation = stationNode.OwnerDocument.SelectNodes("//*[@station=" + ToXPathLiteral(StationPath) + "]");
 			return DeviceListAssociatedWithStation;
+		}
+
+		internal static string ToXPathLiteral(string value)
+		{
+			if (value.IndexOf('\'') < 0)
+			{
+				return "'" + value + "'";
+			}
+			if (value.IndexOf('"') < 0)
+			{
+				return "\"" + value + "\"";
+			}
+			return "concat('" + value.Replace("'", "',\"'\",'") + "')";
 		}
 
 		/// <summary>
@@ -830,7 +841,7 @@ namespace SolmeRen
 				// We have to escape the metacharacters before we pass the array of
 				// invalid characters to the Regex object.
 				//
-				if (Regex.IsMatch(fileName, Regex.Escape(new String(BadFileNameCharacters))))
+				if (Regex.IsMatch(Path.GetFileName(fileName), "[" + Regex.Escape(new String(BadFileNameCharacters)) + "]"))
 				{
 					IsFileNameValid = false;
 				}
