@@ -383,8 +383,8 @@ namespace SolmeRen
 
         /// <summary>
         /// Walks every node below xmlNode depth first. An attribute is changed only when its value
-        /// starts with OldName. Replace then swaps every occurrence in that value, so with OldName
-        /// "TEMPLATE" and NewName "P1", "TEMPLATE/LLN0" becomes "P1/LLN0".
+        /// is OldName or starts with OldName followed by "/". Only that leading name is swapped, so
+        /// with OldName "TEMPLATE" and NewName "P1", "TEMPLATE/LLN0" becomes "P1/LLN0".
         /// </summary>
         private static void RecursivelyReplaceNameInXmlNode(XmlNode xmlNode, string OldName, string NewName)
         {
@@ -392,9 +392,9 @@ namespace SolmeRen
             {
                 foreach (XmlAttribute attrib in xmlNode.Attributes)
                 {
-                    if (attrib.Value.StartsWith(OldName))
+                    if (!string.IsNullOrEmpty(OldName) && (attrib.Value == OldName || attrib.Value.StartsWith(OldName + "/", StringComparison.Ordinal)))
                     {
-                        attrib.Value = attrib.Value.Replace(OldName, NewName);
+                        attrib.Value = NewName + attrib.Value.Substring(OldName.Length);
                     }
                 }
             }
