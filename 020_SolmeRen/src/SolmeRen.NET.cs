@@ -141,16 +141,17 @@ namespace SolmeRen
             string retVal;
 
             retVal = fileName;
-            // GetDirectoryName returns null for a root path, and Contains would then throw.
+            // GetDirectoryName returns null for a root path, and StartsWith would then throw.
             string fileDir = System.IO.Path.GetDirectoryName(fileName);
-            // Tests for the project folder anywhere in the file's folder, not just at its start,
-            // and is case sensitive. Every occurrence is then removed.
-            if (fileDir.Contains(_projectDir))
+            // Tests that the file's folder is the project folder or lies below it, case sensitive.
+            // That leading part is then removed.
+            string projectPrefix = _projectDir.TrimEnd(System.IO.Path.DirectorySeparatorChar) + System.IO.Path.DirectorySeparatorChar;
+            if (string.Equals(fileDir, _projectDir, StringComparison.Ordinal) || fileDir.StartsWith(projectPrefix, StringComparison.Ordinal))
             {
                 // Example: project "C:\P" and file "C:\P\sub\a.cfg" give "\sub" and "a.cfg",
                 // combined as "\sub\a.cfg", then trimmed to "sub\a.cfg". A file directly in the
                 // project folder gives just "a.cfg".
-                retVal = System.IO.Path.Combine(fileDir.Replace(_projectDir, ""), System.IO.Path.GetFileName(fileName));
+                retVal = System.IO.Path.Combine(fileDir.Substring(_projectDir.Length), System.IO.Path.GetFileName(fileName));
                 if (retVal.StartsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
                 {
                     retVal = retVal.Substring(1);
