@@ -92,7 +92,6 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
         {
             // CloseTask assumes RunTask has already created the process.
             _process.CloseMainWindow();
-            _process.Close();
         }
 
         /// <summary>
