@@ -578,7 +578,7 @@ namespace SolmeRen.Station
 
                 // Both Name and Path must match exactly as text. The same ICD given by another
                 // path form, such as relative or different case, is not a match.
-                XmlNode iedNode = xmlDoc.SelectSingleNode("//DIGSI:IED[DIGSI:Name='" + iedName + "' and DIGSI:Path='" + icdFileName + "']", nSpaceMgr);
+                XmlNode iedNode = xmlDoc.SelectSingleNode("//DIGSI:IED[DIGSI:Name='" + iedName + "' and DIGSI:Path=" + ToXPathLiteral(icdFileName) + "]", nSpaceMgr);
 
                 if (iedNode != null)
                 {
@@ -786,8 +786,8 @@ namespace SolmeRen.Station
 
                 //multiple IED nodes may exist with same ObjectName so need to go through
                 //nodes one at a time to be sure using same ICD
-                XmlNodeList objectNameNodes = xmlDoc.SelectNodes("//DIGSI:IED[DIGSI:ObjectName='" + oldObjectName + "'" +
-                    " and DIGSI:Path='" + icdFileName + "']/DIGSI:ObjectName", nSpaceMgr);
+                XmlNodeList objectNameNodes = xmlDoc.SelectNodes("//DIGSI:IED[DIGSI:ObjectName=" + ToXPathLiteral(oldObjectName) +
+                    " and DIGSI:Path=" + ToXPathLiteral(icdFileName) + "]/DIGSI:ObjectName", nSpaceMgr);
                 foreach (XmlNode objectNameNode in objectNameNodes)
                 {
                     if (oldObjectName == objectNameNode.InnerText)
@@ -1017,12 +1017,19 @@ namespace SolmeRen.Station
                 foreach (Process process in processes)
                 {
                     // MainModule can throw for a process of another bitness or one that needs more
-                    // rights. Nothing here catches that. The comparison is exact and case
+                    // rights. Such a process is skipped. The comparison is exact and case
                     // sensitive.
-                    if (process.MainModule.FileName == digsiPath)
+                    try
                     {
-                        isOpen = true;
-                        break;
+                        if (process.MainModule.FileName == digsiPath)
+                        {
+                            isOpen = true;
+                            break;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.ToString());
                     }
                 }
             }
@@ -1094,6 +1101,25 @@ namespace SolmeRen.Station
             }
 
             return availableId;
+        }
+
+        /// <summary>
+        /// Quotes a value as an XPath string literal.
+        /// </summary>
+        /// <param name="value">The value.</param>
+        /// <returns></returns>
+        private static string ToXPathLiteral(string value)
+        {
+            value = value ?? string.Empty;
+            if (!value.Contains("'"))
+            {
+                return "'" + value + "'";
+            }
+            if (!value.Contains("\""))
+            {
+                return "\"" + value + "\"";
+            }
+            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         /// <summary>
