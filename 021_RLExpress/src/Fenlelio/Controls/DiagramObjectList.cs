@@ -346,7 +346,7 @@ namespace Fenlelio.Controls
         /// A point is on the connection when it lies within Width/2 of an axis-aligned segment and
         /// inside that segment's span. For example, with Width 4 a vertical segment at X=10 matches
         /// X from 8 to 12. Diagonal and zero-length segments never match. Vertical reports whether
-        /// any vertical segment was tested, not only the one that matched.
+        /// the segment that matched is vertical.
         /// </summary>
         public bool PassesThrough(Point DiagramPoint, float Width, out bool Vertical)
         {
@@ -366,7 +366,7 @@ namespace Fenlelio.Controls
                     retVal &= (DiagramPoint.Y <= Math.Max(start.Y, end.Y));
                     fDelta = Math.Abs(start.X - DiagramPoint.X);
                     retVal &= (fDelta <= fWidthOver2);
-                    Vertical = true;
+                    Vertical = retVal;
                 }
                 else if ((start.Y == end.Y) && (start.X != end.X))
                 {
