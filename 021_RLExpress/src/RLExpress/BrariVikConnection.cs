@@ -81,12 +81,12 @@ namespace RLExpress
 
         public BrariVikObject StartObject
         {
-            get { return m_StartPoint.ObjectOwner; }
+            get { return ( m_StartPoint != null ) ? m_StartPoint.ObjectOwner : null; }
         }
 
         public BrariVikObject EndObject
         {
-            get { return m_EndPoint.ObjectOwner; }
+            get { return ( m_EndPoint != null ) ? m_EndPoint.ObjectOwner : null; }
         }
 
         public BrariVikConnectionPoint StartPoint
