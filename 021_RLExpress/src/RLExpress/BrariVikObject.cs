@@ -23,9 +23,12 @@ namespace RLExpress
         {
             get
             {
-                Graphics tempG = Graphics.FromImage( new Bitmap(1, 1) );
-                BrariVikGeometry ObjectGeometry = DiagramDrawing.GetBrariVikGeometry( tempG, this );
-                return ObjectGeometry.BoundingBox;
+                using ( Bitmap tempBitmap = new Bitmap(1, 1) )
+                using ( Graphics tempG = Graphics.FromImage( tempBitmap ) )
+                {
+                    BrariVikGeometry ObjectGeometry = DiagramDrawing.GetBrariVikGeometry( tempG, this );
+                    return ObjectGeometry.BoundingBox;
+                }
             }
         }
 
@@ -53,9 +56,12 @@ namespace RLExpress
         {
             bool ContainsPoint;
             
-            Graphics tempG = Graphics.FromImage(new Bitmap(1, 1));
-            BrariVikGeometry ObjectGeometry = DiagramDrawing.GetBrariVikGeometry( tempG, this );
-            ContainsPoint = ObjectGeometry.Contains( DiagramPoint );
+            using ( Bitmap tempBitmap = new Bitmap(1, 1) )
+            using ( Graphics tempG = Graphics.FromImage(tempBitmap) )
+            {
+                BrariVikGeometry ObjectGeometry = DiagramDrawing.GetBrariVikGeometry( tempG, this );
+                ContainsPoint = ObjectGeometry.Contains( DiagramPoint );
+            }
             
             if ( !ContainsPoint )
             {
@@ -113,8 +119,16 @@ namespace RLExpress
             }
 
             // A negative offset cast to uint wraps, and unsigned addition then wraps back, so
-            // moving left or up still gives the right coordinate while the result stays at or
-            // above zero.
+            // moving left or up still gives the right coordinate; the offset is first limited so
+            // the result stays at or above zero.
+            if ( XOffset < -(int)m_LogicObject.X )
+            {
+                XOffset = -(int)m_LogicObject.X;
+            }
+            if ( YOffset < -(int)m_LogicObject.Y )
+            {
+                YOffset = -(int)m_LogicObject.Y;
+            }
             m_LogicObject.X += (uint)XOffset;
             m_LogicObject.Y += (uint)YOffset;
 
