@@ -299,6 +299,10 @@ namespace RLExpress.ProjectTree
                     ParentNode = CreateOrGetDeviceSignalGroupNode(splitGroups[0], ParentNode);
                     targetNode = CreateOrGetDeviceSignalGroupNode(newGroup, ParentNode);
                 }
+                else if (splitGroups.Length == 1)
+                {
+                    targetNode = CreateOrGetDeviceSignalGroupNode(splitGroups[0], ParentNode);
+                }
             }
             else
             {
