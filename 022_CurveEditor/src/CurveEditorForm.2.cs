@@ -748,6 +748,7 @@ namespace CurveEditor
             {
                 // accept changes here so any points marked for deletion are removed
                 operateCurveDataView.Table.AcceptChanges();
+                resetCurveDataView.Table.AcceptChanges();
 
                 // Create a new file     
                 try
