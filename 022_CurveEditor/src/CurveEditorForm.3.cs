@@ -43,14 +43,14 @@ namespace CurveEditor
 
         private void CurveEditor_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The prompt appears only when points were saved to a file before; unsaved work
-            // without a file name closes with no question.
-            if (SavePointsFileDialog.FileName != "" && PointsFileChangedSinceLastSave)
+            // The prompt appears whenever points changed since the last save; without a file
+            // name the save dialog is shown.
+            if (PointsFileChangedSinceLastSave)
             {
                 DialogResult result = MessageBox.Show("Save Plotted Points to file " + PointsFileTextBox.Text + " before closing?", "Save Points Before Exit?", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
-                    SaveGridToFile(SavePointsFileDialog.FileName);
+                    e.Cancel = !SavePointsAndSpecifyPointsFileIfRequired();
                 }
                 else if (result == DialogResult.Cancel)
                 {
@@ -377,6 +377,10 @@ namespace CurveEditor
                 string CopyString = "";
                 foreach (DataGridViewRow row in ActiveGrid.SelectedRows)
                 {
+                    if (row.IsNewRow)
+                    {
+                        continue;
+                    }
                     CopyString += row.Cells[0].Value.ToString() + "\t" + row.Cells[1].Value.ToString() + "\n";
                 }
                 if (CopyString != "")
@@ -628,7 +632,7 @@ namespace CurveEditor
                         {
                             // Each line holds the multiple of setting and the time with six
                             // decimals.
-                            writer.WriteLine("      {0:F6}, {1:F6}", row[0], row[1]); //6 point accuracy, I/Ip, t
+                            writer.WriteLine(string.Format(GB_Culture, "      {0:F6}, {1:F6}", row[0], row[1])); //6 point accuracy, I/Ip, t
                         }
                         writer.WriteLine("  END TABLE");
                         writer.WriteLine("END CURR-DEVICE");
