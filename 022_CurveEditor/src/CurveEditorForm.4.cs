@@ -584,7 +584,7 @@ namespace CurveEditor
 		{
 			// The points file is up to date. The curve file is generated again only when it is out
 			// of date, with a prompt if it already exists.
-			if(File.Exists(SavePointsFileDialog.FileName)) 
+			if(File.Exists(SavePointsFileDialog.FileName) || File.Exists(SaveCurveFileDialog.FileName)) 
 			{
 				if(CurveFileChangedSinceLastSave == false) return true; //Curve Editor is up to date, send curve.
 				//Curve editor is out of date, check if file exists to generate over it.
@@ -726,11 +726,11 @@ namespace CurveEditor
 
 			foreach(GraphPoint temp in this.PlottedCurve.ResetCurvePoints)
 			{
-					// This changes the curve points in place before they are copied into the grid.
-					temp.Y -= (double)(this.resetGradingNumericUpDown.Value / 1000);
+					// The curve points keep their ungraded times; the grid gets the graded time.
+					double time = temp.Y + (ResetGradingMargin / 1000);
 				DataRow row = this.dataSet1.Tables[1].NewRow();
 				row[0] = temp.X;
-				row[1] = temp.Y;
+				row[1] = time;
 				this.dataSet1.Tables[1].Rows.Add(row);
 			}
 			this.dataSet1.Tables[1].EndLoadData();
