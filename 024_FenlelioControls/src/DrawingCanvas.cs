@@ -352,6 +352,7 @@ namespace Fenlelio.Controls
 
             // draw to screen
             e.Graphics.DrawImage(m_DoubleBuffer, 0, 0);
+            GraphicsContext.Dispose();
         }
 
         private void DiagramEditor_Resize(object sender, EventArgs e)
@@ -361,6 +362,7 @@ namespace Fenlelio.Controls
             if (Width != 0 && Height != 0)
             {
                 // Rebuild off-screen buffer (we resized!)
+                if (m_DoubleBuffer != null) m_DoubleBuffer.Dispose();
                 m_DoubleBuffer = new System.Drawing.Bitmap(Width, Height);
             }
         }
