@@ -97,7 +97,7 @@ namespace Fenlelio.Controls
             set
             {
                 base.ReadOnly = value;
-                Enabled = value;
+                Enabled = !value;
             }
         }
 
