@@ -187,18 +187,18 @@ namespace Fenlelio.Controls
             int indent, width;
             foreach (TreeNode node in nodes)
             {
-                // With includeVisibleNodesOnly set, a hidden node's children are skipped along
-                // with it.
+                // With includeVisibleNodesOnly set, a hidden node's children are still checked
+                // when it is expanded, since they may be scrolled into view.
                 if (!includeVisibleNodesOnly || (includeVisibleNodesOnly && node.IsVisible))
                 {
                     indent = nodeDepth * Indent;
                     // 3 is fudge factor.
                     maxWidthToDisplayAllNodes = Math.Max(maxWidthToDisplayAllNodes, node.Bounds.Width + indent + this.ItemHeight + 3);
-                    if (node.Nodes.Count > 0)
-                    {
-                        width = this.DetermineMinimumWidthToDisplayAllNodes(node.Nodes, includeVisibleNodesOnly, nodeDepth + 1);
-                        maxWidthToDisplayAllNodes = Math.Max(maxWidthToDisplayAllNodes, width);
-                    }
+                }
+                if (node.Nodes.Count > 0 && (!includeVisibleNodesOnly || node.IsExpanded))
+                {
+                    width = this.DetermineMinimumWidthToDisplayAllNodes(node.Nodes, includeVisibleNodesOnly, nodeDepth + 1);
+                    maxWidthToDisplayAllNodes = Math.Max(maxWidthToDisplayAllNodes, width);
                 }
             }
             // Only the outermost call, at depth 1, adds the margin and the fixed 20-pixel scroll
