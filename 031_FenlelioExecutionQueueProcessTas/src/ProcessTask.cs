@@ -99,8 +99,8 @@ namespace Fenlelio.ExecutionQueue.ProcessTask
         /// <returns>Result of executed task</returns>
         protected override eQueueTaskSuccessState Execute()
         {
-            // Starts as Failure so that a failed Start or any exception returns Failure without
-            // further assignment.
+            // Starts as Failure so that a failed Start returns Failure without further
+            // assignment.
             eQueueTaskSuccessState oQeuedTaskState = eQueueTaskSuccessState.Failure;
             try
             {
@@ -139,9 +139,10 @@ namespace Fenlelio.ExecutionQueue.ProcessTask
             }
             catch (Exception e)
             {
-                // Replaces any earlier message with the exception text; the state remains whatever
-                // was set before the throw.
+                // Replaces any earlier message with the exception text; the task is reported as
+                // Failure.
                 _errorMessage = e.Message;
+                oQeuedTaskState = eQueueTaskSuccessState.Failure;
             }
             return oQeuedTaskState;
         }
