@@ -49,7 +49,10 @@ namespace Fenlelio.ExecutionQueue
             // Tasks are appended, so they run in the order they were added. The same instance can
             // be added more than once. LinkedList allows duplicates, and each Add attaches another
             // TaskExit subscription.
-            this._taskList.AddLast(task);
+            lock (this._syncRoot)
+            {
+                this._taskList.AddLast(task);
+            }
             // The lambda-free handler takes QueueTaskEventArgs, while the delegate passes
             // QueueTaskExitEventArgs. This binds only because QueueTaskExitEventArgs derives from
             // QueueTaskEventArgs, so the handler must keep taking that base type or the exit args
@@ -84,7 +87,10 @@ namespace Fenlelio.ExecutionQueue
         {
             // LinkedList.Remove removes only the first matching occurrence and returns false when
             // the task is absent. The removed event fires either way.
-            this._taskList.Remove(task);
+            lock (this._syncRoot)
+            {
+                this._taskList.Remove(task);
+            }
 
             if (TaskRemovedFromQueue != null)
             {
@@ -146,20 +152,30 @@ namespace Fenlelio.ExecutionQueue
         /// </summary>
         public void Start()
         {
-            // _active is set before the empty check. Start on an empty list still marks it active,
-            // so later AddTask calls start work automatically.
-            this._active = true;
-
-            // _currentTask is always reset to the head of the list. Finished tasks are removed on
-            // exit, so the head is the oldest task that has not yet exited.
-            this._currentTask = this._taskList.First;
-
-            // Only execute this if there are items in the queue and the current thread is set to the first queue item.
-            if (this._currentTask != null && !this._currentTask.Value.TaskStarted)
+            QueueTask firstTask = null;
+            lock (this._syncRoot)
             {
-                // Only one task is started here. Each following task is started from the exit
-                // handler through ExecuteNextTask.
-                this._currentTask.Value.RunTask();
+                // _active is set before the empty check. Start on an empty list still marks it active,
+                // so later AddTask calls start work automatically.
+                this._active = true;
+
+                // _currentTask is always reset to the head of the list. Finished tasks are removed on
+                // exit, so the head is the oldest task that has not yet exited.
+                this._currentTask = this._taskList.First;
+
+                // Only execute this if there are items in the queue and the current thread is set to the first queue item.
+                // A task that ExecuteNextTask has taken but not yet started is left to it.
+                if (this._currentTask != null && !this._currentTask.Value.TaskStarted && this._currentTask.Value != this._startingTask)
+                {
+                    firstTask = this._startingTask = this._currentTask.Value;
+                }
+            }
+            // Only one task is started here, outside the lock, since TaskStart handlers may wait on
+            // another thread. Each following task is started from the exit handler through
+            // ExecuteNextTask.
+            if (firstTask != null)
+            {
+                firstTask.RunTask();
             }
         }
 
@@ -233,7 +249,7 @@ namespace Fenlelio.ExecutionQueue
                     // Without StopOnError, the next task runs whether this one succeeded or failed
                     // with a plain Failure. With StopOnError set, only a Success advances the
                     // queue. A Failure leaves the queue parked on the exiting node, which is then
-                    // removed.
+                    // removed, and the list becomes inactive.
                     if (!this.StopOnError)
                     {
                         // Clear the current task and find the next one.
@@ -243,6 +259,10 @@ namespace Fenlelio.ExecutionQueue
                     {
                         // Clear the current task and find the next one.
                         ExecuteNextTask();
+                    }
+                    else
+                    {
+                        this._active = false;
                     }
                 }
             }
@@ -254,18 +274,22 @@ namespace Fenlelio.ExecutionQueue
             }
 
             // Always remove the exiting task!
-            this._taskList.Remove(e.Task);
+            int remainingTasks;
+            lock (this._syncRoot)
+            {
+                this._taskList.Remove(e.Task);
+                remainingTasks = this._taskList.Count;
+            }
 
             // ExecuteNextTask has already moved _currentTask off the exiting node before this
-            // Remove. Removing first would null the node's Next link, and the queue could no
-            // longer advance. Remove drops only the first occurrence of a task added twice.
+            // Remove. Remove drops only the first occurrence of a task added twice.
             if (this.TaskListCompleted != null)
             {
                 // Notify the client if all tasks have completed
                 // or if the queued task list is stopping prematurely due
                 // to a fatal error.
 
-                if (this._taskList.Count == 0)
+                if (remainingTasks == 0)
                 {
                     // The checks are ordered. An empty list reports AllTasksCompleted even when
                     // the last task failed or a stop was requested. A user stop on the last task
@@ -293,17 +317,27 @@ namespace Fenlelio.ExecutionQueue
         /// </summary>
         private void ExecuteNextTask()
         {
-            // With a null current node there is nothing to advance from, so nothing runs. This can
-            // happen after Clear or before Start.
-            if (this._currentTask != null)
+            QueueTask nextTask = null;
+            lock (this._syncRoot)
             {
-                this._currentTask = this._currentTask.Next;
-                // If Stop has turned _active off, or the queue has reached its end, _currentTask
-                // still advances but no task is run.
-                if (this._currentTask != null && this._active)
+                // With a null current node there is nothing to advance from, so nothing runs. This can
+                // happen after Clear or before Start.
+                if (this._currentTask != null)
                 {
-                    this._currentTask.Value.RunTask();
+                    // A node removed while running has no Next link, so the head is used instead.
+                    this._currentTask = this._currentTask.List != null ? this._currentTask.Next : this._taskList.First;
+                    // If Stop has turned _active off, or the queue has reached its end, _currentTask
+                    // still advances but no task is run.
+                    if (this._currentTask != null && this._active)
+                    {
+                        nextTask = this._startingTask = this._currentTask.Value;
+                    }
                 }
+            }
+            // Started outside the lock, like in Start.
+            if (nextTask != null)
+            {
+                nextTask.RunTask();
             }
         }
         #endregion
@@ -441,6 +475,12 @@ namespace Fenlelio.ExecutionQueue
         private bool _active;
         private bool _stopOnError;
         private bool _userStopRequested;
+        /// <summary>
+        /// The task last taken to run; a Start on another thread does not start it a second time
+        /// before its RunTask has marked it started.
+        /// </summary>
+        private QueueTask _startingTask;
+        private readonly object _syncRoot = new object();
 
 
         #endregion
