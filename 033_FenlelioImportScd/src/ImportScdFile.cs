@@ -118,8 +118,8 @@ namespace Fenlelio.ImportScd
                 // document.
                 ImportedIcd importedIcd = new ImportedIcd(iedName, templateName, isThirdPartyIcd, iedXmlDoc);
                 // This runs the same Communication lookup again, so an IED with no ConnectedAP
-                // keeps null IP values. In that case CreateNewIedXmlDocument above has already
-                // thrown on the null Communication node.
+                // keeps null IP values. In that case CreateNewIedXmlDocument above leaves out the
+                // Communication element.
                 ExtractAndSetIpAddress(importedIcd, iedCommunicationNode);
 
                 iedDocuments.Add(importedIcd);
@@ -247,22 +247,25 @@ namespace Fenlelio.ImportScd
             rootNode.AppendChild(headerNode);
 
             // Create the Communications Element
-            XmlNode communicationNode = iedXmlDoc.ImportNode(iedCommuncationNode, false);
-            rootNode.AppendChild(communicationNode);
+            if (iedCommuncationNode != null)
+            {
+                XmlNode communicationNode = iedXmlDoc.ImportNode(iedCommuncationNode, false);
+                rootNode.AppendChild(communicationNode);
 
-            // Now get the subnetwork node that contains this IED
-            XmlNode subNetworkNode = iedCommuncationNode.SelectSingleNode(@"SclNamespace:SubNetwork[SclNamespace:ConnectedAP[@iedName='" + iedName + @"']]", manager);
+                // Now get the subnetwork node that contains this IED
+                XmlNode subNetworkNode = iedCommuncationNode.SelectSingleNode(@"SclNamespace:SubNetwork[SclNamespace:ConnectedAP[@iedName='" + iedName + @"']]", manager);
 
-            //Add the subnetwork node to the new xml document
-            XmlNode subnetworkXmlNode = iedXmlDoc.ImportNode(subNetworkNode, false);
-            communicationNode.AppendChild(subnetworkXmlNode);
+                //Add the subnetwork node to the new xml document
+                XmlNode subnetworkXmlNode = iedXmlDoc.ImportNode(subNetworkNode, false);
+                communicationNode.AppendChild(subnetworkXmlNode);
 
-            // Add the IED connection node to the new xml document
-            XmlNode iedConnectionNode = subNetworkNode.SelectSingleNode(@"SclNamespace:ConnectedAP[@iedName='" + iedName + @"']", manager);
-            // A deep import keeps this IED's full Address, GSE and other children. GSE is stripped
-            // later by RemoveNodesNotPermittedInIcd.
-            XmlNode iedConnectionXmlNode = iedXmlDoc.ImportNode(iedConnectionNode, true);
-            subnetworkXmlNode.AppendChild(iedConnectionXmlNode);
+                // Add the IED connection node to the new xml document
+                XmlNode iedConnectionNode = subNetworkNode.SelectSingleNode(@"SclNamespace:ConnectedAP[@iedName='" + iedName + @"']", manager);
+                // A deep import keeps this IED's full Address, GSE and other children. GSE is stripped
+                // later by RemoveNodesNotPermittedInIcd.
+                XmlNode iedConnectionXmlNode = iedXmlDoc.ImportNode(iedConnectionNode, true);
+                subnetworkXmlNode.AppendChild(iedConnectionXmlNode);
+            }
 
             // Copy the IED definition.
             XmlNode iedXmlNode = iedXmlDoc.ImportNode(iedNode, true);
@@ -451,6 +454,8 @@ namespace Fenlelio.ImportScd
                 // next LN is tried.
                 if (lnTypeNodeList.Count == 0)
                 {
+                    XmlNode existingLNodeTypeNode = iedXmlDoc.SelectSingleNode(@"//SclNamespace:LNodeType[@id='" + newLogicalNodeId + @"']", manager);
+
                     // The type being processed takes the target id that was in conflict. The LNs
                     // that held that id are moved to newDesiredLnType just below.
                     UpdateNodesToUseNewPrefix(iedName, iedXmlDoc, lNodeTypeNode, logicalNodeId, logicalNodePrefix, newLogicalNodeId);
@@ -463,9 +468,9 @@ namespace Fenlelio.ImportScd
                         UpdateReportControlNodes(updateLnNode, logicalNodePrefix, iedName);
                     }
 
-                    // The node passed in is given newDesiredLnType as its id, which replaces the
-                    // id it was given two lines up.
-                    Fenlelio.CalmeNix.SetXmlAttribute(lNodeTypeNode, "id", newDesiredLnType);
+                    // The type that held the conflicting id is given newDesiredLnType, so it
+                    // stays matched with the LNs moved above.
+                    Fenlelio.CalmeNix.SetXmlAttribute(existingLNodeTypeNode, "id", newDesiredLnType);
                     // Only the first workable instance is used. If none works, nothing is renamed
                     // and the id clash stays.
                     break;
@@ -733,8 +738,11 @@ namespace Fenlelio.ImportScd
             nodeCount = nodeCount - resultNodes.Count;
 
             // Remove count of any nodes that match criteria on parent da node.
-            resultNodes = daTypeNode.SelectNodes(searchCriteria, manager);
-            nodeCount = nodeCount - resultNodes.Count;
+            if (daTypeNode != nodeToRemove)
+            {
+                resultNodes = daTypeNode.SelectNodes(searchCriteria, manager);
+                nodeCount = nodeCount - resultNodes.Count;
+            }
 
             // Remove count of any nodes that match criteria on parent do node, if appropriate.
             if (doTypeNode != null)
