@@ -90,9 +90,9 @@ namespace Fenlelio.LogicProjectFile
                 LogicElement.AppendChild(YPos);
                 LogicElement.AppendChild(XPos);
 
-                // Only the user class is written out; device is left out, and the loader then
-                // reads the missing attribute back as user.
-                if(m_Class == eInputOutputClass.user)
+                // Both the user and the device class are written out, so the loader reads the
+                // class back as it was saved.
+                if(m_Class == eInputOutputClass.user || m_Class == eInputOutputClass.device)
                 {
                     ProjectFile.CreateSimpleAttribute((XmlElement)LogicElement,
                         LogicObjectAttribute_Class,
