@@ -202,11 +202,11 @@ namespace Fenlelio.Notification
                 return;
             }
 
-            // Pending removals are applied before iteration; changing the list during the foreach
-            // would throw.
+            // Pending removals are applied before iteration. The loop runs over a copy, so a
+            // callback that adds a filter does not break it.
             PurgeFilters();
 
-            foreach (FilterCallbackData TheFilterCallbackPair in m_NotificationFilters)
+            foreach (FilterCallbackData TheFilterCallbackPair in m_NotificationFilters.ToArray())
             {
                 iNotificationFilter TheFilter = TheFilterCallbackPair.Filter;
                 NotificationCallback TheCallback = TheFilterCallbackPair.Callback;
