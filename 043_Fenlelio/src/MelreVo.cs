@@ -57,9 +57,10 @@ namespace Fenlelio
         {
             // Walk backwards so that RemoveAt does not shift entries that have not been checked
             // yet.
+            string prefix = Path.GetFullPath(directory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             for (int i = fileList.Count - 1; i >= 0; i--)
             {
-                if (fileList[i].StartsWith(directory))
+                if (fileList[i].StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
                 {
                     fileList.RemoveAt(i);
                 }
@@ -221,8 +222,18 @@ namespace Fenlelio
             }
 
             Directory.CreateDirectory(Path.GetDirectoryName(TargetRootFolder));
-            byte[] bytes = new byte[zpp.GetStream().Length];
-            zpp.GetStream().Read(bytes, 0, bytes.Length);
+            Stream partStream = zpp.GetStream();
+            byte[] bytes = new byte[partStream.Length];
+            int total = 0;
+            while (total < bytes.Length)
+            {
+                int n = partStream.Read(bytes, total, bytes.Length - total);
+                if (n == 0)
+                {
+                    break;
+                }
+                total += n;
+            }
 
             File.WriteAllBytes(TargetRootFolder, bytes);
         }
