@@ -225,7 +225,7 @@ namespace Fenlelio
         public static string ConvertDateTimeToAttributeFormat(DateTime TimeStamp)
         {
             // Return the required format.
-            string TimeStampString = TimeStamp.ToString("ddMMyyHHmmssfff");
+            string TimeStampString = TimeStamp.ToString("ddMMyyHHmmssfff", CultureInfo.InvariantCulture);
             // The result is always fifteen digits. For example, 5 March 2024 14:07:09.123 gives
             // "050324140709123". Only the last two year digits are kept, and the DateTime kind is
             // not recorded.
