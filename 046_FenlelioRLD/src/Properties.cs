@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace Fenlelio.RLD
 {
@@ -449,8 +450,8 @@ namespace Fenlelio.RLD
             Result += string.Format("FN={0}\r\n", Filename);
             // A sentinel date is written as an empty field. Dates use day/month/year with
             // four-digit years here, unlike the revision date format.
-            Result += string.Format("OD={0}\r\n", (CreationDate == RldDefaultProperties.Created ? "" : CreationDate.ToString("dd/MM/yyyy")));
-            Result += string.Format("LR={0}\r\n", (ModificationDate == RldDefaultProperties.Modified ? "" : ModificationDate.ToString("dd/MM/yyyy")));
+            Result += string.Format("OD={0}\r\n", (CreationDate == RldDefaultProperties.Created ? "" : CreationDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)));
+            Result += string.Format("LR={0}\r\n", (ModificationDate == RldDefaultProperties.Modified ? "" : ModificationDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)));
             Result += "[FE]";
             return Result;
         }
@@ -524,7 +525,7 @@ namespace Fenlelio.RLD
                 Result += string.Format("A={0}\r\n", Author);
                 // Revision dates use a short day/month/year form, for example 5/3/09, which
                 // differs from the summary's dd/MM/yyyy.
-                Result += string.Format("D={0}\r\n", (Date == RldDefaultProperties.RevisionDate ? "" : Date.ToString("d/M/yy")));
+                Result += string.Format("D={0}\r\n", (Date == RldDefaultProperties.RevisionDate ? "" : Date.ToString("d/M/yy", CultureInfo.InvariantCulture)));
                 // The comment is always followed by a line break, even when it is empty.
                 Result += string.Format("[CS]\r\n{0}\r\n[CE]\r\n", Comment);
                 Result += "[RE]";
