@@ -357,15 +357,11 @@ namespace Fenlelio.RLD
             int t;
             bool b = Default;
 
-            // The Default passed in is not given to the integer lookup, so a missing option reads
-            // as 0. Because of that, Default only sets the result when the value is 0 or missing;
-            // any other integer gives true.
-            t = ReturnIntForOption(Option, Buffer);
+            // The Default passed in is given to the integer lookup as 1 or 0, so a missing option
+            // keeps it. A stored 0 gives false and any other integer gives true.
+            t = ReturnIntForOption(Option, Buffer, Default ? 1 : 0);
 
-            if (t != 0)
-            {
-                b = true;
-            }
+            b = (t != 0);
 
             return b;
         }
