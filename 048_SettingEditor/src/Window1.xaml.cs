@@ -438,11 +438,12 @@ namespace SettingEditor
                 ser.UnknownNode += new XmlNodeEventHandler(serializer_UnknownNode);
                 ser.UnknownAttribute += new XmlAttributeEventHandler(serializer_UnknownAttribute);
 
-                FileStream fs = new FileStream(filepath, System.IO.FileMode.Open);
-                // Replaces the defaults completely. If reading fails at any step, opts keeps
-                // UseDependencies set to true.
-                opts = (OptionsClass)ser.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs = new FileStream(filepath, System.IO.FileMode.Open))
+                {
+                    // Replaces the defaults completely. If reading fails at any step, opts keeps
+                    // UseDependencies set to true.
+                    opts = (OptionsClass)ser.Deserialize(fs);
+                }
             }
             catch (Exception) { }
 
