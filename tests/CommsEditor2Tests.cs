@@ -13,7 +13,7 @@ namespace Fenlelio.Tests
     /// <summary>
     /// Comms_Editor2 (WPF, not run here): its windows and line classes need WPF to load, so only
     /// the relay side of Get Data (CE.RelayCommunications, as GetFilesFromDevice calls it with the
-    /// relay options) is run.
+    /// relay options) and the file helpers the lines write numbers with are run.
     /// </summary>
     public class CommsEditor2Tests
     {
@@ -48,6 +48,12 @@ namespace Fenlelio.Tests
                 files = RelayCommunications.GetFileList(true, true, "127.0.0.1", 50002, UsefulGlobals.advNameDnp3, UsefulGlobals.advNameI101);
                 Assert.Equal(new[] { @"\SYSTEM CFG-DNP3.inf", @"\SYSTEM Feeder.2.dnp3" }, files.Select(f => f.SourceDir + " " + f.Name).OrderBy(n => n));
             }
+        }
+
+        [Fact]
+        public void AStoredValueWhoseSignIsChangedIsWritten()
+        {
+            Assert.Equal("  -1.5", FileUtils.GetDoubleAsString(-1.5, "   1.5", 6));
         }
     }
 }

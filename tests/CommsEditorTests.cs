@@ -358,6 +358,18 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void EventTextWithACommaIsKeptWholeAndNotSavedAsAComment()
+        {
+            string file = Path.Combine(m_Folder, "Comma.RPDC"), saved = Path.Combine(m_Folder, "Saved.RPDC");
+            File.WriteAllText(file, File.ReadAllText(Template).Replace("\"Trip\"", "\"Trip, A\""));
+            Show(file);
+
+            Assert.Equal("Trip, A", Grid("EVTDataGridView")["EVT_DisplayText", 0].Value);
+            Click("saveAsToolStripMenuItem", open => Choose(open, saved));
+            Assert.Matches("\"Trip, A\"\r?\nEND", File.ReadAllText(saved));
+        }
+
+        [Fact]
         public void ImportDnp3OpensADnp3FileAlone()
         {
             string file = Path.Combine(m_Folder, "Bay.2.DNP3");

@@ -459,6 +459,23 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void OmicronDccKeepsADecimalPointUnderACommaLocale()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                MemoryStream stream = new MemoryStream();
+                FileFormat_OmicronDcc.WriteDccFile(new List<GraphPoint> { new GraphPoint(2, 1.5) }, "export.dcc", new StreamWriter(stream));
+                Assert.Contains("      2.000000, 1.500000", System.Text.Encoding.UTF8.GetString(stream.ToArray()).Split('\n').Select(l => l.TrimEnd('\r')));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void GraphAxesZoomLegendAndPointsFollowTheViewMenu()
         {
             InEditor(new CurveEditorModeCurrent(), NamedCurve("viewed.pts"), editor =>

@@ -34,5 +34,22 @@ namespace Fenlelio.Tests
             Assert.Equal("Return code was 3.", bad.ErrorMessage);
             Assert.Equal(0, list.Count);
         }
+
+        [Fact]
+        public void RemovingTheRunningTaskLetsTheNextOneRun()
+        {
+            ProcessTask running = new ProcessTask("running", "removed while it runs", "/bin/sh", "-c \"sleep 1\"");
+            ProcessTask next = new ProcessTask("next", "runs after it", "/bin/true");
+            QueueTaskList list = new QueueTaskList();
+            list.AddTask(running);
+            list.AddTask(next);
+            ManualResetEvent done = new ManualResetEvent(false);
+            next.TaskExit += (s, e) => done.Set();
+            list.Start();
+            list.RemoveTask(running);
+
+            Assert.True(done.WaitOne(10000));
+            Assert.Equal(eQueueTaskSuccessState.Success, next.TaskSuccess);
+        }
     }
 }

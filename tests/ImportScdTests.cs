@@ -56,5 +56,46 @@ namespace Fenlelio.Tests
             Assert.Null(doc.SelectSingleNode("//s:DOType[@id='UnusedDO']", ns));
             Assert.NotNull(doc.SelectSingleNode("//s:EnumType[@id='Mod']", ns));
         }
+
+        private static ImportedIcd[] Import(string body)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".scd");
+            File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?><SCL xmlns=\"http://www.iec.ch/61850/2003/SCL\"><Header id=\"S\"/>" + body + "</SCL>");
+            return ImportScdFile.ImportScd(path);
+        }
+
+        [Fact]
+        public void IedWithoutConnectedApIsImportedWithTheOthers()
+        {
+            ImportedIcd[] icds = Import(
+                "<Communication><SubNetwork name=\"LAN\"><ConnectedAP iedName=\"IED1\" apName=\"S1\"/></SubNetwork></Communication>" +
+                "<IED name=\"IED1\"><AccessPoint name=\"S1\"/></IED><IED name=\"IED2\"><AccessPoint name=\"S1\"/></IED>" +
+                "<DataTypeTemplates/>");
+
+            Assert.Equal(new[] { "IED1", "IED2" }, new[] { icds[0].IedName, icds[1].IedName });
+            Assert.Null(icds[1].IPAddress);
+        }
+
+        [Fact]
+        public void TypeRenamedOverATakenIdKeepsEachLnOnItsOwnType()
+        {
+            ImportedIcd[] icds = Import(
+                "<IED name=\"IED1\"><AccessPoint name=\"S1\"><Server>" +
+                "<LDevice inst=\"01\"><LN lnClass=\"XCBR\" inst=\"1\" lnType=\"RPC/01/XCBR\"/></LDevice>" +
+                "<LDevice inst=\"02\"><LN lnClass=\"XCBR\" inst=\"1\" lnType=\"IED1/01/XCBR\"/></LDevice>" +
+                "</Server></AccessPoint></IED>" +
+                "<DataTypeTemplates>" +
+                "<LNodeType id=\"IED1/01/XCBR\" lnClass=\"XCBR\" desc=\"B\"/><LNodeType id=\"RPC/01/XCBR\" lnClass=\"XCBR\" desc=\"A\"/>" +
+                "</DataTypeTemplates>");
+
+            XmlDocument doc = icds[0].IcdXmlDocument;
+            XmlNamespaceManager ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("s", "http://www.iec.ch/61850/2003/SCL");
+            foreach (XmlElement ln in doc.SelectNodes("//s:LN", ns))
+            {
+                XmlElement type = (XmlElement)doc.SelectSingleNode("//s:LNodeType[@id='" + ln.GetAttribute("lnType") + "']", ns);
+                Assert.Equal(((XmlElement)ln.ParentNode).GetAttribute("inst") == "01" ? "A" : "B", type.GetAttribute("desc"));
+            }
+        }
     }
 }

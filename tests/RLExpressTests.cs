@@ -235,6 +235,22 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void ASignalGroupWithAnOuterUnderscoreIsListed()
+        {
+            string template = Path.Combine(LogicTests.NewDir(), "LogicTemplate.rlet");
+            File.WriteAllText(template, "<?xml version=\"1.0\" encoding=\"utf-8\"?><device><signals>" +
+                "<signal type=\"source\"><system>BI1</system><user>Start</user><group>_Inputs</group></signal></signals></device>");
+            string[] listed = null;
+            Run(new[] { Scheme(false) }, main =>
+            {
+                BrariVikProjectTree tree = Find<BrariVikProjectTree>(main, "TreeViewProjectExplorer");
+                tree.PopulateDeviceSignals(Fenlelio.LogicTemplateFile.LogicTemplate.CreateIOTemplateOrNull(template), false);
+                listed = tree.Nodes["Device Signals"].Nodes.Cast<TreeNode>().Select(g => g.Text + ": " + g.Nodes[0].Text).ToArray();
+            });
+            Assert.Equal(new[] { "Inputs: Start" }, listed);
+        }
+
+        [Fact]
         public void DiagramsAreAddedRenamedReorderedAndDeleted()
         {
             string file = Scheme(false);

@@ -68,6 +68,23 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void OptionsOfARangeWithArithmeticAreReckonedFromTheIndex()
+        {
+            string folder = NewFolder();
+            CSettingsFile file = new CSettingsFile(WriteTemplate(folder, Template.Replace(@"0{""0.5""}1{""1.0""}2{""1.5""}", "3{?*10+5}")), folder);
+            CSettingBase pickup = file.SettingsList.GetSetting("PICKUP");
+            Assert.Equal(new[] { "5", "15" }, new[] { pickup.GetSettingDisplayValue(0), pickup.GetSettingDisplayValue(1) });
+        }
+
+        [Fact]
+        public void ABitListWithMoreNamesThanItsDefaultDigitsHoldIsRead()
+        {
+            string folder = NewFolder();
+            CSettingsFile file = new CSettingsFile(WriteTemplate(folder, Template.Replace("#4[F]", "#5[F]").Replace(@"{""IN4""}", @"{""IN4""}{""IN5""}")), folder);
+            Assert.Equal(new[] { "IN1,IN3", "IN2-4" }, new[] { 0, 1 }.Select(g => file.SettingsList[4].GetValueString(g)));
+        }
+
+        [Fact]
         public void ChangedValueIsSavedAsGroupsRsf3AndReadBack()
         {
             string folder = NewFolder();

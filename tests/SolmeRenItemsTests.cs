@@ -225,6 +225,25 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void PropertiesChangeADevicesIedNameButNotAnotherIedsNameThatBeginsWithIt()
+        {
+            string project = WriteProject(false);
+            string scd = Path.Combine(Path.GetDirectoryName(project), "Device1", "Station.scd");
+            File.WriteAllText(scd, File.ReadAllText(scd).Replace("</SubNetwork>", "<ConnectedAP iedName=\"TEMPLATE2\" apName=\"S1\" /></SubNetwork>"));
+            ToolboxForm form = Start(project);
+
+            Select(form, "Relay");
+            Click(form, Menu(form, "Edit", "Properties"), dialog =>
+            {
+                dialog.Controls.Find("textBoxIedName", true)[0].Text = "FEEDER1";
+                Press(dialog, "OK");
+            }, () => Node(project, "//FenlelioDevice/@iedName") == "FEEDER1");
+
+            Assert.Equal("FEEDER1", Node(scd, "//s:ConnectedAP[1]/@iedName"));
+            Assert.Equal("TEMPLATE2", Node(scd, "//s:ConnectedAP[2]/@iedName"));
+        }
+
+        [Fact]
         public void ALocalStationIsImportedFromAnScdAndRemovedInTheDevicesProperties()
         {
             string project = WriteProject(false);
