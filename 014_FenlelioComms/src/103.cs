@@ -1310,9 +1310,11 @@ namespace Fenlelio.Comms
 				CloseConnection();
 
 				// set up the comm port a little.
-				m_ComPort.Handshake = Handshake.RequestToSend;
+				// Setting RtsEnable under RTS handshaking throws, so the handshake is set last.
+				m_ComPort.Handshake = Handshake.None;
 				m_ComPort.DtrEnable = true;
 				m_ComPort.RtsEnable = true;
+				m_ComPort.Handshake = Handshake.RequestToSend;
 				// TimeoutPeriod is converted to milliseconds. A period too large for an int throws
 				// here, and the open returns false.
 				m_ComPort.WriteTimeout = Convert.ToInt32(TimeoutPeriod.TotalMilliseconds);
@@ -1414,13 +1416,12 @@ namespace Fenlelio.Comms
 					if (m_ComPort.BytesToRead > 0)
 					{
 						// get the data back.
-						while (m_ComPort.BytesToRead > 0)
+						while ((m_ComPort.BytesToRead > 0) && (iRecDataPos < iMaxResponse))
 						{
 							// Each read takes whatever has arrived and then pauses. The reply
 							// counts as complete once a pause passes with no new bytes. Reads are
-							// not bounded by iMaxResponse, so the Response buffer must be large
-							// enough for the whole reply.
-							iRecDataPos += m_ComPort.Read(Response, iRecDataPos, m_ComPort.BytesToRead);
+							// capped so that no more than iMaxResponse bytes are stored in Response.
+							iRecDataPos += m_ComPort.Read(Response, iRecDataPos, Math.Min(m_ComPort.BytesToRead, iMaxResponse - iRecDataPos));
 							// give the relay some time to finish
 							System.Threading.Thread.Sleep(m_RemoveSlowdownDelays ? 1 : 50);
 						}

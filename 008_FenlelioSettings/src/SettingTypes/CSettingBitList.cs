@@ -83,7 +83,7 @@ namespace Fenlelio.Settings.SettingTypes
                     //Make a mask if af the 4 bit pars (16 character to the long string) are used up
                     if (ShouldWeMask > 15)
                     {
-                        mask = Convert.ToInt16(pattern.Substring(PatternChar, 1), 16);
+                        mask = (PatternChar >= 0) ? Convert.ToInt16(pattern.Substring(PatternChar, 1), 16) : (short)0;
                         PatternChar--;
                         ShouldWeMask = 1;
                     }
@@ -177,6 +177,7 @@ namespace Fenlelio.Settings.SettingTypes
         public override int SetValueFromByteStream(byte[] BySrc, int Offset, int Index)
         {
             byte mask = 1;
+            OriginalBits[Index].Clear();
             foreach (CCheckedItem CCI in Options[Index])
             {
                 if (mask == 0x00)
