@@ -167,7 +167,7 @@ namespace Comms_Editor2
             // Tap Changer Raise Event,Upper Tap changer Raise Event,00001,7,5,180,5,5,0,1,"5",
 
 
-            string[] splitComment = l.Split(new char[] { ';' });
+            string[] splitComment = l.Split(new char[] { ';' }, 2);
             if (splitComment.Length == 2)
             {
                 Comment = splitComment[1];

@@ -379,7 +379,7 @@ namespace Comms_Editor2
         public LineI01(string l, bool IsEnabled)
         {
             this.IsEnabled = IsEnabled;
-            string[] splitComment = l.Split(new char[] { ';' });
+            string[] splitComment = l.Split(new char[] { ';' }, 2);
             if (splitComment.Length == 2)
             {
                 Comment = splitComment[1];

@@ -305,8 +305,8 @@ namespace Comms_Editor2
                 // Field 6 is kept as text and written back unchanged.
                 Offset      = short.Parse(subparts[5]);
                 InstName    = subparts[6];
-                Multiplier  = double.Parse(subparts[7]);
-                Deadband    = double.Parse(subparts[8]);
+                Multiplier  = double.Parse(subparts[7], System.Globalization.CultureInfo.InvariantCulture);
+                Deadband    = double.Parse(subparts[8], System.Globalization.CultureInfo.InvariantCulture);
                 IsPercent   = ((byte.Parse(subparts[9]) == 0) ? false : true);
 
                 // Analogue lines default to Fun 0 and Inf 0 when the two IEC fields are left out,
