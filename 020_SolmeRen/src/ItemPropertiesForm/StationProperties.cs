@@ -243,9 +243,7 @@ namespace SolmeRen.ItemPropertiesForm
         /// <param name="stationKpfFile"></param>
         private void EnableAssignmentsIfNoSystemConfigurator( string stationKpfFile )
         {
-            // The station path is put straight into the XPath literal, so a path containing an
-            // apostrophe makes the expression invalid.
-            XmlNodeList devices = this.Node.SelectNodes("//*[@station='" + stationKpfFile + "']");
+            XmlNodeList devices = this.Node.SelectNodes("//*[@station=" + ProjectFileUtilities.ToXPathLiteral(stationKpfFile) + "]");
 
             foreach (XmlNode device in devices)
             {
