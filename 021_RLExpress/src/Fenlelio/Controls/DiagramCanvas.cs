@@ -306,10 +306,10 @@ namespace Fenlelio.Controls
                 var NewSelectionArea = new Rectangle(StartPoint, new Size(EndPoint.X - StartPoint.X, EndPoint.Y - StartPoint.Y));
 
                 //Select all the objects in the selection area
-                bool AddToCurrentSelection = ((e.KeyState & 8) == 8) ? false : true;
+                bool DeselectAllFirst = ((e.KeyState & 8) == 8) ? false : true;
 
 
-                DrawableObjects.SelectObjects(NewSelectionArea, AddToCurrentSelection);
+                DrawableObjects.SelectObjects(NewSelectionArea, DeselectAllFirst);
             }
         }
 
