@@ -92,7 +92,7 @@ namespace RLExpress
         }
 
         /// <summary>
-        /// EllipseTop and MoveBack are the X centres of the left and right circles. ArcSweepAngle
+        /// LeftCentreX and RightCentreX are the X centres of the left and right circles. CentreSpan
         /// is the horizontal distance between them, and the middle rectangle fills that span. The
         /// outline is two straight lines plus the outer half of each circle: the left from 90
         /// through 180 degrees, the right from 270 through 180 degrees. It is drawn after the fill
@@ -102,21 +102,21 @@ namespace RLExpress
         {
             Brush SignalBackGround = ObjectDrawingOptions.Selected ? m_DefaultSelectedBodyBrush : m_DefaultBodyBrush;
 
-            int EllipseTop, ArcSweepAngle, MoveBack, EllipseBottom;
+            int LeftCentreX, CentreSpan, RightCentreX, EllipseBottom;
 
-            EllipseTop = m_LeftRoundedEdge.Right - (m_LeftRoundedEdge.Width / 2);
-            MoveBack = m_RightRoundedEdge.Left + (m_RightRoundedEdge.Width / 2);
-            ArcSweepAngle = MoveBack - EllipseTop;
+            LeftCentreX = m_LeftRoundedEdge.Right - (m_LeftRoundedEdge.Width / 2);
+            RightCentreX = m_RightRoundedEdge.Left + (m_RightRoundedEdge.Width / 2);
+            CentreSpan = RightCentreX - LeftCentreX;
 
             m_GraphicsContext.FillEllipse(SignalBackGround, m_LeftRoundedEdge);
             m_GraphicsContext.FillEllipse(SignalBackGround, m_RightRoundedEdge);
-            m_GraphicsContext.FillRectangle(SignalBackGround, EllipseTop, m_BoundingBox.Top, ArcSweepAngle, m_BoundingBox.Height);
+            m_GraphicsContext.FillRectangle(SignalBackGround, LeftCentreX, m_BoundingBox.Top, CentreSpan, m_BoundingBox.Height);
 
             PointF TextLocation = new PointF(m_BoundingBox.Left + ((m_NameRoundedSize.Width / 2) - (m_NameSize.Width / 2)), m_BoundingBox.Top + ((m_BoundingBox.Height / 2) - (m_NameSize.Height / 2)));
             m_GraphicsContext.DrawString(m_Name, m_DrawingFont, m_DefaultTextBrush, TextLocation);
 
-            m_GraphicsContext.DrawLine(m_DefaultBorderPen, EllipseTop, m_LeftRoundedEdge.Top, MoveBack, m_RightRoundedEdge.Top);
-            m_GraphicsContext.DrawLine(m_DefaultBorderPen, EllipseTop, m_LeftRoundedEdge.Bottom, MoveBack, m_RightRoundedEdge.Bottom);
+            m_GraphicsContext.DrawLine(m_DefaultBorderPen, LeftCentreX, m_LeftRoundedEdge.Top, RightCentreX, m_RightRoundedEdge.Top);
+            m_GraphicsContext.DrawLine(m_DefaultBorderPen, LeftCentreX, m_LeftRoundedEdge.Bottom, RightCentreX, m_RightRoundedEdge.Bottom);
             m_GraphicsContext.DrawArc(m_DefaultBorderPen, m_LeftRoundedEdge, 90, 180);
             m_GraphicsContext.DrawArc(m_DefaultBorderPen, m_RightRoundedEdge, 270, 180);
         }
