@@ -191,7 +191,7 @@ namespace Fenlelio.BrariVik.Compiler
 
         private void CompileScheme(List<ProjectFileDiagram> TheDiagrams, BrarivikExpressCompilerOptions Options, out Dictionary<string, string> CompiledNameToUserName)
         {
-            string RldFileText, FileExtension, OutputFilename;
+            string RldFileText, RldFilename, OutputFilename;
             List<string> TempDirRldFilenames = new List<string>();
             string AnyExistingName_TemporaryDirName = "tmp";
             Dictionary<Type, int> TypeCounts = new Dictionary<Type, int>();
@@ -239,22 +239,22 @@ namespace Fenlelio.BrariVik.Compiler
                 {
                     // Each diagram is written to its own "<prefix>.rld". Diagram prefixes
                     // therefore need to be unique, or a later diagram overwrites an earlier file.
-                    FileExtension = ThisDiagram.Prefix + ".rld";
+                    RldFilename = ThisDiagram.Prefix + ".rld";
                     // TypeCounts and LinkedSignals are shared across all diagrams. Object numbers
                     // and internal signal names are therefore unique across the whole scheme, and
                     // the same internal user name links between diagrams.
                     RldFile TheRldFile = CreateRldFileFromProjectFileDiagram(ThisDiagram, TypeCounts, LinkedSignals, CompiledNameToUserName);
                     RldFileText = TheRldFile.SaveString;
-                    FileExtension = Path.Combine(AnyExistingName_TemporaryDirName, FileExtension);
+                    RldFilename = Path.Combine(AnyExistingName_TemporaryDirName, RldFilename);
 
                     // The first file that cannot be written ends the compile with one error, and
                     // base.Compile is never reached.
-                    if (BrariVikCompiler.WriteFile(FileExtension, RldFileText, true) == false)
+                    if (BrariVikCompiler.WriteFile(RldFilename, RldFileText, true) == false)
                     {
-                        m_CompilerMessages.Add(new CompilerMessage(string.Format("File access violation for: '{0}'", FileExtension), eCompilerMessageType.Error));
+                        m_CompilerMessages.Add(new CompilerMessage(string.Format("File access violation for: '{0}'", RldFilename), eCompilerMessageType.Error));
                         return;
                     }
-                    TempDirRldFilenames.Add(FileExtension);
+                    TempDirRldFilenames.Add(RldFilename);
                 }
 
                 OutputFilename = Path.Combine(AnyExistingName_TemporaryDirName, Options.OutputFilename);
