@@ -265,27 +265,27 @@ namespace Fenlelio.BrariVik.Compiler
                 CreateObjectReferenceMessages();
 
                 {
-                    bool DiskFileExists, DiskFileReadOk, DiskRldFileReadOk, DiskFileEmpty, DiskRldFileEmpty;
+                    bool CopyRequired, DiskFileExists, DiskRldFileExists, DiskFileReadError, DiskRldFileReadError;
                     string DiskFileContents, DiskRldFilenameContents;
 
                     // If the base compile produced no output, nothing is copied and the target
                     // file is left as it was.
                     if (File.Exists(OutputFilename))
                     {
-                        DiskFileExists = true;
+                        CopyRequired = true;
                         // This reads the existing target file, not the temp file, so it can be
                         // compared with the fresh output.
-                        DiskFileContents = ReadFile(Options.OutputFilename, out DiskFileReadOk, out DiskFileEmpty);
-                        DiskRldFilenameContents = ReadFile(OutputFilename, out DiskRldFileReadOk, out DiskRldFileEmpty);
+                        DiskFileContents = ReadFile(Options.OutputFilename, out DiskFileExists, out DiskFileReadError);
+                        DiskRldFilenameContents = ReadFile(OutputFilename, out DiskRldFileExists, out DiskRldFileReadError);
 
                         // When the target already holds exactly the new contents, the copy is
                         // skipped. That leaves the target file untouched.
-                        if (DiskFileReadOk && DiskFileEmpty == false && DiskRldFileEmpty == false && DiskFileContents == DiskRldFilenameContents)
-                            DiskFileExists = false;
+                        if (DiskFileExists && DiskFileReadError == false && DiskRldFileReadError == false && DiskFileContents == DiskRldFilenameContents)
+                            CopyRequired = false;
 
                         // A failed copy reports both paths, because either the read side or the
                         // write side may be the one that failed.
-                        if (DiskFileExists && (BrariVikCompiler.CopyFile(OutputFilename, Options.OutputFilename, true, true) == false))
+                        if (CopyRequired && (BrariVikCompiler.CopyFile(OutputFilename, Options.OutputFilename, true, true) == false))
                         {
                             m_CompilerMessages.Add(new CompilerMessage(string.Format("File access violation for: '{0}'", OutputFilename), eCompilerMessageType.Error));
                             m_CompilerMessages.Add(new CompilerMessage(string.Format("File access violation for: '{0}'", Options.OutputFilename), eCompilerMessageType.Error));
