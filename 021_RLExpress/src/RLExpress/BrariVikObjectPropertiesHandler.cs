@@ -11,34 +11,34 @@ namespace RLExpress {
         public static BrariVikObjectProperties GetObjectProperties(ProjectFileLogicBase LogicBase) {
             // The result stays null for any type not matched below and for an input/output that is
             // neither External nor Internal, so callers must handle null.
-            BrariVikObjectProperties LogicObject = null;
+            BrariVikObjectProperties ObjectProperties = null;
             // XOr is tested before ProjectFileLogicGate; if XOr derives from it, moving this later
             // would give XOr gates the general gate grid.
             if (LogicBase is ProjectFileLogicXOr) {
-                LogicObject = new BrariVikXOrGateProperties((ProjectFileLogicXOr)LogicBase);
+                ObjectProperties = new BrariVikXOrGateProperties((ProjectFileLogicXOr)LogicBase);
             } else if (LogicBase is ProjectFileLogicGate) {
-                LogicObject = new BrariVikGateProperties((ProjectFileLogicGate)LogicBase);
+                ObjectProperties = new BrariVikGateProperties((ProjectFileLogicGate)LogicBase);
             } else if (LogicBase is ProjectFileLogicInputOutput) {
                 ProjectFileLogicInputOutput objIO = (ProjectFileLogicInputOutput)LogicBase;
                 // Both signal kinds share one object type, so InputOutputClass decides which grid
                 // is built.
                 if (objIO.InputOutputClass == eInputOutputClass.device) {
-                    LogicObject = new BrariVikExternalSignalProperties(objIO);
+                    ObjectProperties = new BrariVikExternalSignalProperties(objIO);
                 } else if (objIO.InputOutputClass == eInputOutputClass.user) {
-                    LogicObject = new BrariVikInternalSignalProperties(objIO);
+                    ObjectProperties = new BrariVikInternalSignalProperties(objIO);
                 }
             } else if (LogicBase is ProjectFileLogicTimer) {
-                LogicObject = new BrariVikTimerProperties((ProjectFileLogicTimer)LogicBase);
+                ObjectProperties = new BrariVikTimerProperties((ProjectFileLogicTimer)LogicBase);
             } else if (LogicBase is ProjectFileLogicCounter) {
-                LogicObject = new BrariVikCounterProperties((ProjectFileLogicCounter)LogicBase);
+                ObjectProperties = new BrariVikCounterProperties((ProjectFileLogicCounter)LogicBase);
             } else if (LogicBase is ProjectFileLogicLatch) {
-                LogicObject = new BrariVikLatchPropeties((ProjectFileLogicLatch)LogicBase);
+                ObjectProperties = new BrariVikLatchPropeties((ProjectFileLogicLatch)LogicBase);
             } else if (LogicBase is ProjectFileLogicNotGate) {
-                LogicObject = new BrariVikNotProperties((ProjectFileLogicNotGate)LogicBase);
+                ObjectProperties = new BrariVikNotProperties((ProjectFileLogicNotGate)LogicBase);
             } else if (LogicBase is ProjectFileLogicLabel) {
-                LogicObject = new BrariVikLabelProperties((ProjectFileLogicLabel)LogicBase);
+                ObjectProperties = new BrariVikLabelProperties((ProjectFileLogicLabel)LogicBase);
             }
-            return LogicObject;
+            return ObjectProperties;
         }
     }
 }
