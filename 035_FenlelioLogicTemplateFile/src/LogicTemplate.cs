@@ -158,8 +158,8 @@ namespace Fenlelio.LogicTemplateFile
         {
             get
             {
-                SchemeIOTemplateIO[] Sinks = ListOfType(eIOTemplateIOType.Source).ToArray();
-                return (Sinks);
+                SchemeIOTemplateIO[] Sources = ListOfType(eIOTemplateIOType.Source).ToArray();
+                return (Sources);
             }
         }//TemplateIOSources
 
