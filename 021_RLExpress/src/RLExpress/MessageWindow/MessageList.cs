@@ -115,8 +115,8 @@ namespace RLExpress.MessageWindow
                     }
                     else
                     {
-                        CompilerMessage newList = theNewItem as CompilerMessage;
-                        this.Items.Add(new ErrorWarningListViewItem(newList, DiagramPrefixHashName, SystemNameHashUserName));
+                        CompilerMessage newMessage = theNewItem as CompilerMessage;
+                        this.Items.Add(new ErrorWarningListViewItem(newMessage, DiagramPrefixHashName, SystemNameHashUserName));
                     }
                 }
                 else
