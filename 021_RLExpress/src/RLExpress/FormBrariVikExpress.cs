@@ -267,19 +267,19 @@ namespace RLExpress
 			DiagramObjectList SelectedObjects = m_DiagramEditor.BrariVikObjects.SelectedObjects;
 			// The plural suffix is added only for counts above 1. A count of 0 never reaches the
 			// message.
-			string pe = SelectedObjects.Count > 1 ? "s" : "";
-			string ce = selectedConnections.Count > 1 ? "s" : "";
+			string objectSuffix = SelectedObjects.Count > 1 ? "s" : "";
+			string connectionSuffix = selectedConnections.Count > 1 ? "s" : "";
 			if (SelectedObjects.Count > 0 && selectedConnections.Count > 0)
 			{
-				message = string.Format("Are you sure you want to delete the {0} selected object{1} and {2} selected connection{3}?", SelectedObjects.Count, pe, selectedConnections.Count, ce);
+				message = string.Format("Are you sure you want to delete the {0} selected object{1} and {2} selected connection{3}?", SelectedObjects.Count, objectSuffix, selectedConnections.Count, connectionSuffix);
 			}
 			else if (SelectedObjects.Count > 0)
 			{
-				message = string.Format("Are you sure you want to delete the {0} selected object{1}?", SelectedObjects.Count, pe);
+				message = string.Format("Are you sure you want to delete the {0} selected object{1}?", SelectedObjects.Count, objectSuffix);
 			}
 			else if (selectedConnections.Count > 0)
 			{
-				message = string.Format("Are you sure you want to delete the {0} selected connection{1}?", selectedConnections.Count, ce);
+				message = string.Format("Are you sure you want to delete the {0} selected connection{1}?", selectedConnections.Count, connectionSuffix);
 			}
 			else
 			{
