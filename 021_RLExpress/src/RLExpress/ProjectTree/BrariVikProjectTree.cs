@@ -378,7 +378,7 @@ namespace RLExpress.ProjectTree
         private Boolean NeedsSaving(string ProjectFile, out string OutputString)
         {
             Boolean needsUpdated = true;
-            string destinationHash;
+            string destinationText;
             Fenlelio.LogicProjectFile.ProjectFile theProjectFile = LogicProjectFile;
             OutputString = "";
             OutputString = ProjectXmlToString(theProjectFile.XmlDoc);
@@ -386,11 +386,11 @@ namespace RLExpress.ProjectTree
             //Compare contents.
             if (System.IO.File.Exists(ProjectFile))
             {
-                destinationHash = System.IO.File.ReadAllText(ProjectFile);
+                destinationText = System.IO.File.ReadAllText(ProjectFile);
 
                 // This compares the full file text with the new output rather than a hash. Any
                 // change in formatting or whitespace counts as needing a save.
-                if (destinationHash == OutputString) needsUpdated = false;
+                if (destinationText == OutputString) needsUpdated = false;
             }
 
             return needsUpdated;
