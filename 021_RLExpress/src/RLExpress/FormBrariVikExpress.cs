@@ -147,7 +147,7 @@ namespace RLExpress
 			}
 
 			// This format name must match the one read in GetObjectsAndConnectionsFromClipboard.
-			Clipboard.SetData("BrariVikObjectConnectionCopy", clipboard.XmlDoc.OuterXml);
+			Clipboard.SetData(BrariVikResources.CopyPasteObjectConnectionDataKey, clipboard.XmlDoc.OuterXml);
 
 		}
 
@@ -404,9 +404,9 @@ namespace RLExpress
 			TempObjectList = new BrariVikObjectList();
 			TempConnectionList = new BrariVikConnectionList();
 
-			if (Clipboard.ContainsData("BrariVikObjectConnectionCopy"))
+			if (Clipboard.ContainsData(BrariVikResources.CopyPasteObjectConnectionDataKey))
 			{
-				clipboardString = (string) Clipboard.GetData("BrariVikObjectConnectionCopy");
+				clipboardString = (string) Clipboard.GetData(BrariVikResources.CopyPasteObjectConnectionDataKey);
 				// The clipboard XML goes through a temporary file because CreateProjectFile loads
 				// from a path. The file is deleted once loaded.
 				string FileName = Path.GetTempFileName();
