@@ -31,14 +31,14 @@ namespace RLExpress.MessageWindow
                     case eCompilerMessageType.Error:
                         // These keys must match the image keys in the list view's ImageList, or
                         // the row is drawn without an icon.
-                        TheMessageImageKey = "ErrorMessage";
+                        TheMessageImageKey = MessageList.ImageKeyError;
                         break;
                     case eCompilerMessageType.Warning:
-                        TheMessageImageKey = "WarningMessage";
+                        TheMessageImageKey = MessageList.ImageKeyWarning;
                         break;
                     case eCompilerMessageType.Info:
                     default:
-                        TheMessageImageKey = "InfoMessage";
+                        TheMessageImageKey = MessageList.ImageKeyInfo;
                         break;
                 }
 
