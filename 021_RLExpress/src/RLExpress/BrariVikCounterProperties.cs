@@ -45,7 +45,7 @@ namespace RLExpress {
                 // does not change the result.
                 uint value_temp = Math.Min(MAX_COUNTER_THRESHOLD, value);
                 value_temp = Math.Max(1, value_temp);
-                m_LogicCounter.Threshold = (uint)value_temp;
+                m_LogicCounter.Threshold = value_temp;
             }
         }
 

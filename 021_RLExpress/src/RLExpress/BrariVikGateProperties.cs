@@ -43,7 +43,7 @@ namespace RLExpress {
                 // becomes 16.
                 value_temp = Math.Max(2, value_temp);
                 value_temp = Math.Min(16u, value_temp);
-                m_LogicGate.Inputs = (uint)value_temp;
+                m_LogicGate.Inputs = value_temp;
             }
         }
 

@@ -441,19 +441,19 @@ namespace RLExpress
 				// below is always reachable. For example, width 518 at zoom 2 gives LargeChange
 				// 259; a centre X of 400 gives origin 271 and a Maximum of at least 529, or the
 				// clip width if that is larger.
-				hDiagramScroll.Maximum = (int) Math.Max(DiagramScrollOriginX + hDiagramScroll.LargeChange - 1, m_DiagramEditor.ClipRegion.Width);
+				hDiagramScroll.Maximum = Math.Max(DiagramScrollOriginX + hDiagramScroll.LargeChange - 1, m_DiagramEditor.ClipRegion.Width);
 				// Minimum drops below 0 when the view is panned left of the diagram origin, so the
 				// negative Value stays in range.
-				hDiagramScroll.Minimum = (int) Math.Min(DiagramScrollOriginX, 0);
-				hDiagramScroll.Value = (int) DiagramScrollOriginX;
+				hDiagramScroll.Minimum = Math.Min(DiagramScrollOriginX, 0);
+				hDiagramScroll.Value = DiagramScrollOriginX;
 
 				//Vertical scrollbar
 				vDiagramScroll.LargeChange = (int) (m_DiagramEditor.Height / m_DiagramEditor.ZoomLevel);
 				DiagramScrollOriginY = DiagramCenter.Y;
 				DiagramScrollOriginY -= vDiagramScroll.LargeChange / 2;
-				vDiagramScroll.Maximum = (int) Math.Max(DiagramScrollOriginY + vDiagramScroll.LargeChange - 1, m_DiagramEditor.ClipRegion.Height);
-				vDiagramScroll.Minimum = (int) Math.Min(DiagramScrollOriginY, 0);
-				vDiagramScroll.Value = (int) DiagramScrollOriginY;
+				vDiagramScroll.Maximum = Math.Max(DiagramScrollOriginY + vDiagramScroll.LargeChange - 1, m_DiagramEditor.ClipRegion.Height);
+				vDiagramScroll.Minimum = Math.Min(DiagramScrollOriginY, 0);
+				vDiagramScroll.Value = DiagramScrollOriginY;
 			}
 			catch (Exception)
 			{

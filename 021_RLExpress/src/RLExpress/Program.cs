@@ -68,11 +68,11 @@ namespace RLExpress
         {
             CommandLineParser BrarivikCommandLineParser = new CommandLineParser();
 
-            CommandLineOptionSimple PrintVersionAndExit = new CommandLineOptionSimple((char)'v', "version");
-            CommandLineOptionSimple Compile = new CommandLineOptionSimple((char)'c', "compile");
-            CommandLineOptionString Title = new CommandLineOptionString((char)'T', "title");
-            CommandLineOptionString Device = new CommandLineOptionString((char)'D', "device");
-            CommandLineOptionString TemplatesDirectory = new CommandLineOptionString((char)'I', "templates");
+            CommandLineOptionSimple PrintVersionAndExit = new CommandLineOptionSimple('v', "version");
+            CommandLineOptionSimple Compile = new CommandLineOptionSimple('c', "compile");
+            CommandLineOptionString Title = new CommandLineOptionString('T', "title");
+            CommandLineOptionString Device = new CommandLineOptionString('D', "device");
+            CommandLineOptionString TemplatesDirectory = new CommandLineOptionString('I', "templates");
 
             BrarivikCommandLineParser.AddOption(PrintVersionAndExit);
             BrarivikCommandLineParser.AddOption(Compile);

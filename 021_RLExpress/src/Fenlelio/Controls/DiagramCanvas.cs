@@ -101,7 +101,7 @@ namespace Fenlelio.Controls
         public void CenterDiagram()
         {
             // The last argument is passed through to ZoomPanToShowRectangle unchanged.
-            this.ZoomPanToShowRectangle(new Rectangle(0, 0, (int)TotalWidth, (int)TotalHeight), 5);
+            this.ZoomPanToShowRectangle(new Rectangle(0, 0, TotalWidth, TotalHeight), 5);
         }
 
         public void ZoomPanToShowSelection()

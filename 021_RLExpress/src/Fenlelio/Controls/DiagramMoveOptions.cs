@@ -31,7 +31,7 @@ namespace Fenlelio.Controls
 
         public DiagramMoveOptions() : this(DefaultXOffset, DefaultYOffset, DefaultOffsetMode, DefaultSnapToGrid, DefaultGridSize) { }
         public DiagramMoveOptions(bool SnapToGrid, ushort GridSize) : this(DefaultXOffset, DefaultYOffset, DefaultOffsetMode, SnapToGrid, GridSize) { }
-        public DiagramMoveOptions(int XOffset, int YOffset, eObjectOffsetMode ObjectOffsetMode) : this(XOffset, YOffset, ObjectOffsetMode, DefaultSnapToGrid, (ushort)DefaultGridSize){ }
+        public DiagramMoveOptions(int XOffset, int YOffset, eObjectOffsetMode ObjectOffsetMode) : this(XOffset, YOffset, ObjectOffsetMode, DefaultSnapToGrid, DefaultGridSize){ }
         public DiagramMoveOptions(int XOffset, int YOffset, eObjectOffsetMode ObjectOffsetMode, bool SnapToGrid, ushort GridSize)
         {
             m_XOffset = XOffset;

@@ -67,9 +67,9 @@ namespace Fenlelio.Controls
             // Both the top-left and the bottom-right corners must lie inside. Rectangle.Contains
             // excludes the right and bottom edges, so a box that ends exactly on the boundary does
             // not count.
-            InRectangle = BoundingRectangle.Contains((int)OurRect.X, (int)OurRect.Y);
+            InRectangle = BoundingRectangle.Contains(OurRect.X, OurRect.Y);
 
-            InRectangle = InRectangle & BoundingRectangle.Contains((int)OurRect.Right, (int)OurRect.Bottom);
+            InRectangle = InRectangle & BoundingRectangle.Contains(OurRect.Right, OurRect.Bottom);
 
             return InRectangle;
         }

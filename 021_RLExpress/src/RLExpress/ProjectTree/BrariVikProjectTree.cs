@@ -677,13 +677,13 @@ namespace RLExpress.ProjectTree
             switch (LogicNode.Text)
             {
                 case "And Gate":
-                    returnVal = new ProjectFileLogicAnd(0, 0, 0, "", (uint)2);
+                    returnVal = new ProjectFileLogicAnd(0, 0, 0, "", 2);
                     break;
                 case "Counter":
                     // Named blocks get a name unique across all diagrams. Gates and labels do not
                     // carry a user name, so they skip this.
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Counter");
-                    returnVal = new ProjectFileLogicCounter(0, 0, 0, "", uniqueName, false, (UInt32)10);
+                    returnVal = new ProjectFileLogicCounter(0, 0, 0, "", uniqueName, false, 10);
                     break;
                 case "Input":
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Input");
@@ -700,7 +700,7 @@ namespace RLExpress.ProjectTree
                     returnVal = new ProjectFileLogicNotGate(0, 0, 0, "");
                     break;
                 case "Or Gate":
-                    returnVal = new ProjectFileLogicOr(0, 0, 0, "", (uint)2);
+                    returnVal = new ProjectFileLogicOr(0, 0, 0, "", 2);
                     break;
                 case "Output":
                     uniqueName = GenerateUniqueNameFromAllDiagrams("Output");
@@ -711,7 +711,7 @@ namespace RLExpress.ProjectTree
                     returnVal = new ProjectFileLogicTimer(0, 0, 0, "", uniqueName, "", 1000, false, "", 1000, false);
                     break;
                 case "XOr Gate":
-                    returnVal = new ProjectFileLogicXOr(0, 0, 0, "", (uint)2);
+                    returnVal = new ProjectFileLogicXOr(0, 0, 0, "", 2);
                     break;
                 default:
                     // A null result means ItemDrag starts no drag.
