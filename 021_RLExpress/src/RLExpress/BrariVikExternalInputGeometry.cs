@@ -43,8 +43,7 @@ namespace RLExpress
 
         public override void Draw(DrawingOptions ObjectDrawingOptions)
         {
-            float ET = (float)m_EndPoint.Width;
-            Draw(ET, ObjectDrawingOptions);
+            Draw(m_EndPoint.Width, ObjectDrawingOptions);
             // The bar is filled after the body so that it covers the body's left end.
             m_GraphicsContext.FillRectangle(m_DefaultExternalEndPointBrush, m_EndPoint);
         }

@@ -102,7 +102,7 @@ namespace RLExpress
         {
             Brush SignalBackGround = ObjectDrawingOptions.Selected ? m_DefaultSelectedBodyBrush : m_DefaultBodyBrush;
 
-            int LeftCentreX, CentreSpan, RightCentreX, EllipseBottom;
+            int LeftCentreX, CentreSpan, RightCentreX;
 
             LeftCentreX = m_LeftRoundedEdge.Right - (m_LeftRoundedEdge.Width / 2);
             RightCentreX = m_RightRoundedEdge.Left + (m_RightRoundedEdge.Width / 2);

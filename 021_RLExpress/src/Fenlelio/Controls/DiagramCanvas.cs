@@ -330,7 +330,6 @@ namespace Fenlelio.Controls
 
         private void GenericDiagramCanvas_MouseDown(object sender, MouseEventArgs e)
         {
-            var ModKeys = ModifierKeys;
             var ClickPosition = this.ClientToDiagram(new Point(e.X, e.Y));
 
             DiagramObject ClickedObject;
@@ -387,7 +386,6 @@ namespace Fenlelio.Controls
         private void HandleMouseDownOnObject(DiagramObject ClickedObject, MouseEventArgs e)
         {
             var ClickPosition = this.ClientToDiagram(new Point(e.X, e.Y));
-            var ModKeys = ModifierKeys;
 
             var MultiSelect = (ModifierKeys & Keys.Control) == Keys.Control;
             var AlreadySelected = DrawableObjects.IsSelected(ClickedObject);
@@ -444,8 +442,6 @@ namespace Fenlelio.Controls
 
         private void HandleMouseDownOnConnection(DiagramConnection ClickedConnection, MouseEventArgs e)
         {
-            var ModKeys = ModifierKeys;
-
             var MultiSelect = (ModifierKeys & Keys.Control) == Keys.Control;
             var AlreadySelected = ConnectionList.IsSelected(ClickedConnection);
 
