@@ -129,9 +129,9 @@ namespace RLExpress
 				BrariVikNewDragDropEvent DaDEvent = (BrariVikNewDragDropEvent)e.Data.GetData(typeof(BrariVikNewDragDropEvent));
 				BrariVikObject NewObject;
 
-                ProjectFileLogicBase NewObject1 = (ProjectFileLogicBase)DaDEvent.Data;
+                ProjectFileLogicBase NewLogicObject = (ProjectFileLogicBase)DaDEvent.Data;
 
-				NewObject = CreateNewObject(NewObject1);
+				NewObject = CreateNewObject(NewLogicObject);
 
 				// e.X and e.Y of a drag event are screen coordinates, so they are converted with
 				// ScreenToDiagram. MouseMove uses ClientToDiagram instead.
@@ -164,9 +164,9 @@ namespace RLExpress
 				e.Effect = DragDropEffects.Copy;
 				BrariVikNewDragDropEvent DaDEvent = (BrariVikNewDragDropEvent)e.Data.GetData(typeof(BrariVikNewDragDropEvent));
 				BrariVikObject NewObject;
-				ProjectFileLogicBase NewObject1 = (ProjectFileLogicBase)DaDEvent.Data;
+				ProjectFileLogicBase NewLogicObject = (ProjectFileLogicBase)DaDEvent.Data;
 
-				NewObject = CreateNewObject(NewObject1);
+				NewObject = CreateNewObject(NewLogicObject);
 
 				Point DropPoint = this.ScreenToDiagram(new Point(e.X, e.Y));
 				m_DragDropTentativeObjectList.Add(NewObject, new DiagramMoveOptions(DropPoint.X, DropPoint.Y, DiagramMoveOptions.eObjectOffsetMode.Absolute));
