@@ -16,7 +16,7 @@ namespace Fenlelio.BrariVik.Compiler
         /// </summary>
         private bool m_TimestampsInOutput = true;
         private bool m_DiagramsInOutput = false;
-        private bool m_DaigramSizeAndCrcInOutput = true;
+        private bool m_DiagramSizeAndCrcInOutput = true;
         private bool m_WarningsAsErrors = false;
         private bool m_SymbolIDsInLog = false;
 
@@ -67,8 +67,8 @@ namespace Fenlelio.BrariVik.Compiler
 
         public bool DiagramSizeAndCrcInOutput
         {
-            get { return m_DaigramSizeAndCrcInOutput; }
-            set { m_DaigramSizeAndCrcInOutput = value; }
+            get { return m_DiagramSizeAndCrcInOutput; }
+            set { m_DiagramSizeAndCrcInOutput = value; }
         }
 
         /// <summary>
