@@ -209,7 +209,7 @@ namespace Fenlelio.RLD
             string s = "";
             if (m.Success)
             {
-                s = m.Groups[1].Value.ToString();
+                s = m.Groups[1].Value;
             }
 
             return s.Trim();
@@ -307,7 +307,7 @@ namespace Fenlelio.RLD
 
             // The value runs up to the first separator character. If the name appears inside a
             // longer name, for example "X" within "AX=", the earlier occurrence may match first.
-            Regex r = new Regex(Option + "=(.*?)" + Convert.ToChar(RldObject.SeperatorCharacter), RegexOptions.IgnoreCase);
+            Regex r = new Regex(Option + "=(.*?)" + RldObject.SeperatorCharacter, RegexOptions.IgnoreCase);
             Match m;
 
             m = r.Match(Buffer);
