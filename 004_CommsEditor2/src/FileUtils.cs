@@ -20,10 +20,10 @@ namespace Comms_Editor2
         {
             string s;
             // OriginalValue must parse under the current culture, or this throws.
-            double needsStored = Math.Abs(d - double.Parse(OriginalValue.Trim()));
+            double difference = Math.Abs(d - double.Parse(OriginalValue.Trim()));
             // Differences up to 1e-15 count as unchanged, so text read from the file is written
             // back exactly as it was, spacing included.
-            if (needsStored > 0.000000000000001) // Required to overcome the fact that the same figure read from a csv file and using double.Parse ends up a different value, maybe to the 15th DP!
+            if (difference > 0.000000000000001) // Required to overcome the fact that the same figure read from a csv file and using double.Parse ends up a different value, maybe to the 15th DP!
             {
                 // en-GB keeps '.' as the decimal separator, and the '#' digits drop trailing
                 // zeros; e.g. 1.5 padded to 6 gives "   1.5".

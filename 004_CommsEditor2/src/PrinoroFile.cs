@@ -184,7 +184,7 @@ namespace Comms_Editor2
                 string tempfile = FileName + ".tmp";
 
                 FileStream fileStream = new FileStream(tempfile, FileMode.Create, FileAccess.Write);
-                StreamWriter streamReader = new StreamWriter(fileStream);
+                StreamWriter streamWriter = new StreamWriter(fileStream);
 
                 // add or replace timestamp
                 if (Lines.Count > 0 && FileUtils.IsTimeStamp(Lines[0].Comment))
@@ -205,10 +205,10 @@ namespace Comms_Editor2
                 {
                     // Padding followed by text reverses the split made in HandleLine.
                     string Text = (Line.GetPadding() + Line.Get());
-                    streamReader.WriteLine(Text);
+                    streamWriter.WriteLine(Text);
                 }
 
-                streamReader.Close();
+                streamWriter.Close();
                 fileStream.Close();
 
                 // if required,  rewrite the orginal file 

@@ -98,7 +98,7 @@ namespace Comms_Editor2
         }
 
         // Need to switch DNP3 to v2 if any single point has been set to v2
-        private bool SetIsDnpV2(List<LineDnp> dnp3List)
+        private bool AnyIsDnpV2(List<LineDnp> dnp3List)
         {
             foreach (LineDnp dnp3Entry in dnp3List)
             {
@@ -109,7 +109,7 @@ namespace Comms_Editor2
         }
 
         // Need to switch modbus to v2 if any single entry has a mutiple defined
-        private bool SetIsModbusV2(List<LineModbus> modbusList)
+        private bool AnyHasModbusMult(List<LineModbus> modbusList)
         {
             foreach (LineModbus modbusEntry in modbusList)
             {
@@ -122,18 +122,18 @@ namespace Comms_Editor2
         // In the DNP3 and Modbus sections, check which entries have mulitple defined
         private void SetupVersionInfo()
         {
-            if (SetIsDnpV2(dnp3BinOut))
+            if (AnyIsDnpV2(dnp3BinOut))
                 m_HasDnp3v2 = true;
-            else if (SetIsDnpV2(dnp3BinInp))
+            else if (AnyIsDnpV2(dnp3BinInp))
                 m_HasDnp3v2 = true;
-            else if (SetIsDnpV2(dnp3AnaInp))
+            else if (AnyIsDnpV2(dnp3AnaInp))
                 m_HasDnp3v2 = true;
 
-            if (SetIsModbusV2(modbusInputRegs))
+            if (AnyHasModbusMult(modbusInputRegs))
             {
                 m_HasModbusMult = true;
             }
-            else if (SetIsModbusV2(modbusHoldingRegs))
+            else if (AnyHasModbusMult(modbusHoldingRegs))
             {
                 m_HasModbusMult = true;
             }

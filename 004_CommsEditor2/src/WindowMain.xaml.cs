@@ -1970,18 +1970,18 @@ namespace Comms_Editor2
         private void MenuClickEditSetDeadBand( object sender, RoutedEventArgs e )
         {
             WindowContextInput dlg;
-            String Value;
+            String PropertyName;
 
             // Counters take an integer deadband of at least 1, stored in CounterDeadband. The
             // other lists take a floating value stored in Deadband.
             if ( TabDnpCounters.IsSelected == true )
             {
                 dlg = new WindowContextInput( "Deadband", WindowContextInput.EditorMode.NUMBER_I, null, 1, int.MaxValue, HelpFile, "::/ContextDnp3SetDeadband.htm" );
-                Value = "CounterDeadband";
+                PropertyName = "CounterDeadband";
             }
             else
             {
-                Value = "Deadband";
+                PropertyName = "Deadband";
                 dlg = new WindowContextInput( "Deadband", WindowContextInput.EditorMode.NUMBER_D, null, null, null, HelpFile, "::/ContextDnp3SetDeadband.htm" );
             }
             dlg.Owner = this;
@@ -1989,9 +1989,9 @@ namespace Comms_Editor2
             {
                 // The same tab test picks the dialog value whose type matches the chosen property.
                 if ( TabDnpCounters.IsSelected == true )
-                    DoSetContextObjDnp3( Value, dlg.iValue );
+                    DoSetContextObjDnp3( PropertyName, dlg.iValue );
                 else
-                    DoSetContextObjDnp3( Value, dlg.dValue );
+                    DoSetContextObjDnp3( PropertyName, dlg.dValue );
             }
         }
 

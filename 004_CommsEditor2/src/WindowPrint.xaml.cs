@@ -176,7 +176,7 @@ namespace Comms_Editor2
             }
             PrintPageTemplate ppt = null;
             int ItemCnt = 0;
-            SectionHeader died = null;
+            SectionHeader header = null;
             foreach (object o in list)
             {
                 if (o is SectionHeader)
@@ -190,7 +190,7 @@ namespace Comms_Editor2
                     }
                     // The header is only remembered here. The page is created at its first item,
                     // so a section with no items prints nothing.
-                    died = o as SectionHeader;
+                    header = o as SectionHeader;
                     LineCnt = 0;
                 }
                 else
@@ -208,13 +208,13 @@ namespace Comms_Editor2
                         rd = new RowDefinition();
                         rd.Height = GridLength.Auto;
                         ppt.PrintGrid.RowDefinitions.Add(rd);
-                        ppt.TitleBig.Text = died._SecName;
-                        ppt.TitleSmall.Text = died._SubTitle;
+                        ppt.TitleBig.Text = header._SecName;
+                        ppt.TitleSmall.Text = header._SubTitle;
                         // Gives, for example, "Page 2 of 3". The total counts all sections, so
                         // numbering runs across the whole report.
                         ppt.PageNum.Text = "Page " + PageCnt.ToString() + " of " + TotalPages.ToString();
                         ppt.DocuNum.Text = string.Empty;
-                        foreach (string s in died._Titles)
+                        foreach (string s in header._Titles)
                         {
                             cd = new ColumnDefinition();
                             cd.Width = GridLength.Auto;
@@ -231,7 +231,7 @@ namespace Comms_Editor2
                     }
                     // The delegate lays out one item on the current page's grid, using the
                     // section's titles.
-                    _pid(o, died._Titles, ppt.PrintGrid);
+                    _pid(o, header._Titles, ppt.PrintGrid);
                     // After 55 rows the page is flushed and the next item opens a new page with
                     // the same section header.
                     if (++LineCnt >= LinesPage)

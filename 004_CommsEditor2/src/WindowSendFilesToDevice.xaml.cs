@@ -109,7 +109,7 @@ namespace Comms_Editor2
         {
             // all we want the DeviceType from the infoserver
             List<RelayFileInfo> DevFiles = RelayCommunications.GetFileList(true, m_udpUse, m_udpAddress, m_udpPort, UsefulGlobals.advNameDnp3, UsefulGlobals.advNameI101);
-            bool Empty = (DevFiles.Count > 0);
+            bool HasDeviceFiles = (DevFiles.Count > 0);
             foreach (string sfilename in files)
             {
                 string name = Path.GetFileName(sfilename).ToLower();
@@ -125,7 +125,7 @@ namespace Comms_Editor2
                 // Ok everything is in the files supplied
                 // if no Files returned it is a fail
             }
-            return (Empty && (DevFiles.Count == 0));
+            return (HasDeviceFiles && (DevFiles.Count == 0));
         }
 
         // All the work here is done in a background thread but reports backto the UI using _CommsWorker.ReportProgress
