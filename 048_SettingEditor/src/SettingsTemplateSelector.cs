@@ -23,29 +23,29 @@ namespace SettingEditor
         /// </summary>
         public DataTemplate SelectTemplateX(object item, DependencyObject container, int Group)
         {
-            CSettingBase TextInfo = item as CSettingBase;
+            CSettingBase setting = item as CSettingBase;
             ContentPresenter presenter = (ContentPresenter)container;
             string templateName = "labelBoxTemplate";
 
             // In groups above 0, a setting that is not a group gets the hidden template, whatever
             // its type.
-            if (!TextInfo.IsGroup && Group > 0)
+            if (!setting.IsGroup && Group > 0)
                 templateName = "hiddenBoxTemplate";
-            else if (TextInfo as CSettingList != null)
+            else if (setting as CSettingList != null)
                 templateName = "comboBoxTemplate";
-            else if (TextInfo as CSettingPassword != null)
+            else if (setting as CSettingPassword != null)
                 templateName = "passwordBoxTemplate";
-            else if (TextInfo as CSettingString != null)
+            else if (setting as CSettingString != null)
                 templateName = "textBoxTemplate";
-            else if (TextInfo as CSettingRatio != null)
+            else if (setting as CSettingRatio != null)
                 templateName = "ratioBoxTemplate";
-            else if (TextInfo as CSettingBitList != null)
+            else if (setting as CSettingBitList != null)
                 templateName = "comboCheckTemplate";
-            else if (TextInfo as CSettingInvertBool != null)
+            else if (setting as CSettingInvertBool != null)
                 templateName = "checkBoxInvertTemplate";
-            else if (TextInfo as CSettingBool != null)
+            else if (setting as CSettingBool != null)
                 templateName = "checkBoxTemplate";
-            else if (TextInfo as CSettingAddress != null)
+            else if (setting as CSettingAddress != null)
                 templateName = "addressTemplate";
 
             // FindResource throws if no resource has this key, so each template name needs one

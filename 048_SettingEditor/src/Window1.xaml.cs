@@ -31,10 +31,10 @@ namespace SettingEditor
                 sf.SettingsList.UseDependencies(UseDependencies.IsChecked);
 
                 // add window title
-                string version = (string)Application.Current.Properties["Title"];
-                if ((version != null) && (version != ""))
+                string title = (string)Application.Current.Properties["Title"];
+                if ((title != null) && (title != ""))
                 {
-                    this.Title += string.Format(" - {0}", version);
+                    this.Title += string.Format(" - {0}", title);
                 }
 
                 // set status tabctrlPages
