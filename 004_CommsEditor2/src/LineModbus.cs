@@ -291,11 +291,11 @@ namespace Comms_Editor2
                 {
                     if (Fun.Trim().StartsWith("$"))
                     {
-                        Fields[1] = Fun.ToString().PadLeft(Fields[1].Length);
+                        Fields[1] = Fun.PadLeft(Fields[1].Length);
                     }
                     else
                     {
-                        Fields[1] = Fun.ToString().PadLeft(Fields[1].Length);
+                        Fields[1] = Fun.PadLeft(Fields[1].Length);
                         if (Fields.Length > 2)
                             Fields[2] = Inf.ToString().PadLeft(Fields[2].Length);
                     }

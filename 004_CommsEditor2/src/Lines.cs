@@ -161,7 +161,7 @@ namespace Comms_Editor2
             // (binary 1101) checks items 0 and 2, and reading back gives 5.
             set
             {
-                int BitMask = (int)value;
+                int BitMask = value;
                 int Bit = 1;
                 foreach (CCheckedItem i in Options)
                 {
@@ -201,7 +201,7 @@ namespace Comms_Editor2
         /// </summary>
         public CBitwise(int BitMask, ObservableCollection<string> Titles, string DefText, string Prefix, string Separator, int EnabledMask)
         {
-            int Bit = (int)1;
+            int Bit = 1;
             m_DefaultText = DefText;
             m_Prefix = Prefix;
             m_Separator = Separator;

@@ -199,8 +199,8 @@ namespace Comms_Editor2
         // Override the Window events to hide the close button
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            var hwnd = new WindowInteropHelper((Window)this).Handle;
-            SetWindowLong(hwnd, -16, GetWindowLong(hwnd, -16) & ~(int)0x80000);
+            var hwnd = new WindowInteropHelper(this).Handle;
+            SetWindowLong(hwnd, -16, GetWindowLong(hwnd, -16) & ~0x80000);
         }
 
 

@@ -2401,7 +2401,7 @@ namespace Comms_Editor2
                 if ( dlg != null )
                 {
                     dlg.Owner = this;
-                    if ( null != ( Window )dlg.Owner )
+                    if ( null != dlg.Owner )
                     {
                         if ( true == dlg.ShowDialog() )
                         {
@@ -2459,7 +2459,7 @@ namespace Comms_Editor2
                     if ( dlg != null)
                     {
                         dlg.Owner = this;
-                        if ( null != (Window)dlg.Owner )
+                        if ( null != dlg.Owner )
                         {
                             if ( true == dlg.ShowDialog() )
                             {

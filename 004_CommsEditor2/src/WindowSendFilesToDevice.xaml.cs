@@ -174,7 +174,7 @@ namespace Comms_Editor2
                     bool AllSent = true;
                     foreach (string filename in files)
                     {
-                        cs.FileName = (string)filename;
+                        cs.FileName = filename;
                         cs.FileNumber++;
                         FileInfo finfo = new FileInfo(filename);
                         m_ThisFileSize = finfo.Length;
