@@ -151,7 +151,6 @@ namespace Comms_Editor2
         /// </summary>
         public void BuildFlowDoc(FlowDocument fdReport, List<object> list)
         {
-            int LinesPage = LINES_PAGE;
             RowDefinition rd;
             ColumnDefinition cd;
             Label lab;
@@ -171,7 +170,7 @@ namespace Comms_Editor2
             	{
             		// Ceiling division gives the page count per section. 120 lines take (120 + 54)
             		// / 55 = 3 pages, and a header with 0 lines adds 0 pages.
-            		TotalPages += (((SectionHeader)o)._Lines + (LinesPage - 1)) / LinesPage;
+            		TotalPages += (((SectionHeader)o)._Lines + (LINES_PAGE - 1)) / LINES_PAGE;
             	}
             }
             PrintPageTemplate ppt = null;
@@ -234,7 +233,7 @@ namespace Comms_Editor2
                     _pid(o, header._Titles, ppt.PrintGrid);
                     // After 55 rows the page is flushed and the next item opens a new page with
                     // the same section header.
-                    if (++LineCnt >= LinesPage)
+                    if (++LineCnt >= LINES_PAGE)
                     {
                         AddPage(fdReport, ppt);
                         PageCnt++;
