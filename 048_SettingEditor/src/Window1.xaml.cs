@@ -186,9 +186,9 @@ namespace SettingEditor
 
                     if (sender is UIElement)
                     {  
-                        UIElement win = (UIElement)sender as UIElement;
+                        UIElement win = sender as UIElement;
                         pt = win.PointToScreen(pt);
-                        FrameworkElement elem = (UIElement)sender as FrameworkElement;
+                        FrameworkElement elem = sender as FrameworkElement;
                         pt.Y += elem.ActualHeight + 10;
                     }
 
