@@ -30,10 +30,10 @@ namespace Comms_Editor2
             {
                 string sFile = Path.GetFileNameWithoutExtension(f);
                 // A .png with the same base name is the preview, with a built-in image otherwise.
-                string sFileName = Folder + "\\" + sFile + ".png";
-                if (false == File.Exists(sFileName))
+                string sImageName = Folder + "\\" + sFile + ".png";
+                if (false == File.Exists(sImageName))
                 {
-                    sFileName = "Resources\\About128.png";
+                    sImageName = "Resources\\About128.png";
                 }
                 // A .txt with the same base name holds the description text.
                 string sDescName = Folder + "\\" + sFile + ".txt";
@@ -45,7 +45,7 @@ namespace Comms_Editor2
                 {
                     sDescName = "No Additional Information";
                 }
-                items.Add(new NewProjectItem(f, sFile, sFileName, sDescName));
+                items.Add(new NewProjectItem(f, sFile, sImageName, sDescName));
             }
             listboxProjectFiles.ItemsSource = items;
             // Selects the first template; with no templates nothing is selected and DoOK
