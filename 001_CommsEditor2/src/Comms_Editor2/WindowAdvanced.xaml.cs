@@ -343,7 +343,7 @@ namespace Comms_Editor2
             // With no angle brackets the list stays empty.
             if (match.Groups.Count == 2)
             {
-                options.AddRange(match.Groups[1].Value.ToString().Split(','));
+                options.AddRange(match.Groups[1].Value.Split(','));
             }
             int v;
             // A value that is not a number becomes index 0.
