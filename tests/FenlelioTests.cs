@@ -49,7 +49,7 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
-        public void MelreVoArchivesAndExtractsFolder()
+        public void ZipArchiverArchivesAndExtractsFolder()
         {
             string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             string src = Path.Combine(root, "src"), dst = Path.Combine(root, "out"), zip = Path.Combine(root, "a.zip");
@@ -58,11 +58,11 @@ namespace Fenlelio.Tests
             File.WriteAllBytes(Path.Combine(src, "sub dir", "b c.bin"), new byte[] { 1, 2, 3 });
             try
             {
-                var archive = new MelreVo(src);
+                var archive = new ZipArchiver(src);
                 archive.AddDirectory(src, true);
                 Assert.True(archive.Compress(zip));
-                Assert.True(MelreVo.IsArchive(zip));
-                Assert.True(MelreVo.Decompress(zip, dst));
+                Assert.True(ZipArchiver.IsArchive(zip));
+                Assert.True(ZipArchiver.Decompress(zip, dst));
                 Assert.Equal("top", File.ReadAllText(Path.Combine(dst, "top.txt")));
                 Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(dst, "sub dir", "b c.bin")));
             }

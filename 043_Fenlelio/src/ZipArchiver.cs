@@ -5,14 +5,14 @@ using System.IO.Packaging;
 
 namespace Fenlelio
 {
-    public class MelreVo
+    public class ZipArchiver
     {
         private static byte[] FileHeader = new byte[] { 0x53, 0x43, 0x46, 0x00 };
 
         private List<string> fileList = new List<string>();
         private string sourceRootFolder = string.Empty;
 
-        public MelreVo(string rootFolder)
+        public ZipArchiver(string rootFolder)
         {
             // The root is stored as a full path because AddFile stores full paths, and
             // AddFileToArchive cuts the root's length off the front of each one to form the part
