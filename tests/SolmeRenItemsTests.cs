@@ -366,7 +366,7 @@ namespace Fenlelio.Tests
             }, () => message != null);
 
             string unpacked = SettingsTests.NewFolder();
-            Assert.True(MelreVo.Decompress(archive, unpacked));
+            Assert.True(ZipArchiver.Decompress(archive, unpacked));
             Assert.Equal(File.ReadAllText(project), File.ReadAllText(Path.Combine(unpacked, "P.rpf")));
             Assert.True(File.Exists(Path.Combine(unpacked, "Device1", "device.icd")));
             Assert.True(File.Exists(Path.Combine(unpacked, "Station1", "Station.kpf")));

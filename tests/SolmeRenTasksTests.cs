@@ -121,7 +121,7 @@ namespace Fenlelio.Tests
                 () => File.Exists(archive) && ActiveTasks(form).Length == 0 && Application.OpenForms.Cast<Form>().All(f => !f.Modal));
 
             string unpacked = SettingsTests.NewFolder();
-            Assert.True(MelreVo.Decompress(archive, unpacked));
+            Assert.True(ZipArchiver.Decompress(archive, unpacked));
             Assert.Equal(File.ReadAllText(Path.Combine(DeviceFolder(project), "device.icd")), File.ReadAllText(Directory.GetFiles(unpacked, "device.icd", SearchOption.AllDirectories).Single()));
         }
 

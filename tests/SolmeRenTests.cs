@@ -265,7 +265,7 @@ namespace Fenlelio.Tests
         {
             string project = WriteProject("<Folder name=\"Bay\" />");
             string archive = Path.Combine(SettingsTests.NewFolder(), "P.zip");
-            Assert.True(MelreVo.Compress(archive, Path.GetDirectoryName(project)));
+            Assert.True(ZipArchiver.Compress(archive, Path.GetDirectoryName(project)));
             string destination = SettingsTests.NewFolder();
             Settings["DefaultProjectPath"] = destination;
             ToolboxForm form = Start();

@@ -38,7 +38,7 @@ namespace SolmeRen.ImportExport
             if (saveFileDialog.ShowDialog() == DialogResult.OK && _node != null)
             {
                 string folderPath = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, _node);
-                MelreVo archive = new MelreVo(folderPath);
+                ZipArchiver archive = new ZipArchiver(folderPath);
 
                 // The Node.xml file must be written into the folder before the file list is taken,
                 // so the list picks it up. Only top-level files are archived; subfolders are left

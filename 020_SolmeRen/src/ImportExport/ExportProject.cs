@@ -33,7 +33,7 @@ namespace SolmeRen.ImportExport
                 {
                     // The archive is rooted at the project folder, and the whole folder is added
                     // with the flag set to true.
-                    MelreVo archive = new MelreVo(_projectDirectory);
+                    ZipArchiver archive = new ZipArchiver(_projectDirectory);
 
                     archive.AddDirectory(_projectDirectory, true);
 

@@ -42,7 +42,7 @@ namespace SolmeRen.ImportExport
 				string TempFolder = ProjectFileUtilities.GetNextUniqueFolderName(this.solmeRenPaths.ProjectDirectory, "TEMP");
 				TempFolder = Path.Combine(solmeRenPaths.ProjectDirectory, TempFolder);
 
-				if (MelreVo.Decompress(fileDialog.FileName, TempFolder) == true)
+				if (ZipArchiver.Decompress(fileDialog.FileName, TempFolder) == true)
 				{
 					string NodeXmlFileName = Path.Combine(TempFolder, "Node.xml");
 					if (!File.Exists(NodeXmlFileName))

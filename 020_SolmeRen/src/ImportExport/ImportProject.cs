@@ -80,7 +80,7 @@ namespace SolmeRen.ImportExport
                 {
                     // The archive check runs before the folder dialog, so an invalid file never
                     // asks the user for a destination.
-                    if (MelreVo.IsArchive(ofd.FileName))
+                    if (ZipArchiver.IsArchive(ofd.FileName))
                     {
                         // The user selected a Cyteno Manager archive file so extract it to the 
                         // selected destination directory
@@ -162,7 +162,7 @@ namespace SolmeRen.ImportExport
                     if (saveAndClose)
                     {
                         // Extract the files to this location 
-                        extracted = MelreVo.Decompress(projectFileName, folderBrowserDialog.SelectedPath);
+                        extracted = ZipArchiver.Decompress(projectFileName, folderBrowserDialog.SelectedPath);
 
                         if (extracted)
                         {
