@@ -70,18 +70,18 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
-        public void CalmeNixSetsReadsAndStampsXmlAttributes()
+        public void XmlUtilitiesSetsReadsAndStampsXmlAttributes()
         {
             var doc = new XmlDocument();
             doc.LoadXml("<P name=\"A\"><S name=\"B\"><D/></S></P>");
             XmlNode node = doc.SelectSingleNode("//D");
-            CalmeNix.SetXmlAttribute(node, "name", "C");
-            Assert.Equal("A / B / C", CalmeNix.GetXmlNodeHierarchy(node, " / "));
+            XmlUtilities.SetXmlAttribute(node, "name", "C");
+            Assert.Equal("A / B / C", XmlUtilities.GetXmlNodeHierarchy(node, " / "));
             var when = new DateTime(2024, 3, 5, 14, 7, 9, 123);
-            CalmeNix.CreateInitialTimeStampAttributes(node, when);
-            Assert.Equal(when, CalmeNix.ConvertDateTimeFromAttributeFormat(CalmeNix.GetXmlAttribute(node, "lastModified")));
-            CalmeNix.RemoveNamedAttribute(node, "name");
-            Assert.Equal("", CalmeNix.GetXmlAttribute(node, "name"));
+            XmlUtilities.CreateInitialTimeStampAttributes(node, when);
+            Assert.Equal(when, XmlUtilities.ConvertDateTimeFromAttributeFormat(XmlUtilities.GetXmlAttribute(node, "lastModified")));
+            XmlUtilities.RemoveNamedAttribute(node, "name");
+            Assert.Equal("", XmlUtilities.GetXmlAttribute(node, "name"));
         }
     }
 }

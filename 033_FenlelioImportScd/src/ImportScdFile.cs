@@ -94,7 +94,7 @@ namespace Fenlelio.ImportScd
             // CreateNewIedXmlDocument then throws, and that exception ends the whole import.
             foreach (XmlNode iedNode in iedNodes)
             {
-                string iedName = Fenlelio.CalmeNix.GetXmlAttribute(iedNode, @"name");
+                string iedName = Fenlelio.XmlUtilities.GetXmlAttribute(iedNode, @"name");
                 string templateName = ExtractTemplateName(iedNode);
                 // The IED counts as third party exactly when ExtractTemplateName returns an empty
                 // string, that is, when no template-information Private element is present or it
@@ -228,8 +228,8 @@ namespace Fenlelio.ImportScd
             XmlElement rootNode = iedXmlDoc.CreateElement("SCL", SclNamespace);
             // The default namespace is written as an explicit attribute as well, because
             // CreateElement with a namespace does not add an xmlns attribute by itself.
-            Fenlelio.CalmeNix.SetXmlAttribute(rootNode, "xmlns", SclNamespace);
-            Fenlelio.CalmeNix.SetXmlAttribute(rootNode, "xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
+            Fenlelio.XmlUtilities.SetXmlAttribute(rootNode, "xmlns", SclNamespace);
+            Fenlelio.XmlUtilities.SetXmlAttribute(rootNode, "xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
             // The attribute is created with the XSI namespace URI so that it serialises with the
             // xsi prefix declared above.
             XmlAttribute schemaLocationAttribute = iedXmlDoc.CreateAttribute("xsi:schemaLocation", "http://www.w3.org/2001/XMLSchema-instance");
@@ -241,9 +241,9 @@ namespace Fenlelio.ImportScd
             XmlElement headerNode = iedXmlDoc.CreateElement("Header", SclNamespace);
             // The IED element's "type" attribute is reused as the Header id. An IED without it
             // gives whatever GetXmlAttribute returns for a missing attribute.
-            string icdSchemaVersion = Fenlelio.CalmeNix.GetXmlAttribute(iedNode, "type");
-            Fenlelio.CalmeNix.SetXmlAttribute(headerNode, "id", icdSchemaVersion);
-            Fenlelio.CalmeNix.SetXmlAttribute(headerNode, "nameStructure", @"IEDName");
+            string icdSchemaVersion = Fenlelio.XmlUtilities.GetXmlAttribute(iedNode, "type");
+            Fenlelio.XmlUtilities.SetXmlAttribute(headerNode, "id", icdSchemaVersion);
+            Fenlelio.XmlUtilities.SetXmlAttribute(headerNode, "nameStructure", @"IEDName");
             rootNode.AppendChild(headerNode);
 
             // Create the Communications Element
@@ -314,7 +314,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList lNodeTypeNodes = dataTypeTemplates.SelectNodes(@"SclNamespace:LNodeType", manager);
             foreach (XmlNode lNodeTypeNode in lNodeTypeNodes)
             {
-                string logicalNodeId = Fenlelio.CalmeNix.GetXmlAttribute(lNodeTypeNode, "id");
+                string logicalNodeId = Fenlelio.XmlUtilities.GetXmlAttribute(lNodeTypeNode, "id");
 
                 // Types with no id are left untouched.
                 if (logicalNodeId != string.Empty)
@@ -402,7 +402,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList lnNodes = iedXmlDoc.SelectNodes(@"//SclNamespace:*[@lnType='" + logicalNodeId + @"']", manager);
             foreach (XmlNode lnNode in lnNodes)
             {
-                string lnClassDesired = Fenlelio.CalmeNix.GetXmlAttribute(lnNode, "lnClass");
+                string lnClassDesired = Fenlelio.XmlUtilities.GetXmlAttribute(lnNode, "lnClass");
 
                 // The type is used by an LN whose class does not appear after a slash in the id.
                 // For that case the prefix is replaced textually across the whole id instead of
@@ -443,7 +443,7 @@ namespace Fenlelio.ImportScd
             {
                 // The instance wanted is the "inst" of the enclosing LDevice, taken from the
                 // parent of the LN.
-                string desiredInstance = Fenlelio.CalmeNix.GetXmlAttribute(lnNode.ParentNode, "inst");
+                string desiredInstance = Fenlelio.XmlUtilities.GetXmlAttribute(lnNode.ParentNode, "inst");
                 string currentInstance = ExtractInstanceTypeFromLogicalNodeId(newLogicalNodeId);
                 // The middle segment is swapped. For example, "IED1/01/X" with current "01" and an
                 // LDevice inst of "02" gives "IED1/02/X".
@@ -462,15 +462,15 @@ namespace Fenlelio.ImportScd
 
                     foreach (XmlNode updateLnNode in lnNodes)
                     {
-                        string oldLnType = Fenlelio.CalmeNix.GetXmlAttribute(updateLnNode, "lnType");
+                        string oldLnType = Fenlelio.XmlUtilities.GetXmlAttribute(updateLnNode, "lnType");
                         Console.WriteLine("Renaming " + oldLnType + " to " + newDesiredLnType);
-                        Fenlelio.CalmeNix.SetXmlAttribute(updateLnNode, "lnType", newDesiredLnType);
+                        Fenlelio.XmlUtilities.SetXmlAttribute(updateLnNode, "lnType", newDesiredLnType);
                         UpdateReportControlNodes(updateLnNode, logicalNodePrefix, iedName);
                     }
 
                     // The type that held the conflicting id is given newDesiredLnType, so it
                     // stays matched with the LNs moved above.
-                    Fenlelio.CalmeNix.SetXmlAttribute(existingLNodeTypeNode, "id", newDesiredLnType);
+                    Fenlelio.XmlUtilities.SetXmlAttribute(existingLNodeTypeNode, "id", newDesiredLnType);
                     // Only the first workable instance is used. If none works, nothing is renamed
                     // and the id clash stays.
                     break;
@@ -521,13 +521,13 @@ namespace Fenlelio.ImportScd
             XmlNodeList lnNodes = iedXmlDoc.SelectNodes(@"//SclNamespace:*[@lnType='" + logicalNodeId + @"']", manager);
             foreach (XmlNode lnNode in lnNodes)
             {
-                Fenlelio.CalmeNix.SetXmlAttribute(lnNode, "lnType", newLogicalNodeId);
+                Fenlelio.XmlUtilities.SetXmlAttribute(lnNode, "lnType", newLogicalNodeId);
                 UpdateReportControlNodes(lnNode, logicalNodePrefix, iedName);
             }
 
             // The type id is changed after its references, which keeps each LN and its LNodeType
             // in step.
-            Fenlelio.CalmeNix.SetXmlAttribute(lNodeTypeNode, "id", newLogicalNodeId);
+            Fenlelio.XmlUtilities.SetXmlAttribute(lNodeTypeNode, "id", newLogicalNodeId);
         }
 
         /// <summary>
@@ -543,11 +543,11 @@ namespace Fenlelio.ImportScd
             XmlNodeList reportControlNodes = logicalNode.SelectNodes(@"SclNamespace:ReportControl[@rptID[starts-with(.,'" + oldIedPrefix + @"')]]", manager);
             foreach (XmlNode reportControlNode in reportControlNodes)
             {
-                string reportControlId = Fenlelio.CalmeNix.GetXmlAttribute(reportControlNode, "rptID");
+                string reportControlId = Fenlelio.XmlUtilities.GetXmlAttribute(reportControlNode, "rptID");
                 // Replace changes every occurrence of the prefix anywhere in rptID, not only the
                 // leading one.
                 reportControlId = reportControlId.Replace(oldIedPrefix, newIedPrefix);
-                Fenlelio.CalmeNix.SetXmlAttribute(reportControlNode, "rptID", reportControlId);
+                Fenlelio.XmlUtilities.SetXmlAttribute(reportControlNode, "rptID", reportControlId);
             }
         }
 
@@ -564,7 +564,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList lNodeTypeNodes = dataTypeTemplates.SelectNodes(@"SclNamespace:LNodeType", manager);
             foreach (XmlNode lNodeTypeNode in lNodeTypeNodes)
             {
-                string logicalNodeTypeId = Fenlelio.CalmeNix.GetXmlAttribute(lNodeTypeNode, "id");
+                string logicalNodeTypeId = Fenlelio.XmlUtilities.GetXmlAttribute(lNodeTypeNode, "id");
 
                 // Determine if LNodeType is referenced, if not then remove it as its no-longer needed.
                 XmlNodeList lnNodes = iedXmlDoc.SelectNodes(@"//SclNamespace:LN[@lnType='" + logicalNodeTypeId + @"']|//SclNamespace:LN0[@lnType='" + logicalNodeTypeId + @"']", manager);
@@ -592,7 +592,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList doNodes = logicalNodeType.SelectNodes(@"SclNamespace:DO", manager);
             foreach (XmlNode doNode in doNodes)
             {
-                string doTypeId = Fenlelio.CalmeNix.GetXmlAttribute(doNode, "type");
+                string doTypeId = Fenlelio.XmlUtilities.GetXmlAttribute(doNode, "type");
 
                 // Check to see if the DOType is referenced in another LNType
                 XmlNodeList lnNodeTypes = dataTypeTemplates.SelectNodes(@"SclNamespace:LNodeType[SclNamespace:DO[@type='" + doTypeId + @"']]", manager);
@@ -626,7 +626,7 @@ namespace Fenlelio.ImportScd
             // to the definition it points to.
             foreach (XmlNode childNodeToBeRemoved in doTypeNode)
             {
-                string nodeType = Fenlelio.CalmeNix.GetXmlAttribute(childNodeToBeRemoved, "type");
+                string nodeType = Fenlelio.XmlUtilities.GetXmlAttribute(childNodeToBeRemoved, "type");
 
                 if (nodeType != string.Empty)
                 {
@@ -681,7 +681,7 @@ namespace Fenlelio.ImportScd
             foreach (XmlNode daType in daTypes)
             {
                 RemoveUnusedDATypeDefinitions(dataTypeTemplates, daType, daTypeOrEnumTypeNode, nodeType, doTypeNode, doType);
-                Console.WriteLine("Removed " + daType.Name + " " + Fenlelio.CalmeNix.GetXmlAttribute(daType, "id"));
+                Console.WriteLine("Removed " + daType.Name + " " + Fenlelio.XmlUtilities.GetXmlAttribute(daType, "id"));
                 // Nested types are cleared first, while this node is still in place to be counted.
                 dataTypeTemplates.RemoveChild(daType);
             }
@@ -702,7 +702,7 @@ namespace Fenlelio.ImportScd
             // is removed recursively.
             foreach (XmlNode nodeChild in nodeToRemove.ChildNodes)
             {
-                string nodeType = Fenlelio.CalmeNix.GetXmlAttribute(nodeChild, "type");
+                string nodeType = Fenlelio.XmlUtilities.GetXmlAttribute(nodeChild, "type");
                 if (nodeType != string.Empty)
                 {
                     if (ShouldDaTypeOrEnumNodeBeRemoved(dataTypeTemplates, nodeToRemove, nodeType, daTypeNode, daType, doTypeNode, doType))
@@ -805,7 +805,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList doTypeNodes = dataTypeTemplates.SelectNodes(@"SclNamespace:DOType", manager);
             foreach (XmlNode doTypeNode in doTypeNodes)
             {
-                string doTypeId = Fenlelio.CalmeNix.GetXmlAttribute(doTypeNode, "id");
+                string doTypeId = Fenlelio.XmlUtilities.GetXmlAttribute(doTypeNode, "id");
 
                 // See if this DOType Node Definition is referenced anywhere else in the file
                 int referenceCount = dataTypeTemplates.SelectNodes(@"//SclNamespace:*[@type='" + doTypeId + @"']", manager).Count;
@@ -831,7 +831,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList daTypeNodes = dataTypeTemplates.SelectNodes(@"SclNamespace:DAType|SclNamespace:EnumType", manager);
             foreach (XmlNode daTypeNode in daTypeNodes)
             {
-                string daTypeId = Fenlelio.CalmeNix.GetXmlAttribute(daTypeNode, "id");
+                string daTypeId = Fenlelio.XmlUtilities.GetXmlAttribute(daTypeNode, "id");
 
                 // See if this DAType or EnumType Node Definition is referenced anywhere else in the file
                 int referenceCount = dataTypeTemplates.SelectNodes(@"//SclNamespace:*[@type='" + daTypeId + @"']", manager).Count;
@@ -856,7 +856,7 @@ namespace Fenlelio.ImportScd
             XmlNodeList enumTypeNodes = dataTypeTemplates.SelectNodes(@"SclNamespace:EnumType", manager);
             foreach (XmlNode enumNode in enumTypeNodes)
             {
-                string enumTypeId = Fenlelio.CalmeNix.GetXmlAttribute(enumNode, "id");
+                string enumTypeId = Fenlelio.XmlUtilities.GetXmlAttribute(enumNode, "id");
 
                 // An EnumType is kept only if some DA or BDA has bType "Enum" together with its
                 // id. A reference in any other form does not keep it.
@@ -983,7 +983,7 @@ namespace Fenlelio.ImportScd
             {
                 // The datSet attribute is taken out because every DataSet element has been
                 // removed.
-                Fenlelio.CalmeNix.RemoveNamedAttribute(reportControlNode, "datSet");
+                Fenlelio.XmlUtilities.RemoveNamedAttribute(reportControlNode, "datSet");
 
                 // Remove predefinedControlBlock
                 XmlNodeList predefinedCtrlBlkList = reportControlNode.SelectNodes(@"SclNamespace:Private[@type='Siemens-PredefinedControlBlock']", manager);

@@ -11,7 +11,7 @@ namespace Fenlelio
     /// XML manipulation functionality from a single location for use accross many separate
     /// projects.
     /// </summary>
-    public class CalmeNix
+    public class XmlUtilities
     {
         /// <summary>
         /// Retrieve the contents of the named attribute of the specified node as a string. Null
@@ -293,7 +293,7 @@ namespace Fenlelio
                 // string, just as an unparsable value does.
                 if (timestampString != String.Empty)
                 {
-                    timestamp = CalmeNix.ConvertDateTimeFromAttributeFormatToLocal(timestampString);
+                    timestamp = XmlUtilities.ConvertDateTimeFromAttributeFormatToLocal(timestampString);
                 }
             }
 
