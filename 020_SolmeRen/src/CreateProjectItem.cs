@@ -38,21 +38,21 @@ namespace SolmeRen
 
                 string iedFile = Path.Combine(deviceFolder, "device.icd");
 
-                CalmeNix.SetXmlAttribute(childNode, "name", deviceName);
-                CalmeNix.SetXmlAttribute(childNode, "folder", folderName);
+                XmlUtilities.SetXmlAttribute(childNode, "name", deviceName);
+                XmlUtilities.SetXmlAttribute(childNode, "folder", folderName);
                 // The file path and IED name start empty and are set only when the template has
                 // IEC 61850 capability and provides device.icd.
-                CalmeNix.SetXmlAttribute(childNode, "filePath", string.Empty);    // These are updated on copying device template.
-                CalmeNix.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
-                CalmeNix.SetXmlAttribute(childNode, "iedName", string.Empty);
-                CalmeNix.SetXmlAttribute(childNode, "templateName", template.TemplateName.FullName);
-                CalmeNix.SetXmlAttribute(childNode, "templateRevision", template.TemplateRevision);
-                CalmeNix.SetXmlAttribute(childNode, "templateVersion", template.TemplateVersion);
+                XmlUtilities.SetXmlAttribute(childNode, "filePath", string.Empty);    // These are updated on copying device template.
+                XmlUtilities.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
+                XmlUtilities.SetXmlAttribute(childNode, "iedName", string.Empty);
+                XmlUtilities.SetXmlAttribute(childNode, "templateName", template.TemplateName.FullName);
+                XmlUtilities.SetXmlAttribute(childNode, "templateRevision", template.TemplateRevision);
+                XmlUtilities.SetXmlAttribute(childNode, "templateVersion", template.TemplateVersion);
 
                 if (template.HasCapabilityByName("IEC 61850") && File.Exists(iedFile))
                 {
-                    CalmeNix.SetXmlAttribute(childNode, "filePath", Path.GetFileName(iedFile));
-                    CalmeNix.SetXmlAttribute(childNode, "iedName", iedName);
+                    XmlUtilities.SetXmlAttribute(childNode, "filePath", Path.GetFileName(iedFile));
+                    XmlUtilities.SetXmlAttribute(childNode, "iedName", iedName);
                    
                     // The new \device.icd file is taken from the template device's project directory and contains the device
                     // template name so when the device is de-associated from its station (by deleting the .kpf file), the
@@ -100,11 +100,11 @@ namespace SolmeRen
                 // Unlike the device path, this node is appended before its attributes are set.
                 parentNode.AppendChild(childNode);
 
-                CalmeNix.SetXmlAttribute(childNode, "name", deviceName);
-                CalmeNix.SetXmlAttribute(childNode, "folder", folderName);
-                CalmeNix.SetXmlAttribute(childNode, "filePath", Path.GetFileName(icdFileName));
-                CalmeNix.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
-                CalmeNix.SetXmlAttribute(childNode, "iedName", iedName);
+                XmlUtilities.SetXmlAttribute(childNode, "name", deviceName);
+                XmlUtilities.SetXmlAttribute(childNode, "folder", folderName);
+                XmlUtilities.SetXmlAttribute(childNode, "filePath", Path.GetFileName(icdFileName));
+                XmlUtilities.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
+                XmlUtilities.SetXmlAttribute(childNode, "iedName", iedName);
             }
 
             return childNode;
@@ -118,7 +118,7 @@ namespace SolmeRen
             XmlNode childNode = null;
             if (parentNode != null)
             {
-                string stationFullName = CalmeNix.GetXmlNodeHierarchy(parentNode, " / ") + " / " + stationName;
+                string stationFullName = XmlUtilities.GetXmlNodeHierarchy(parentNode, " / ") + " / " + stationName;
                 string folderName = ProjectFileUtilities.GetNextUniqueFolderName(projectDirectory, "Station");
                 string stationFolder = Path.Combine(projectDirectory, folderName);
                 string kpfFile = Path.Combine(stationFolder, "Station.kpf");
@@ -135,10 +135,10 @@ namespace SolmeRen
                     childNode = parentNode.OwnerDocument.CreateElement("Station");
                     parentNode.AppendChild(childNode);
 
-                    CalmeNix.SetXmlAttribute(childNode, "name", stationName);
-                    CalmeNix.SetXmlAttribute(childNode, "folder", folderName);
-                    CalmeNix.SetXmlAttribute(childNode, "filePath", "Station.kpf");
-                    CalmeNix.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
+                    XmlUtilities.SetXmlAttribute(childNode, "name", stationName);
+                    XmlUtilities.SetXmlAttribute(childNode, "folder", folderName);
+                    XmlUtilities.SetXmlAttribute(childNode, "filePath", "Station.kpf");
+                    XmlUtilities.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
                 }
             }
 
@@ -157,8 +157,8 @@ namespace SolmeRen
                 childNode = parentNode.OwnerDocument.CreateElement("Folder");
                 parentNode.AppendChild(childNode);
 
-                CalmeNix.SetXmlAttribute(childNode, "name", folderName);
-                CalmeNix.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
+                XmlUtilities.SetXmlAttribute(childNode, "name", folderName);
+                XmlUtilities.CreateInitialTimeStampAttributes(childNode, DateTime.Now);
             }
 
             return childNode;

@@ -88,7 +88,7 @@ namespace SolmeRen
                     SclFileUtilities.SetTemplateName(localScdFileName, deviceTemplateMapping.TemplateName.FullName);
                 }
                 
-                string iedName = CalmeNix.GetXmlAttribute(node, "iedName");
+                string iedName = XmlUtilities.GetXmlAttribute(node, "iedName");
 
                 // If the device hasn't received an IED name, then the SCD file would contain TEMPLATE as the IED name.
                 if (iedName == string.Empty)
@@ -112,8 +112,8 @@ namespace SolmeRen
                 }
                 // The project node now points at the migrated device.icd, and its iedName is
                 // written back. If the name was empty, it becomes "TEMPLATE".
-                CalmeNix.SetXmlAttribute(node, "filePath", "device.icd");
-                CalmeNix.SetXmlAttribute(node, "iedName", iedName);
+                XmlUtilities.SetXmlAttribute(node, "filePath", "device.icd");
+                XmlUtilities.SetXmlAttribute(node, "iedName", iedName);
                 // This must be called last to witness the update of the SCD filename attribute above. 
                 if (fullPathToKpf != string.Empty)
                 {
@@ -286,19 +286,19 @@ namespace SolmeRen
                 {                
                     // This must run before the iedName attribute is removed below, because it
                     // reads that name.
-                    removed |= SolmeRen.Station.ClassKpf.RemoveDeviceFromStation(fullPathToKpf, CalmeNix.GetXmlAttribute(node, "iedName"));  
+                    removed |= SolmeRen.Station.ClassKpf.RemoveDeviceFromStation(fullPathToKpf, XmlUtilities.GetXmlAttribute(node, "iedName"));  
                 }
                 removed |= TryDeleteDirectory(Path.Combine(pathToDevice, "LocalStation"));
 
                 // Remove the attributes referencing the 61850 files
-                CalmeNix.RemoveNamedAttribute(node, "filePath");
-                CalmeNix.RemoveNamedAttribute(node, "iedName");
-                CalmeNix.RemoveNamedAttribute(node, "ixdChecksum");
-                CalmeNix.RemoveNamedAttribute(node, "scdChecksum");
-                CalmeNix.RemoveNamedAttribute(node, "kpfChecksum");
-                CalmeNix.RemoveNamedAttribute(node, "station");
+                XmlUtilities.RemoveNamedAttribute(node, "filePath");
+                XmlUtilities.RemoveNamedAttribute(node, "iedName");
+                XmlUtilities.RemoveNamedAttribute(node, "ixdChecksum");
+                XmlUtilities.RemoveNamedAttribute(node, "scdChecksum");
+                XmlUtilities.RemoveNamedAttribute(node, "kpfChecksum");
+                XmlUtilities.RemoveNamedAttribute(node, "station");
                 // The last-modified stamp records that the node's attributes changed.
-                CalmeNix.SetLastModifiedAttribute(node, DateTime.Now);
+                XmlUtilities.SetLastModifiedAttribute(node, DateTime.Now);
             }
             return removed;
         }

@@ -139,7 +139,7 @@ namespace SolmeRen
 
                     foreach (XmlNode stationToUpdate in stationsToUpdate)
                     {
-                        stations = stations + CalmeNix.GetXmlAttribute(stationToUpdate, "name") + "\r\n";
+                        stations = stations + XmlUtilities.GetXmlAttribute(stationToUpdate, "name") + "\r\n";
                     }
 
                     string messageText = "The SCD files for the following stations do not match the devices in the stations:\r\n\n" +
@@ -229,7 +229,7 @@ namespace SolmeRen
 
                     if (icdLastWriteTime > scdLastWriteTime)
                     {
-                        iedNames = iedNames + string.Format("{0}\r\n", CalmeNix.GetXmlNodeHierarchy(deviceToSync.DeviceNode, "/"));
+                        iedNames = iedNames + string.Format("{0}\r\n", XmlUtilities.GetXmlNodeHierarchy(deviceToSync.DeviceNode, "/"));
                     }
                 }
             }
@@ -268,10 +268,10 @@ namespace SolmeRen
             bool deviceSupportsIec61850 = ProjectFileUtilities.DeviceSupports61850(device);
             string fullFileName = ProjectFileUtilities.GetFullDirectoryPath(projectDirectory, device);
             string[] hierarchy = ProjectFileUtilities.GetItemHierarchy(device);
-            string revision = CalmeNix.GetXmlAttribute(device, "templateRevision");
-            string version = CalmeNix.GetXmlAttribute(device, "templateVersion");
+            string revision = XmlUtilities.GetXmlAttribute(device, "templateRevision");
+            string version = XmlUtilities.GetXmlAttribute(device, "templateVersion");
             string guid = ProjectFileUtilities.GetProjectGuid(device);
-            string templateName = CalmeNix.GetXmlAttribute(device, "templateName");
+            string templateName = XmlUtilities.GetXmlAttribute(device, "templateName");
             
             DeviceTemplateMapping templateMapping = new DeviceTemplateMapping(SolmeRenPaths.TemplateDirectory,
                                                                               templateName,
@@ -337,8 +337,8 @@ namespace SolmeRen
             // overwrite it.
             deviceSyncData.EnableSyncForDevice();
 
-            string templateName = CalmeNix.GetXmlAttribute(iec61850DeviceState.DeviceNode, "templateName");
-            string version = CalmeNix.GetXmlAttribute(iec61850DeviceState.DeviceNode, "templateVersion");
+            string templateName = XmlUtilities.GetXmlAttribute(iec61850DeviceState.DeviceNode, "templateName");
+            string version = XmlUtilities.GetXmlAttribute(iec61850DeviceState.DeviceNode, "templateVersion");
 
             string templateDirectory = Path.Combine(SolmeRenPaths.TemplateDirectory, templateName);
             
@@ -382,7 +382,7 @@ namespace SolmeRen
             string sclFile = ProjectFileUtilities.GetFullPathToAssociatedScdFile(_projectDirectory, iec61850DeviceState.DeviceNode);
             if (File.Exists(sclFile))
             {
-                string iedName = CalmeNix.GetXmlAttribute(iec61850DeviceState.DeviceNode, "iedName");
+                string iedName = XmlUtilities.GetXmlAttribute(iec61850DeviceState.DeviceNode, "iedName");
                 commsSettings.UdpSettings.DeviceIPAddress = SclFileUtilities.GetIpAddressFromSclFile(sclFile, iedName);
             }
 

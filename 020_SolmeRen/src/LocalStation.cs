@@ -28,7 +28,7 @@ namespace SolmeRen
             localKpfFileName = string.Empty;
             localStationFile = string.Empty;
 
-            string nodeIedName = CalmeNix.GetXmlAttribute(deviceNode, "iedName");
+            string nodeIedName = XmlUtilities.GetXmlAttribute(deviceNode, "iedName");
 
             if (scdOrCidFileName.EndsWith(".scd", StringComparison.InvariantCultureIgnoreCase))
             {
@@ -36,7 +36,7 @@ namespace SolmeRen
                 // the template can be looked up by that name.
                 if (SclFileUtilities.DoesSclFileContainIedName(nodeIedName, scdOrCidFileName))
                 {
-                    string nodeTemplateName = CalmeNix.GetXmlAttribute(deviceNode, "templateName");
+                    string nodeTemplateName = XmlUtilities.GetXmlAttribute(deviceNode, "templateName");
                     string scdTemplateName = SclFileUtilities.GetTemplateName(scdOrCidFileName, nodeIedName);
                     // Variants are compared by exact, case-sensitive template name. A mismatch
                     // shows an error and leaves the project untouched.
@@ -61,7 +61,7 @@ namespace SolmeRen
             else if (scdOrCidFileName.EndsWith(".cid", StringComparison.InvariantCultureIgnoreCase))
             {
                 // Have to retrieve the template name from the CID file in a different manner (No need for an IED name).
-                string nodeTemplateName = CalmeNix.GetXmlAttribute(deviceNode, "templateName");
+                string nodeTemplateName = XmlUtilities.GetXmlAttribute(deviceNode, "templateName");
                 // A CID describes a single IED, so its template is read without an IED name.
                 string cidTemplateName = SclFileUtilities.GetTemplateName(scdOrCidFileName);
                 if (nodeTemplateName != cidTemplateName)
@@ -101,7 +101,7 @@ namespace SolmeRen
                     string scdFullPath = ClassKpf.GetScdFileName(kpfFullPath);
 
                     // Remove the KPF file reference from the device node.
-                    CalmeNix.RemoveNamedAttribute(deviceNode, "station");
+                    XmlUtilities.RemoveNamedAttribute(deviceNode, "station");
 
                     // Delete the KPF file.
                     System.IO.File.Delete(kpfFullPath);
@@ -154,9 +154,9 @@ namespace SolmeRen
             // The KPF name and folder are fixed, so a repeat import overwrites the previous local
             // station.
             localKpfFileName = System.IO.Path.Combine(localStationDirectory, "LocalStation.kpf");
-            string nodeHierarchy = CalmeNix.GetXmlNodeHierarchy(deviceNode, " / ");
+            string nodeHierarchy = XmlUtilities.GetXmlNodeHierarchy(deviceNode, " / ");
             string fullPathToDeviceFile = ProjectFileUtilities.GetFullFilePath(solmeRenPaths.ProjectDirectory, deviceNode);
-            string nodeName = CalmeNix.GetXmlAttribute(deviceNode, "name");
+            string nodeName = XmlUtilities.GetXmlAttribute(deviceNode, "name");
 
             localStationFileName = CopyScdOrCidFileToDeviceFolder(scdOrCidFileName, localStationDirectory);
 
@@ -170,7 +170,7 @@ namespace SolmeRen
                 fullPathToDeviceFile);
 
             // Update the CyteNo Manager node kind of fields.
-            CalmeNix.SetXmlAttribute(deviceNode, "station", stationKpfFileNodeValue);
+            XmlUtilities.SetXmlAttribute(deviceNode, "station", stationKpfFileNodeValue);
 
             // Update the device's IP Addresses
             string ipAddress1;
@@ -211,7 +211,7 @@ namespace SolmeRen
             if (cidIedName != nodeIedName)
             {
                 // Update the device node IED Name.
-                CalmeNix.SetXmlAttribute(deviceNode, "iedName", cidIedName);
+                XmlUtilities.SetXmlAttribute(deviceNode, "iedName", cidIedName);
 
                 // Update the KPF, IXD and station file.
                 string scdFilename = ProjectFileUtilities.GetFullFilePath(projectDirectory, deviceNode);

@@ -126,12 +126,12 @@ namespace SolmeRen
 
         public NodeType(XmlNode xmlNode)
         {
-            _nodeName = CalmeNix.GetXmlAttribute(xmlNode, "name");
-            _imageKey = CalmeNix.GetXmlAttribute(xmlNode, "imageKey");
-            _description = CalmeNix.GetXmlAttribute(xmlNode, "desc");
-            _defaultTask = CalmeNix.GetXmlAttribute(xmlNode, "defaultTask");
-            string showInTreeString = CalmeNix.GetXmlAttribute(xmlNode, "showInTree");
-            string supportsChildrenString = CalmeNix.GetXmlAttribute(xmlNode, "supportsChildren");
+            _nodeName = XmlUtilities.GetXmlAttribute(xmlNode, "name");
+            _imageKey = XmlUtilities.GetXmlAttribute(xmlNode, "imageKey");
+            _description = XmlUtilities.GetXmlAttribute(xmlNode, "desc");
+            _defaultTask = XmlUtilities.GetXmlAttribute(xmlNode, "defaultTask");
+            string showInTreeString = XmlUtilities.GetXmlAttribute(xmlNode, "showInTree");
+            string supportsChildrenString = XmlUtilities.GetXmlAttribute(xmlNode, "supportsChildren");
 
 
             // Only the exact lowercase "true" counts. "True", "1" or a missing attribute all give

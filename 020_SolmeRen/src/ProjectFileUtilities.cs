@@ -31,7 +31,7 @@ namespace SolmeRen
 			{
 				while (i < ParentNode.ChildNodes.Count)
 				{
-					string NodeName = CalmeNix.GetXmlAttribute(ParentNode.ChildNodes[i], "name");
+					string NodeName = XmlUtilities.GetXmlAttribute(ParentNode.ChildNodes[i], "name");
 					if (String.Compare(NodeName, NameToTest, true) == STRINGS_MATCH)
 					{
 						NameIndex++;
@@ -56,7 +56,7 @@ namespace SolmeRen
 		{
 			foreach (XmlNode ChildNode in parentNode.ChildNodes)
 			{
-				string NodeName = CalmeNix.GetXmlAttribute(ChildNode, "name");
+				string NodeName = XmlUtilities.GetXmlAttribute(ChildNode, "name");
 				if (String.Compare(name, NodeName, true) == STRINGS_MATCH)
 				{
 					return true;
@@ -88,7 +88,7 @@ namespace SolmeRen
 			List<string> ItemList = new List<string>();
 			while (node != null && !(node is XmlDocument) )
 			{
-				string NodeName = CalmeNix.GetXmlAttribute(node, "name");
+				string NodeName = XmlUtilities.GetXmlAttribute(node, "name");
 				ItemList.Insert(0, NodeName);
 				node = node.ParentNode;
 			}
@@ -119,7 +119,7 @@ namespace SolmeRen
 				}
 				else
 				{
-					string StationPath = CalmeNix.GetXmlAttribute(node, "station");
+					string StationPath = XmlUtilities.GetXmlAttribute(node, "station");
 					if (StationPath != String.Empty)
 					{
 						string StationFolder = Path.GetDirectoryName(StationPath);
@@ -144,7 +144,7 @@ namespace SolmeRen
 			{
 				if ((node.Name == "FenlelioDevice") || (node.Name == "ThirdPartyDevice"))
 				{
-					KpfFilePath = CalmeNix.GetXmlAttribute(node, "station");
+					KpfFilePath = XmlUtilities.GetXmlAttribute(node, "station");
 					if (KpfFilePath != String.Empty)
 					{
 						KpfFilePath = Path.Combine(FullPathToProjectDirectory, KpfFilePath);
@@ -182,7 +182,7 @@ namespace SolmeRen
 					string DefaultStationFilename = Path.Combine(DeviceDirectory, Properties.Resources.DefaultStationName);
 
 					// Check to see if this device is associated with a station
-					string Station = CalmeNix.GetXmlAttribute(node, "station");
+					string Station = XmlUtilities.GetXmlAttribute(node, "station");
 
 					if (Station != String.Empty)
 					{
@@ -274,8 +274,8 @@ namespace SolmeRen
 		{
 			XmlNodeList DeviceListAssociatedWithStation;
 
-			string Folder = CalmeNix.GetXmlAttribute(stationNode, "folder");
-			string Filename = CalmeNix.GetXmlAttribute(stationNode, "filePath");
+			string Folder = XmlUtilities.GetXmlAttribute(stationNode, "folder");
+			string Filename = XmlUtilities.GetXmlAttribute(stationNode, "filePath");
 			string StationPath = Path.Combine(Folder, Filename);
 
 
@@ -350,7 +350,7 @@ namespace SolmeRen
 
 			if (node.Name == "FenlelioDevice")
 			{
-				string TemplateName = CalmeNix.GetXmlAttribute(node, "templateName");
+				string TemplateName = XmlUtilities.GetXmlAttribute(node, "templateName");
 				try
 				{
 					TemplateMapping = new DeviceTemplateMapping(SolmeRenPaths.TemplateDirectory, TemplateName, SolmeRenPaths.CapabilitiesDirectory);
@@ -446,7 +446,7 @@ namespace SolmeRen
 			string FullDirPath = GetFullDirectoryPath(FullPathToProjectDirectory, node);
 			if (FullDirPath != String.Empty)
 			{
-				string Filepath = CalmeNix.GetXmlAttribute(node, "filePath");
+				string Filepath = XmlUtilities.GetXmlAttribute(node, "filePath");
 				if (Filepath != String.Empty)
 				{
 					FullFilePath = Path.Combine(FullDirPath, Filepath);
@@ -466,7 +466,7 @@ namespace SolmeRen
 
 			if (Directory.Exists(FullPathToProjectDirectory) && (node != null))
 			{
-				string Dirpath = CalmeNix.GetXmlAttribute(node, "folder");
+				string Dirpath = XmlUtilities.GetXmlAttribute(node, "folder");
 				FullDirectoryPath = Path.Combine(FullPathToProjectDirectory, Dirpath);
 			}
 
@@ -716,12 +716,12 @@ namespace SolmeRen
 			XmlDeclaration dec = d.CreateXmlDeclaration("1.0", Encoding.UTF8.HeaderName, "");
 			d.InsertBefore(dec, d.DocumentElement);
 			XmlElement ProjectNode = d.CreateElement("Project");
-			CalmeNix.SetXmlAttribute(ProjectNode, "fileVersion", "1");
-			CalmeNix.SetXmlAttribute(ProjectNode, "name", Path.GetFileNameWithoutExtension(fileName));
-			CalmeNix.CreateInitialTimeStampAttributes(ProjectNode, System.DateTime.Now);
-			CalmeNix.SetXmlAttribute(ProjectNode, "projectPath", Path.GetFullPath(fileName));
+			XmlUtilities.SetXmlAttribute(ProjectNode, "fileVersion", "1");
+			XmlUtilities.SetXmlAttribute(ProjectNode, "name", Path.GetFileNameWithoutExtension(fileName));
+			XmlUtilities.CreateInitialTimeStampAttributes(ProjectNode, System.DateTime.Now);
+			XmlUtilities.SetXmlAttribute(ProjectNode, "projectPath", Path.GetFullPath(fileName));
 			string GUID = System.Guid.NewGuid().ToString();
-			CalmeNix.SetXmlAttribute(ProjectNode, "guid", GUID);
+			XmlUtilities.SetXmlAttribute(ProjectNode, "guid", GUID);
 			d.AppendChild(ProjectNode);
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
@@ -745,7 +745,7 @@ namespace SolmeRen
 				// Select the root node of the document
 				//
 				XmlNode Project = node.OwnerDocument.DocumentElement;
-				ProjectGuid = CalmeNix.GetXmlAttribute(Project, "guid");
+				ProjectGuid = XmlUtilities.GetXmlAttribute(Project, "guid");
 			}
 
 			return ProjectGuid;

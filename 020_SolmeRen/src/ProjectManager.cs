@@ -62,7 +62,7 @@ namespace SolmeRen
                 MoveStationPathsToProjectPath();
                 _taskManager = new TaskPaneTaskManager(_solmeRenPaths);
                 _availableTasks = ReadAvailableTasks();
-                Text = CalmeNix.GetXmlAttribute(_projectDocument.DocumentElement, "name");
+                Text = XmlUtilities.GetXmlAttribute(_projectDocument.DocumentElement, "name");
             }
             catch (Exception ex)
             {
@@ -217,7 +217,7 @@ namespace SolmeRen
             deleteToolStripMenuItem.Enabled = node != null && node.CanBeDeleted;
             renameToolStripMenuItem.Enabled = node != null && node.CanBeRenamed;
             propertiesToolStripMenuItem.Enabled = node != null && PropertiesForm.HasProperties(node.XmlNode);
-            exportItemToolStripMenuItem.Enabled = node != null && CalmeNix.GetXmlAttribute(node.XmlNode, "folder") != string.Empty;
+            exportItemToolStripMenuItem.Enabled = node != null && XmlUtilities.GetXmlAttribute(node.XmlNode, "folder") != string.Empty;
             migrateDeviceToolStripMenuItem.Enabled = isDevice;
             importCidScdToolStripMenuItem.Enabled = isDevice && ProjectFileUtilities.DeviceSupports61850(node.XmlNode);
         }
@@ -355,7 +355,7 @@ namespace SolmeRen
 
         private void SaveProject()
         {
-            CalmeNix.WriteXmlFile(_projectDocument, _projectFileName);
+            XmlUtilities.WriteXmlFile(_projectDocument, _projectFileName);
         }
 
         /// <summary>
@@ -364,7 +364,7 @@ namespace SolmeRen
         /// </summary>
         private void MoveStationPathsToProjectPath()
         {
-            string savedPath = CalmeNix.GetXmlAttribute(_projectDocument.DocumentElement, "projectPath");
+            string savedPath = XmlUtilities.GetXmlAttribute(_projectDocument.DocumentElement, "projectPath");
             string projectPath = Path.GetFullPath(_projectFileName);
             if (savedPath != string.Empty && savedPath != projectPath)
             {
@@ -372,7 +372,7 @@ namespace SolmeRen
                 {
                     ClassKpf.ReplaceAbsoluteFileReferences(kpfFile, Path.GetDirectoryName(savedPath), _solmeRenPaths.ProjectDirectory);
                 }
-                CalmeNix.SetXmlAttribute(_projectDocument.DocumentElement, "projectPath", projectPath);
+                XmlUtilities.SetXmlAttribute(_projectDocument.DocumentElement, "projectPath", projectPath);
                 SaveProject();
             }
         }
@@ -520,7 +520,7 @@ namespace SolmeRen
         private bool RenameItem(XmlNode node, string newName)
         {
             bool renamed = false;
-            string oldName = CalmeNix.GetXmlAttribute(node, "name");
+            string oldName = XmlUtilities.GetXmlAttribute(node, "name");
             string projectDirectory = _solmeRenPaths.ProjectDirectory;
 
             if (newName == null || newName == oldName)
@@ -539,8 +539,8 @@ namespace SolmeRen
                 ? RenameDeviceOrStationInKpf.RenameStationInKpfIfRequired(node, oldName, newName, projectDirectory)
                 : RenameDeviceOrStationInKpf.RenameDeviceInKpfIfRequired(node, oldName, newName, ProjectFileUtilities.GetFullFilePath(projectDirectory, node), projectDirectory))
             {
-                CalmeNix.SetXmlAttribute(node, "name", newName);
-                CalmeNix.SetLastModifiedAttribute(node, DateTime.Now);
+                XmlUtilities.SetXmlAttribute(node, "name", newName);
+                XmlUtilities.SetLastModifiedAttribute(node, DateTime.Now);
                 SaveProject();
                 renamed = true;
             }
@@ -556,7 +556,7 @@ namespace SolmeRen
         private void deleteToolStripMenuItem_Click(object sender, EventArgs e)
         {
             XmlNode node = SelectedNode.XmlNode;
-            string name = CalmeNix.GetXmlAttribute(node, "name");
+            string name = XmlUtilities.GetXmlAttribute(node, "name");
 
             if (_taskManager.IsAnyTaskActiveForNodeOrChildNodes(node) || SingleInstanceBackgroundTaskForm.IsTaskQueuedOrRunningForNodeOrChildren(node))
             {
@@ -595,16 +595,16 @@ namespace SolmeRen
             {
                 foreach (XmlNode device in ProjectFileUtilities.GetDevicesAssociatedWithStation(node))
                 {
-                    CalmeNix.RemoveNamedAttribute(device, "station");
+                    XmlUtilities.RemoveNamedAttribute(device, "station");
                 }
             }
             else if (kpfFile != string.Empty && File.Exists(kpfFile))
             {
-                ClassKpf.RemoveDeviceFromStation(kpfFile, CalmeNix.GetXmlAttribute(node, "iedName"));
+                ClassKpf.RemoveDeviceFromStation(kpfFile, XmlUtilities.GetXmlAttribute(node, "iedName"));
             }
 
             string folder = ProjectFileUtilities.GetFullDirectoryPath(projectDirectory, node);
-            if (CalmeNix.GetXmlAttribute(node, "folder") != string.Empty && Directory.Exists(folder))
+            if (XmlUtilities.GetXmlAttribute(node, "folder") != string.Empty && Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);
             }
@@ -658,10 +658,10 @@ namespace SolmeRen
                     string deviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, node);
                     if (DeviceMigration.MigrateDevice(deviceFolder, node, template, _solmeRenPaths.ProjectDirectory))
                     {
-                        CalmeNix.SetXmlAttribute(node, "templateName", template.TemplateName.FullName);
-                        CalmeNix.SetXmlAttribute(node, "templateRevision", template.TemplateRevision);
-                        CalmeNix.SetXmlAttribute(node, "templateVersion", template.TemplateVersion);
-                        CalmeNix.SetLastModifiedAttribute(node, DateTime.Now);
+                        XmlUtilities.SetXmlAttribute(node, "templateName", template.TemplateName.FullName);
+                        XmlUtilities.SetXmlAttribute(node, "templateRevision", template.TemplateRevision);
+                        XmlUtilities.SetXmlAttribute(node, "templateVersion", template.TemplateVersion);
+                        XmlUtilities.SetLastModifiedAttribute(node, DateTime.Now);
                     }
                     SaveProject();
                     RefreshSelectedTreeNode();

@@ -24,7 +24,7 @@ namespace SolmeRen
             XmlNode iedNode = GetFirstIedNodeFromSclFile(sclFileName);
             if (iedNode != null)
             {
-                name = CalmeNix.GetXmlAttribute(iedNode, "name");
+                name = XmlUtilities.GetXmlAttribute(iedNode, "name");
             }
             return name;
         }
@@ -165,7 +165,7 @@ namespace SolmeRen
                      // The whole document is passed in, not just the IED node, so references to
                      // the name elsewhere (for example in communication sections) are renamed too.
                      RecursivelyReplaceNameInXmlNode(doc, oldName, newName);
-                     renamed = CalmeNix.WriteXmlFile(doc, sclFileName);               
+                     renamed = XmlUtilities.WriteXmlFile(doc, sclFileName);               
                 }
             }
             catch (Exception ex)
@@ -261,14 +261,14 @@ namespace SolmeRen
             {
                 // Create a new element to embed the the template information into.
                 XmlElement templateComment = iedNode.OwnerDocument.CreateElement("Private", Resources.SclNamespace);
-                CalmeNix.SetXmlAttribute(templateComment, "type", "FenlelioTemplateInformation");
+                XmlUtilities.SetXmlAttribute(templateComment, "type", "FenlelioTemplateInformation");
                 templateComment.InnerText = templateName;
 
                 // Can't just use AppendChild as the Private element must appear after the 'Services' element in the IED definition.
                 // To workaround this, the template information is prepended to the IED element.
                 iedNode.PrependChild(templateComment);
 
-                CalmeNix.WriteXmlFile(iedNode.OwnerDocument, sclFile);
+                XmlUtilities.WriteXmlFile(iedNode.OwnerDocument, sclFile);
         
             }
         }
@@ -331,7 +331,7 @@ namespace SolmeRen
                 if (removed)
                 {
                     // Save the file without the template information
-                    removed = CalmeNix.WriteXmlFile(doc, sclFile);
+                    removed = XmlUtilities.WriteXmlFile(doc, sclFile);
                 }
             }
             catch (Exception ex)

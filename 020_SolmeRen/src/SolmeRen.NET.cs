@@ -87,11 +87,11 @@ namespace SolmeRen
         {
             string retVal = inputString;
 
-            String templateName = CalmeNix.GetXmlAttribute(node, "templateName");
+            String templateName = XmlUtilities.GetXmlAttribute(node, "templateName");
             String filePath = ProjectFileUtilities.GetFullFilePath(ProjectDirectory, node);
             String fileDir = ProjectFileUtilities.GetFullDirectoryPath(ProjectDirectory, node);
-            String iedName = CalmeNix.GetXmlAttribute(node, "iedName");
-            String itemName = CalmeNix.GetXmlAttribute(node, "name");
+            String iedName = XmlUtilities.GetXmlAttribute(node, "iedName");
+            String itemName = XmlUtilities.GetXmlAttribute(node, "name");
             // The name ends up inside quoted strings in generated config files, so backslashes are
             // doubled before quotes are escaped; the other order would double the backslash just
             // added before each quote.
@@ -99,7 +99,7 @@ namespace SolmeRen
             itemName = itemName.Replace("\"", "\\\"");                // Escape double quotes so they don't mess up the quotes in the config files 
             // Hierarchy segments are joined with "/" and escaped the same way as the item name,
             // backslashes first.
-            String itemHierarchy = CalmeNix.GetXmlNodeHierarchy(node, "/");
+            String itemHierarchy = XmlUtilities.GetXmlNodeHierarchy(node, "/");
             itemHierarchy = itemHierarchy.Replace("\\", "\\\\");    // Change single back-slashes to double-backslashes here so that the config files are created correctly
             itemHierarchy = itemHierarchy.Replace("\"", "\\\"");    // Escape double quotes so they don't mess up the quotes in the config files 
             String kpfFile = ProjectFileUtilities.GetFullPathToAssociatedKpfFile(ProjectDirectory, node);

@@ -59,7 +59,7 @@ namespace SolmeRen
 				base.Text = value;
 				// Renaming writes straight back to the XML "name" attribute, so the project
 				// document stays in step with the label.
-				CalmeNix.SetXmlAttribute(_solmeRenNode.XmlNode, "name", value);
+				XmlUtilities.SetXmlAttribute(_solmeRenNode.XmlNode, "name", value);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace SolmeRen
 		  ImageKey = _solmeRenNode.NodeType.ImageKey;
 		  // Assigning Text goes through the setter above and writes the same name back to the
 		  // node.
-		  Text = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "name");
+		  Text = XmlUtilities.GetXmlAttribute(_solmeRenNode.XmlNode, "name");
 		  
 		  PopulateListViewSubItemsFromXmlNode(SolmeRenNode.XmlNode, SolmeRenNode.NodeType);
 		}
@@ -122,10 +122,10 @@ namespace SolmeRen
 				switch (subItem.Name)
 				{
 					case "author":
-						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "author");
+						subItem.Text = XmlUtilities.GetXmlAttribute(this.XmlNode, "author");
 						break;
 					case "comment":
-						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "comment");
+						subItem.Text = XmlUtilities.GetXmlAttribute(this.XmlNode, "comment");
 						break;
 					case "lastModified":
 						subItem.Text = GetLastModifiedTimeStamp();
@@ -134,10 +134,10 @@ namespace SolmeRen
 						subItem.Text = GetItemStatus();
 						break;
 					case "iedName":
-						subItem.Text = CalmeNix.GetXmlAttribute(this.XmlNode, "iedName");
+						subItem.Text = XmlUtilities.GetXmlAttribute(this.XmlNode, "iedName");
 						break;
           case "mlfb":
-            string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
+            string templateName = XmlUtilities.GetXmlAttribute(this.XmlNode, "templateName");
             int slashPos = templateName.LastIndexOf('\\');
             // LastIndexOf returns -1 when there is no backslash, so Substring(0) keeps the whole
             // name; the test itself always holds, because an index is never past Length.
@@ -233,7 +233,7 @@ namespace SolmeRen
       string pathToScdFile = ProjectFileUtilities.GetFullPathToAssociatedScdFile(_solmeRenPaths.ProjectDirectory, XmlNode);
       if ((string.IsNullOrEmpty(pathToScdFile) == false) && (File.Exists(pathToScdFile) == true))
       {
-        string iedName = CalmeNix.GetXmlAttribute(XmlNode, "iedName");
+        string iedName = XmlUtilities.GetXmlAttribute(XmlNode, "iedName");
         string subnet;
         string subnetType;
         if (SclFileUtilities.GetIpAddressConfigurationFromSclFile(pathToScdFile, iedName, out ipAddress, out subnet, out subnetType) == false)
@@ -288,7 +288,7 @@ namespace SolmeRen
 
 			}
 
-			string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
+			string templateName = XmlUtilities.GetXmlAttribute(this.XmlNode, "templateName");
 			// The full template name, including its folder, is added after the columns, while the
 			// MLFB column holds only the part after the last backslash.
 			if (templateName != string.Empty)
@@ -305,11 +305,11 @@ namespace SolmeRen
 		{
 			// The stored attribute is the baseline; a newer file inside the device folder
 			// overrides it, so edits made outside the tool still show.
-			DateTime lastModifiedTimeStamp = CalmeNix.ConvertDateTimeFromAttributeFormat(CalmeNix.GetXmlAttribute(this.XmlNode, "lastModified"));
+			DateTime lastModifiedTimeStamp = XmlUtilities.ConvertDateTimeFromAttributeFormat(XmlUtilities.GetXmlAttribute(this.XmlNode, "lastModified"));
 			string timeStamp = lastModifiedTimeStamp.ToString();
 
 			// Only nodes with a folder attribute have files on disk to check.
-			if (CalmeNix.GetXmlAttribute(this.XmlNode, "folder") != string.Empty)
+			if (XmlUtilities.GetXmlAttribute(this.XmlNode, "folder") != string.Empty)
 			{
 				string pathToDeviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, this.XmlNode);
 				DateTime fileTime =
@@ -332,7 +332,7 @@ namespace SolmeRen
 			// GetToolTipText then leaves out.
 			if (Name == "FenlelioDevice")
 			{
-				string templateName = CalmeNix.GetXmlAttribute(this.XmlNode, "templateName");
+				string templateName = XmlUtilities.GetXmlAttribute(this.XmlNode, "templateName");
 
 				string pathToDeviceFolder = ProjectFileUtilities.GetFullDirectoryPath(_solmeRenPaths.ProjectDirectory, this.XmlNode);
 				string pathToTemplateFolder = Path.Combine(SolmeRenPaths.TemplateDirectory, templateName);
@@ -390,8 +390,8 @@ namespace SolmeRen
 			bool differs = false;
 			status = string.Empty;
 
-			string templateVersion = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "templateVersion");
-			string templateRevision = CalmeNix.GetXmlAttribute(_solmeRenNode.XmlNode, "templateRevision");
+			string templateVersion = XmlUtilities.GetXmlAttribute(_solmeRenNode.XmlNode, "templateVersion");
+			string templateRevision = XmlUtilities.GetXmlAttribute(_solmeRenNode.XmlNode, "templateRevision");
 
 			int xmlTemplateVersionNumber;
 			// A missing or unparsable version parses to 0, so a device without the attribute

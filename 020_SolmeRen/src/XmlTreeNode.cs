@@ -31,7 +31,7 @@ namespace SolmeRen
 			set
 			{
 				base.Text = value;
-				CalmeNix.SetXmlAttribute(this.XmlNode, "name", value);
+				XmlUtilities.SetXmlAttribute(this.XmlNode, "name", value);
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace SolmeRen
 			this.SelectedImageKey = this._solmeRenNode.NodeType.ImageKey;
 			// Setting Text writes the same name back into the XML, so building the node leaves
 			// that attribute unchanged.
-			this.Text = CalmeNix.GetXmlAttribute(this._solmeRenNode.XmlNode, "name");
+			this.Text = XmlUtilities.GetXmlAttribute(this._solmeRenNode.XmlNode, "name");
 		}
 	}
 }

@@ -169,8 +169,8 @@ namespace SolmeRen.Compile
             bool compileStarted = false;
 
             // What is the checksum for the current ied file and scd file?
-            string ixdChecksumFromProjectFile = CalmeNix.GetXmlAttribute(deviceNode, "ixdChecksum");
-            string scdChecksumFromProjectFile = CalmeNix.GetXmlAttribute(deviceNode, "scdChecksum");
+            string ixdChecksumFromProjectFile = XmlUtilities.GetXmlAttribute(deviceNode, "ixdChecksum");
+            string scdChecksumFromProjectFile = XmlUtilities.GetXmlAttribute(deviceNode, "scdChecksum");
 
             // What is the kpf checksum
             string kpfFileName = ProjectFileUtilities.GetFullPathToAssociatedKpfFile(_solmeRenPaths.ProjectDirectory, deviceNode);
@@ -180,7 +180,7 @@ namespace SolmeRen.Compile
             // The KPF is only part of the comparison when the device has an associated KPF file.
             if (kpfFileName != String.Empty)
             {
-                kpfChecksumFromProjectFile = CalmeNix.GetXmlAttribute(deviceNode, "kpfChecksum");
+                kpfChecksumFromProjectFile = XmlUtilities.GetXmlAttribute(deviceNode, "kpfChecksum");
                 kpfChecksum = ProjectFileUtilities.GetKpfFileMD5Checksum(kpfFileName);
             }
 
@@ -246,9 +246,9 @@ namespace SolmeRen.Compile
                 // Only a successful compile records its checksums, so a failed one is tried again.
                 if (e.SuccessState == eQueueTaskSuccessState.Success)
                 {
-                    CalmeNix.SetXmlAttribute(compileDevice.Node, "ixdChecksum", compileDevice.IxdMD5);
-                    CalmeNix.SetXmlAttribute(compileDevice.Node, "scdChecksum", compileDevice.ScdMD5);
-                    CalmeNix.SetXmlAttribute(compileDevice.Node, "kpfChecksum", compileDevice.KpfMD5);
+                    XmlUtilities.SetXmlAttribute(compileDevice.Node, "ixdChecksum", compileDevice.IxdMD5);
+                    XmlUtilities.SetXmlAttribute(compileDevice.Node, "scdChecksum", compileDevice.ScdMD5);
+                    XmlUtilities.SetXmlAttribute(compileDevice.Node, "kpfChecksum", compileDevice.KpfMD5);
                 }
 
                 // The entry is removed before TaskExit is forwarded, so a handler that starts a

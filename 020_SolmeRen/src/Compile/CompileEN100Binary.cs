@@ -46,7 +46,7 @@ namespace SolmeRen.Compile
             string ixdFileName = Path.ChangeExtension(ProjectFileUtilities.GetFullFilePath(solmeRenPaths.ProjectDirectory, deviceNode), ".ixd");
 
             _deviceDirectory = ProjectFileUtilities.GetFullDirectoryPath(solmeRenPaths.ProjectDirectory, deviceNode);
-            _iedName = CalmeNix.GetXmlAttribute(deviceNode, "iedName");
+            _iedName = XmlUtilities.GetXmlAttribute(deviceNode, "iedName");
             _scdFileName = scdFileName;
 
             // /v has the compiler print the outcome, which a failed task keeps as its error.
@@ -54,7 +54,7 @@ namespace SolmeRen.Compile
                                              ixdFileName, scdFileName, _iedName, Path.Combine(_deviceDirectory, EN100_FILENAME));
 
             _task = new ProcessTask("Update IEC 61850 Configuration",
-                                    CalmeNix.GetXmlNodeHierarchy(deviceNode, " / "),
+                                    XmlUtilities.GetXmlNodeHierarchy(deviceNode, " / "),
                                     Path.Combine(SolmeRenPaths.ApplicationDirectory, COMPILER_FILENAME),
                                     arguments,
                                     _deviceDirectory);

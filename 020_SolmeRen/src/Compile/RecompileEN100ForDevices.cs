@@ -241,7 +241,7 @@ namespace SolmeRen.Compile
             else
             {
                 // Get the name of the device currently being compiled and display the in a label above the progress bar.
-                labelDescription.Text = "Updating IEC 61850 configuration files for " + CalmeNix.GetXmlAttribute(deviceNode, "name");
+                labelDescription.Text = "Updating IEC 61850 configuration files for " + XmlUtilities.GetXmlAttribute(deviceNode, "name");
 
                 // Put the index and current number of devices in the dialog title bar.
                 this.Text = string.Format("Update Relay Configuration - Device {0}/{1}", (_deviceIndex+1),_devices.Count);
@@ -518,7 +518,7 @@ namespace SolmeRen.Compile
             {
                 _scdFileMD5 = value;
  
-                string scdChecksum = CalmeNix.GetXmlAttribute(_deviceNode, "scdChecksum");
+                string scdChecksum = XmlUtilities.GetXmlAttribute(_deviceNode, "scdChecksum");
                 if (_scdFileMD5 != scdChecksum)
                 {
                     _deviceState |= e61850DeviceState.ScdChecksumDifferent;
@@ -539,7 +539,7 @@ namespace SolmeRen.Compile
             {
                 _kpfFileMD5 = value;
 
-                string kpfChecksum = CalmeNix.GetXmlAttribute(_deviceNode, "kpfChecksum");
+                string kpfChecksum = XmlUtilities.GetXmlAttribute(_deviceNode, "kpfChecksum");
                 if (_kpfFileMD5 != kpfChecksum)
                 {
                     _deviceState |= e61850DeviceState.KpfChecksumDifferent;
@@ -584,7 +584,7 @@ namespace SolmeRen.Compile
                 {
                     // Get the MD5 checksum and compare it to what's already in the project file.
                     string ixdFileMD5 = ProjectFileUtilities.GetFileMD5Checksum(ixdFileName);
-                    string oldFileMD5 = CalmeNix.GetXmlAttribute(_deviceNode, "ixdChecksum");
+                    string oldFileMD5 = XmlUtilities.GetXmlAttribute(_deviceNode, "ixdChecksum");
 
                     // The name and checksum are only recorded when the file exists. Otherwise they
                     // keep their previous or empty values.
@@ -615,7 +615,7 @@ namespace SolmeRen.Compile
             if (System.IO.File.Exists(scdFullPath))
             {
                 string currentScdChecksum = ProjectFileUtilities.GetStationFileMD5Checksum(scdFullPath);
-                string oldScdChecksum = CalmeNix.GetXmlAttribute(_deviceNode, "scdChecksum");
+                string oldScdChecksum = XmlUtilities.GetXmlAttribute(_deviceNode, "scdChecksum");
 
                 _scdFileName = scdFullPath;
                 _scdFileMD5 = currentScdChecksum;
@@ -637,7 +637,7 @@ namespace SolmeRen.Compile
             if (System.IO.File.Exists(kpfFullPath))
             {
                 string currentKpfChecksum = ProjectFileUtilities.GetKpfFileMD5Checksum(kpfFullPath);
-                string oldKpfChecksum = CalmeNix.GetXmlAttribute(_deviceNode, "kpfChecksum");
+                string oldKpfChecksum = XmlUtilities.GetXmlAttribute(_deviceNode, "kpfChecksum");
 
                 _kpfFileName = kpfFullPath;
                 _kpfFileMD5 = currentKpfChecksum;

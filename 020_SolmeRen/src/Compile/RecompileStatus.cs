@@ -24,7 +24,7 @@ namespace SolmeRen.Compile
 
             // Checksums are compared as plain strings, so they match only if the recorded and
             // recalculated values are formatted the same way.
-            string deviceIxdChecksum = CalmeNix.GetXmlAttribute(fenlelioDevice, "ixdChecksum");
+            string deviceIxdChecksum = XmlUtilities.GetXmlAttribute(fenlelioDevice, "ixdChecksum");
 
             // Get Ixd file path is based on the path to the device listing file
             string ixdPath = Path.ChangeExtension(ProjectFileUtilities.GetFullFilePath(projectDirectory, fenlelioDevice), ".ixd");
@@ -56,8 +56,8 @@ namespace SolmeRen.Compile
             bool result = false;
 
             // Get checksums for device cached in project
-            string deviceScdChecksum = CalmeNix.GetXmlAttribute(fenlelioDevice, "scdChecksum");
-            string deviceKpfChecksum = CalmeNix.GetXmlAttribute(fenlelioDevice, "kpfChecksum");
+            string deviceScdChecksum = XmlUtilities.GetXmlAttribute(fenlelioDevice, "scdChecksum");
+            string deviceKpfChecksum = XmlUtilities.GetXmlAttribute(fenlelioDevice, "kpfChecksum");
 
             // Get corresponding SCD and KPF file paths, and recalculate KPF MD5 Checksum
             string scdPath = ProjectFileUtilities.GetFullPathToAssociatedScdFile(projectDirectory, fenlelioDevice);

@@ -82,8 +82,8 @@ namespace SolmeRen.ImportExport
             XmlNode xmlTempNode = xmlDocumentTemp.ImportNode(_node, true);
 
             // Remove "folder" and "station" attributes from temp node, all others should be harmless.
-            CalmeNix.RemoveNamedAttribute(xmlTempNode, "folder");
-            CalmeNix.RemoveNamedAttribute(xmlTempNode, "station");
+            XmlUtilities.RemoveNamedAttribute(xmlTempNode, "folder");
+            XmlUtilities.RemoveNamedAttribute(xmlTempNode, "station");
 
             xmlDocumentTemp.AppendChild(xmlTempNode);
             // Saving overwrites any existing Node.xml in the item's folder.

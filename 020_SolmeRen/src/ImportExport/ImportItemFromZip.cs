@@ -73,11 +73,11 @@ namespace SolmeRen.ImportExport
 						Directory.Move(TempFolder, Path.Combine(solmeRenPaths.ProjectDirectory, NewFolderName));
 
 
-						string UniqueNodeName = CalmeNix.GetXmlAttribute(ImportNode, "name");
+						string UniqueNodeName = XmlUtilities.GetXmlAttribute(ImportNode, "name");
 						UniqueNodeName = ProjectFileUtilities.GetNextUniqueNodeName(parentNode, UniqueNodeName);
 						// Set the new name and Folder
-						CalmeNix.SetXmlAttribute(ImportNode, "name", UniqueNodeName);
-						CalmeNix.SetXmlAttribute(ImportNode, "folder", NewFolderName);
+						XmlUtilities.SetXmlAttribute(ImportNode, "name", UniqueNodeName);
+						XmlUtilities.SetXmlAttribute(ImportNode, "folder", NewFolderName);
 
 						// Add the node to the parent's node list.
 						parentNode.AppendChild(parentNode.OwnerDocument.ImportNode(ImportNode, true));

@@ -95,7 +95,7 @@ namespace SolmeRen.ItemPropertiesForm
         {
             // IEC 61850 Tab.
             bool okAction = true;
-            string currentIedName = Fenlelio.CalmeNix.GetXmlAttribute(Node, "iedName");
+            string currentIedName = Fenlelio.XmlUtilities.GetXmlAttribute(Node, "iedName");
             string newIedName = textBoxIedName.Text;
             string icdFile                 = ProjectFileUtilities.GetFullFilePath(ProjectDirectory, Node);
             string ixdFile                 = Path.ChangeExtension(icdFile, ".ixd");
@@ -116,7 +116,7 @@ namespace SolmeRen.ItemPropertiesForm
                 else if (SingleInstanceBackgroundTaskForm.IsTaskQueuedOrRunningForNode(Node))
                 {
                     // Cannot allow the IedName for the device to be altered whilst it has a task queued or running.
-                    string deviceName = Fenlelio.CalmeNix.GetXmlAttribute(Node, "name");
+                    string deviceName = Fenlelio.XmlUtilities.GetXmlAttribute(Node, "name");
                     string errorMessage = string.Format("A task relating to {0} is queued in the background task list.{1}The IED name cannot be changed until the task has completed.", deviceName, Environment.NewLine);
                     MessageBox.Show(errorMessage, "Renaming IED Failed", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     FocusIedNameTextBox();
@@ -133,7 +133,7 @@ namespace SolmeRen.ItemPropertiesForm
                 else
                 {
                     // Update the XML file with the new IED name.
-                    Fenlelio.CalmeNix.SetXmlAttribute(Node, "iedName", newIedName);
+                    Fenlelio.XmlUtilities.SetXmlAttribute(Node, "iedName", newIedName);
 
                     // The node attribute has already been changed at this point, so a missing ICD
                     // or IXD file is skipped and the rename still goes ahead.
@@ -165,7 +165,7 @@ namespace SolmeRen.ItemPropertiesForm
                     }
 
                     // Set the last modified attribute on the node to indicate that a change has been made.
-                    Fenlelio.CalmeNix.SetLastModifiedAttribute(Node, DateTime.Now);
+                    Fenlelio.XmlUtilities.SetLastModifiedAttribute(Node, DateTime.Now);
                 }
             }
 
@@ -208,7 +208,7 @@ namespace SolmeRen.ItemPropertiesForm
             }
 
             // IEC 61850 section.
-            textBoxIedName.Text = Fenlelio.CalmeNix.GetXmlAttribute(Node, "iedName");
+            textBoxIedName.Text = Fenlelio.XmlUtilities.GetXmlAttribute(Node, "iedName");
             // The user is asked only when the device is linked to a station and the System
             // Configurator is unavailable; answering No locks the name.
             if (_isSystemConfiguratorOpenForItem)
@@ -252,10 +252,10 @@ namespace SolmeRen.ItemPropertiesForm
                 XmlNode deviceNode = nodeX.SelectSingleNode("//Scl:IED", nsmgr);
                 if (deviceNode != null)
                 {
-                    labelManufacturer.Text = Fenlelio.CalmeNix.GetXmlAttribute(deviceNode, "manufacturer");        // Mandatory attribute.
-                    labelDeviceDescription.Text = Fenlelio.CalmeNix.GetXmlAttribute(deviceNode, "desc");          // Optional attribute.
-                    labelDeviceType.Text = Fenlelio.CalmeNix.GetXmlAttribute(deviceNode, "type");                 // Optional attribute.
-                    labelConfigVersion.Text = Fenlelio.CalmeNix.GetXmlAttribute(deviceNode, "configVersion");     // Optional attribute.
+                    labelManufacturer.Text = Fenlelio.XmlUtilities.GetXmlAttribute(deviceNode, "manufacturer");        // Mandatory attribute.
+                    labelDeviceDescription.Text = Fenlelio.XmlUtilities.GetXmlAttribute(deviceNode, "desc");          // Optional attribute.
+                    labelDeviceType.Text = Fenlelio.XmlUtilities.GetXmlAttribute(deviceNode, "type");                 // Optional attribute.
+                    labelConfigVersion.Text = Fenlelio.XmlUtilities.GetXmlAttribute(deviceNode, "configVersion");     // Optional attribute.
                 }
             }
             catch
@@ -277,11 +277,11 @@ namespace SolmeRen.ItemPropertiesForm
                 labelUdpPort.Text = String.Format("{0:n0}", 50000);
 
                 string potentialSclFile = ProjectFileUtilities.GetFullPathToAssociatedScdFile(ProjectDirectory, node);
-                string iedName = Fenlelio.CalmeNix.GetXmlAttribute(node, "iedName");
+                string iedName = Fenlelio.XmlUtilities.GetXmlAttribute(node, "iedName");
                 SetIpAddressFromStationFile(potentialSclFile, iedName);
 
                 XmlNode stationNode = ProjectFileUtilities.GetAssociatedStationNode(node);
-                string stationName = Fenlelio.CalmeNix.GetXmlAttribute(node, "station");
+                string stationName = Fenlelio.XmlUtilities.GetXmlAttribute(node, "station");
                 // A station attribute that names no station node in the project marks a local
                 // station; the name is locked until that assignment is removed.
                 if (stationName == String.Empty)
@@ -297,7 +297,7 @@ namespace SolmeRen.ItemPropertiesForm
                 }
                 else
                 {
-                    labelStation.Text = Fenlelio.CalmeNix.GetXmlAttribute(stationNode, "name");
+                    labelStation.Text = Fenlelio.XmlUtilities.GetXmlAttribute(stationNode, "name");
                 }
             }
             catch
@@ -338,7 +338,7 @@ namespace SolmeRen.ItemPropertiesForm
                 // After removal the addresses are read from the project's default station file
                 // when it exists; otherwise they stay "-".
                 string defaultSclFile = ProjectFileUtilities.GetFullPathToDefaultStation(ProjectDirectory, Node);
-                string iedName = Fenlelio.CalmeNix.GetXmlAttribute(Node, "iedName");
+                string iedName = Fenlelio.XmlUtilities.GetXmlAttribute(Node, "iedName");
                 if (defaultSclFile != String.Empty && File.Exists(defaultSclFile))
                 {
                     SetIpAddressFromStationFile(defaultSclFile, iedName);

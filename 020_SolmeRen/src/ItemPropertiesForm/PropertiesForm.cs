@@ -15,7 +15,7 @@ namespace SolmeRen.ItemPropertiesForm
 
         public PropertiesForm(XmlNode node, SolmeRenPaths solmeRenPaths, bool isSystemConfiguratorOpenForItem)
         {
-            Text = CalmeNix.GetXmlAttribute(node, "name") + " Properties";
+            Text = XmlUtilities.GetXmlAttribute(node, "name") + " Properties";
             ClientSize = new Size(660, 450);
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = ShowInTaskbar = false;

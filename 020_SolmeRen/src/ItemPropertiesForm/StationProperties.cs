@@ -111,8 +111,8 @@ namespace SolmeRen.ItemPropertiesForm
             // A station KPF file includes the location of the associated SCL file if it has one.
             // If the SCL can be found then we can determine whether _enableStationDeviceAssignments
             // should be set to false.
-            string fileName = Path.Combine( CalmeNix.GetXmlAttribute( this.Node, "folder" ), 
-                                            CalmeNix.GetXmlAttribute( this.Node, "filePath" ) );
+            string fileName = Path.Combine( XmlUtilities.GetXmlAttribute( this.Node, "folder" ), 
+                                            XmlUtilities.GetXmlAttribute( this.Node, "filePath" ) );
             // The prompt is only offered when an SCD file exists and the System Configurator is
             // not available.
             if (File.Exists(fullPathToSCLFile) && (!SolmeRen.Station.ClassKpf.IsSystemConfiguratorAvailable()))
@@ -128,10 +128,10 @@ namespace SolmeRen.ItemPropertiesForm
 
             foreach( XmlNode node in nodeList )
             {
-                string deviceName = CalmeNix.GetXmlAttribute( node, "name" );
-                string iedName = CalmeNix.GetXmlAttribute( node, "iedName" );
-                string fileReference = CalmeNix.GetXmlAttribute( node, "station" );
-                string nodeHierarchy = CalmeNix.GetXmlNodeHierarchy( node, "/" );
+                string deviceName = XmlUtilities.GetXmlAttribute( node, "name" );
+                string iedName = XmlUtilities.GetXmlAttribute( node, "iedName" );
+                string fileReference = XmlUtilities.GetXmlAttribute( node, "station" );
+                string nodeHierarchy = XmlUtilities.GetXmlNodeHierarchy( node, "/" );
 
                 string pathToDeviceFile = ProjectFileUtilities.GetFullFilePath( this.ProjectDirectory, node );
 
@@ -545,7 +545,7 @@ namespace SolmeRen.ItemPropertiesForm
             {
                 // The modified timestamp is only updated when at least one device's station
                 // attribute changed.
-                CalmeNix.SetLastModifiedAttribute( this.Node, DateTime.Now );
+                XmlUtilities.SetLastModifiedAttribute( this.Node, DateTime.Now );
             }
 
             return modificationsMade;
@@ -560,16 +560,16 @@ namespace SolmeRen.ItemPropertiesForm
             foreach( ListViewItem item in listViewUnassignedDevices.Items )
             {
                 XmlNode deviceNode = (XmlNode)item.Tag;
-                string stationAssignment = CalmeNix.GetXmlAttribute( deviceNode, "station" );
+                string stationAssignment = XmlUtilities.GetXmlAttribute( deviceNode, "station" );
 
                 if( stationAssignment != string.Empty )
                 {
-                    string iedName = CalmeNix.GetXmlAttribute( deviceNode, "iedName" );
+                    string iedName = XmlUtilities.GetXmlAttribute( deviceNode, "iedName" );
 
                     if( !SolmeRen.Station.ClassKpf.RemoveDeviceFromStation( Path.GetFullPath( kpfPath ), iedName ) )
                     {
-                        string message = "Error removing device \"" + CalmeNix.GetXmlAttribute( deviceNode, "name" )
-                                       + "\" from station \"" + CalmeNix.GetXmlAttribute( this.Node, "name" )
+                        string message = "Error removing device \"" + XmlUtilities.GetXmlAttribute( deviceNode, "name" )
+                                       + "\" from station \"" + XmlUtilities.GetXmlAttribute( this.Node, "name" )
                                        + "\". Remove the device from being associated with this station?";
 
                         if (MessageBox.Show(message,
@@ -579,15 +579,15 @@ namespace SolmeRen.ItemPropertiesForm
                         {
                             // If the user forces the unassignment, the stored SCD and KPF
                             // checksums are dropped as well as the station link.
-                            CalmeNix.SetXmlAttribute(deviceNode, "station", string.Empty);
-                            CalmeNix.RemoveNamedAttribute(deviceNode, "scdChecksum");
-                            CalmeNix.RemoveNamedAttribute(deviceNode, "kpfChecksum");
+                            XmlUtilities.SetXmlAttribute(deviceNode, "station", string.Empty);
+                            XmlUtilities.RemoveNamedAttribute(deviceNode, "scdChecksum");
+                            XmlUtilities.RemoveNamedAttribute(deviceNode, "kpfChecksum");
                             modificationsMade = true;
                         }
                     }
                     else
                     {
-                        CalmeNix.SetXmlAttribute( deviceNode,
+                        XmlUtilities.SetXmlAttribute( deviceNode,
                                                             "station",
                                                             string.Empty );
 
@@ -606,13 +606,13 @@ namespace SolmeRen.ItemPropertiesForm
         private bool AddNewlyAssignedDevicesToStation( string kpfPath )
         {
             bool modificationsMade = false;
-            string fileName = Path.Combine( CalmeNix.GetXmlAttribute( this.Node, "folder" ),
-                                            CalmeNix.GetXmlAttribute( this.Node, "filePath" ) );
+            string fileName = Path.Combine( XmlUtilities.GetXmlAttribute( this.Node, "folder" ),
+                                            XmlUtilities.GetXmlAttribute( this.Node, "filePath" ) );
 
             foreach( ListViewItem item in listViewAssignedDevices.Items )
             {
                 XmlNode deviceNode = (XmlNode)item.Tag;
-                string stationAssignment = CalmeNix.GetXmlAttribute( deviceNode, "station" );
+                string stationAssignment = XmlUtilities.GetXmlAttribute( deviceNode, "station" );
 
                 if( stationAssignment == string.Empty )
                 {
@@ -622,9 +622,9 @@ namespace SolmeRen.ItemPropertiesForm
 
                     bool isFenlelioDevice = ( deviceNode.Name == "FenlelioDevice" );
 
-                    string iedName = CalmeNix.GetXmlAttribute( deviceNode, "iedName" );
-                    string name = CalmeNix.GetXmlAttribute( deviceNode, "name" );
-                    string hierarchy = CalmeNix.GetXmlNodeHierarchy( deviceNode, " / " );
+                    string iedName = XmlUtilities.GetXmlAttribute( deviceNode, "iedName" );
+                    string name = XmlUtilities.GetXmlAttribute( deviceNode, "name" );
+                    string hierarchy = XmlUtilities.GetXmlNodeHierarchy( deviceNode, " / " );
                     string deviceICDPath = ProjectFileUtilities.GetFullFilePath( this.ProjectDirectory, deviceNode );
 
                     try
@@ -633,14 +633,14 @@ namespace SolmeRen.ItemPropertiesForm
 
                         if( !succeeded )
                         {
-                            MessageBox.Show( "Error adding device \"" + CalmeNix.GetXmlAttribute( deviceNode, "name" )
-                                           + "\" to station \"" + CalmeNix.GetXmlAttribute( this.Node, "name" ) );
+                            MessageBox.Show( "Error adding device \"" + XmlUtilities.GetXmlAttribute( deviceNode, "name" )
+                                           + "\" to station \"" + XmlUtilities.GetXmlAttribute( this.Node, "name" ) );
                         }
                         else
                         {
                             // Uses the same folder/filePath form that InitializeStationProperties
                             // compares against, so the device shows as assigned next time.
-                            CalmeNix.SetXmlAttribute( deviceNode, "station", fileName );
+                            XmlUtilities.SetXmlAttribute( deviceNode, "station", fileName );
                         }
                     }
                     catch (Exception ex)

@@ -18,11 +18,11 @@ namespace SolmeRen.SolmeRenTasks
         public static string GetValueFromRegistryKey(XmlNode node)
         {
             string kpfPath = string.Empty;
-            string regKey = CalmeNix.GetXmlAttribute(node, "regKey");
-            string regRoot = CalmeNix.GetXmlAttribute(node, "regRoot");
-            string regSubKey = CalmeNix.GetXmlAttribute(node, "regSubKey");
-            string regValuePrefix = CalmeNix.GetXmlAttribute(node, "regValuePrefix");
-            string regValueSuffix = CalmeNix.GetXmlAttribute(node, "regValueSuffix");
+            string regKey = XmlUtilities.GetXmlAttribute(node, "regKey");
+            string regRoot = XmlUtilities.GetXmlAttribute(node, "regRoot");
+            string regSubKey = XmlUtilities.GetXmlAttribute(node, "regSubKey");
+            string regValuePrefix = XmlUtilities.GetXmlAttribute(node, "regValuePrefix");
+            string regValueSuffix = XmlUtilities.GetXmlAttribute(node, "regValueSuffix");
 
             // Get the root key.
             RegistryKey rootKey = GetRootRegistryKey(regRoot);

@@ -47,8 +47,8 @@ namespace SolmeRen.Station
                 // The xmlns attributes are set as plain attributes on an element made with no
                 // namespace. The element's own name stays in no namespace in memory, and the
                 // default namespace takes effect only when the file is read back.
-                CalmeNix.SetXmlAttribute(syskonProjectElement, "xmlns:xsd", "http://www.w3.org/2001/XMLSchema");
-                CalmeNix.SetXmlAttribute(syskonProjectElement, "xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
+                XmlUtilities.SetXmlAttribute(syskonProjectElement, "xmlns:xsd", "http://www.w3.org/2001/XMLSchema");
+                XmlUtilities.SetXmlAttribute(syskonProjectElement, "xmlns:xsi", "http://www.w3.org/2001/XMLSchema-instance");
                 // This attribute is created with the instance namespace URI so it is written with
                 // the xsi prefix declared above.
                 XmlAttribute xmlAttSchemaLocation = xmlDoc.CreateAttribute("xsi:schemaLocation", "http://www.w3.org/2001/XMLSchema-instance");
@@ -56,7 +56,7 @@ namespace SolmeRen.Station
                 syskonProjectElement.Attributes.Append(xmlAttSchemaLocation);
                 // Later reads look for nodes in the Resources.DigsiNamespace namespace. That
                 // lookup only finds these nodes if this value matches that resource.
-                CalmeNix.SetXmlAttribute(syskonProjectElement, "xmlns", "Siemens.Digsi.Syskon");
+                XmlUtilities.SetXmlAttribute(syskonProjectElement, "xmlns", "Siemens.Digsi.Syskon");
                 xmlDoc.AppendChild(syskonProjectElement);
 
                 //add station element
@@ -65,23 +65,23 @@ namespace SolmeRen.Station
 
                 //set station name(make 32 chars or less for digsi comaptibility)
                 stationName = GetDeviceName32CharactersMax(stationName);
-                CalmeNix.SetXmlNodeValue(stationElement, "Name", stationName);
-                CalmeNix.SetXmlNodeValue(stationElement, "HierName", hierarchyPath);
-                CalmeNix.SetXmlNodeValue(stationElement, "ObjectName", stationName);
+                XmlUtilities.SetXmlNodeValue(stationElement, "Name", stationName);
+                XmlUtilities.SetXmlNodeValue(stationElement, "HierName", hierarchyPath);
+                XmlUtilities.SetXmlNodeValue(stationElement, "ObjectName", stationName);
                 // The station takes ObjectID 0. GetNextAvailableObjectId then starts devices above
                 // the node count, so a device never reuses 0.
-                CalmeNix.SetXmlNodeValue(stationElement, "ObjectID", "0");
-                CalmeNix.SetXmlNodeValue(stationElement, "ObjectType", "Station");
+                XmlUtilities.SetXmlNodeValue(stationElement, "ObjectID", "0");
+                XmlUtilities.SetXmlNodeValue(stationElement, "ObjectType", "Station");
                 // Path joins the directory of the new kpf with the station file name. When
                 // kpfFileName has no directory part, only stationFileName is stored.
                 string stationIcdSubPath = Path.Combine(Path.GetDirectoryName(kpfFileName), stationFileName);
-                CalmeNix.SetXmlNodeValue(stationElement, "Path", stationIcdSubPath);
+                XmlUtilities.SetXmlNodeValue(stationElement, "Path", stationIcdSubPath);
 
                 //add shutdown flag
-                CalmeNix.SetXmlNodeValue(syskonProjectElement, "GracefullyShutdown", "false");
+                XmlUtilities.SetXmlNodeValue(syskonProjectElement, "GracefullyShutdown", "false");
 
                 //write out the file
-                returnOk = CalmeNix.WriteXmlFile(xmlDoc, kpfFileName);
+                returnOk = XmlUtilities.WriteXmlFile(xmlDoc, kpfFileName);
             }
             catch (Exception ex)
             {
@@ -162,7 +162,7 @@ namespace SolmeRen.Station
                     // not used for the return value.
                     if (returnOk)
                     {
-                        CalmeNix.WriteXmlFile(xmlDoc, kpfFileName);
+                        XmlUtilities.WriteXmlFile(xmlDoc, kpfFileName);
                     }
                 }
                 catch (Exception ex)
@@ -273,7 +273,7 @@ namespace SolmeRen.Station
                 xmlDoc.SelectSingleNode("//DIGSI:SyskonProject/DIGSI:IEC61850Station/DIGSI:Name", nSpaceMgr).InnerText = newName;
                 xmlDoc.SelectSingleNode("//DIGSI:SyskonProject/DIGSI:IEC61850Station/DIGSI:ObjectName", nSpaceMgr).InnerText = newName;
 
-                returnOk = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                returnOk = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
             }
             catch (Exception ex)
             {
@@ -307,7 +307,7 @@ namespace SolmeRen.Station
                 if (stationHierarchyNode != null)
                 {
                     stationHierarchyNode.InnerText = hierarchy;
-                    returnOk = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOk = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)
@@ -342,7 +342,7 @@ namespace SolmeRen.Station
                 {
                     //scd file could be outside the folder tree, so use full path
                     stationScdFileNode.InnerText = Path.GetFullPath(newScdPath);
-                    returnOk = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOk = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)
@@ -450,29 +450,29 @@ namespace SolmeRen.Station
                 deviceName = GetDeviceName32CharactersMax(deviceName);
 
                 //add key/value pairs
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "Name", iedName);
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "ObjectName", deviceName);
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "HierName", hierarchy);
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "Name", iedName);
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "ObjectName", deviceName);
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "HierName", hierarchy);
                 // IedId and ObjectID share one number. For example, with id 3 this gives "IED_3"
                 // and "3".
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "IedId", "IED_" + xmlObjectId.ToString());
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "ObjectID", xmlObjectId.ToString());
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "ObjectType", objectType);
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "Path", FileName);
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "IedId", "IED_" + xmlObjectId.ToString());
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "ObjectID", xmlObjectId.ToString());
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "ObjectType", objectType);
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "Path", FileName);
                 // Both flags start as true for every new device. UpdateKpfDeviceNeedReimportFlag
                 // clears NeedReimport later.
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "NeedUpdate", "true");
-                CalmeNix.SetXmlNodeValue(xmlIedNode, "NeedReimport", "true");
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "NeedUpdate", "true");
+                XmlUtilities.SetXmlNodeValue(xmlIedNode, "NeedReimport", "true");
 
                 //add fake default NEVER USED values
                 XmlElement xmlIPInfoNode = xmlDoc.CreateElement("IPInfo", Resources.DigsiNamespace);
                 xmlIedNode.AppendChild(xmlIPInfoNode);
-                CalmeNix.SetXmlNodeValue(xmlIPInfoNode, "IPAddress", "0.0.0.0");
-                CalmeNix.SetXmlNodeValue(xmlIPInfoNode, "SubnetMask", "0.0.0.0");
-                CalmeNix.SetXmlNodeValue(xmlIPInfoNode, "StandardGateway", "0.0.0.0");
+                XmlUtilities.SetXmlNodeValue(xmlIPInfoNode, "IPAddress", "0.0.0.0");
+                XmlUtilities.SetXmlNodeValue(xmlIPInfoNode, "SubnetMask", "0.0.0.0");
+                XmlUtilities.SetXmlNodeValue(xmlIPInfoNode, "StandardGateway", "0.0.0.0");
 
                 //write file
-                returnOK = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                returnOK = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
             }
             catch (Exception ex)
             {
@@ -512,7 +512,7 @@ namespace SolmeRen.Station
                 }
 
                 //save changes
-                returnOk = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                returnOk = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
             }
             catch (Exception ex)
             {
@@ -693,7 +693,7 @@ namespace SolmeRen.Station
                             reimportNode.InnerText = "false";
                         }
 
-                        returnOK = CalmeNix.WriteXmlFile(xmlDoc, kpfFileName);
+                        returnOK = XmlUtilities.WriteXmlFile(xmlDoc, kpfFileName);
                     }
                 }
             }
@@ -735,20 +735,20 @@ namespace SolmeRen.Station
                         // be cleared through this method.
                         if (!string.IsNullOrEmpty(ipAddress))
                         {
-                            CalmeNix.SetXmlNodeValue(ipInfoNode, "IPAddress", ipAddress);
+                            XmlUtilities.SetXmlNodeValue(ipInfoNode, "IPAddress", ipAddress);
                         }
                         if (!string.IsNullOrEmpty(subnet))
                         {
-                            CalmeNix.SetXmlNodeValue(ipInfoNode, "SubnetMask", subnet);
+                            XmlUtilities.SetXmlNodeValue(ipInfoNode, "SubnetMask", subnet);
                         }
                         if (!string.IsNullOrEmpty(gateway))
                         {
-                            CalmeNix.SetXmlNodeValue(ipInfoNode, "StandardGateway", gateway);
+                            XmlUtilities.SetXmlNodeValue(ipInfoNode, "StandardGateway", gateway);
                         }
 
                         // The file is written once the IPInfo node exists, even when all three
                         // values were empty.
-                        returnOK = CalmeNix.WriteXmlFile(xmlDoc, kpfFileName);
+                        returnOK = XmlUtilities.WriteXmlFile(xmlDoc, kpfFileName);
                     }
                 }
             }
@@ -807,7 +807,7 @@ namespace SolmeRen.Station
                 // false and the file is not touched.
                 if (returnOK == true)
                 {
-                    returnOK = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOK = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)
@@ -843,7 +843,7 @@ namespace SolmeRen.Station
                 if (iedHierarchyNode != null)
                 {
                     iedHierarchyNode.InnerText = hierarchy;
-                    returnOK = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOK = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)
@@ -881,7 +881,7 @@ namespace SolmeRen.Station
                 if (nameNode != null)
                 {
                     nameNode.InnerText = newName;
-                    returnOK = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOK = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)
@@ -918,7 +918,7 @@ namespace SolmeRen.Station
                 {
                     //icd file could be outside the folder tree, so use full path
                     icdFilePathNode.InnerText = Path.GetFullPath(newIcdPath);
-                    returnOK = CalmeNix.WriteXmlFile(xmlDoc, stationFileName);
+                    returnOK = XmlUtilities.WriteXmlFile(xmlDoc, stationFileName);
                 }
             }
             catch (Exception ex)

@@ -217,19 +217,19 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
 
             _solmeRenPaths = solmeRenPaths;
 
-            _name = CalmeNix.GetXmlAttribute(applicationNode, "name");
+            _name = XmlUtilities.GetXmlAttribute(applicationNode, "name");
 
-            _description = CalmeNix.GetXmlAttribute(applicationNode, "desc");
+            _description = XmlUtilities.GetXmlAttribute(applicationNode, "desc");
 
-            _imageKey = CalmeNix.GetXmlAttribute(applicationNode, "imageKey");
+            _imageKey = XmlUtilities.GetXmlAttribute(applicationNode, "imageKey");
 
-            _groupName = CalmeNix.GetXmlAttribute(applicationNode, "group");
+            _groupName = XmlUtilities.GetXmlAttribute(applicationNode, "group");
 
-            _requiredFeature = CalmeNix.GetXmlAttribute(applicationNode, "requiredFeature");
+            _requiredFeature = XmlUtilities.GetXmlAttribute(applicationNode, "requiredFeature");
 
-            _applicationPath = CalmeNix.GetXmlAttribute(applicationNode, "path");
+            _applicationPath = XmlUtilities.GetXmlAttribute(applicationNode, "path");
             
-            tempString = CalmeNix.GetXmlAttribute(applicationNode, "regKey");
+            tempString = XmlUtilities.GetXmlAttribute(applicationNode, "regKey");
 
             // A non-empty registry value overrides the path attribute; an empty one keeps the
             // attribute path.
@@ -263,19 +263,19 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
             _removeIfNotFound = false;
             // Only the exact lowercase text "true" enables these flags; any other value, or a
             // missing attribute, leaves them false.
-            if (CalmeNix.GetXmlAttribute(applicationNode, "removeIfNotFound") == "true")
+            if (XmlUtilities.GetXmlAttribute(applicationNode, "removeIfNotFound") == "true")
             {
                 _removeIfNotFound = true;
             }
 
             _isDebugTask = false;
-            if (CalmeNix.GetXmlAttribute(applicationNode, "debugTask") == "true")
+            if (XmlUtilities.GetXmlAttribute(applicationNode, "debugTask") == "true")
             {
                 _isDebugTask = true;
             }
 
             _singleInstance = false;
-            if (CalmeNix.GetXmlAttribute(applicationNode, "singleInstance") == "true")
+            if (XmlUtilities.GetXmlAttribute(applicationNode, "singleInstance") == "true")
             {
                 _singleInstance = true;
             }
@@ -299,7 +299,7 @@ namespace SolmeRen.SolmeRenTasks.ExternalTasks
             {
                 if(associatedNode.InnerText == nodeToMatchAgainst.Name)
                 {
-                    require61850 = CalmeNix.GetXmlAttribute(associatedNode, "require61850");
+                    require61850 = XmlUtilities.GetXmlAttribute(associatedNode, "require61850");
 
                     if (require61850 == "true")
                     {

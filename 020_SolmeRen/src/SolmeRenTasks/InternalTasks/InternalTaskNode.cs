@@ -30,16 +30,16 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
             // The parameter is already of type SolmeRenPaths, so this cast never changes the
             // value.
             _solmeRenPaths = solmeRenPaths as SolmeRenPaths;
-            _name = CalmeNix.GetXmlAttribute(internalTaskNode, "name");
-            _description = CalmeNix.GetXmlAttribute(internalTaskNode, "desc");
-            _imageKey = CalmeNix.GetXmlAttribute(internalTaskNode, "imageKey");
-            _groupName = CalmeNix.GetXmlAttribute(internalTaskNode, "group");
-            _requiredFeature = CalmeNix.GetXmlAttribute(internalTaskNode, "requiredFeature");
+            _name = XmlUtilities.GetXmlAttribute(internalTaskNode, "name");
+            _description = XmlUtilities.GetXmlAttribute(internalTaskNode, "desc");
+            _imageKey = XmlUtilities.GetXmlAttribute(internalTaskNode, "imageKey");
+            _groupName = XmlUtilities.GetXmlAttribute(internalTaskNode, "group");
+            _requiredFeature = XmlUtilities.GetXmlAttribute(internalTaskNode, "requiredFeature");
             // Retrieve applicable device types information
             _associatedNodes = internalTaskNode.SelectNodes("AssociatedNode");
 
             // Retrieve internal task information
-            string internalTaskName = CalmeNix.GetXmlAttribute(internalTaskNode, "internalName");
+            string internalTaskName = XmlUtilities.GetXmlAttribute(internalTaskNode, "internalName");
 
             // Now pick up the actual internal method to run at execution
             _internalTask = internalMethods.FindTask(internalTaskName);
@@ -47,19 +47,19 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
             _removeIfNotFound = false;
             // Only the exact lower-case text "true" enables these flags; "True", "1" or a missing
             // attribute all leave them false.
-            if (CalmeNix.GetXmlAttribute(internalTaskNode, "removeIfNotFound") == "true")
+            if (XmlUtilities.GetXmlAttribute(internalTaskNode, "removeIfNotFound") == "true")
             {
                 _removeIfNotFound = true;
             }
 
             _isDebugTask = false;
-            if (CalmeNix.GetXmlAttribute(internalTaskNode, "debugTask") == "true")
+            if (XmlUtilities.GetXmlAttribute(internalTaskNode, "debugTask") == "true")
             {
                 _isDebugTask = true;
             }
 
             _singleInstance = false;
-            if (CalmeNix.GetXmlAttribute(internalTaskNode, "singleInstance") == "true")
+            if (XmlUtilities.GetXmlAttribute(internalTaskNode, "singleInstance") == "true")
             {
                 _singleInstance = true;
             }
@@ -80,7 +80,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
             {
                 if (nodeLocation.InnerText == nodeToMatchAgainst.Name)
                 {
-                    string require61850Str = CalmeNix.GetXmlAttribute(nodeLocation, "require61850");
+                    string require61850Str = XmlUtilities.GetXmlAttribute(nodeLocation, "require61850");
                     if (require61850Str == "true")
                     {
                         if (ProjectFileUtilities.DeviceSupports61850(nodeToMatchAgainst))

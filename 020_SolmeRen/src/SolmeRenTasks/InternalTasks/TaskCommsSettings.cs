@@ -37,7 +37,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
                 {
                     // Is UDP used for this device? It doesn't matter if it already has udp settings. User may want to click okay and
                     // update the file. 
-                    string IedName = CalmeNix.GetXmlAttribute(node, "iedName");
+                    string IedName = XmlUtilities.GetXmlAttribute(node, "iedName");
                     string scdFileName = ProjectFileUtilities.GetFullPathToAssociatedScdFile(task.Paths.ProjectDirectory, node);
 
                     if (File.Exists(scdFileName))

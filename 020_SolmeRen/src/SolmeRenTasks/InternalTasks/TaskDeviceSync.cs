@@ -42,7 +42,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
             toolStrip.Items.AddRange(panel.ToolStripItemsSelectedDevice.ToArray());
 
             Form window = new Form();
-            window.Text = string.Format("{0} - {1}", task.Name, CalmeNix.GetXmlAttribute(node, "name"));
+            window.Text = string.Format("{0} - {1}", task.Name, XmlUtilities.GetXmlAttribute(node, "name"));
             window.ClientSize = panel.Size + new System.Drawing.Size(0, toolStrip.Height);
             window.Controls.Add(panel);
             window.Controls.Add(toolStrip);

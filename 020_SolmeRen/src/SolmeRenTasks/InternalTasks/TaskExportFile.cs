@@ -30,7 +30,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
                 {
                     // Do export via save file dialog.
                     SaveFileDialog saveFileDialog = new SaveFileDialog();
-                    saveFileDialog.FileName = CalmeNix.GetXmlAttribute(node, "name");
+                    saveFileDialog.FileName = XmlUtilities.GetXmlAttribute(node, "name");
                     saveFileDialog.Filter = "ICD File (*.icd)|*.icd";
                     saveFileDialog.Title = "Export ICD File";
                     saveFileDialog.InitialDirectory = Properties.Settings.Default.DefaultProjectPath;
@@ -89,7 +89,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
                 {
                     // Do export via save file dialog.
                     SaveFileDialog saveFileDialog = new SaveFileDialog();
-                    saveFileDialog.FileName = CalmeNix.GetXmlAttribute(node, "name");
+                    saveFileDialog.FileName = XmlUtilities.GetXmlAttribute(node, "name");
                     saveFileDialog.Filter = "SCD File (*.scd)|*.scd";
                     saveFileDialog.Title = "Export SCD File";
                     saveFileDialog.InitialDirectory = Properties.Settings.Default.DefaultProjectPath;

@@ -63,7 +63,7 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
 
                     if (itemChanged)
                     {
-                        success = CalmeNix.WriteXmlFile(ixdDoc, ixdFileName);
+                        success = XmlUtilities.WriteXmlFile(ixdDoc, ixdFileName);
                     }
                     else
                     {
@@ -116,9 +116,9 @@ namespace SolmeRen.SolmeRenTasks.InternalTasks
 
                         // The file is only written when the stored value differs, so an unchanged
                         // IXD is never rewritten.
-                        if (preTrigString != CalmeNix.GetXmlAttribute(preTriggerNode, "value"))
+                        if (preTrigString != XmlUtilities.GetXmlAttribute(preTriggerNode, "value"))
                         {
-                            CalmeNix.SetXmlAttribute(preTriggerNode, "value", preTrigString);
+                            XmlUtilities.SetXmlAttribute(preTriggerNode, "value", preTrigString);
                             changed = true;
                         }
                     }
