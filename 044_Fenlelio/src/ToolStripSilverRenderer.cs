@@ -7,7 +7,7 @@ using Fenlelio.Properties;
 
 namespace Fenlelio
 {
-    public class MideFen : ToolStripRenderer
+    public class ToolStripSilverRenderer : ToolStripRenderer
     {
         private Color _buttonCheckedTopColour = Color.FromArgb(255, 220, 150);
         private Color _buttonCheckedBottomColour = Color.FromArgb(255, 171, 83);
