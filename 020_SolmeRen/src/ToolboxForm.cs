@@ -17,7 +17,7 @@ namespace SolmeRen
         {
             InitializeComponent();
             // One renderer instance is shared by all four strips.
-            MideFen renderer = new MideFen();
+            ToolStripSilverRenderer renderer = new ToolStripSilverRenderer();
             toolStrip1.Renderer = renderer;
             menuStrip1.Renderer = renderer;
             mdiToolStrip.Renderer = renderer;

@@ -65,7 +65,7 @@ namespace RLExpress
             InitializeComponent();
 
             // One renderer instance is shared by the menu strip and the toolbar.
-            Fenlelio.MideFen Renderer = new Fenlelio.MideFen();
+            Fenlelio.ToolStripSilverRenderer Renderer = new Fenlelio.ToolStripSilverRenderer();
             MenuStripMainMDI.Renderer = Renderer;
             ToolStripMerge.Renderer = Renderer;
 

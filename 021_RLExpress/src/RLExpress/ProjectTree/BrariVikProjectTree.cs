@@ -752,7 +752,7 @@ namespace RLExpress.ProjectTree
         {
             ContextMenuStrip contextMenu = new ContextMenuStrip();
 
-            contextMenu.Renderer = new Fenlelio.MideFen();
+            contextMenu.Renderer = new Fenlelio.ToolStripSilverRenderer();
 
             contextMenu.Items.Add("New Diagram", RLExpress.Properties.Resources.AddDocument_Menu,
                 new EventHandler(DiagramsContextNewDiagram_MouseClick));
@@ -768,7 +768,7 @@ namespace RLExpress.ProjectTree
         private void ShowContextMenuDiagram(Control TheControl)
         {
             ContextMenuStrip contextMenu = new ContextMenuStrip();
-            contextMenu.Renderer = new Fenlelio.MideFen();
+            contextMenu.Renderer = new Fenlelio.ToolStripSilverRenderer();
             contextMenu.Items.Add("Delete Diagram", RLExpress.Properties.Resources.DeleteDocument_Button,
                 new EventHandler(DiagramContextDelete_MouseClick));
             contextMenu.Items.Add("Rename Diagram", RLExpress.Properties.Resources.Font_Button, new EventHandler(DiagramContextRename_MouseClick));
