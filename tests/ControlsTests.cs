@@ -179,7 +179,7 @@ namespace Fenlelio.Tests
         [Fact]
         public void UtcOffsetBoxGivesChosenOffset()
         {
-            ObbeTo box = new ObbeTo();
+            UtcOffsetComboBox box = new UtcOffsetComboBox();
             using (Show(box))
             {
                 box.SelectedItem = "+05:45";

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 
 namespace Fenlelio.Controls
 {
-    public class ObbeTo : ComboBox
+    public class UtcOffsetComboBox : ComboBox
     {
         private System.ComponentModel.IContainer components;
 
@@ -62,7 +62,7 @@ namespace Fenlelio.Controls
             }
         }
 
-        public ObbeTo()
+        public UtcOffsetComboBox()
         {
             // This call is required by the Windows Form Designer.
             InitializeComponent();
