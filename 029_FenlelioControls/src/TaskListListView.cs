@@ -264,8 +264,8 @@ namespace Fenlelio.Controls
             // the row is added and returns it to the caller.
             if (this.InvokeRequired)
             {
-                AddTaskDelegateWithText NULL_MEANS_USE_TASK_TITLE = new AddTaskDelegateWithText(AddTask);
-                addedItem = (QueueTaskListViewItem)this.Invoke(NULL_MEANS_USE_TASK_TITLE, new object[] { text, task });
+                AddTaskDelegateWithText del = new AddTaskDelegateWithText(AddTask);
+                addedItem = (QueueTaskListViewItem)this.Invoke(del, new object[] { text, task });
             }
             else
             {
