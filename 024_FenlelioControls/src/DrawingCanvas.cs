@@ -225,7 +225,7 @@ namespace Fenlelio.Controls
                 // Only drags started by this instance's MouseDown are handled. The reference check
                 // ignores pan drags from other canvases, and the Scroll check matches the effect
                 // passed to DoDragDrop.
-                if ((object)ddd.Source == (object)this && e.AllowedEffect == DragDropEffects.Scroll)
+                if (ddd.Source == this && e.AllowedEffect == DragDropEffects.Scroll)
                 {
                     // do pan
                     Point Te = this.ScreenToDiagram(new Point(e.X, e.Y));

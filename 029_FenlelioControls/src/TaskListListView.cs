@@ -317,7 +317,7 @@ namespace Fenlelio.Controls
             {
                 // The task leaves the queue before its row is removed, so a waiting task is never
                 // started. A running task is not interrupted.
-                _taskList.RemoveTask((QueueTask)item.Task);
+                _taskList.RemoveTask(item.Task);
                 listView1.Items.Remove(item);
             }
         }
@@ -405,7 +405,7 @@ namespace Fenlelio.Controls
                 // result is an empty array when none do.
                 foreach (QueueTaskListViewItem item in listView1.Items)
                 {
-                    if ((QueueTask)item.Task == itemToFind)
+                    if (item.Task == itemToFind)
                     {
                         searchResults.Add(item);
                     }

@@ -294,7 +294,7 @@ namespace Fenlelio.Notification
                 if (N.Data != null)
                 {
                     m_LogWriter.WriteLine("  Status:            DATA REQUEST SUCCESS");
-                    m_LogWriter.WriteLine("  DataType:          {0}", ((NotificationDataRequest)Notification).Data.GetType());
+                    m_LogWriter.WriteLine("  DataType:          {0}", N.Data.GetType());
                     return;
                 }
             }
