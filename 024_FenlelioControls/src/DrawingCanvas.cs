@@ -228,8 +228,8 @@ namespace Fenlelio.Controls
                 if (ddd.Source == this && e.AllowedEffect == DragDropEffects.Scroll)
                 {
                     // do pan
-                    Point Te = this.ScreenToDiagram(new Point(e.X, e.Y));
-                    Point Here = this.ClientToDiagram(ddd.InitialClientPoint);
+                    Point CursorPoint = this.ScreenToDiagram(new Point(e.X, e.Y));
+                    Point StartPoint = this.ClientToDiagram(ddd.InitialClientPoint);
                     // Both points are converted with the same pan, so the pan cancels. The offset
                     // is just the pixel distance from the drag start times ZoomRatio, truncated to
                     // whole diagram units. Multiplying back by ZoomLevel / 10 pans by a tenth of
@@ -237,7 +237,7 @@ namespace Fenlelio.Controls
                     // rather than the last one, so holding the cursor away keeps scrolling.
                     // Example at zoom 1: a cursor 50 pixels right of the start lowers PanX by 5
                     // each time. At high zoom a short distance truncates to 0 and nothing moves.
-                    Point offsetOfPoints = OffsetOfPoints(Te, Here);
+                    Point offsetOfPoints = OffsetOfPoints(CursorPoint, StartPoint);
                     SetPan(PanX + (((offsetOfPoints.X))) * ZoomLevel / 10, PanY + (((offsetOfPoints.Y)) * ZoomLevel / 10));
                     // set cursor style
                     Cursor.Current = Cursors.NoMove2D;
