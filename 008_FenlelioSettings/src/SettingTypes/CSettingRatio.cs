@@ -64,7 +64,7 @@ namespace Fenlelio.Settings.SettingTypes
         }
         protected override string DisplayHighlightingRule
         {
-            get { return (string)""; }
+            get { return ""; }
         }
         #endregion
 
@@ -216,7 +216,7 @@ namespace Fenlelio.Settings.SettingTypes
                     IsReadOnly = setting.IsReadOnly;
 
 
-                    Value[GroupNumber] = ((CSettingRatio)setting).Value[GroupNumber];
+                    Value[GroupNumber] = _RatioSetting.Value[GroupNumber];
                     ValueMinor[GroupNumber] = _RatioSetting.ValueMinor[GroupNumber];
                     result = true;
                 }

@@ -13,7 +13,7 @@ namespace Fenlelio.Settings.SettingTypes
         }
         protected override string DisplayHighlightingRule
         {
-            get { return (string)""; }
+            get { return ""; }
         }
         #endregion
 
