@@ -30,7 +30,6 @@ namespace Fenlelio.Settings.SettingTypes
             line1_tmp += this.DisplayRule;
             line1_tmp += ("[" + this.Dependency + "]");
             line1_tmp += "[" + this.DisplayModifiers + "]]";
-            Encoding.ASCII.GetBytes(line1_tmp);
             wtr.Write(Encoding.ASCII.GetBytes(line1_tmp));
         }
 
