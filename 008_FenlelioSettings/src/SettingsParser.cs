@@ -370,11 +370,11 @@ namespace Fenlelio.Settings
         }
 
         public static bool CanTokenBeThis(string Token) {
-            int stoke;
+            int index;
 
             // "S" must be followed by an integer, so a bare "S" is rejected and read as an
             // identifier instead.
-            return (Token.StartsWith("S") && Token.Length >= 2 && int.TryParse(Token.Substring(1), out stoke));
+            return (Token.StartsWith("S") && Token.Length >= 2 && int.TryParse(Token.Substring(1), out index));
 
         }
 
@@ -454,7 +454,7 @@ namespace Fenlelio.Settings
                 foreach (DependencyRule token in m_Dependencies) {
                     DependencyBase dependency = null;
                     DependencyAt atDependency = null;
-                    DependencyOperator eqDependency = null;
+                    DependencyOperator opDependency = null;
                     DependencyValue valDependency = null;
 
                     if ((dependency = token as Rsf3Dependency) != null) {
@@ -467,8 +467,8 @@ namespace Fenlelio.Settings
                         rtnString += "@,";
                         rtnString += atDependency.GetDependantSetting().Identifier;
                     }
-                    else if ((eqDependency = token as DependencyOperator) != null) {
-                        rtnString += eqDependency.Operator;
+                    else if ((opDependency = token as DependencyOperator) != null) {
+                        rtnString += opDependency.Operator;
                     }
                     else if ((valDependency = token as DependencyValue) != null) {
                         rtnString += "V" + valDependency.Value.ToString();
