@@ -23,13 +23,13 @@ namespace Fenlelio.Comms {
                 // The first seven space-separated words form the "Settings for" line. The limit of
                 // 8 keeps the rest in the eighth element. Fewer than seven spaces, or no NUL in
                 // the buffer, makes the next steps throw and yields null.
-                string StringB = String.Join(" ", Components, 0, 7);
+                string sDevice = String.Join(" ", Components, 0, 7);
                 //find 0x00 + 1 is the TimeStamp - we also lose the "." Broadcast By: 001.ASC HH:MM DD/MM/YYYY
-                string sTimeStamp = sSystemId.Substring(StringB.Length + 1, sSystemId.IndexOf('\0') - StringB.Length - 1);
+                string sTimeStamp = sSystemId.Substring(sDevice.Length + 1, sSystemId.IndexOf('\0') - sDevice.Length - 1);
                 //strip the type suffix letters from numeric fields
-                StringB = System.Text.RegularExpressions.Regex.Replace(StringB, @" (\d+)[WIOG]", @" $1");
+                sDevice = System.Text.RegularExpressions.Regex.Replace(sDevice, @" (\d+)[WIOG]", @" $1");
                 // The text after the first NUL is copied unchanged further down.
-                WriteStringToStream(SettingsMemStream, string.Format("{0}{1}{2} Settings for :- {3}{1}", "Fenlelio Protection", Environment.NewLine, RsfFileVersion, StringB));
+                WriteStringToStream(SettingsMemStream, string.Format("{0}{1}{2} Settings for :- {3}{1}", "Fenlelio Protection", Environment.NewLine, RsfFileVersion, sDevice));
                 WriteStringToStream(SettingsMemStream, string.Format("From :- {0}{1}", sTimeStamp, Environment.NewLine));
                 WriteStringToStream(SettingsMemStream, string.Format("{0}{1}Written by Fenlelio.Settings.dll.{1}{2}{1}{2}{1}", ((char)0x1A), ((char)0x02), ((char)0x03)));
                 WriteStringToStream(SettingsMemStream, sSystemId.Substring(sSystemId.IndexOf('\0') + 1));
