@@ -3008,18 +3008,18 @@ namespace Fenlelio.Comms
                             if (Lines.Length > NumChannels + 3)
                             {
                                 // Expecting number of sample rates next
-                                int Frequency = int.Parse(Lines[NumChannels + 3]);
+                                int NumberOfSampleRates = int.Parse(Lines[NumChannels + 3]);
 
                                 // After the channel lines come one line per sample rate, two time
                                 // stamps and the data-size line. For example, 10 channels and 1
                                 // rate need 18 lines.
-                                if (Lines.Length == NumChannels + Frequency + 7)
+                                if (Lines.Length == NumChannels + NumberOfSampleRates + 7)
                                 {
                                     // So far so good
 
                                     int SampleCount = 0;
 
-                                    for (int iIndex2 = NumChannels + 4; iIndex2 < NumChannels + 4 + Frequency; iIndex2++)
+                                    for (int iIndex2 = NumChannels + 4; iIndex2 < NumChannels + 4 + NumberOfSampleRates; iIndex2++)
                                     {
                                         // Only the end sample of the last rate line is kept. It is
                                         // taken as the total sample count.
