@@ -40,7 +40,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             ExecutionQueue.eQueueTaskSuccessState Success2 = ExecutionQueue.eQueueTaskSuccessState.Success;
 
             var GetSys = m_CommsObject.GetSystemInfo(out Dictionary<string, string> Information);
-            var DeviceVersion = Information.ContainsKey("Software Revision") ? Information["Software Revision"] : string.Empty;
+            var DeviceVersion = Information.ContainsKey(Class103.DeviceInfoField_SoftwareRevision) ? Information[Class103.DeviceInfoField_SoftwareRevision] : string.Empty;
 
             // A failed query and a missing or empty "Software Revision" entry are handled the same
             // way.
@@ -129,10 +129,10 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 // written, and a question that was never asked counts as Yes.
                 bool Written = true;
                 DialogResult Response = DialogResult.Yes;
-                if (Information.ContainsKey("Serial Number"))
+                if (Information.ContainsKey(Class103.DeviceInfoField_SerialNumber))
                 {
 
-                    string DeviceSerialNumber = Information["Serial Number"];
+                    string DeviceSerialNumber = Information[Class103.DeviceInfoField_SerialNumber];
                     string ProjectSerialNumber = ReadFile(SerialNumberFile, out bool FileExists, out bool ReadError);
                     // Exact string comparison. A missing or unreadable file gives an empty project
                     // serial number.

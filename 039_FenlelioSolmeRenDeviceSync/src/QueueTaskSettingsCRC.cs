@@ -60,7 +60,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // The CRC is taken from the "Software Revision" entry; a missing key yields empty,
             // which is treated like a failed fetch.
-            string DeviceCRC = SystemData.ContainsKey("Software Revision") ? SystemData["Software Revision"] : string.Empty;
+            string DeviceCRC = SystemData.ContainsKey(Class103.DeviceInfoField_SoftwareRevision) ? SystemData[Class103.DeviceInfoField_SoftwareRevision] : string.Empty;
 
             UpdateTaskProgress(2, 4);
 
