@@ -60,28 +60,28 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // The CRC is taken from the "Software Revision" entry; a missing key yields empty,
             // which is treated like a failed fetch.
-            string DeviceCRC = SystemData.ContainsKey(Class103.DeviceInfoField_SoftwareRevision) ? SystemData[Class103.DeviceInfoField_SoftwareRevision] : string.Empty;
+            string SoftwareRevision = SystemData.ContainsKey(Class103.DeviceInfoField_SoftwareRevision) ? SystemData[Class103.DeviceInfoField_SoftwareRevision] : string.Empty;
 
             UpdateTaskProgress(2, 4);
 
-            if( Result != Class103.eCommandResult.Success || DeviceCRC == string.Empty )
+            if( Result != Class103.eCommandResult.Success || SoftwareRevision == string.Empty )
             {
                 AddErrorMessage("Could not fetch system info from the device.");
                 // An unreadable device always gives a warning, even when not passive.
                 return eQueueTaskSuccessState.Warning;
             }
 
-            string ExpectedCRC = Class103.GetDeviceCRC(DeviceCRC);
-            Report = ExpectedCRC;
+            string DeviceCRC = Class103.GetDeviceCRC(SoftwareRevision);
+            Report = DeviceCRC;
             UpdateTaskProgress(3, 4);
 
-            string DeviceCRCFromFile = GetSettingsCRCFromFile(m_DeviceDirectory, m_TemplateDirectory);
+            string ProjectCRC = GetSettingsCRCFromFile(m_DeviceDirectory, m_TemplateDirectory);
             UpdateTaskProgress(4, 4);
 
             // Case-insensitive compare, so "AB12" and "ab12" count as matching.
-            if( string.Compare(ExpectedCRC, DeviceCRCFromFile, true) != STRINGS_MATCH )
+            if( string.Compare(DeviceCRC, ProjectCRC, true) != STRINGS_MATCH )
             {
-                Report = string.Format("Device has '{0}', project has '{1}'. Requires merge when syncing.", ExpectedCRC, DeviceCRCFromFile);
+                Report = string.Format("Device has '{0}', project has '{1}'. Requires merge when syncing.", DeviceCRC, ProjectCRC);
 
                 if( m_Passive )
                 {
