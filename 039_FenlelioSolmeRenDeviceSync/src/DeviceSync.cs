@@ -37,7 +37,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             string Name = "Device Version";
             string Info = string.Empty;
             bool Success = true;
-            ExecutionQueue.eQueueTaskSuccessState Success2 = ExecutionQueue.eQueueTaskSuccessState.Success;
+            ExecutionQueue.eQueueTaskSuccessState State = ExecutionQueue.eQueueTaskSuccessState.Success;
 
             var GetSys = m_CommsObject.GetSystemInfo(out Dictionary<string, string> Information);
             var DeviceVersion = Information.ContainsKey(Class103.DeviceInfoField_SoftwareRevision) ? Information[Class103.DeviceInfoField_SoftwareRevision] : string.Empty;
@@ -48,7 +48,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             {
                 Info = "Could not determine device version.";
                 AddErrorMessage(Info);
-                Success2 = ExecutionQueue.eQueueTaskSuccessState.Failure;
+                State = ExecutionQueue.eQueueTaskSuccessState.Failure;
                 Success = false;
             }
 
@@ -60,13 +60,13 @@ namespace Fenlelio.SolmeRen.DeviceSync
                 int IndexOf = DeviceVersion.IndexOf('R');
                 int Last = DeviceVersion.LastIndexOf('#');
 
-                bool ExtraModified = false;
+                bool VersionExtracted = false;
                 if (IndexOf >= 0 && Last > IndexOf)
                 {
                     DeviceVersion = DeviceVersion.Substring(IndexOf, Last - IndexOf);
-                    ExtraModified = true;
+                    VersionExtracted = true;
                 }
-                if (ExtraModified)
+                if (VersionExtracted)
                 {
                     Info = DeviceVersion;
                     if (DeviceVersion != m_VersionString)
@@ -74,23 +74,23 @@ namespace Fenlelio.SolmeRen.DeviceSync
                         // Not success
                         Info = $"Device version ({DeviceVersion}) was not compatible with project device version ({m_VersionString}).";
                         AddErrorMessage(Info);
-                        Success2 = ExecutionQueue.eQueueTaskSuccessState.Failure;
+                        State = ExecutionQueue.eQueueTaskSuccessState.Failure;
                     }
                 }
             }
             // Passive checks never return Failed; a failure becomes a warning.
             if (m_Passive)
             {
-                Success2 = Success2 == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Warning : Success2;
+                State = State == ExecutionQueue.eQueueTaskSuccessState.Failure ? ExecutionQueue.eQueueTaskSuccessState.Warning : State;
             }
 
             // The callback is optional and receives the final state, after any downgrade.
             if (m_ReportMethod != null)
             {
-                m_ReportMethod.Invoke(Success2, Name, Info);
+                m_ReportMethod.Invoke(State, Name, Info);
             }
 
-            return Success2;
+            return State;
         }
     }
 
@@ -261,15 +261,15 @@ namespace Fenlelio.SolmeRen.DeviceSync
             string TemporaryFile = Path.GetTempFileName();
             File.WriteAllText(TemporaryFile, m_DeviceIndex.IndexString);
 
-            var Success2 = m_CommsObject.LoadFile(TemporaryFile, $"\\USER\\{LocalFileName}");
-            if (Success2 != Class103.eCommandResult.Success)
+            var SendResult = m_CommsObject.LoadFile(TemporaryFile, $"\\USER\\{LocalFileName}");
+            if (SendResult != Class103.eCommandResult.Success)
             {
                 AddErrorMessage("Failed to send index file to device.");
                 Success = ExecutionQueue.eQueueTaskSuccessState.Failure;
             }
 
             // The local copy is written only after the device has accepted the file.
-            if (Success2 == Class103.eCommandResult.Success && m_WriteLocal)
+            if (SendResult == Class103.eCommandResult.Success && m_WriteLocal)
             {
                 try
                 {
