@@ -715,22 +715,22 @@ namespace Fenlelio.SolmeRen.DeviceSync
 		{
 			SyncStateHolder.eStartEndStates State = SyncStateHolder.eStartEndStates.SyncEnded;
 			// Any completed state other than Success or Cancelled is reported as Fail.
-			SyncStateHolder.eStopStates Fail = SyncStateHolder.eStopStates.Fail;
+			SyncStateHolder.eStopStates StopState = SyncStateHolder.eStopStates.Fail;
 
 			if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.AllTasksCompleted)
 			{
-				Fail = SyncStateHolder.eStopStates.Success;
+				StopState = SyncStateHolder.eStopStates.Success;
 			}
 			else if(e.CompletedState == global::Fenlelio.ExecutionQueue.eQueueTaskListCompletedState.UserStopped)
 			{
-				Fail = SyncStateHolder.eStopStates.Cancel;
+				StopState = SyncStateHolder.eStopStates.Cancel;
 			}
 
 			//populate list view again
 			PopulateListView();
 
 			//set final state
-			SyncState = new SyncStateHolder(State, Fail);
+			SyncState = new SyncStateHolder(State, StopState);
 		}
 		#endregion
 	}
