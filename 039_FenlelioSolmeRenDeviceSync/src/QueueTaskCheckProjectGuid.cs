@@ -47,8 +47,8 @@ namespace Fenlelio.SolmeRen.DeviceSync
 
             // Any outcome other than a match or a successful override gives WARNING when passive
             // and FAIL otherwise.
-            eQueueTaskSuccessState FailOrAlwaysOverride = m_Passive ? eQueueTaskSuccessState.Warning : eQueueTaskSuccessState.Failure;
-            eQueueTaskSuccessState SuccessState = FailOrAlwaysOverride;
+            eQueueTaskSuccessState FailState = m_Passive ? eQueueTaskSuccessState.Warning : eQueueTaskSuccessState.Failure;
+            eQueueTaskSuccessState SuccessState = FailState;
 
             const string GuidFilename = ProjectGuidFilename;
             string UserFilename = Path.Combine(@"\USER", GuidFilename);
