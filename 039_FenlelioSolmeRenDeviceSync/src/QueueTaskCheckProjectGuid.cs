@@ -50,8 +50,7 @@ namespace Fenlelio.SolmeRen.DeviceSync
             eQueueTaskSuccessState FailState = m_Passive ? eQueueTaskSuccessState.Warning : eQueueTaskSuccessState.Failure;
             eQueueTaskSuccessState SuccessState = FailState;
 
-            const string GuidFilename = ProjectGuidFilename;
-            string UserFilename = Path.Combine(@"\USER", GuidFilename);
+            string UserFilename = Path.Combine(@"\USER", ProjectGuidFilename);
 
             Class103.eCommandResult Result = m_CommsObject.GetFile(UserFilename, out ProjectGuidForDevice);
 
