@@ -1084,11 +1084,11 @@ namespace CommsEditor
             CrobMaskCreation(ref Overall, PAIRED_TRIP, "PAIRED TRIP", ref ConvertMask);
             // Bits are taken from high to low with subtraction, so the order matters. For 13 the
             // checks take 8, then 4, then 1, giving "LATCH OFF + LATCH ON + PULSE ON".
-            CrobMaskCreation(ref Overall, 16, "PAIRED CLOSE", ref ConvertMask);
-            CrobMaskCreation(ref Overall, 8, "LATCH OFF", ref ConvertMask);
-            CrobMaskCreation(ref Overall, 4, "LATCH ON", ref ConvertMask);
-            CrobMaskCreation(ref Overall, 2, "PULSE OFF", ref ConvertMask);
-            CrobMaskCreation(ref Overall, 1, "PULSE ON", ref ConvertMask);
+            CrobMaskCreation(ref Overall, PAIRED_CLOSE, "PAIRED CLOSE", ref ConvertMask);
+            CrobMaskCreation(ref Overall, LATCH_OFF, "LATCH OFF", ref ConvertMask);
+            CrobMaskCreation(ref Overall, LATCH_ON, "LATCH ON", ref ConvertMask);
+            CrobMaskCreation(ref Overall, PULSE_OFF, "PULSE OFF", ref ConvertMask);
+            CrobMaskCreation(ref Overall, PULSE_ON, "PULSE ON", ref ConvertMask);
 
             return ConvertMask;
             
@@ -1108,11 +1108,11 @@ namespace CommsEditor
             AddCountNum(ref OriginalNumber, ToConvert, "PAIRED TRIP", PAIRED_TRIP);
             // "PAIRED CLOSE" and "PAIRED TRIP" share no substring with the other names, so
             // Contains cannot count a name twice.
-            AddCountNum(ref OriginalNumber, ToConvert, "PAIRED CLOSE", 16);
-            AddCountNum(ref OriginalNumber, ToConvert, "LATCH OFF", 8);
-            AddCountNum(ref OriginalNumber, ToConvert, "LATCH ON", 4);
-            AddCountNum(ref OriginalNumber, ToConvert, "PULSE OFF", 2);
-            AddCountNum(ref OriginalNumber, ToConvert, "PULSE ON", 1);
+            AddCountNum(ref OriginalNumber, ToConvert, "PAIRED CLOSE", PAIRED_CLOSE);
+            AddCountNum(ref OriginalNumber, ToConvert, "LATCH OFF", LATCH_OFF);
+            AddCountNum(ref OriginalNumber, ToConvert, "LATCH ON", LATCH_ON);
+            AddCountNum(ref OriginalNumber, ToConvert, "PULSE OFF", PULSE_OFF);
+            AddCountNum(ref OriginalNumber, ToConvert, "PULSE ON", PULSE_ON);
 
             return OriginalNumber;
         }
@@ -1140,9 +1140,9 @@ namespace CommsEditor
 
             // Matches on the digit anywhere in the name, so "CLASS 1 + 3" gives 1 + 4 = 5.
             // ConvertClassNumber turns 5 back into the same text.
-            AddCountNum(ref OriginalNumber, Name, "1", 1);
-            AddCountNum(ref OriginalNumber, Name, "2", 2);
-            AddCountNum(ref OriginalNumber, Name, "3", 4);
+            AddCountNum(ref OriginalNumber, Name, "1", CLASS_1);
+            AddCountNum(ref OriginalNumber, Name, "2", CLASS_2);
+            AddCountNum(ref OriginalNumber, Name, "3", CLASS_3);
 
             return OriginalNumber;
         }
