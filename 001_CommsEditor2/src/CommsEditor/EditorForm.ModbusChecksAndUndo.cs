@@ -69,7 +69,7 @@ namespace CommsEditor
 			ModbusRegisterExpand.Add("UINT16", 1);
 			ModbusRegisterExpand.Add("UINT32", 2);
 			ModbusRegisterExpand.Add("STR32", 16);
-			ModbusRegisterExpand.Add("STR64", PAIRED_TRIP);
+			ModbusRegisterExpand.Add("STR64", 32);
 			ModbusRegisterExpand.Add("EVENT", 8);
 			ModbusRegisterExpand.Add("EVENTCOUNT", 1);
 			ModbusRegisterExpand.Add("TIME_METER", 4);
