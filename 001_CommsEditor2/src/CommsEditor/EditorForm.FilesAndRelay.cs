@@ -1036,9 +1036,9 @@ namespace CommsEditor
             if (CompatibilityCheck.ThreadState != System.Threading.ThreadState.Running)
             {
                 USB_DEVICE_VOLUME DeviceVolume;
-                int UnitMask = Marshal.ReadInt32(m.LParam, 4);
-                //Confirm the device connection is a unit mask
-                if (UnitMask == 3)
+                int DeviceType = Marshal.ReadInt32(m.LParam, 4);
+                //Confirm the device connection is a volume
+                if (DeviceType == DEVICE_VOLUME)
                 {
                     DeviceVolume = (USB_DEVICE_VOLUME)Marshal.PtrToStructure(m.LParam, typeof(USB_DEVICE_VOLUME));
                     //Confirm the device is the relay
