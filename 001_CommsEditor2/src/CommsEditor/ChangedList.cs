@@ -47,7 +47,7 @@ namespace CommsEditor
         /// nulls also counting as equal. An untracked position returns false. P.Y is used as the
         /// cell column index.
         /// </summary>
-        public bool ValueChanged(Point P, string Value)
+        public bool ValueUnchanged(Point P, string Value)
         {
             bool noChange = false;
             if (PositionList.Contains(P))

@@ -457,7 +457,7 @@ namespace CommsEditor
 
                 // If the new value equals the last recorded one, the edit highlight is cleared and
                 // the row colour is restored.
-                if (ChgList.ValueChanged(ChgList.PositionList[ChgList.PositionList.Count - 1], j.ToString()))
+                if (ChgList.ValueUnchanged(ChgList.PositionList[ChgList.PositionList.Count - 1], j.ToString()))
                 {
                     DataGrid[e.ColumnIndex, e.RowIndex].Style.BackColor = Color.White;
                     ColourDisabled(DataGrid,false);

@@ -195,7 +195,7 @@ namespace CommsEditor
 					return;
 				}
 				
-				if (!CL.ValueChanged(NewPosition, null))
+				if (!CL.ValueUnchanged(NewPosition, null))
 					DataGrid[e.ColumnIndex, e.RowIndex].Style.BackColor = Properties.Settings.Default.EditedCellBGround;
 				else
 					DataGrid[e.ColumnIndex, e.RowIndex].Style.BackColor = Properties.Settings.Default.DefaultCellBGround;
@@ -204,7 +204,7 @@ namespace CommsEditor
 			
 			string Text = DataGrid[e.ColumnIndex, e.RowIndex].Value.ToString();
 			
-			if (!CL.ValueChanged(NewPosition, Text)) {
+			if (!CL.ValueUnchanged(NewPosition, Text)) {
 				DataGrid[e.ColumnIndex, e.RowIndex].Style.BackColor = Properties.Settings.Default.EditedCellBGround;
 			} else {
 				DataGrid[e.ColumnIndex, e.RowIndex].Style.BackColor = Properties.Settings.Default.DefaultCellBGround;
