@@ -570,17 +570,17 @@ namespace CommsEditor
         #endregion
 
         /// <summary>
-        /// FirstError bool static variable, sets a cell as selected in the DataGridView and  displays a warning as to what the problem could be
+        /// SuppressDataErrors bool static variable, sets a cell as selected in the DataGridView and  displays a warning as to what the problem could be
         /// </summary>
         /// <param name="sender"><paramref name="sender"/>object reference</param>
         /// <param name="e"><paramref name="e"/>DataGridView Event Arguments</param>
         private void DataGrid_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
-            // FirstError blocks repeated dialogs. Answering Yes resets it, so the next data error
+            // SuppressDataErrors blocks repeated dialogs. Answering Yes resets it, so the next data error
             // shows the dialog again.
-            if (!FirstError)
+            if (!SuppressDataErrors)
             {
-                FirstError = true;
+                SuppressDataErrors = true;
                 DialogResult MsgBxResult = MessageBox.Show("Input data was incorrect, problem at cell (" + (e.RowIndex + 1) + ", " + (e.ColumnIndex + 1) + "). \nWould you like this error message to appear for every instance (if more) of this problem?", "Message 012 - Binary Output data incorrect", MessageBoxButtons.YesNo, MessageBoxIcon.Stop);
                 DataGridView dgv = ((DataGridView)sender);
                 // This assumes at least one cell is selected; with none selected, the indexing
@@ -589,7 +589,7 @@ namespace CommsEditor
                 dgv.Rows[e.RowIndex].Cells[e.ColumnIndex].Selected = true;
                 if (MsgBxResult == DialogResult.Yes)
                 {
-                    FirstError = false;
+                    SuppressDataErrors = false;
                 }
             }
         }
@@ -620,7 +620,7 @@ namespace CommsEditor
         {
             try
             {
-                FirstError = false;
+                SuppressDataErrors = false;
 
                 OpenToGrid(FileBuffer);
                 colourReadOnlyColumns(binoutDataGrid);

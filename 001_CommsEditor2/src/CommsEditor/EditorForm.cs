@@ -48,7 +48,7 @@ namespace CommsEditor
 		#endregion
 
 		#region Member Variables
-		private bool FirstError = true;
+		private bool SuppressDataErrors = true;
 		private ConnectionStatus.LoadingScreen ShowScreen;
 		private List <string>CrobList = new List <string> ();
 		private Thread CompatibilityCheck;
