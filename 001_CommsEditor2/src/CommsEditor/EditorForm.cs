@@ -711,9 +711,6 @@ namespace CommsEditor
 			int HoldingCount = 0;
 			StringBuilder StrBuilder = new StringBuilder();
 			StringWriter WriteFile = new StringWriter(StrBuilder);
-			// Not referenced further below; writing goes through WriteFile, which appends into
-			// StrBuilder.
-			int Capacity = StrBuilder.MaxCapacity;
 			// Merges comments back in by original line number. A comment whose LineNum equals the
 			// current output index is written first. Every other index takes the next grid row, in
 			// the order coils, inputs, input registers, holding registers. Example: comments at
