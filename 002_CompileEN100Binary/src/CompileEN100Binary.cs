@@ -287,13 +287,13 @@ namespace CompileEN100Binary
 
             switch (retVal)
             {
-                case 0:     Console.WriteLine("EN100 Binary \"" + outputFileName + "\" created successfully.");break;
-                case -1:    Console.WriteLine("Error updating binary. See \"device.ixd.ERR\" in the device folder.");break;
-                case -3:    Console.WriteLine("Failed to find CreateMap function");break;
-                case -4:
+                case COMPILE_EN100_SUCCESS:     Console.WriteLine("EN100 Binary \"" + outputFileName + "\" created successfully.");break;
+                case COMPILE_EN100_ERROR:    Console.WriteLine("Error updating binary. See \"device.ixd.ERR\" in the device folder.");break;
+                case COMPILE_FAILED_TO_FIND_CREATE_MAP_FUNCTION:    Console.WriteLine("Failed to find CreateMap function");break;
+                case COMPILE_LOADING_CHR_FILE_FAILED:
                 case -7:    Console.WriteLine("Loading CHR file failed");break;
-                case -5:    Console.WriteLine("Unloading CHR file failed");break;
-                case -6:    Console.WriteLine("CHR file not found");break;
+                case COMPILE_UNLOADING_CHR_FILE_FAILED:    Console.WriteLine("Unloading CHR file failed");break;
+                case COMPILE_CHR_FILE_NOT_FOUND:    Console.WriteLine("CHR file not found");break;
             }
         }
     }
