@@ -540,7 +540,7 @@ namespace Fenlelio.Comms.Utils {
 
           // gets the Version details. This is a bit of a workaround. It is used to poll
           // the HWT mode.
-          if (DoBinaryCommand(sp,0x6f,param, param.Length, timeout, ref Result, CmdResponse, CmdResponse.Length)) {
+          if (DoBinaryCommand(sp,BEF_VER,param, param.Length, timeout, ref Result, CmdResponse, CmdResponse.Length)) {
             runMode = eRelayOperatingMode.eHWTMode;
           } else {
 
@@ -588,9 +588,8 @@ namespace Fenlelio.Comms.Utils {
         try {
           OpenSerialPort(sp);
           
-          // 0x6F is the same code as BEF_VER. Any validly framed reply within 1000 ms counts as
-          // HWT running.
-          if (DoBinaryCommand(sp, 0x6F, param, param.Length, 1000, ref result, CmdResponse, CmdResponse.Length)) {
+          // Any validly framed reply within 1000 ms counts as HWT running.
+          if (DoBinaryCommand(sp, BEF_VER, param, param.Length, 1000, ref result, CmdResponse, CmdResponse.Length)) {
             rVal = true;
           } else {
             Console.WriteLine("LowLevelPollHardwareTest(): DoBinaryCommand() failed)");;
