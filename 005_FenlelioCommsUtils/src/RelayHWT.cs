@@ -903,14 +903,14 @@ namespace Fenlelio.Comms.Utils {
         // reopens and closes the port, and true requires all three to succeed.
         byte[] magicWord = Encoding.ASCII.GetBytes("866315");
         //Binary command CW password: IEC 60870-103ASDU Formats.xls
-        if (DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, 2000, ref Result, CmdResponse, CmdResponse.Length)) {
+        if (DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length)) {
           
           //Write new MLFB
-          rVal = DoBinaryCommand(port, BEF_SETMLFB, newMLFBByteArray, newMLFBByteArray.Length, 2000, ref Result, CmdResponse, CmdResponse.Length);
+          rVal = DoBinaryCommand(port, BEF_SETMLFB, newMLFBByteArray, newMLFBByteArray.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length);
           
           if (rVal) {
             //CW program lock for a second time            
-            rVal = DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, 2000, ref Result, CmdResponse, CmdResponse.Length);
+            rVal = DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length);
             if (rVal) {
               Console.WriteLine("MLFB was updated to {0}", newMLFB);
             } else {
@@ -1154,8 +1154,8 @@ namespace Fenlelio.Comms.Utils {
 
           // The control word comes first and then BEF_SETBF. The result is true only when both
           // succeed.
-          if (DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, 2000, ref Result, CmdResponse, CmdResponse.Length)) {
-            if (DoBinaryCommand(port, BEF_SETBF, newSerialByteArray, newSerialByteArray.Length, 2000, ref Result, CmdResponse, CmdResponse.Length)) {
+          if (DoBinaryCommand(port, BEF_CW, magicWord, magicWord.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length)) {
+            if (DoBinaryCommand(port, BEF_SETBF, newSerialByteArray, newSerialByteArray.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length)) {
               rVal = true;
             } else {
               rVal = false;
@@ -1493,7 +1493,7 @@ namespace Fenlelio.Comms.Utils {
         if (OpenSerialPort(port)) {
           do {
             //Get HWT Mode
-            if (DoBinaryCommand(port, BEF_VER, param, param.Length, 2000, ref Result, CmdResponse, CmdResponse.Length)) {
+            if (DoBinaryCommand(port, BEF_VER, param, param.Length, BINARY_COMMAND_TIMEOUT, ref Result, CmdResponse, CmdResponse.Length)) {
 
               runMode = eRelayOperatingMode.eHWTMode;
               count = 0;
