@@ -229,7 +229,7 @@ namespace Fenlelio.Comms.Utils
                 // The scope argument is given DIREG_DEV, whose value 1 equals DICS_FLAG_GLOBAL,
                 // and the key type is DIREG_DEV as well, so the device's hardware key is the one
                 // opened, read-only.
-                if (!((IntPtr)INVALID_HANDLE_VALUE==(hDeviceRegistryKey = SetupDiOpenDevRegKey(DeviceInfoSet, ref DeviceInfoData, DIREG_DEV, 0, DIREG_DEV, KEY_QUERY_VALUE))))
+                if (!(INVALID_HANDLE_VALUE==(hDeviceRegistryKey = SetupDiOpenDevRegKey(DeviceInfoSet, ref DeviceInfoData, DIREG_DEV, 0, DIREG_DEV, KEY_QUERY_VALUE))))
                 {
                     // On each branch the key is closed before returning so no registry handle
                     // stays open.
