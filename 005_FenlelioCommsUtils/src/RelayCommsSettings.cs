@@ -157,7 +157,7 @@ namespace Fenlelio.Comms.Utils
             // 57600 baud, no parity, IP port 50000, address 0 and password "NONE".
             RelayCommsSettings settings = new RelayCommsSettings();
             settings.UdpSettings = new RelayUDPSettings();
-            settings.SerialSettings = new RelaySerialSettings(1, 57600, System.IO.Ports.Parity.None);
+            settings.SerialSettings = new RelaySerialSettings(RelaySerialSettings.DefaultCommPort, RelaySerialSettings.DefaultBaudRate, RelaySerialSettings.DefaultParity);
 
             try
             {
