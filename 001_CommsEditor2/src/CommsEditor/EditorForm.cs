@@ -571,21 +571,21 @@ namespace CommsEditor
 				// The upper bounds are exclusive. An address of 10000, 20000, 40000 or 50000, or
 				// one in 20001–30000, goes into no grid and is not kept as a comment either, so it
 				// is lost when the file is saved.
-				if (((Address >= 1) && (Address < 10000)))
+				if (((Address >= COILS_MINIMUM) && (Address < COILS_MAXIMUM)))
 				{
 					// A line with a comma but no ";" has no Splitter1[1] and throws
 					// IndexOutOfRange.
 					CoilsOrInputsToGrid(ref this.CoilsDataGrid, Splitter2, LineCount, Splitter1[1]);
 				}
-				else if (((Address >= 10001) && (Address < 20000)))
+				else if (((Address >= INPUTS_MINIMUM) && (Address < INPUTS_MAXIMUM)))
 				{
 					CoilsOrInputsToGrid(ref this.InputsDataGrid, Splitter2, LineCount, Splitter1[1]);
 				}
-				else if (((Address >= 30001) && (Address < 40000)))
+				else if (((Address >= INPUT_REG_MINIMUM) && (Address < INPUT_REG_MAXIMUM)))
 				{
 					this.RegistersToGrid(ref this.InputRegDataGrid, Splitter2, LineCount, Splitter1[1]);
 				}
-				else if (((Address >= 40001) && (Address < 50000)))
+				else if (((Address >= HOLDING_REG_MINIMUM) && (Address < HOLDING_REG_MAXIMUM)))
 				{
 					this.RegistersToGrid(ref this.HoldingRegDataGrid, Splitter2, LineCount, Splitter1[1]);
 				}
