@@ -1241,7 +1241,7 @@ namespace LanguageEditor
 
         private void englishSettingsTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            //Keep the top node of both setting trees aligned (issue 1338).
+            //Keep the top node of both setting trees aligned.
             SelectTopNodeInTreeView(this.englishSettingsTreeView, this.foreignSettingsTreeView);
         }
 
@@ -1267,7 +1267,6 @@ namespace LanguageEditor
 
         private void foreignSettingsTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            //Issue 1338
             SelectTopNodeInTreeView(this.foreignSettingsTreeView, this.englishSettingsTreeView);
         }
 
@@ -1922,7 +1921,6 @@ namespace LanguageEditor
 
         private void englishMetersTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            //Issue 1338
             SelectTopNodeInTreeView(this.englishMetersTreeView, this.foreignMetersTreeView);
         }
 
@@ -1938,7 +1936,6 @@ namespace LanguageEditor
 
         private void foreignMetersTreeView_AfterSelect(object sender, TreeViewEventArgs e)
         {
-            //Issue 1338
             SelectTopNodeInTreeView(this.foreignMetersTreeView, this.englishMetersTreeView);
         }
 
