@@ -1711,8 +1711,8 @@ namespace LanguageEditor
             //       type of node without adding a new inheritable control just to add this function
 
             TreeNode locNode = new TreeNode();
-            locNode.ImageIndex = 0;
-            locNode.SelectedImageIndex = 0;
+            locNode.ImageIndex = (int)MetersForm.MetersViewImages.HMI;
+            locNode.SelectedImageIndex = (int)MetersForm.MetersViewImages.HMI;
             locNode.Text = meter.Text;
             locNode.Name = meter.Description;
             locNode.Tag = meter;
@@ -1727,8 +1727,8 @@ namespace LanguageEditor
             //       type of node without adding a new inheritable control just to add this function
 
             TreeNode locNode = new TreeNode();
-            locNode.ImageIndex = 1;
-            locNode.SelectedImageIndex = 1;
+            locNode.ImageIndex = (int)MetersForm.MetersViewImages.Communications;
+            locNode.SelectedImageIndex = (int)MetersForm.MetersViewImages.Communications;
             locNode.Text = meter.CommsText;
             locNode.Name = meter.Description;
             locNode.Tag = meter;
