@@ -279,7 +279,7 @@ namespace CurveEditor
                 Graph.YAxisType = GraphControl.GraphControl.AxisType.Log;
                 Graph.StartXAxis = 0.01;
                 Graph.EndXAxis = 200.0;
-                Graph.StartYAxis = 0.001;
+                Graph.StartYAxis = MIN_TIME_IN_SECONDS;
                 Graph.EndYAxis = 100000.0;
                 Graph.MouseDown += new MouseEventHandler(Graph_MouseDown);
                 Graph.MouseMove += new MouseEventHandler(Graph_MouseMove);
@@ -320,10 +320,10 @@ namespace CurveEditor
 
                 // Index 0 is the operate table and index 1 the reset table, in the order the
                 // designer adds them.
-                dataSet1.Tables[0].RowChanged += new DataRowChangeEventHandler(CurveEditorForm_RowChanged);
-                dataSet1.Tables[0].RowDeleted += new DataRowChangeEventHandler(CurveEditorForm_RowDeleted);
-                dataSet1.Tables[1].RowChanged += new DataRowChangeEventHandler(CurveEditorForm_RowChanged);
-                dataSet1.Tables[1].RowDeleted += new DataRowChangeEventHandler(CurveEditorForm_RowDeleted);
+                dataSet1.Tables[OPERATE_TABLE].RowChanged += new DataRowChangeEventHandler(CurveEditorForm_RowChanged);
+                dataSet1.Tables[OPERATE_TABLE].RowDeleted += new DataRowChangeEventHandler(CurveEditorForm_RowDeleted);
+                dataSet1.Tables[RESET_TABLE].RowChanged += new DataRowChangeEventHandler(CurveEditorForm_RowChanged);
+                dataSet1.Tables[RESET_TABLE].RowDeleted += new DataRowChangeEventHandler(CurveEditorForm_RowDeleted);
 
                 InitialiseCurveEditorForSelectedMode();
                 if (m_CurveEditorMode.ActiveCurve == null)
@@ -867,7 +867,7 @@ namespace CurveEditor
                         {
                             while (Cells.Count > 0)
                             {
-                                DataRow d = dataSet1.Tables[0].NewRow();
+                                DataRow d = dataSet1.Tables[OPERATE_TABLE].NewRow();
                                 d[0] = Cells[0];
                                 Cells.RemoveAt(0);
                                 if (Cells.Count > 0)
@@ -877,9 +877,9 @@ namespace CurveEditor
                                 }
                                 // Operate rows need a setting above 1.0; a setting already in the
                                 // table is skipped.
-                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] > MIN_XSETTING_VALUE && dataSet1.Tables[0].Rows.Find(d[0]) == null)
+                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] > MIN_XSETTING_VALUE && dataSet1.Tables[OPERATE_TABLE].Rows.Find(d[0]) == null)
                                 {
-                                    dataSet1.Tables[0].Rows.Add(d);
+                                    dataSet1.Tables[OPERATE_TABLE].Rows.Add(d);
                                 }
                             }
                         }
@@ -887,7 +887,7 @@ namespace CurveEditor
                         {
                             while (Cells.Count > 0)
                             {
-                                DataRow d = dataSet1.Tables[1].NewRow();
+                                DataRow d = dataSet1.Tables[RESET_TABLE].NewRow();
                                 d[0] = Cells[0];
                                 Cells.RemoveAt(0);
                                 if (Cells.Count > 0)
@@ -897,9 +897,9 @@ namespace CurveEditor
                                 }
                                 // Reset rows need a setting below 1.0, so 1.0 itself goes into
                                 // neither table.
-                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] < MIN_XSETTING_VALUE && dataSet1.Tables[1].Rows.Find(d[0]) == null)
+                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] < MIN_XSETTING_VALUE && dataSet1.Tables[RESET_TABLE].Rows.Find(d[0]) == null)
                                 {
-                                    dataSet1.Tables[1].Rows.Add(d);
+                                    dataSet1.Tables[RESET_TABLE].Rows.Add(d);
                                 }
                             }
                         }
@@ -1202,7 +1202,7 @@ namespace CurveEditor
             string Path;
             SaveResult res = SaveActiveCurveToPointsAndCurve(false, true, true, false, out Path);
             PossiblyReportSaveError(res);
-            if (res.Continue || dataSet1.Tables[0].Rows.Count == 0)
+            if (res.Continue || dataSet1.Tables[OPERATE_TABLE].Rows.Count == 0)
             {
                 Fenlelio.FileManager.FileManagerForm.FileTypeInfo[] FileTypes = new Fenlelio.FileManager.FileManagerForm.FileTypeInfo[] 
                 {
