@@ -897,7 +897,7 @@ namespace CurveEditor
                                 }
                                 // Reset rows need a setting below 1.0, so 1.0 itself goes into
                                 // neither table.
-                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] < MIN_XSETTING_VALUE && dataSet1.Tables[RESET_TABLE].Rows.Find(d[0]) == null)
+                                if (d[0] != DBNull.Value && d[1] != DBNull.Value && (float)d[0] < MAX_RESET_XSETTING && dataSet1.Tables[RESET_TABLE].Rows.Find(d[0]) == null)
                                 {
                                     dataSet1.Tables[RESET_TABLE].Rows.Add(d);
                                 }
