@@ -186,13 +186,13 @@ namespace CurveEditor
             {
                 System.Data.DataRow[] Rows = operateCurveDataView.Table.Select("", "MultipleOfSetting ASC");           // Rows Startr At 0 :. Row Index + 1 = Row Number
                 // Holds the time of the last accepted row, not a setting.
-                double dLowestXSetting = Convert.ToDouble(Rows[0][1]);                                                  // First Point always valid
+                double dLastAcceptedTime = Convert.ToDouble(Rows[0][1]);                                                // First Point always valid
                 double dThisTimeValue;
                 for (int i = 1; i < Rows.Length; i++)
                 {
                     dThisTimeValue = Convert.ToDouble(Rows[i][1]);
 
-                    if (dLowestXSetting < dThisTimeValue)
+                    if (dLastAcceptedTime < dThisTimeValue)
                     {
                         PointsValid = false;
                         this.operateCurveDataGridView.Rows[i].Cells[0].Style.BackColor = Color.MistyRose;
@@ -208,20 +208,20 @@ namespace CurveEditor
                             this.operateCurveDataGridView.Rows[i].Cells[1].Style = this.operateCurveDataGridView.Rows[i].InheritedStyle;
 
                         }
-                        dLowestXSetting = dThisTimeValue;
+                        dLastAcceptedTime = dThisTimeValue;
                     }
                 }
             }
             if (resetCurveDataGridView.Rows.Count > 1)
             {
                 System.Data.DataRow[] Rows = resetCurveDataView.Table.Select("", "MultipleOfSetting ASC");           // Rows Startr At 0 :. Row Index + 1 = Row Number
-                double dLowestXSetting = Convert.ToDouble(Rows[0][1]);                                                  // First Point always valid
+                double dLastAcceptedTime = Convert.ToDouble(Rows[0][1]);                                                // First Point always valid
                 double dThisTimeValue;
                 for (int i = 1; i < Rows.Length; i++)
                 {
                     dThisTimeValue = Convert.ToDouble(Rows[i][1]);
 
-                    if (dLowestXSetting > dThisTimeValue)
+                    if (dLastAcceptedTime > dThisTimeValue)
                     {
                         PointsValid = false;
                         this.resetCurveDataGridView.Rows[i].Cells[0].Style.BackColor = Color.MistyRose;
@@ -235,7 +235,7 @@ namespace CurveEditor
                             this.resetCurveDataGridView.Rows[i].Cells[1].Style = this.resetCurveDataGridView.Rows[i].InheritedStyle;
 
                         }
-                        dLowestXSetting = dThisTimeValue;
+                        dLastAcceptedTime = dThisTimeValue;
                     }
                 }
             }
