@@ -351,7 +351,7 @@ namespace CurveEditor
         /// </summary>
         private bool DeleteSelectedRowsFromGrid(DataGridView Grid, DataTable Table)
         {
-            bool y = false;
+            bool Deleted = false;
             string RowCountText;
             DataGridViewSelectedRowCollection rows = Grid.SelectedRows;              
             if (rows.Count > 1)
@@ -379,15 +379,15 @@ namespace CurveEditor
                 else
                 {
                     rl.Delete();
-                    y = true;
+                    Deleted = true;
                 }
             }
             Table.EndLoadData();
             UpdateCurveFromDataTables();
             m_CurrentUpdatingTables.Remove(Table);
             CheckGridPointsAreValid();
-            y = true;
-            return y;
+            Deleted = true;
+            return Deleted;
         }
         /// <summary>
         /// Any grid other than the operate grid is treated as the reset grid.
@@ -808,7 +808,7 @@ namespace CurveEditor
         /// </summary>
         private bool AddPointToCurve(DataTable dataTable, double XPoint, double YPoint)
         {
-            bool PointSummary = false;
+            bool PointAdded = false;
             if (dataTable.Rows.Find(XPoint) == null && YPoint >= MIN_TIME_IN_SECONDS)
             {
                 try
@@ -820,14 +820,14 @@ namespace CurveEditor
                     dataTable.Rows.Add(row);
                     CheckGridPointsAreValid();
                     Graph.Refresh();
-                    PointSummary = true;
+                    PointAdded = true;
                 }
                 catch (Exception ex)
                 {
                     MessageBox.Show(ex.Message);
                 }
             }
-            return PointSummary;
+            return PointAdded;
         }
         /// <summary>
         /// Parses clipboard text into points for the table of the active grid. Rows split on CR or
