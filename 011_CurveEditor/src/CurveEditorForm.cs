@@ -1102,8 +1102,7 @@ namespace CurveEditor
             CurveToSave.CurveFileProperties.ProjectFile = CurveToSave.FilePath;
             // This check also recolours the grid rows. The user may still save with points marked
             // invalid.
-            bool x = CheckGridPointsAreValid();
-            if (!x)
+            if (!CheckGridPointsAreValid())
             {
                 DialogResult dr = MessageBox.Show("Some points appear invalid and are highlighted in pink. Continue to save anyway?", "Invalid Points Detected", MessageBoxButtons.OKCancel, MessageBoxIcon.Question);
                 if (dr == DialogResult.Cancel)
