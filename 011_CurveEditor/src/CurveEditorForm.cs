@@ -1502,7 +1502,7 @@ namespace CurveEditor
                 }
             }
         }
-        #region FooBar Status Text Handlers
+        #region Status Bar Help Text Handlers
         private void Graph_MouseEnter(object sender, EventArgs e)
         {
             StatusBarHelpText.Text = "Mouse Wheel to zoom. Left Mouse + Drag to pan. SHIFT + Mouse Mouse to zoom to rectangle. Right click for more options.";
