@@ -137,14 +137,11 @@ namespace CurveEditor
         private string CreateCurveFileStrings(GraphPoint[] OperateCurvePoints, double InstOpTime,
                                       double MaxOperateLevel, double StepSize, double MaxMultiplier, out uint Target)
         {
-            ArrayList WorkingInterpolatedPoints = new ArrayList();
-
             int NumberOfInterpolatedPoints = this.GetNumberOfInterpolatedPoints(MaxOperateLevel, StepSize);
             ArrayList InterpolatedPoints = this.InterpolatePoints(OperateCurvePoints, NumberOfInterpolatedPoints, StepSize);
             Target = this.SubtractInstOpTimeAndCalculateTarget(InterpolatedPoints, NumberOfInterpolatedPoints, InstOpTime, MaxMultiplier);
             string TxtCurve = this.ConvertInterpolatedPointsToCurveFormat(InterpolatedPoints, NumberOfInterpolatedPoints,
                                                                                 InstOpTime, StepSize, MaxOperateLevel, Target);
-            WorkingInterpolatedPoints.Clear();
             InterpolatedPoints.Clear();
             return TxtCurve;
         }
@@ -371,8 +368,6 @@ namespace CurveEditor
         private string CreateResetCurveFileStrings(GraphPoint[] ResetCurvePoints, double InstOpTime,
                                                         double StepSize, uint Target)
         {
-            ArrayList WorkingInterpolatedPoints = new ArrayList();
-
             // The reset curve always covers multipliers up to 2, so at a given StepSize it gives a
             // fixed number of points.
             double ResetLevel = 2;
@@ -386,7 +381,6 @@ namespace CurveEditor
 
             string TxtCurve = this.ConvertInterpolatedPointsToCurveFormat(InterpolatedPoints, NumberOfInterpolatedPoints,
                                                         InstOpTime, StepSize, ResetLevel, Target);
-            WorkingInterpolatedPoints.Clear();
             InterpolatedPoints.Clear();
             return TxtCurve;
         }
