@@ -140,21 +140,21 @@ namespace Fenlelio.LanguageFile
                 {
                     using (TextReader reader = new StreamReader(File.OpenRead(rlpFile), Encoding.UTF8))
                     {
-                        string firstLine = reader.ReadLine();
-                        while (firstLine != null)
+                        string line = reader.ReadLine();
+                        while (line != null)
                         {
-                            if (firstLine.StartsWith(HEADER_MAPPING_FILE))
+                            if (line.StartsWith(HEADER_MAPPING_FILE))
                             {
-                                mapping = GetHeaderValue(firstLine);
+                                mapping = GetHeaderValue(line);
                             }
-                            else if (firstLine.StartsWith(HEADER_MAPPING_VERSION))
+                            else if (line.StartsWith(HEADER_MAPPING_VERSION))
                             {
-                                GetHeaderValue(firstLine);
+                                GetHeaderValue(line);
                             }
-                            else if (!firstLine.StartsWith(";"))
+                            else if (!line.StartsWith(";"))
                                 break;
 
-                            firstLine = reader.ReadLine();
+                            line = reader.ReadLine();
                         }
                     }
                 }
