@@ -168,7 +168,7 @@ namespace Fenlelio.LanguageFile
         /// <returns>LngUtf8AndLcdFormat instance.</returns>
         public static LngUtf8AndLcdFormat CreateBlank(string languageFileName, DateTime projectLastModified, string projectFileName)
         {
-            return CreateBlank(languageFileName, projectLastModified, projectFileName, (LanguageMapping)null);
+            return CreateBlank(languageFileName, projectLastModified, projectFileName, null);
         }
 
         /// <summary>

@@ -2678,7 +2678,7 @@ namespace LanguageEditor
             Brush Brush = new SolidBrush(Color.Black);
 
             //Point to draw at, starting of the left margin and top of it as well.
-            PointF drawPointF = new PointF(e.MarginBounds.Left , (float)e.MarginBounds.Top);
+            PointF drawPointF = new PointF(e.MarginBounds.Left , e.MarginBounds.Top);
             bool DidDraw = false;
             bool lastRunDrew = false;
 
