@@ -1,5 +1,5 @@
 // Stand-in for IEC61850Conf.exe, the IEC 61850 station configurator that SolmeRen starts on a
-// station file (the real program cannot be had). Written from its callers in 020 (ClassKpf,
+// station file (the real program cannot be had). Written from its callers in SolmeRen (ClassKpf,
 // the "System Configurator" application of SolmeRenConfig.xml):
 //   IEC61850Conf.exe "<station.kpf>" [B] [/L:culture] [/AutoUpdate]
 // builds the station's SCD (the kpf's IEC61850Station/Path; its Header closed by </Header>, which

@@ -1,5 +1,5 @@
 // Stand-in for PrinoroComp.exe, the external relay logic compiler that BrariVikCompiler starts
-// (the real program cannot be had). Written from its caller in 019 (BrariVikCompiler,
+// (the real program cannot be had). Written from its caller in Fenlelio.BrariVik.Compiler (BrariVikCompiler,
 // BrarivikExpressCompiler.CreateObjectReferenceMessages):
 //   PrinoroComp.exe "<in1.rld>" "<in2.rld>" ... [-X] [-D] [-S] [-I] -F:"<out.rls>"
 // reads each .rld with Fenlelio.RLD's parser, checks that every input pin is driven once,

@@ -1,7 +1,7 @@
 /* Stand-in for the native PrinoroUc.dll that Class103.SendCommand calls on every relay reply:
  * PrinoroUcRunUnCompressor decompresses the reply in place and returns its new length.
  * The format is the project's own LZW file, ported from Fenlelio.UnCompresser
- * (003_Fenlelio/src/UnCompresser.cs): ";FenlelioCompressedFile-", a version character
+ * (Fenlelio/src/UnCompresser.cs): ";FenlelioCompressedFile-", a version character
  * ('\0' version 1, '2' version 2 followed by one more byte), then 12-bit codes.
  * Data without the header comes back unchanged. */
 #include <stdlib.h>
