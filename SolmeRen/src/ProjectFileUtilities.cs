@@ -286,6 +286,7 @@ namespace SolmeRen
 
 		internal static string ToXPathLiteral(string value)
 		{
+			value = value ?? string.Empty;
 			if (value.IndexOf('\'') < 0)
 			{
 				return "'" + value + "'";

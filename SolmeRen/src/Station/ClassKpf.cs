@@ -578,7 +578,7 @@ namespace SolmeRen.Station
 
                 // Both Name and Path must match exactly as text. The same ICD given by another
                 // path form, such as relative or different case, is not a match.
-                XmlNode iedNode = xmlDoc.SelectSingleNode("//DIGSI:IED[DIGSI:Name='" + iedName + "' and DIGSI:Path=" + ToXPathLiteral(icdFileName) + "]", nSpaceMgr);
+                XmlNode iedNode = xmlDoc.SelectSingleNode("//DIGSI:IED[DIGSI:Name='" + iedName + "' and DIGSI:Path=" + ProjectFileUtilities.ToXPathLiteral(icdFileName) + "]", nSpaceMgr);
 
                 if (iedNode != null)
                 {
@@ -786,8 +786,8 @@ namespace SolmeRen.Station
 
                 //multiple IED nodes may exist with same ObjectName so need to go through
                 //nodes one at a time to be sure using same ICD
-                XmlNodeList objectNameNodes = xmlDoc.SelectNodes("//DIGSI:IED[DIGSI:ObjectName=" + ToXPathLiteral(oldObjectName) +
-                    " and DIGSI:Path=" + ToXPathLiteral(icdFileName) + "]/DIGSI:ObjectName", nSpaceMgr);
+                XmlNodeList objectNameNodes = xmlDoc.SelectNodes("//DIGSI:IED[DIGSI:ObjectName=" + ProjectFileUtilities.ToXPathLiteral(oldObjectName) +
+                    " and DIGSI:Path=" + ProjectFileUtilities.ToXPathLiteral(icdFileName) + "]/DIGSI:ObjectName", nSpaceMgr);
                 foreach (XmlNode objectNameNode in objectNameNodes)
                 {
                     if (oldObjectName == objectNameNode.InnerText)
@@ -1101,25 +1101,6 @@ namespace SolmeRen.Station
             }
 
             return availableId;
-        }
-
-        /// <summary>
-        /// Quotes a value as an XPath string literal.
-        /// </summary>
-        /// <param name="value">The value.</param>
-        /// <returns></returns>
-        private static string ToXPathLiteral(string value)
-        {
-            value = value ?? string.Empty;
-            if (!value.Contains("'"))
-            {
-                return "'" + value + "'";
-            }
-            if (!value.Contains("\""))
-            {
-                return "\"" + value + "\"";
-            }
-            return "concat('" + value.Replace("'", "',\"'\",'") + "')";
         }
 
         /// <summary>
