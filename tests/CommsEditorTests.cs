@@ -358,6 +358,18 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void DnpOnlyProjectKeepsItsModbusSectionWhenSaved()
+        {
+            string file = Path.Combine(m_Folder, "NoEvt.RPDC"), saved = Path.Combine(m_Folder, "Saved.RPDC");
+            File.WriteAllText(file, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(Template), "<EVT>.*</EVT>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
+            Show(file);
+
+            Click("saveAsToolStripMenuItem", open => Choose(open, saved));
+            Assert.Contains("<FileName>Default.MODBUS</FileName>", File.ReadAllText(saved));
+            Assert.Contains("00001,  160,  16;Trip", File.ReadAllText(saved));
+        }
+
+        [Fact]
         public void EventTextWithACommaIsKeptWholeAndNotSavedAsAComment()
         {
             string file = Path.Combine(m_Folder, "Comma.RPDC"), saved = Path.Combine(m_Folder, "Saved.RPDC");

@@ -145,11 +145,9 @@ namespace CommsEditor
                 XMLWrite.WriteStartElement(ProjectSection);
                 // Only the name part of the path is stored, without the directory.
                 WriteFileSection(Path.GetFileName(DNP3FileName), DNP3Buffer, DNP3Section);
-                // Only when the EVT buffer holds text are the EVT and Modbus sections both
-                // written. With an empty EVT buffer, the Modbus section is left out even if its
-                // buffer has content, and reading such a file back gives an empty Modbus name and
-                // buffer.
-                if (EVTBuffer != "")
+                // The EVT and Modbus sections are both written when either buffer holds text, so
+                // a Modbus section is kept with an empty EVT buffer (read back as DNP3 only).
+                if (EVTBuffer != "" || ModbusBuffer != "")
                 {
                     WriteFileSection(Path.GetFileName(EVTFileName), EVTBuffer, EVTSection);
                     WriteFileSection(Path.GetFileName(ModbusFileName), ModbusBuffer, ModbusSection);
