@@ -268,6 +268,18 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void RecordsWithoutANameOrWithFewFieldsDoNotStopTheLoad()
+        {
+            string file = Path.Combine(m_Folder, "Short.RPDC");
+            File.WriteAllText(file, File.ReadAllText(Template).Replace("1, 3;Trip", "1, 3").Replace("BININP, 0, 1, 1, 1, 160, 17, 0", "BININP, 0, 1").Replace("17;Start", "17"));
+            Show();
+
+            Click("openToolStripMenuItem", open => Choose(open, file));
+            Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, new[] { "binoutDataGrid", "bininpDataGrid", "anainpDataGrid", "CoilsDataGrid", "InputsDataGrid", "InputRegDataGrid" }.Select(g => Grid(g).RowCount));
+            Assert.Equal("", Grid("binoutDataGrid")["DNP3_BOut_Comment", 0].Value);
+        }
+
+        [Fact]
         public void DisabledPointIsGreyedAndCellColoursFollowTheProperties()
         {
             Show(Template);

@@ -729,13 +729,13 @@ namespace CommsEditor
         {
             DataGrid.Rows.Add();
             // The text after the first ";" is the trailing point name, kept in the ColumnCount - 2
-            // column. A record with no ";" throws on tempString[1].
+            // column. A record with no ";" gets an empty name.
             string[] tempString = Regex.Split(CurrentLine, ";");
             string[] splitString = Regex.Split(tempString[0], ",");
             bool dollarFunLine = false;
             // A "$" in field 5 marks a symbolic FUN, with field 6 as the invert flag, instead of
             // plain numeric columns.
-            if (splitString[5].Trim().StartsWith("$"))
+            if (splitString.Length > 5 && splitString[5].Trim().StartsWith("$"))
                 dollarFunLine = true;
 
             // Analog records have no FUN and INF fields, so zeros are set first to keep the column
@@ -836,7 +836,7 @@ namespace CommsEditor
             // The Enabled flag and the trailing text take the third-last and second-last columns.
             // WriteLine relies on this layout.
             DataGrid[DataGrid.ColumnCount - 3, DataGrid.RowCount - 1].Value = Enabled;
-            DataGrid[DataGrid.ColumnCount - 2, DataGrid.RowCount - 1].Value = tempString[1];
+            DataGrid[DataGrid.ColumnCount - 2, DataGrid.RowCount - 1].Value = tempString.Length > 1 ? tempString[1] : "";
         }
 
         /// <summary>

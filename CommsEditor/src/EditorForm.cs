@@ -573,21 +573,20 @@ namespace CommsEditor
 				// is lost when the file is saved.
 				if (((Address >= COILS_MINIMUM) && (Address < COILS_MAXIMUM)))
 				{
-					// A line with a comma but no ";" has no Splitter1[1] and throws
-					// IndexOutOfRange.
-					CoilsOrInputsToGrid(ref this.CoilsDataGrid, Splitter2, LineCount, Splitter1[1]);
+					// A line with a comma but no ";" gets an empty comment.
+					CoilsOrInputsToGrid(ref this.CoilsDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
 				}
 				else if (((Address >= INPUTS_MINIMUM) && (Address < INPUTS_MAXIMUM)))
 				{
-					CoilsOrInputsToGrid(ref this.InputsDataGrid, Splitter2, LineCount, Splitter1[1]);
+					CoilsOrInputsToGrid(ref this.InputsDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
 				}
 				else if (((Address >= INPUT_REG_MINIMUM) && (Address < INPUT_REG_MAXIMUM)))
 				{
-					this.RegistersToGrid(ref this.InputRegDataGrid, Splitter2, LineCount, Splitter1[1]);
+					this.RegistersToGrid(ref this.InputRegDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
 				}
 				else if (((Address >= HOLDING_REG_MINIMUM) && (Address < HOLDING_REG_MAXIMUM)))
 				{
-					this.RegistersToGrid(ref this.HoldingRegDataGrid, Splitter2, LineCount, Splitter1[1]);
+					this.RegistersToGrid(ref this.HoldingRegDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
 				}
 			}
 			else
