@@ -2,6 +2,7 @@ extern alias CommsEditorProgram;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -277,6 +278,28 @@ namespace Fenlelio.Tests
             Click("openToolStripMenuItem", open => Choose(open, file));
             Assert.Equal(new[] { 1, 1, 1, 1, 1, 1 }, new[] { "binoutDataGrid", "bininpDataGrid", "anainpDataGrid", "CoilsDataGrid", "InputsDataGrid", "InputRegDataGrid" }.Select(g => Grid(g).RowCount));
             Assert.Equal("", Grid("binoutDataGrid")["DNP3_BOut_Comment", 0].Value);
+        }
+
+        [Fact]
+        public void AnalogValuesAreSavedWithADecimalPointWhateverTheRegionalSettings()
+        {
+            string file = Path.Combine(m_Folder, "Analog.RPDC"), saved = Path.Combine(m_Folder, "Saved.RPDC");
+            File.WriteAllText(file, File.ReadAllText(Template).Replace("Ia, 1, 0.5", "Ia, 0.25, 0.5"));
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                Show(file);
+                DataGridView points = Grid("anainpDataGrid");
+
+                Edit(points, points.Columns["DNP3_AInp_Deadband"].Index, 0, "0,75");
+                Click("saveAsToolStripMenuItem", open => Choose(open, saved));
+                Assert.Contains("ANAINP, 0, 1, 1, 1, 0,Ia, 0.25, 0.75, 0, 0, 0;Current A", File.ReadAllText(saved));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

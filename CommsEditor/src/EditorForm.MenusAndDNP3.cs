@@ -1001,8 +1001,8 @@ namespace CommsEditor
                     else if (DataGrid == anainpDataGrid && i == DNP3_AInp_Multiplier.Index)
                     {
                         // Decimal formatting keeps the multiplier in plain notation, not exponent
-                        // form.
-                        WriteFile.Write(", " + Convert.ToDecimal(CurrentCell.Value));
+                        // form. It is written with "." whatever the user's regional settings are.
+                        WriteFile.Write(", " + Convert.ToDecimal(CurrentCell.Value).ToString(CultureInfo.InvariantCulture));
                     }
                     else if (DataGrid == anainpDataGrid && i == 6)
                     {
@@ -1012,7 +1012,7 @@ namespace CommsEditor
                     }
                     else if (CurrentCell.Value != null)
                     {
-                        WriteFile.Write(", " + CurrentCell.Value.ToString());
+                        WriteFile.Write(", " + Convert.ToString(CurrentCell.Value, CultureInfo.InvariantCulture));
                     }
                 }
             }
