@@ -303,6 +303,18 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void AnalogPointsFollowAChangedIecPair()
+        {
+            string file = Path.Combine(m_Folder, "Iec.RPDC");
+            File.WriteAllText(file, File.ReadAllText(Template).Replace("ANAINP, 0, 1, 1, 1, 0,Ia, 1, 0.5, 0, 0, 0;Current A", "ANAINP, 0, 1, 1, 1, 0,Ia, 1, 0.5, 0, 160, 16;A\r\nANAINP, 1, 1, 1, 1, 0,Ib, 1, 0.5, 0, 16, 160;B"));
+            Show(file);
+            DataGridView events = Grid("EVTDataGridView"), points = Grid("anainpDataGrid");
+
+            Edit(events, events.Columns["EVT_FUN"].Index, 0, "161");
+            Assert.Equal(new object[] { 161, 16, 16, 160 }, new[] { 0, 1 }.SelectMany(r => new[] { points["DNP3_AInp_FUN", r].Value, points["DNP3_AInp_INF", r].Value }));
+        }
+
+        [Fact]
         public void DisabledPointIsGreyedAndCellColoursFollowTheProperties()
         {
             Show(Template);

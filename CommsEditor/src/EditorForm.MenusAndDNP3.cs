@@ -1033,12 +1033,10 @@ namespace CommsEditor
             for (int j = 0; j < DataGrid.RowCount; j++)
             {
                 Row = DataGrid.Rows[j];
-                // FUN is compared with PreEditINF and INF with PreEditFUN, and the post values are
-                // also swapped. This is the reverse of DNP3IECLoop.
-                if (Convert.ToInt32(Row.Cells[DNP3_AInp_FUN.Index].Value) == PreEditINF && Convert.ToInt32(Row.Cells[DNP3_AInp_INF.Index].Value) == PreEditFUN)
+                if (Convert.ToInt32(Row.Cells[DNP3_AInp_FUN.Index].Value) == PreEditFUN && Convert.ToInt32(Row.Cells[DNP3_AInp_INF.Index].Value) == PreEditINF)
                 {
-                    Row.Cells[DNP3_AInp_FUN.Index].Value = PostEditINF;
-                    Row.Cells[DNP3_AInp_INF.Index].Value = PostEditFUN;
+                    Row.Cells[DNP3_AInp_FUN.Index].Value = PostEditFUN;
+                    Row.Cells[DNP3_AInp_INF.Index].Value = PostEditINF;
                 }
             }
 
