@@ -303,6 +303,24 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void ClassDialogOpensWhateverTheStaticVariation()
+        {
+            string file = Path.Combine(m_Folder, "Variation.RPDC");
+            File.WriteAllText(file, File.ReadAllText(Template).Replace("BINOUT, 0, 1, 1", "BINOUT, 0, 1, 8"));
+            Show(file);
+            DataGridView points = Grid("binoutDataGrid");
+            string[] offered = null;
+
+            CellClick(points, 1, 0);
+            CellClick(points, 1, 0, open =>
+            {
+                offered = All(open).OfType<CheckedListBox>().Single().Items.Cast<string>().ToArray();
+                Press(open, "OK");
+            });
+            Assert.Equal(new[] { "CLASS 1", "CLASS 2", "CLASS 3" }, offered);
+        }
+
+        [Fact]
         public void AnalogPointsFollowAChangedIecPair()
         {
             string file = Path.Combine(m_Folder, "Iec.RPDC");

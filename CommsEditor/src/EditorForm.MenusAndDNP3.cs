@@ -417,11 +417,13 @@ namespace CommsEditor
 
             ConvertedString = ConvertFunc(OrigNum);
 
-            // Column + 2 is converted only to refresh CrobList, and the result is discarded. This
-            // matters because CellClicked is passed CrobList by ref and the dialog reads it.
+            // Column + 2 of the CROB cell is converted only to refresh CrobList, and the result is
+            // discarded. This matters because CellClicked is passed CrobList by ref and the dialog
+            // reads it. The class cell's column + 2 is the static variation, not a class.
             OrigNum = Convert.ToInt32(DataGrid.Rows[e.RowIndex].Cells[e.ColumnIndex + 2].Value);
 
-            ConvertFunc(OrigNum);
+            if (DataGrid.Columns[e.ColumnIndex] == DNP3_BOut_Crob)
+                ConvertFunc(OrigNum);
 
             DataDialog.ReceiveData(NameList, ConvertedString);
 
