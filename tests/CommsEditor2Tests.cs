@@ -11,9 +11,10 @@ using Xunit;
 namespace Fenlelio.Tests
 {
     /// <summary>
-    /// Comms_Editor2 (WPF, not run here): its windows and line classes need WPF to load, so only
-    /// the relay side of Get Data (CE.RelayCommunications, as GetFilesFromDevice calls it with the
-    /// relay options) and the file helpers the lines write numbers with are run.
+    /// Comms_Editor2 (WPF, not run here): its windows need WPF to load, so only the relay side of
+    /// Get Data (CE.RelayCommunications, as GetFilesFromDevice calls it with the relay options),
+    /// the file helpers the lines write numbers with and lines that are read and written without
+    /// being shown are run.
     /// </summary>
     public class CommsEditor2Tests
     {
@@ -48,6 +49,15 @@ namespace Fenlelio.Tests
                 files = RelayCommunications.GetFileList(true, true, "127.0.0.1", 50002, UsefulGlobals.advNameDnp3, UsefulGlobals.advNameI101);
                 Assert.Equal(new[] { @"\SYSTEM CFG-DNP3.inf", @"\SYSTEM Feeder.2.dnp3" }, files.Select(f => f.SourceDir + " " + f.Name).OrderBy(n => n));
             }
+        }
+
+        [Fact]
+        public void ALineCommentedOutIsWrittenBackCommentedOut()
+        {
+            LineCmd cmd = new LineCmd("Open,16,160,1,1,0", false);
+            Assert.False(cmd.IsEnabled);
+            Assert.StartsWith(";//Open,", cmd.Get());
+            Assert.StartsWith(";//Trip,", new LineIdr("Trip,T,16,160", false).Get());
         }
 
         [Fact]

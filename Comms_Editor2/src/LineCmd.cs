@@ -24,6 +24,7 @@ namespace Comms_Editor2
 
         public LineCmd(string l, bool IsEnabled)
         {
+            this.IsEnabled = IsEnabled;
 
             // Unlike LineDnp, a line with no comment or extra semicolons is still read; only text
             // before the first ";" is parsed.
@@ -58,8 +59,9 @@ namespace Comms_Editor2
         public override string Get()
         {
             // Name is padded to fixed width, and Inf and Fun are padded to keep columns aligned; a
-            // name over 30 characters pushes the rest right.
-            string str = (Name+",").PadRight(31) + 
+            // name over 30 characters pushes the rest right. A disabled line is written behind
+            // ";//".
+            string str = (IsEnabled ? "" : ";//") + (Name+",").PadRight(31) + 
                           Inf.ToString().PadLeft(3) + "," +
                           Fun.ToString().PadLeft(8) + "," +
                           Direction + "," +

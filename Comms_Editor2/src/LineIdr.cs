@@ -51,12 +51,12 @@ namespace Comms_Editor2
         
         /// <summary>
         /// Writes a comma and space before INF and FUN, so a file without those spaces changes when
-        /// saved.
+        /// saved. A disabled line is written behind ";//".
         /// </summary>
         public override string Get()
         {
 
-            return Name
+            return (IsEnabled ? "" : ";//") + Name
                 + "," + Type
                 + ", " + Inf.ToString().PadLeft(3)
                 + ", " + Fun.ToString().PadLeft(3)

@@ -23,6 +23,7 @@ namespace Comms_Editor2
         /// </summary>
         public LineCmd(string l, bool IsEnabled)
         {
+            this.IsEnabled = IsEnabled;
             string[] splitComment = l.Split(new char[] { ';' });
             if (splitComment.Length == 2)
             {
@@ -49,7 +50,8 @@ namespace Comms_Editor2
             Fields[1] = Inf.ToString().PadLeft(Fields[1].Length);
             Fields[2] = Fun.ToString().PadLeft(Fields[2].Length);
 
-            string s = GetFields();
+            // A disabled line is written behind ";//".
+            string s = (IsEnabled ? "" : ";//") + GetFields();
 
             if ((Comment != null) && (Comment.Length > 0))
             {
