@@ -1,7 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading;
 using CE;
 using Comms_Editor2;
@@ -58,6 +61,18 @@ namespace Fenlelio.Tests
             Assert.False(cmd.IsEnabled);
             Assert.StartsWith(";//Open,", cmd.Get());
             Assert.StartsWith(";//Trip,", new LineIdr("Trip,T,16,160", false).Get());
+        }
+
+        [Fact]
+        public void ACommentedOutEndMarkerIsWrittenBackCommentedOut()
+        {
+            // PrinoroFile's reading and writing show message boxes and the other handlers' lines
+            // draw themselves, which needs WPF: the IDR handler is run alone.
+            PrinoroFile file = (PrinoroFile)FormatterServices.GetUninitializedObject(typeof(PrinoroFile));
+            file.Lines = new List<LineBlankComment>();
+            Delegate idr = Delegate.CreateDelegate(typeof(PrinoroFile).GetNestedType("ProcessLine", BindingFlags.NonPublic), file, "HandleIdrLine");
+            typeof(PrinoroFile).GetMethod("HandleLine", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(file, new object[] { "  ;//END", idr });
+            Assert.Equal("  ;//END", file.Lines[0].GetPadding() + file.Lines[0].Get());
         }
 
         [Fact]

@@ -77,14 +77,14 @@ namespace Comms_Editor2
         }
         /// <summary>
         /// In event files, lines starting with "#" and the END marker are kept as plain text lines
-        /// and are not parsed as points.
+        /// and are not parsed as points; a commented-out END keeps its ";//".
         /// </summary>
         private void HandleEvtLine(String Line, bool Enabled)
         {
             if (Line.Trim().StartsWith("#"))
                 Lines.Add(new LineBlankComment(Line));
             else if (Line.Trim().StartsWith("END"))
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
             else
                 Lines.Add(new LineEvt(Line, Enabled));
         }
@@ -94,14 +94,14 @@ namespace Comms_Editor2
         private void HandleI01Line(String Line, bool Enabled)
         {
             if (Line.Trim().StartsWith("END"))
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
             else
                 Lines.Add(new LineI01(Line, Enabled));
         }
         private void HandleModbusLine(String Line, bool Enabled)
         {
             if (Line.Trim().StartsWith("END"))
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
             else
                 Lines.Add(new LineModbus(Line, Enabled));
         }
@@ -110,7 +110,7 @@ namespace Comms_Editor2
             if (Line.Trim().StartsWith("#"))
                 Lines.Add(new LineBlankComment(Line));
             else if (Line.Trim().StartsWith("END"))
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
             else
                 Lines.Add(new LineIdr(Line, Enabled));
         }

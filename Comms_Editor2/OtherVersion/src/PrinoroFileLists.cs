@@ -63,7 +63,7 @@ namespace Comms_Editor2
             }
             if (Line.Trim().StartsWith("END"))
             {
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
                 return;
             }
             Lines.Add(new LineEvt(Line,Enabled));
@@ -75,7 +75,7 @@ namespace Comms_Editor2
         {
             if (Line.Trim().StartsWith("END"))
             {
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
                 return;
             }
             Lines.Add(new LineI01(Line, Enabled));
@@ -84,7 +84,7 @@ namespace Comms_Editor2
         {
             if (Line.Trim().StartsWith("END"))
             {
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
                 return;
             }
             Lines.Add(new LineModbus(Line, Enabled));
@@ -98,7 +98,7 @@ namespace Comms_Editor2
             }
             if (Line.Trim().StartsWith("END"))
             {
-                Lines.Add(new LineBlankComment(Line));
+                Lines.Add(new LineBlankComment(Enabled ? Line : ";//" + Line));
                 return;
             }
             Lines.Add(new LineIdr(Line, Enabled));
