@@ -234,6 +234,12 @@ namespace Comms_Editor2
 								FzEventDefVar = FzEventDefVarOption.IndexOf(System.Convert.ToByte(Fields[15]).ToString()); //convert from ascii to index
 								IsFzClass0 = 0 != byte.Parse(Fields[16]);
 							}
+			// IndexOf gives -1 for a variation not in its list, which would fail when the line is
+			// printed or written.
+			if ((DefVar < 0) || (EventDefVar < 0) || (CmdEvtDefVar < 0) || (FzDefVar < 0) || (FzEventDefVar < 0) || (AnaInpDeadBandEventDefVar < 0))
+			{
+				throw new System.Exception("Unknown Variation\r\n\r\n" + l);
+			}
 			// Runs for every entry type once the IEC function and information number are settled.
 			// An analogue input without them passes "0" and 0.
 			SetKeyIec103(IecFun, (byte)IecInf);

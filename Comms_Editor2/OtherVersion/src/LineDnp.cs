@@ -108,8 +108,7 @@ namespace Comms_Editor2
                 }
                 else if ((t== "Obj10.VAR") || (t == "Obj1.VAR") || (t=="Obj30.VAR"))
                 {
-                    // DefVar holds an index into DefVarOption, not the variation number itself; -1
-                    // from an unlisted value throws here.
+                    // DefVar holds an index into DefVarOption, not the variation number itself.
                     uie = new TextBlock();
                     ((TextBlock)uie).Text                 = DefVarOption[DefVar];
                     ((TextBlock)uie).FontSize             = (double)txtSize;
@@ -234,8 +233,8 @@ namespace Comms_Editor2
                 //BININP, var_number, bitmask, DefVar, EventDefVar, iec103 fun, iec103 inf, invert,comment
                 eType = EntryType.ET_BININP;
                 m_EventDefVarOption = UsefulGlobals.DNP3_VAR_1_2_3;
-                // IndexOf gives -1 for a variation not in the list, which later fails when the
-                // line is printed or written.
+                // IndexOf gives -1 for a variation not in the list, which the check after the
+                // types turns into an error.
                 DefVar = DefVarOption.IndexOf(DefVar.ToString());
                 EventDefVar = EventDefVarOption.IndexOf(EventDefVar.ToString());
 
@@ -326,6 +325,11 @@ namespace Comms_Editor2
             else
             {
                 throw (new Exception("Unknown Type" + "\r\n\r\n" + l));
+            }
+
+            if ((DefVar < 0) || (EventDefVar < 0))
+            {
+                throw (new Exception("Unknown Variation" + "\r\n\r\n" + l));
             }
 
             // Inf is cast to a byte; for "$" tokens the key stays -1.
