@@ -61,6 +61,8 @@ namespace Fenlelio.Tests
             list.GetSetting("PASS").Value[0] = "AB12";
             list.GetSetting("BLOCK").Value[1] = true;
             list.GetSetting("ADDR").Value[0] = 247;
+            Assert.True(list.GetSetting("BLOCK").SetValue("enabled", 0));
+            Assert.Equal("Enabled", list.GetSetting("BLOCK").GetSettingDisplayValue(0));
             Assert.True(file.HaveChanged());
             file.SaveFiles();
 

@@ -199,6 +199,8 @@ namespace Fenlelio.Tests
             Assert.Equal(new object[] { true, false }, new[] { pickup.IsDependencyVisible[0], pickup.IsDependencyVisible[1] });
             file.SettingsList.GetSetting("PROT").SetValue("Disabled", 0);
             Assert.False(pickup.AnyDependenciesEnabled());
+            Assert.True(file.SettingsList.GetSetting("PROT").SetValue("enabled", 1));
+            Assert.True(pickup.AnyDependenciesEnabled());
             file.SettingsList.UseDependencies(false);
             Assert.True(pickup.AnyDependenciesEnabled());
         }

@@ -82,7 +82,7 @@ namespace Fenlelio.Settings.SettingTypes
             {
                 if (TrySetValue(value))
                 {
-                    if (value == "Enabled")
+                    if (string.Compare(value, "Enabled", true) == 0)
                     {
                         Val = true;
                     }

@@ -18,13 +18,13 @@ namespace Fenlelio.Settings.SettingTypes
         public override bool SetValue(string value, int groupNumber)
         {
             bool bReturn = false;
-            // Defaults to true, so any accepted text other than exactly "Enabled" stores true,
-            // meaning shown as Disabled.
+            // Defaults to true, so any accepted text other than "Enabled" (in any case) stores
+            // true, meaning shown as Disabled.
             bool val = true;
 
             if ((groupNumber >= 0) && (groupNumber < Value.Length) && TrySetValue(value))
             {
-                if (value == "Enabled")
+                if (String.Compare(value, "Enabled", true) == 0)
                 {
                     val = false;
                 }

@@ -64,7 +64,7 @@ namespace Fenlelio.Settings.SettingTypes
             if (groupNumber >= 0 && groupNumber < Value.Length && this.TrySetValue(value))
             {
                 value1 = true;
-                if (value == "Enabled")
+                if (string.Compare(value, "Enabled", true) == 0)
                 {
                     value1 = false;
                 }
