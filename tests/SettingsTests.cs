@@ -65,6 +65,8 @@ namespace Fenlelio.Tests
             Assert.Equal("FEEDER 1", file.SettingsList.GetSetting("NAME").GetValueString(1));
             Assert.Equal(new[] { "IN1,IN3", "IN2-4" }, new[] { 0, 1 }.Select(g => file.SettingsList[4].GetValueString(g)));
             Assert.Equal(1, file.SettingsList[0].MenuLevel);
+            CSettingsFile hidden = new CSettingsFile(WriteTemplate(NewFolder(), Template.Replace("isHidden='0' unit='A'", "isHidden='1' unit='A'")), folder);
+            Assert.Equal("1", hidden.SettingsList.GetSetting("PICKUP").ToXml().Attribute("isHidden").Value);
         }
 
         [Fact]

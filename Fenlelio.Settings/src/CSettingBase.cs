@@ -318,6 +318,7 @@ namespace Fenlelio.Settings
             m_Title = string.Format("{0}{1}", m_Name, m_NoUnits ? "" : string.Format(" ({0})", m_Units));
 
             this.IsVisible = (SettingNode.Attribute("isHidden").Value == "0");
+            this.IsHidden = (SettingNode.Attribute("isHidden").Value == "1");
             this.m_IsReadOnly = (SettingNode.Attribute("isReadOnly").Value == "1");
             this.IsLocked = (SettingNode.Attribute("isLocked").Value == "1");
             
