@@ -160,7 +160,7 @@ namespace Fenlelio.Settings
             var pattern             = @"(\[)([\[@,&#\d+]?)(.*?)(]])";
             System.Text.RegularExpressions.Match match      = System.Text.RegularExpressions.Regex.Match(result, pattern);
 
-            if (match.Groups.Count == 5)
+            if (match.Success)
             {
                 result              = match.Groups[1].Value + match.Groups[2].Value + match.Groups[3].Value + match.Groups[4].Value;
             }

@@ -681,7 +681,7 @@ namespace Fenlelio.Settings
             string retVal = Encoding.ASCII.GetString(m_RawBnf);
             const string pattern = @"(\[)([\[@,&#\d+]?)(.*?)(]])";
             Match match = Regex.Match(retVal, pattern);
-            if (match.Groups.Count == 5)
+            if (match.Success)
             {
                 retVal = match.Groups[1].Value + match.Groups[2].Value + match.Groups[3].Value + match.Groups[4].Value;
             }
