@@ -122,6 +122,14 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void MeasurandInformationTheRelayRefusesIsAFailure()
+        {
+            // The stand-in answers the IM command with NAK.
+            Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms().GetInformationAboutMeasurand(out List<MeasurandDefinition> measurands));
+            Assert.Null(measurands);
+        }
+
+        [Fact]
         public void RestartNeedsTheLogin()
         {
             Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms("WRONG").Restart(Class103.eRestartType.Warmstart));

@@ -437,6 +437,9 @@ namespace Fenlelio.Comms
             if (bRet == eCommandResult.Success)
             {
                 bRet = Command_IM(out Response);
+            }
+            if (bRet == eCommandResult.Success)
+            {
                 string[] MeasurandEntries = Encoding.ASCII.GetString(Response).Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 Measurand = new List<MeasurandDefinition>();
                 foreach (string MeasurandEntry in MeasurandEntries)
