@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Fenlelio.FileManager;
 using Fenlelio.Comms;
@@ -127,6 +128,28 @@ namespace Fenlelio.Tests
             // The stand-in answers the IM command with NAK.
             Assert.Equal(Class103.eCommandResult.ParameterFailure, Comms().GetInformationAboutMeasurand(out List<MeasurandDefinition> measurands));
             Assert.Null(measurands);
+        }
+
+        /// <summary>A relay that confirms every frame but answers each class 1 poll with "no data" (function 9).</summary>
+        private class NoDataRelay : Class103
+        {
+            public override bool OpenConnection() { return true; }
+            public override bool CloseConnection() { return true; }
+
+            protected override int Write(byte[] Frame, int iFrameLength, bool bExpectResponse, TimeSpan ResponseTimeOut, byte[] Response, int iMaxResponse)
+            {
+                byte function = (byte)(Frame[0] == 0x10 && (Frame[1] & 0x0F) == 10 ? 9 : 0);
+                new byte[] { 0x10, function, 0, function, 0x16 }.CopyTo(Response, 0);
+                return 5;
+            }
+        }
+
+        [Fact]
+        public void CommandEndsWhenTheRelayKeepsAnsweringWithNoData()
+        {
+            Task<Class103.eCommandResult> command = Task.Run(() => new NoDataRelay { TimeoutPeriod = TimeSpan.FromMilliseconds(100) }.ExecuteCommand("IM"));
+            Assert.True(command.Wait(10000));
+            Assert.Equal(Class103.eCommandResult.CommandFailure, command.Result);
         }
 
         [Fact]

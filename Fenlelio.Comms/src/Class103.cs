@@ -2053,14 +2053,16 @@ namespace Fenlelio.Comms
             CommsProgressEventArgs ReceiveProgress = new CommsProgressEventArgs(-1);
             ReceiveProgress.Done = 0;
             OnReceiveDataProgressUpdateEvent(ReceiveProgress);
+            DateTime NoDataUntil = DateTime.Now.AddTicks(this.m_TimeoutPeriod.Ticks * this.m_NumberOfAttempts);
 
             while (bSending && bMore)
             {
-                // A failed poll with a positive length is retried on the next pass. Only a poll
-                // that returned nothing ends the reply with zero length.
+                // A failed poll with a positive length is retried on the next pass, for as long as
+                // NumberOfAttempts timeouts since the last fragment. A poll that returned nothing,
+                // or one after that time, ends the reply with zero length.
                 if (!RequestClassData(m_StationAddress, CL1REQ, Frame, ref iFragment))
                 {
-                    if (iFragment <= 0)
+                    if ((iFragment <= 0) || (DateTime.Now > NoDataUntil))
                     {
                         bMore = false;
                         iResponseLength = 0;
@@ -2068,6 +2070,7 @@ namespace Fenlelio.Comms
                 }
                 else if (iFragment > 2)
                 {
+                    NoDataUntil = DateTime.Now.AddTicks(this.m_TimeoutPeriod.Ticks * this.m_NumberOfAttempts);
                     bMore = (ASDU_CYTENO_SEGMENT == Frame[2]);
                     iFragment -= 3;
                     Array.Resize(ref Response, Response.Length + iFragment);
