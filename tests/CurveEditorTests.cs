@@ -512,6 +512,22 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void MouseCoordinatesFollowALinearXAxisThatStartsBelowZero()
+        {
+            GraphControl.GraphControl graph = new GraphControl.GraphControl { XAxisType = GraphControl.GraphControl.AxisType.Linear, StartXAxis = -10, EndXAxis = 10, Dock = DockStyle.Fill };
+            using (Form form = new Form())
+            {
+                form.Controls.Add(graph);
+                form.Show();
+                graph.Refresh();
+                System.Drawing.RectangleF area = Get<System.Drawing.RectangleF>(graph, "GraphArea");
+                double x, y;
+                graph.GetCurrentMouseCoordinates(out x, out y, (int)(area.Left + area.Width / 4), (int)(area.Top + area.Height / 2));
+                Assert.InRange(x, -5.2, -4.8);
+            }
+        }
+
+        [Fact]
         public void ReferenceCurveIsAddedFromATemplateDrawnAndItsPointsListed()
         {
             CurveEditorForm editor = null;

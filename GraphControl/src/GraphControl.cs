@@ -1119,7 +1119,7 @@ namespace GraphControl
 						x = ((double)PointToTransform.X - (double)VisibleGraphArea.Left
 							- (double)ZoomPanStack.GetCurrentPanX(VisibleGraphArea.Width))
 							/ (double)GraphArea.Width
-							* (this.xRangeEnd - Math.Abs(this.xRangeStart)) + Math.Abs(this.xRangeStart);
+							* (this.xRangeEnd - this.xRangeStart) + this.xRangeStart;
 					}
 					else
 					{
