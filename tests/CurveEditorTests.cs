@@ -314,6 +314,14 @@ namespace Fenlelio.Tests
         }
 
         [Fact]
+        public void ACurveFileLeavesTheResetPointsItIsGivenAsTheyWere()
+        {
+            GraphPoint[] reset = { new GraphPoint(0.2, 4), new GraphPoint(0.8, 8) };
+            new CurveFileCreator().GenerateCurveFile(new[] { new GraphPoint(2, 10), new GraphPoint(5, 3) }, 0, 20, 0.02, 1, new FilePropertiesClass(), new StreamWriter(new MemoryStream()), "a.I_CRV", reset);
+            Assert.Equal(new[] { 0.2, 4, 0.8, 8 }, reset.SelectMany(p => new[] { p.X, p.Y }));
+        }
+
+        [Fact]
         public void CurveIsCreatedFromAFileATemplateAndAnEquation()
         {
             string source = PointsFile("source.pts", "Current Curve", 2, 10, 5, 3);

@@ -394,8 +394,8 @@ namespace CurveEditor
             int End;
             double TempY;
 
-            // Moves each X up by 1 + StepSize. This changes the caller's points, so a second call
-            // on the same array shifts them again.
+            // Moves each X up by 1 + StepSize, on copies so that the caller's points stay as given.
+            ResetCurvePoints = Array.ConvertAll(ResetCurvePoints, gp => new GraphPoint(gp.X, gp.Y));
             foreach (GraphPoint gp in ResetCurvePoints)
                 gp.X += 1 + StepSize;
 
