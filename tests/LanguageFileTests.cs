@@ -26,7 +26,8 @@ namespace Fenlelio.Tests
             try
             {
                 var strings = new Dictionary<string, string> { { "Open", "" }, { "Close", "Fermer" } };
-                Assert.True(new RlpFile(rlp, "v1 first\r\n", Stamp, strings, new[] { "S1" }, new[] { "M1" }, null).Save());
+                // A "; " comment inside a section is dropped, and the lines after it stay in that section.
+                Assert.True(new RlpFile(rlp, "v1 first\r\n", Stamp, strings, new[] { "; a comment", "S1" }, new[] { "M1" }, null).Save());
 
                 RlpFile back = RlpFile.Load(rlp, null);
                 Assert.Equal(new[] { "Open", "Close" }, back.LoadedStringTranslations.Keys);

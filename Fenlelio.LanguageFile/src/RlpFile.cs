@@ -18,9 +18,9 @@ namespace Fenlelio.LanguageFile
 		private const string HEADER_MAPPING_FILE = ";LanguageMappingFile: ";
         private const string HEADER_MAPPING_VERSION = ";LanguageMappingVersion: ";
         /// <summary>
-        /// Any line starting with a semicolon and a space is revision history. Header lines such as
-        /// ;LanguageMappingFile: have no space after the semicolon, so they stay in the
-        /// last-modified section.
+        /// A line starting with a semicolon and a space before the first section marker is revision
+        /// history; inside a section it is a comment. Header lines such as ;LanguageMappingFile: have
+        /// no space after the semicolon, so they stay in the last-modified section.
         /// </summary>
         private const string SECTION_REVISION_HISTORY = "; ";
 		private const string SECTION_TRANSLATION_STRINGS = "<STRINGS>";
@@ -293,7 +293,7 @@ namespace Fenlelio.LanguageFile
 		{
 			if (line.StartsWith(HEADER_LAST_MODIFIED))
 				section = RlpSection.LastModified;
-			else if (line.StartsWith(SECTION_REVISION_HISTORY))
+			else if (line.StartsWith(SECTION_REVISION_HISTORY) && section == RlpSection.LastModified)
 				section = RlpSection.RevisionHistory;
 			else if (line.StartsWith(SECTION_TRANSLATION_STRINGS))
 				section = RlpSection.Translations;
