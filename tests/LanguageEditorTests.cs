@@ -459,6 +459,16 @@ namespace Fenlelio.Tests
                     Action start = () => { bool ran = false; Run(form, () => { Find<Button>(form, "startButton").PerformClick(); ran = true; }, () => ran); };
                     start();
                     Assert.Equal("Status: Finished downloading template successfully.", Find<Label>(form, "statusLabel").Text);
+                    // A target that cannot be opened is reported, and the save returns.
+                    bool saved = false;
+                    string locked = Path.Combine(Path.GetDirectoryName(rlp), "Locked.rlp");
+                    using (new FileStream(locked, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
+                    {
+                        Run(form, () => { Find<Button>(form, "saveButton").PerformClick(); saved = true; }, () => saved, f => FileDialog(f, locked));
+                    }
+                    Assert.True(saved);
+                    // The template is still to be saved, so closing asks for it.
+                    Assert.True((bool)form.GetType().GetField("SavingRequiredFlag", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form));
                     Run(form, Find<Button>(form, "saveButton").PerformClick, () => File.Exists(rlp), f => FileDialog(f, rlp));
 
                     standIn.Kill();

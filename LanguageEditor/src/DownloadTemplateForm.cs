@@ -81,9 +81,9 @@ namespace LanguageEditor
             {
                 // Encoding.Default is the system ANSI code page, so characters outside it cannot
                 // be written as they are.
-                using (System.IO.StreamWriter outfile = new System.IO.StreamWriter(dlgSaveProject.FileName, false, System.Text.Encoding.Default))
+                try
                 {
-                    try
+                    using (System.IO.StreamWriter outfile = new System.IO.StreamWriter(dlgSaveProject.FileName, false, System.Text.Encoding.Default))
                     {
 
                         // Info lines get a "; " prefix, which sets them apart from the section
@@ -119,14 +119,13 @@ namespace LanguageEditor
                         outfile.Close();
                         MessageBox.Show("Saved. Use File->Open Project to use in Language Editor.", "Project Saved", MessageBoxButtons.OK, MessageBoxIcon.Information);
                         bSuccess = true;
-                    }
-                    catch (Exception ex)
-                    {
-                        MessageBox.Show(ex.Message);
+                        SavingRequiredFlag = false;
                     }
                 }
-                // Reached whenever a file name was confirmed, even if writing threw.
-                SavingRequiredFlag = false;
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                }
             }
             dlgSaveProject.Dispose();
             return bSuccess;
