@@ -33,6 +33,7 @@ namespace Fenlelio.Tests
             Assert.True(last.TaskFinished);
             Assert.Equal("Return code was 3.", bad.ErrorMessage);
             Assert.Equal(0, list.Count);
+            Assert.Equal(new[] { 2, 3 }, new[] { list.NumberOfSuccessfullTasks, list.NumberOfCompletedTasks });
         }
 
         [Fact]

@@ -142,6 +142,7 @@ namespace Fenlelio.ExecutionQueue
             // A pending stop request is discarded, so the next task exit does not treat it as a
             // user stop.
             this._userStopRequested = false;
+            this._exitedTasks = this._exitedSuccessfullTasks = 0;
         }
 
         /// <summary>
@@ -277,7 +278,16 @@ namespace Fenlelio.ExecutionQueue
             int remainingTasks;
             lock (this._syncRoot)
             {
-                this._taskList.Remove(e.Task);
+                // The counting properties can no longer see a removed task, so its outcome is
+                // kept here.
+                if (this._taskList.Remove(e.Task))
+                {
+                    this._exitedTasks += 1;
+                    if (e.Task.TaskSuccess == eQueueTaskSuccessState.Success)
+                    {
+                        this._exitedSuccessfullTasks += 1;
+                    }
+                }
                 remainingTasks = this._taskList.Count;
             }
 
@@ -393,13 +403,17 @@ namespace Fenlelio.ExecutionQueue
             {
                 int successfull = 0;
 
-                // Only tasks still in the list are counted. An exited task is removed right after
-                // its exit event has been handled.
-                foreach (QueueTask item in this._taskList)
+                // Tasks that have exited and left the list are counted from the exit handler's
+                // total; a finished task still in the list is one whose exit is being handled.
+                lock (this._syncRoot)
                 {
-                    if (item.TaskSuccess == eQueueTaskSuccessState.Success && item.TaskFinished == true)
+                    successfull = this._exitedSuccessfullTasks;
+                    foreach (QueueTask item in this._taskList)
                     {
-                        successfull += 1;
+                        if (item.TaskSuccess == eQueueTaskSuccessState.Success && item.TaskFinished == true)
+                        {
+                            successfull += 1;
+                        }
                     }
                 }
 
@@ -441,13 +455,17 @@ namespace Fenlelio.ExecutionQueue
             {
                 int completedTasks = 0;
 
-                foreach (QueueTask item in this._taskList)
+                lock (this._syncRoot)
                 {
-                    // The list keeps only queued and running tasks, so a finished task is visible
-                    // here only during its own exit handling.
-                    if (item.TaskFinished == true)
+                    completedTasks = this._exitedTasks;
+                    foreach (QueueTask item in this._taskList)
                     {
-                        completedTasks += 1;
+                        // The list keeps only queued and running tasks, so a finished task is in it
+                        // only during its own exit handling; the ones already removed are counted above.
+                        if (item.TaskFinished == true)
+                        {
+                            completedTasks += 1;
+                        }
                     }
                 }
 
@@ -481,6 +499,12 @@ namespace Fenlelio.ExecutionQueue
         /// </summary>
         private QueueTask _startingTask;
         private readonly object _syncRoot = new object();
+        /// <summary>
+        /// Tasks that have exited and been removed from the list since it was last cleared, in
+        /// all and successful, for the counting properties.
+        /// </summary>
+        private int _exitedTasks;
+        private int _exitedSuccessfullTasks;
 
 
         #endregion
