@@ -559,8 +559,9 @@ namespace CommsEditor
 			//and then split it further by the comma
 			string[] Splitter1 = System.Text.RegularExpressions.Regex.Split(CurrentLine, ";");
 			// Only the part before the first ";" holds data fields. Splitter1[1] is the trailing
-			// comment.
+			// comment; a line with no ";" gets an empty one.
 			string[] Splitter2 = System.Text.RegularExpressions.Regex.Split(Splitter1[0], ",");
+			string Comment = Splitter1.Length > 1 ? Splitter1[1] : "";
 			// A data line with no comma is kept as a comment so it is written back unchanged on
 			// save.
 			if (Splitter2.Length  > 1)
@@ -573,20 +574,19 @@ namespace CommsEditor
 				// is lost when the file is saved.
 				if (((Address >= COILS_MINIMUM) && (Address < COILS_MAXIMUM)))
 				{
-					// A line with a comma but no ";" gets an empty comment.
-					CoilsOrInputsToGrid(ref this.CoilsDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
+					CoilsOrInputsToGrid(ref this.CoilsDataGrid, Splitter2, LineCount, Comment);
 				}
 				else if (((Address >= INPUTS_MINIMUM) && (Address < INPUTS_MAXIMUM)))
 				{
-					CoilsOrInputsToGrid(ref this.InputsDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
+					CoilsOrInputsToGrid(ref this.InputsDataGrid, Splitter2, LineCount, Comment);
 				}
 				else if (((Address >= INPUT_REG_MINIMUM) && (Address < INPUT_REG_MAXIMUM)))
 				{
-					this.RegistersToGrid(ref this.InputRegDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
+					this.RegistersToGrid(ref this.InputRegDataGrid, Splitter2, LineCount, Comment);
 				}
 				else if (((Address >= HOLDING_REG_MINIMUM) && (Address < HOLDING_REG_MAXIMUM)))
 				{
-					this.RegistersToGrid(ref this.HoldingRegDataGrid, Splitter2, LineCount, Splitter1.Length > 1 ? Splitter1[1] : "");
+					this.RegistersToGrid(ref this.HoldingRegDataGrid, Splitter2, LineCount, Comment);
 				}
 			}
 			else
