@@ -2053,7 +2053,8 @@ namespace Fenlelio.Comms
             CommsProgressEventArgs ReceiveProgress = new CommsProgressEventArgs(-1);
             ReceiveProgress.Done = 0;
             OnReceiveDataProgressUpdateEvent(ReceiveProgress);
-            DateTime NoDataUntil = DateTime.Now.AddTicks(this.m_TimeoutPeriod.Ticks * this.m_NumberOfAttempts);
+            TimeSpan NoDataPeriod = new TimeSpan(this.m_TimeoutPeriod.Ticks * this.m_NumberOfAttempts);
+            DateTime NoDataUntil = DateTime.Now + NoDataPeriod;
 
             while (bSending && bMore)
             {
@@ -2070,7 +2071,7 @@ namespace Fenlelio.Comms
                 }
                 else if (iFragment > 2)
                 {
-                    NoDataUntil = DateTime.Now.AddTicks(this.m_TimeoutPeriod.Ticks * this.m_NumberOfAttempts);
+                    NoDataUntil = DateTime.Now + NoDataPeriod;
                     bMore = (ASDU_CYTENO_SEGMENT == Frame[2]);
                     iFragment -= 3;
                     Array.Resize(ref Response, Response.Length + iFragment);
